@@ -1,0 +1,82 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// Builds a compound-file header in memory; sector locations are collected with AddSector before
+/// WriteHeader is called.
+/// </summary>
+internal sealed class CompoundFileWriter : CompoundFileBase
+{
+    private int difatCount;
+    private DirectoryNode directory;
+    private List<byte> difatBytes = new List<byte>();
+
+    internal CompoundFileWriter(DirectoryNode directory)
+    {
+        Output = new BinaryWriter(new System.IO.MemoryStream());
+        Output.Bind(this);
+        Output.SetActive(true);
+        this.directory = directory;
+        InitializeHeader();
+    }
+
+    private void InitializeHeader()
+    {
+        // Shift 6 gives 64-byte mini sectors and shift 9 gives 512-byte sectors; streams below the
+        // 4096-byte cutoff go to the mini stream.
+        SetMiniSectorShift(6);
+        SetSectorShift(9);
+        SetDirectorySectorCount(0u);
+        SetMiniStreamCutoff(4096u);
+    }
+
+    internal void AddSector(uint sector)
+    {
+        // The header holds at most 109 DIFAT entries of 4 bytes each, which fill the 436 bytes
+        // that follow the fixed fields.
+        if (difatCount >= 109)
+        {
+            throw new BelnoNo.b2xtranslator.StructuredStorage.Common.DiFatInconsistentException();
+        }
+
+        // Each sector number is added in the directory encoder's byte form.
+        difatBytes.AddRange(directory.GetEncoder().Encode(sector));
+        difatCount++;
+    }
+
+    internal void WriteHeader()
+    {
+        BinaryWriter writer = (BinaryWriter)Output;
+        // The sequence of fields and their widths is the fixed header layout, so no write can be
+        // moved or dropped.
+        writer.WriteBytes(System.BitConverter.GetBytes(16220472316735377360ul));
+        writer.WriteBytes(new byte[16]);
+        writer.WriteUInt16(62);
+        writer.WriteUInt16(3);
+        writer.WriteUInt16(65534);
+        writer.WriteUInt16(GetSectorShift());
+        writer.WriteUInt16(GetMiniSectorShift());
+        writer.WriteUInt16(0);
+        writer.WriteUInt32(0u);
+        writer.WriteUInt32(GetDirectorySectorCount());
+        writer.WriteUInt32(GetFatSectorCount());
+        writer.WriteUInt32(GetFirstDirectorySector());
+        writer.WriteUInt32(0u);
+        writer.WriteUInt32(GetMiniStreamCutoff());
+        writer.WriteUInt32(GetFirstMiniFatSector());
+        writer.WriteUInt32(GetMiniFatSectorCount());
+        writer.WriteUInt32(GetFirstDifatSector());
+        writer.WriteUInt32(GetDifatSectorCount());
+        writer.WriteBytes(difatBytes.ToArray());
+        // With 4096-byte sectors the header occupies a full sector: 512 header bytes plus 3584
+        // bytes of padding.
+        if (GetSectorSize() == 4096)
+        {
+            writer.WriteBytes(new byte[3584]);
+        }
+    }
+
+    internal void WriteContent(System.IO.Stream stream)
+    {
+        ((BinaryWriter)Output).CopyTo(stream);
+    }
+}

@@ -1,0 +1,22 @@
+internal sealed class ConjunctionNode : Expression
+{
+    private ConjunctionNode()
+    {
+    }
+
+    /// <summary>
+    /// Both children must parse; otherwise the cursor is reset and null is returned so another rule
+    /// can try from the same place.
+    /// </summary>
+    static public ConjunctionNode ReadConjunction(ByteCursor ctx)
+    {
+        int s0 = ctx.GetPosition();
+        ConjunctionNode node = new ConjunctionNode();
+        if (node.AddChild(ReferenceReader.Read(ctx)) && node.AddChild(SecondRule.Read(ctx)))
+        {
+            return node;
+        }
+        ctx.SetPosition(s0);
+        return null;
+    }
+}

@@ -1,0 +1,6 @@
+internal sealed class DefaultProfile : ProfileBase
+{
+    public DefaultProfile()
+    {
+    }
+}

@@ -1,0 +1,26 @@
+internal sealed class HeaderReader2 : Expression
+{
+    private HeaderReader2()
+    {
+    }
+
+    public static HeaderReader2 TryCreate(ByteCursor a)
+    {
+        int b = a.GetPosition();
+        var g = new HeaderReader2();
+        if (Expression.MatchKeyword(a, StringTable.Get(-1932932798)))
+        {
+            if (g.TryInitialize(RecordDescriptor.ReadDescriptor(a)))
+            {
+                return g;
+            }
+
+            // Reached only when the keyword matched but the descriptor was rejected.
+            a.ReportError(StringTable.Get(-1932932791));
+        }
+
+        // Any failure rewinds to the saved position, so no input is consumed.
+        a.SetPosition(b);
+        return null;
+    }
+}

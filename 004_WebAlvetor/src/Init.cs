@@ -1,0 +1,24 @@
+using WebAlvetor.WordGlue4.Utilities;
+
+/// <summary>
+/// Extension that carries one fragment; Payload stays null until a caller assigns it.
+/// </summary>
+internal sealed class ExtendedPayload : ExtensionBase
+{
+    public Fragment Payload;
+
+    public ExtendedPayload()
+    {
+    }
+}
+
+internal sealed class RequestHandler : IBlockVisitor
+{
+    public RequestHandler()
+    {
+    }
+
+    public void Visit(RequestArgs a)
+    {
+    }
+}

@@ -1,0 +1,71 @@
+using System;
+
+internal sealed class SchemeHandler : ChainedHandler
+{
+	private SchemeHandler(string name) : base(name)
+	{
+	}
+
+	/// <summary>
+	/// Tries the first keyword without the default matching flag, then the other two. If a keyword
+	/// needs a following element and none parses, an error is reported and the cursor is restored
+	/// to its start, so a failed parse consumes nothing.
+	/// </summary>
+	public static SchemeHandler Create2(ByteCursor cursor)
+	{
+		int position = cursor.dho();
+		string name = Expression.aku(cursor, new string[]
+		{
+			StringTable.dtg(-1932936263)
+		}, false);
+		if (name == null)
+		{
+			name = Expression.aku(cursor, new string[]
+			{
+				StringTable.dtg(-1932937714),
+				StringTable.dtg(-1932937680)
+			});
+		}
+		if (name == null)
+		{
+			return null;
+		}
+		SchemeHandler handler = new SchemeHandler(name);
+		if (handler.akm() == StringTable.dtg(-1932936263) && handler.ald(ElementHandler.bec(cursor)))
+		{
+			return handler;
+		}
+		if (handler.akm() == StringTable.dtg(-1932937714))
+		{
+			return handler;
+		}
+		if (handler.akm() == StringTable.dtg(-1932937680) && handler.ald(FallbackSelector.TryCreate(cursor)))
+		{
+			return handler;
+		}
+		cursor.dhu(StringTable.dtg(-1932937693) + handler.akm().ToUpperInvariant() + StringTable.dtg(-1932937328));
+		cursor.dhp(position);
+		return null;
+	}
+
+	public override EvalResult ExecuteCore(ReflowContext context)
+	{
+		// The target state is saved and restored in finally, so evaluation leaves it unchanged
+		// even when it throws.
+		ReflowTarget saved = this.akq(context.Target);
+		try
+		{
+			// The name is compared upper-cased, so the element path runs only when the stored
+			// keyword matches in that form.
+			if (this.akm().ToUpperInvariant() == StringTable.dtg(-1932936263))
+			{
+				return ((ElementHandler)this.akk()[0]).__n656efab88524e9f8c2722452(context);
+			}
+			return context.Source.cfi(context);
+		}
+		finally
+		{
+			this.akr(context.Target, saved);
+		}
+	}
+}

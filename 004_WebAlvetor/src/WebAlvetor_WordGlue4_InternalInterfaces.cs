@@ -1,0 +1,64 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+/// <summary>
+/// Access to package parts addressed by URI.
+/// </summary>
+internal interface IPackageAccess
+{
+    Stream OpenStream(Uri uri);
+    string ReadText(Uri uri);
+    IEnumerable<Archive.ArchiveEntry> GetEntries();
+    /// <summary>
+    /// The overload taking a URI lists only entries under that location.
+    /// </summary>
+    IEnumerable<Archive.ArchiveEntry> GetEntries(Uri uri);
+}
+
+internal interface IStateProvider
+{
+    IEnumeratorState GetInnerState();
+}
+
+internal interface ISequence<T> : IStateProvider
+{
+    IIterator<T> GetEnumerator();
+}
+
+internal interface IFlushable
+{
+    void Reset();
+}
+
+internal interface IBlockVisitor
+{
+    void Visit(RequestArgs args);
+}
+
+internal interface IEnumeratorState
+{
+    bool HasValue();
+    object GetCurrent();
+    void Advance();
+}
+
+/// <summary>
+/// Hides the untyped GetCurrent with a typed one; both exist on implementers.
+/// </summary>
+internal interface IIterator<T> : IEnumeratorState, IFlushable
+{
+    new T GetCurrent();
+}
+
+/// <summary>
+/// Metrics are returned as doubles in whatever unit the implementer measures.
+/// </summary>
+internal interface IFontMetrics
+{
+    double MeasureChar(char c);
+    double Ascent();
+    double Descent();
+    double Leading();
+    double Height();
+}

@@ -1,0 +1,4 @@
+internal sealed class BlurSettings : OptionsBase
+{
+	public double blurRadius;
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// Options holder that carries the active length unit for a document part.
+/// </summary>
+sealed class DocumentPartContext : OptionsBase
+{
+	public LengthUnit ActiveStyle;
+	public DocumentPartContext()
+	{
+	}
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Shared base for option holders.
+/// </summary>
+internal class OptionsBase
+{
+  public OptionsBase()
+  {
+  }
+}

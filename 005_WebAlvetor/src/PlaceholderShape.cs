@@ -1,0 +1,10 @@
+/// <summary>
+/// Has no members and holds no state.
+/// </summary>
+class PlaceholderShape
+{
+    public PlaceholderShape()
+    {
+    }
+
+}

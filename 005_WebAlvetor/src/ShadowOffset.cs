@@ -1,0 +1,5 @@
+internal sealed class ShadowOffset : OptionsBase
+{
+	public double offsetX;
+	public double offsetY;
+}

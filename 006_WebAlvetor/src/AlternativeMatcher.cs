@@ -1,0 +1,34 @@
+/// <summary>
+/// Tries a child expression first, then a quoted literal. On failure the cursor is set back to
+/// where it started before the next attempt.
+/// </summary>
+internal sealed class AlternativeMatcher : FieldNode {
+	//--- Constructors ---
+	private AlternativeMatcher() {}
+
+	//--- Methods ---
+	public static AlternativeMatcher Parse(TextCursor cursor) {
+		int position = cursor.GetPosition();
+		cursor.SetPosition(position);
+		AlternativeMatcher withChild = new AlternativeMatcher();
+		if (withChild.AddChild(uo.eis(cursor))) {
+			return withChild;
+		}
+		cursor.SetPosition(position);
+		AlternativeMatcher withValue = new AlternativeMatcher();
+		if (withValue.SetValueIfNotNull(FieldNode.ReadQuoted(cursor))) {
+			return withValue;
+		}
+		cursor.SetPosition(position);
+		return null;
+	}
+	/// <summary>
+	/// When no child is present, the quoted value is the result.
+	/// </summary>
+	public override StyleValue Evaluate(EvalContext context) {
+		if (GetChildren().Count == 0) {
+			return StyleValue.Create(context, GetValue());
+		}
+		return GetChildren()[0].Evaluate(context);
+	}
+}

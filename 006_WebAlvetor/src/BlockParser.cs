@@ -1,0 +1,28 @@
+internal sealed class BlockParser : FieldNode
+{
+    private BlockParser()
+    {
+    }
+
+    /// <summary>
+    /// Returns the parsed block, or null with the cursor restored to where it started. A match
+    /// needs both the keyword and a following field.
+    /// </summary>
+    public static BlockParser TryRead(TextCursor istream)
+    {
+        int initPos = istream.GetPosition();
+        var result = new BlockParser();
+        if (bao(istream, ResourceStrings.GetString(-1833379260)))
+        {
+            if (result.AddChild(FieldParser.fhy(istream)))
+            {
+                return result;
+            }
+            // The keyword matched but no field followed, so a checkpoint is pushed before
+            // rewinding.
+            istream.PushCheckpoint(ResourceStrings.GetString(-1833379249));
+        }
+        istream.SetPosition(initPos);
+        return null;
+    }
+}

@@ -1,0 +1,24 @@
+internal sealed class ChildElementMatch : FieldNode
+{
+	private ChildElementMatch()
+	{
+	}
+
+	public static ChildElementMatch Match(TextCursor a)
+	{
+		int pos = a.GetPosition();
+		ChildElementMatch match = new ChildElementMatch();
+		if (FieldNode.bao(a, "CLIENT_DATA"))
+		{
+			if (match.AddChild(FieldParser.Parse(a)))
+			{
+				return match;
+			}
+			// CLIENT_DATA with no following part records a checkpoint message, then still rewinds
+			// and returns null.
+			a.PushCheckpoint("CLIENT_DATA is without a SP_CLIENT_MACRO or SP_CLIENT_TEXTBOX");
+		}
+		a.SetPosition(pos);
+		return null;
+	}
+}

@@ -1,0 +1,8 @@
+using WebAlvetor.WordGlue4.Rendering;
+
+/// <summary>
+/// A fill style that carries one color.
+/// </summary>
+internal sealed class ColoredElement : FillStyle {
+    public Color color;
+}

@@ -1,0 +1,8 @@
+using WebAlvetor.WordGlue4.Layout;
+using drawingFont=System.Drawing.Font;
+/// <summary>
+/// The fill used when the markup explicitly asks for no fill.
+/// </summary>
+internal sealed class EmptyFillStyle : FillStyle {
+public EmptyFillStyle() : base() {}
+}

@@ -1,0 +1,43 @@
+using System.Runtime.CompilerServices;
+
+internal class FieldBase : FieldNode
+{
+    protected FieldBase(FieldNode node)
+        : base(node)
+    {
+    }
+
+    protected FieldBase(string value)
+        : base(value)
+    {
+    }
+
+    // Factory method that returns an object of this type if a markup entity can be parsed on the stream.
+    public static FieldBase Create(TextCursor cursor)
+    {
+        int num = cursor.GetPosition();
+        FieldNode node;
+        // Parsers are tried in this order and the first that succeeds wins, so input several could
+        // read goes to the earliest one.
+        if ((node = SimpleRecord.TryRead(cursor)) == null && (node = FieldCode2.TryParse(cursor)) == null && (node = TypedRecord.TryRead(cursor)) == null && (node = ClauseParser.TryParseClause(cursor)) == null && (node = NoteParser.TryParse(cursor)) == null && (node = ReferenceNode.Parse(cursor)) == null && (node = TagCommand.Parse(cursor)) == null && (node = FormulaField.Parse(cursor)) == null && (node = StyleParser.TryParse(cursor)) == null && (node = BookmarkParser.TryParse(cursor)) == null && (node = ChoiceSelector.TryReadSelector(cursor)) == null && (node = FunctionReference.Create(cursor)) == null)
+        {
+            // Rewinds only when every parser has failed.
+            cursor.SetPosition(num);
+            return null;
+        }
+        return new FieldBase(node);
+    }
+
+    public StyleValue ResolveFirst(EvalContext context)
+    {
+        // Assumes at least one child and that it is a FieldBase; otherwise the index or the cast
+        // throws.
+        return ((FieldBase)this.GetChildren()[0]).Resolve(context);
+    }
+
+    public virtual StyleValue Resolve(EvalContext context)
+    {
+        // Subclasses that do not override this resolve to auto.
+        return StyleValue.CreateAuto();
+    }
+}

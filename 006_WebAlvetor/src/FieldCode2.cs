@@ -1,0 +1,72 @@
+internal sealed class FieldCode2 : FieldBase
+{
+    private FieldCode2(string name) : base(name)
+    {
+    }
+
+    public static FieldCode2 TryParse(TextCursor cursor)
+    {
+        int start = cursor.GetPosition();
+        string name = FieldNode.MatchKeyword(cursor, new string[]
+        {
+            ResourceStrings.GetString(-1833392245), ResourceStrings.GetString(-1833392199), ResourceStrings.GetString(-1833392213),
+            ResourceStrings.GetString(-1833393062), ResourceStrings.GetString(-1833393083), ResourceStrings.GetString(-1833393033),
+            ResourceStrings.GetString(-1833393053)
+        });
+        if (name == null)
+        {
+            return null;
+        }
+        string detail = string.Empty;
+        FieldCode2 field = new FieldCode2(name);
+        if (field.GetValue() == ResourceStrings.GetString(-1833392245) && field.AddChild(SwitchParser.Parse(cursor)))
+        {
+            return field;
+        }
+        if (field.GetValue() == ResourceStrings.GetString(-1833392199) || field.GetValue() == ResourceStrings.GetString(-1833393033))
+        {
+            if (field.AddChild(AlternativeMatcher.Parse(cursor)))
+            {
+                return field;
+            }
+        }
+        if (field.GetValue() == ResourceStrings.GetString(-1833392213) || field.GetValue() == ResourceStrings.GetString(-1833393083))
+        {
+            if (field.AddChild(AlternativeMatcher.Parse(cursor)) && field.AddChild(AlternativeMatcher.Parse(cursor)))
+            {
+                return field;
+            }
+        }
+        if (field.GetValue() == ResourceStrings.GetString(-1833393062))
+        {
+            if (field.AddChild(SwitchParser.Parse(cursor)) && field.AddChild(AlternativeMatcher.Parse(cursor)) && field.AddChild(AlternativeMatcher.Parse(cursor)))
+            {
+                return field;
+            }
+            detail = field.GetChildren().Count == 0 ? ResourceStrings.GetString(-1833392933)
+                : field.GetChildren().Count == 1 ? ResourceStrings.GetString(-1833393098)
+                : ResourceStrings.GetString(-1833393135);
+        }
+        if (field.GetValue() == ResourceStrings.GetString(-1833393053))
+        {
+            return field;
+        }
+        cursor.PushCheckpoint(ResourceStrings.GetString(-1833392899) + field.GetValue().ToUpperInvariant() + ResourceStrings.GetString(-1833393002) + detail);
+        cursor.SetPosition(start);
+        return null;
+    }
+
+    public override StyleValue Resolve(EvalContext context)
+    {
+        string name = GetValue().ToUpperInvariant();
+        if (name == ResourceStrings.GetString(-1833392199))
+        {
+            return context.Evaluator.EvaluateSimple(context);
+        }
+        if (name == ResourceStrings.GetString(-1833393062))
+        {
+            return context.Evaluator.EvaluateWithArguments(context, GetChildren());
+        }
+        return context.Evaluator.EvaluateDefault(context);
+    }
+}

@@ -1,0 +1,19 @@
+using System.Collections.Generic;
+
+internal sealed class FilterChain
+{
+    public readonly List<NodeVisitorBase> filters = new List<NodeVisitorBase>();
+
+    /// <summary>
+    /// Runs every filter in list order on the same node, changing it in place, and returns that
+    /// node.
+    /// </summary>
+    public Node Apply(Node node)
+    {
+        foreach (NodeVisitorBase filter in filters)
+        {
+            filter.Apply(node);
+        }
+        return node;
+    }
+}

@@ -1,0 +1,34 @@
+using System;
+
+internal sealed class FunctionReference : FieldBase {
+	//--- Constructors ---
+	private FunctionReference(string name) : base(name) {}
+
+	//--- Methods ---
+	public static FunctionReference Create(TextCursor cursor) {
+		int position = cursor.GetPosition();
+		string name = FieldNode.ReadLetters(cursor);
+		if (name == null) {
+			cursor.SetPosition(position);
+			return null;
+		}
+		return new FunctionReference(name);
+	}
+	/// <summary>
+	/// Names are compared in upper case, so matching ignores case. Unknown names are resolved
+	/// through ahz with the name as originally written.
+	/// </summary>
+	public override StyleValue Invoke(EvalContext context) {
+		string name = GetValue().ToUpperInvariant();
+		if (name == ResourceStrings.GetString(-1833378306)) {
+			return context.crg.ahl.but(context);
+		}
+		if (name == ResourceStrings.GetString(-1833378337)) {
+			return context.crg.ahl.bus(context);
+		}
+		if (name == ResourceStrings.GetString(-1833378324)) {
+			return context.crg.ahl.buu(context);
+		}
+		return context.crg.ahz(GetValue());
+	}
+}

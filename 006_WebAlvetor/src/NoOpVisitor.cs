@@ -1,0 +1,10 @@
+internal sealed class NoOpVisitor : NodeVisitorBase
+{
+    public NoOpVisitor()
+    {
+    }
+
+    public void Visit(Node node)
+    {
+    }
+}

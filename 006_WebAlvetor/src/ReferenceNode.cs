@@ -1,0 +1,44 @@
+using System;
+using System.Text;
+using ArrayOfstring = string[];
+using ArrayOfint = int[];
+
+sealed class ReferenceNode : FieldBase
+{
+	private ReferenceNode(string text) : base(text)
+	{
+	}
+
+	public static ReferenceNode Parse(TextCursor rs)
+	{
+		int startpos = rs.GetPosition();
+		// SIND, STRINGEQUAL, EXACT and BOPERAND stand alone. The other keywords need an
+		// alternative operand after them.
+		string n = FieldNode.bao(rs, new string[] { "SIND", ResourceStrings.GetString(-1833393987), "STRINGEQUAL", ResourceStrings.GetString(-1833394001), "EXACT", "BOPERAND", ResourceStrings.GetString(-1833393846) });
+		if (n == null) return null;
+		ReferenceNode sub = new ReferenceNode(n);
+		if (sub.GetValue() == "SIND" || sub.GetValue() == "STRINGEQUAL" || sub.GetValue() == "EXACT" || sub.GetValue() == "BOPERAND")
+		{
+			return sub;
+		}
+		else
+		{
+			if (sub.AddChild(AlternativeMatcher.Parse(rs))) return sub;
+			// The message is recorded before the cursor is restored, and null then lets other
+			// parsers try.
+			rs.PushCheckpoint("Evaluate expression " + sub.GetValue().ToUpperInvariant() + " is not allowed. Please find correct instructions in the documentation. ");
+			rs.SetPosition(startpos);
+			return null;
+		}
+	}
+
+	public override StyleValue Evaluate(EvalContext a)
+	{
+		// The keyword is compared case-insensitively. Only BOPERAND takes this branch.
+		if (GetValue().ToUpperInvariant() == "BOPERAND")
+		{
+			return a.styleSheet.aih(a);
+		}
+		return a.styleSheet.ahz(a);
+	}
+}

@@ -1,0 +1,47 @@
+internal sealed class SimpleRecord : FieldBase
+{
+    private SimpleRecord(string xml) : base(xml)
+    {
+    }
+
+    /// <summary>
+    /// Unlike the typed record reader, this one rewinds the cursor on a miss.
+    /// </summary>
+    public static SimpleRecord TryRead(TextCursor src)
+    {
+        var initPos = src.GetPosition();
+        var xml = FieldNode.bao(src, new[]
+        {
+            ResourceStrings.GetString(-1833391729),
+            ResourceStrings.GetString(-1833391682),
+            ResourceStrings.GetString(-1833391701),
+            ResourceStrings.GetString(-1833392552),
+            ResourceStrings.GetString(-1833392568),
+            ResourceStrings.GetString(-1833392519)
+        });
+        if (xml == null)
+        {
+            src.SetPosition(initPos);
+            return null;
+        }
+
+        return new SimpleRecord(xml);
+    }
+
+    /// <summary>
+    /// Only four of the six keywords have their own handler. The rest go to the default handler.
+    /// </summary>
+    public override StyleValue Render(EvalContext ctx)
+    {
+        string command = GetValue().ToUpperInvariant();
+        if (command == ResourceStrings.GetString(-1833391729))
+            return ctx.crg.aio(ctx);
+        if (command == ResourceStrings.GetString(-1833391682))
+            return ctx.crg.aiq(ctx);
+        if (command == ResourceStrings.GetString(-1833392568))
+            return ctx.crg.ain(ctx);
+        if (command == ResourceStrings.GetString(-1833392519))
+            return ctx.crg.aip(ctx);
+        return ctx.crg.ahz(ctx);
+    }
+}

@@ -1,0 +1,24 @@
+using System.Runtime.CompilerServices;
+
+internal sealed class StringToken : FieldNode
+{
+    /// <summary>
+    /// Returns null with the cursor restored when no quoted text can be read.
+    /// </summary>
+    public static StringToken TryReadFrom(TextCursor cursor)
+    {
+        int num = cursor.GetPosition();
+        string value = FieldNode.ReadQuoted(cursor);
+        if (value == null)
+        {
+            cursor.SetPosition(num);
+            return null;
+        }
+        return new StringToken(value);
+    }
+
+    private StringToken(string value)
+        : base(value)
+    {
+    }
+}

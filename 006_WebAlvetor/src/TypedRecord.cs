@@ -1,0 +1,50 @@
+internal sealed class TypedRecord : FieldBase
+{
+    private TypedRecord(string xml) : base(xml)
+    {
+    }
+
+    /// <summary>
+    /// Returns null without moving the cursor back when no keyword matches.
+    /// </summary>
+    public static TypedRecord TryRead(TextCursor source)
+    {
+        var initPos = source.GetPosition();
+        var xml = FieldNode.bao(source, new[]
+        {
+            ResourceStrings.GetString(-1833392974),
+            ResourceStrings.GetString(-1833392989),
+            ResourceStrings.GetString(-1833392460),
+            ResourceStrings.GetString(-1833392816),
+            ResourceStrings.GetString(-1833392831),
+            ResourceStrings.GetString(-1833392818),
+            ResourceStrings.GetString(-1833392179)
+        });
+        return xml == null
+                   ? null
+                   : new TypedRecord(xml);
+    }
+
+    /// <summary>
+    /// The comparison is case-insensitive because the value is upper-cased first. Four keywords
+    /// share one handler that receives the raw value. Any other value, including the seventh
+    /// keyword, falls through to the default handler.
+    /// </summary>
+    public override StyleValue Render(EvalContext ctx)
+    {
+        string command = GetValue().ToUpperInvariant();
+        if (command == ResourceStrings.GetString(-1833392974))
+            return ctx.crg.ais(ctx);
+        if (command == ResourceStrings.GetString(-1833392989))
+            return ctx.crg.air(ctx);
+        if (command == ResourceStrings.GetString(-1833392460))
+            return ctx.crg.aib(ctx, GetValue(), string.Empty);
+        if (command == ResourceStrings.GetString(-1833392816))
+            return ctx.crg.aib(ctx, GetValue(), string.Empty);
+        if (command == ResourceStrings.GetString(-1833392831))
+            return ctx.crg.aib(ctx, GetValue(), string.Empty);
+        if (command == ResourceStrings.GetString(-1833392818))
+            return ctx.crg.aib(ctx, GetValue(), string.Empty);
+        return ctx.crg.ahz(ctx);
+    }
+}

@@ -1,0 +1,222 @@
+namespace WebAlvetor.WordGlue4.Layout
+{
+    using System.Linq;
+    using System.Collections.Generic;
+    using System.Runtime.CompilerServices;
+
+    using WebAlvetor.WordGlue4.Rendering;
+
+    public sealed partial class ParagraphFrame : Frame
+    {
+        internal bool isContinued;
+        private TextRunFrame trailingTextRun;
+        public ParagraphFrame() { }
+
+        public override string Summary
+        {
+            get
+            {
+                return base.Summary + ResourceStrings.GetString(-1833384073) + DescribeSelf() + ResourceStrings.GetString(-1833349099);
+            }
+        }
+
+        /// <summary>
+        /// Returns the numbering definitions for levels 0 up to this paragraph's level. It gives
+        /// null when there is no numbering instance, or when no level at or below the requested one
+        /// is defined. Missing levels count down one at a time with a warning each.
+        /// </summary>
+        private List<LayoutState2>? GetNumberingLevels(DocumentModel document)
+        {
+            int?
+                numberingInstanceId = StyleStore.GetNullableInt(StyleProperty.NumberingInstanceId);
+            if (numberingInstanceId == null || numberingInstanceId == 0)
+            {
+                return null;
+            }
+            int?
+                numberingLevelPrediction = StyleStore.GetNullableInt(StyleProperty.NumberingLevel);
+            int
+                level = numberingLevelPrediction ?? default;
+            while (level >= 0)
+            {
+                DigitConverter.IntPair<int, int>
+                    aral = new DigitConverter.IntPair<int, int>(numberingInstanceId.Value, level);
+                if (document.NumberingDefinitions.ContainsKey(aral)) { break; }
+                --level;
+                Logs.Warning?.Report(ResourceStrings.GetString(-1833371092));
+            }
+            if (level < 0)
+            {
+                return null;
+            }
+            List<LayoutState2>
+                output = new List<LayoutState2>();
+            for (int i = 0; i < level; i++)
+            {
+                DigitConverter.IntPair<int, int>
+                    njaral = new DigitConverter.IntPair<int, int>(numberingInstanceId.Value, i);
+                // Lower levels may be undefined and are then added as default entries.
+                output.Add(document.NumberingDefinitions.GetValueOrDefault(njaral));
+            }
+            DigitConverter.IntPair<int, int>
+                abstractNumberingAndLevel = new DigitConverter.IntPair<int, int>(numberingInstanceId.Value, level);
+            output.Add(document.NumberingDefinitions[abstractNumberingAndLevel]);
+            return output;
+        }
+
+        internal bool HasTrailingNumbering(DocumentModel document)
+        {
+            List<LayoutState2>?
+                levelTextsNonEmpty = GetNumberingLevels(document);
+
+            // True only when the deepest level's startIndex is above zero.
+            return levelTextsNonEmpty != null && levelTextsNonEmpty.Count > 0 && levelTextsNonEmpty.Last().startIndex > 0;
+        }
+
+        private bool ContextualAndEqualStyle(ParagraphFrame? other)
+        {
+            return other != null
+                && StyleStore.ResolveFlag<ParagraphAttr>(StyleProperty.ParagraphAttrs, ParagraphAttr.ContextualSpacing)
+                && other.StyleStore.GetEffectiveStyleName() == StyleStore.GetEffectiveStyleName();
+        }
+
+        private bool ApplyContextualSpacing()
+        {
+            return IsMultiChild() && !ShouldIgnore();
+        }
+
+        internal double GetSpaceBefore(ReflowState state)
+        {
+            bool
+                autospacingBefore = false;
+            StyleStore.TryGetBoolean(StyleProperty.AutospacingBefore, ref autospacingBefore);
+            if (autospacingBefore)
+            {
+                return this.GetAutospacingValue(true, state);
+            }
+            return StyleStore.GetDoubleValue(StyleProperty.SpaceBefore);
+        }
+
+        internal double GetIndentLeft(int mirrorable)
+        {
+            StyleProperty
+                fieldPotentialMirrored = StyleProperty.ParagraphIndentationLeft;
+            // With mirrored indents on and flipping not disabled, odd mirrorable values swap left
+            // and right indents, e.g. 3 takes the right indent.
+            if (mirrorable % 2 == 1 && StyleStore.ResolveFlag<ParagraphAttr>(StyleProperty.ParagraphAttrs, ParagraphAttr.MirrorIndents))
+            {
+                if ((StyleStore.GetNullableInt(StyleProperty.DoNotFlipMirrorIndents) ?? 0) == 0)
+                {
+                    fieldPotentialMirrored = StyleProperty.ParagraphIndentationRight;
+                }
+            }
+            return StyleStore.GetDoubleValue(fieldPotentialMirrored);
+        }
+
+        internal double GetIndentRight(int mirrorable)
+        {
+            StyleProperty
+                fieldPotentialMirrored = StyleProperty.ParagraphIndentationRight;
+            if (mirrorable % 2 == 1 && StyleStore.ResolveFlag<ParagraphAttr>(StyleProperty.ParagraphAttrs, ParagraphAttr.MirrorIndents))
+            {
+                if ((StyleStore.GetNullableInt(StyleProperty.DoNotFlipMirrorIndents) ?? 0) == 0)
+                {
+                    fieldPotentialMirrored = StyleProperty.ParagraphIndentationLeft;
+                }
+            }
+            return StyleStore.GetDoubleValue(fieldPotentialMirrored);
+        }
+
+        internal bool IsStartOfChain()
+        {
+            return GetForwardContinuation() == null && GetFirstChild() != null;
+        }
+
+        public CascadingStyleStore? NumberingInfoParagraphStyle { get; set; }
+        public CascadingStyleStore? NumberingInfoRunStyle { get; set; }
+
+        private protected override ReflowResult __nd9aada940f9716c8bb13286a(ReflowState state, LinkedListNode<Frame> node)
+        {
+            state.Cursor.X = Bounds.X;
+            ParagraphFrame nextFrame = (ParagraphFrame)NewSelf();
+            nextFrame.trailingTextRun = trailingTextRun;
+            // A pending new-line break cuts the chain here and starts a new paragraph frame. A
+            // flow break is inserted first when space before applies and the paragraph mark is
+            // visible.
+            if (state.continuation.NewLineKind != default)
+            {
+                Frame.SeverContinuationChainBackwards(node.Value);
+                if (ShouldAddSpaceBefore(state) && this.ParagraphMarkIsVisible())
+                {
+                    Frame
+                        longBreak = ContinuationFrame.FlowBreakParagraph(subState => { subState.Cursor.Y += GetSpaceBefore(subState); return ReflowResult.Success(this); });
+                    node = node.Value.Parent.InsertChildBefore(node, longBreak);
+                }
+                return InsertReflow(nextFrame, node);
+            }
+            // The paragraph fits when the cursor is above the bottom minus the break tolerance.
+            if (state.Cursor.Y < state.Constraint.Bottom - state.pageMetrics.Options.GetBreakTolerance())
+            {
+                return ReflowResult.Success(this);
+            }
+            // Keep-lines-together with no partner frame retries the whole paragraph instead of
+            // splitting it.
+            if (StyleStore.ResolveFlag<PaginationFlags>(StyleProperty.ParagraphPagination, PaginationFlags.KeepLinesTogether) && !FrameUtil.ThereIsAnotherPartner(this))
+            {
+                return ReflowResult.Retry(this);
+            }
+            return ReflowInsertBefore(nextFrame, node);
+        }
+
+        private protected override void RenderSelf(IRenderingContext context, RenderContext reflowContext)
+        {
+            // The paragraph adds itself to the list for the current level. Only the frame that
+            // starts a multi-child group draws the shared border, and the list is emptied after
+            // rendering.
+            List<ParagraphFrame>
+                farthestExtent = reflowContext.paragraphsCurrentlyBelowOrAt.Peek();
+            farthestExtent.Add(this);
+            if (ShouldIgnore())
+            {
+                return;
+            }
+            if (farthestExtent.Count > 0 && IsMultiChild())
+            {
+                KeyValuePair<Frame, BorderSpec> pair = GetTheOneTheFarthestExtentStartWith(farthestExtent, reflowContext);
+                if (!reflowContext.Options.ClippingEnabled || !(pair.Key is BoxFrame))
+                {
+                    BorderRendering.DrawBoxes(context, pair.Value);
+                }
+                else
+                {
+                    // keep track of clipped outlines so we can draw them late.
+                    if (pair.Value.IsVisible())
+                    {
+                        reflowContext.GetPendingFrames().Add(pair);
+                    }
+                }
+            }
+            PrepareContextForAndDrawBackgroundAndBorder(context, reflowContext, farthestExtent);
+            foreach (ParagraphFrame paragraph in farthestExtent)
+            {
+                // Each paragraph's children render with their own fresh list, so nested paragraphs
+                // group separately.
+                reflowContext.paragraphsCurrentlyBelowOrAt.Push(new List<ParagraphFrame>());
+                paragraph.RenderChildren(context, reflowContext);
+                if (reflowContext.Options.DrawPilcrows)
+                {
+                    paragraph.DrawPilcrowHelper(context, reflowContext);
+                }
+                reflowContext.paragraphsCurrentlyBelowOrAt.Pop();
+            }
+            farthestExtent.Clear();
+        }
+
+        protected override Frame NewSelf()
+        {
+            ParagraphFrame result = new ParagraphFrame() { OriginalSelf = OriginalSelf != null ? OriginalSelf : this };
+            result.SetStyleLink(GetStyleLink());
+            return result;
+        }
+    }
+}
