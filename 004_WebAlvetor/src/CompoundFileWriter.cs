@@ -4,13 +4,13 @@ using System.Collections.Generic;
 /// Builds a compound-file header in memory; sector locations are collected with AddSector before
 /// WriteHeader is called.
 /// </summary>
-internal sealed class CompoundFileWriter : CompoundFileBase
+internal sealed class CompoundFileHeaderWriter : CompoundFileBase
 {
     private int difatCount;
     private DirectoryNode directory;
     private List<byte> difatBytes = new List<byte>();
 
-    internal CompoundFileWriter(DirectoryNode directory)
+    internal CompoundFileHeaderWriter(DirectoryNode directory)
     {
         Output = new BinaryWriter(new System.IO.MemoryStream());
         Output.Bind(this);

@@ -4,6 +4,7 @@ using System.IO;
 using System.Threading;
 using WebAlvetor.WordGlue4.Layout;
 
+#if WG_DUPLICATE // FrameStyles: a copy of another part's class; the built copy stands elsewhere
 internal static class FrameStyles
 {
 	/// <summary>
@@ -335,6 +336,8 @@ internal static class FrameStyles
 		public static Actions.BidirectionalMap<SpacingValues, NamedFrame> PropertyKeyMap;
 	}
 }
+#endif
+#if WG_DUPLICATE // ImageResolver: a copy of another part's class; the built copy stands elsewhere
 internal sealed class ImageResolver : ContentSource
 {
 	private Archive.ArchiveEntry entry;
@@ -495,6 +498,8 @@ internal sealed class ImageResolver : ContentSource
 		}
 	}
 }
+#endif
+#if WG_DUPLICATE // TextUtilities: a copy of another part's class; the built copy stands elsewhere
 internal static class TextUtilities
 {
 	public static bool TryAppendHexDigit(char ch, ref int value)
@@ -550,6 +555,7 @@ internal static class TextUtilities
 		return list;
 	}
 }
+#endif
 internal sealed class ParsedFieldCode : ChainedHandler
 {
 	public override EvalResult ExecuteCore(ReflowContext queue)

@@ -14,6 +14,7 @@ internal enum TabAlignment
     Bar = 5,
 }
 
+#if WG_DUPLICATE // DocumentMarkup: a copy of another part's class; the built copy stands elsewhere
 internal enum DocumentMarkup
 {
     None = 0,
@@ -22,7 +23,9 @@ internal enum DocumentMarkup
     ReadOnly = 3,
     TrackedChanges = 4,
 }
+#endif
 
+#if WG_DUPLICATE // TextLayoutDirection: a copy of another part's class; the built copy stands elsewhere
 internal enum TextLayoutDirection
 {
     Left = 0,
@@ -40,6 +43,7 @@ internal enum TextLayoutDirection
     TopBottomRightLeft = 12,
     TopBottomRightLeftVertical = 13,
 }
+#endif
 
 internal enum SectionBreakType
 {
@@ -50,6 +54,7 @@ internal enum SectionBreakType
     NextColumn = 4,
 }
 
+#if WG_DUPLICATE // FrameRelativeTo: a copy of another part's class; the built copy stands elsewhere
 internal enum FrameRelativeTo
 {
     Character = 0,
@@ -68,13 +73,16 @@ internal enum FrameRelativeTo
     Page = 13,
     ParentFrame = 14,
 }
+#endif
 
+#if WG_DUPLICATE // LineSpacingRule: a copy of another part's class; the built copy stands elsewhere
 internal enum LineSpacingRule
 {
     Multiply = 0,
     Exact = 1,
     AtLeast = 2,
 }
+#endif
 
 /// <summary>
 /// Values are powers of two so they combine with bitwise OR.
@@ -312,6 +320,7 @@ internal enum HeaderFooterOptions
     DifferentHeaderFooterForEvenOddPages = 2,
 }
 
+#if WG_DUPLICATE // ParagraphFlags: a copy of another part's class; the built copy stands elsewhere
 /// <summary>
 /// Values start at 4, leaving bits 1 and 2 unused.
 /// </summary>
@@ -324,6 +333,7 @@ internal enum ParagraphFlags
     AutoSpacingBetweenLatinAndEastAsianText = 16,
     AutoSpacingBetweenNumberAndEastAsianText = 32,
 }
+#endif
 
 internal enum PageNumberRestart
 {
@@ -332,6 +342,7 @@ internal enum PageNumberRestart
     RestartEachSection = 2,
 }
 
+#if WG_DUPLICATE // HeightRule: a copy of another part's class; the built copy stands elsewhere
 /// <summary>
 /// Only two rules exist here; there is no automatic height value.
 /// </summary>
@@ -340,6 +351,7 @@ internal enum HeightRule
     AtLeast = 0,
     Exact = 1,
 }
+#endif
 
 internal enum ShapePositioning
 {
@@ -351,6 +363,7 @@ internal enum ShapePositioning
     AbsoluteY = 5,
 }
 
+#if WG_DUPLICATE // ParagraphAlignment: a copy of another part's class; the built copy stands elsewhere
 internal enum ParagraphAlignment
 {
     Left = 0,
@@ -359,6 +372,7 @@ internal enum ParagraphAlignment
     Justify = 3,
     Distribute = 4,
 }
+#endif
 
 internal enum FontCaps
 {
@@ -367,6 +381,7 @@ internal enum FontCaps
     SmallCaps = 2,
 }
 
+#if WG_DUPLICATE // BreakLevel: a copy of another part's class; the built copy stands elsewhere
 /// <summary>
 /// Levels are ordered so a larger value can be compared as a stronger break.
 /// </summary>
@@ -379,6 +394,7 @@ internal enum BreakLevel
     Section = 4,
     Page = 5,
 }
+#endif
 
 internal enum TextWrapping
 {
@@ -399,12 +415,14 @@ internal enum EmptyFlags
     None = 0,
 }
 
+#if WG_DUPLICATE // FootnoteNumbering: a copy of another part's class; the built copy stands elsewhere
 internal enum FootnoteNumbering
 {
     None = 0,
     Restart = 1,
     Continue = 2,
 }
+#endif
 
 /// <summary>
 /// Order runs from bottom to top, so numeric comparison gives stacking order.
@@ -439,12 +457,14 @@ internal enum UnderlineStyle
     WavyDouble = 17,
 }
 
+#if WG_DUPLICATE // TrailingCharacter: a copy of another part's class; the built copy stands elsewhere
 internal enum TrailingCharacter
 {
     Nothing = 0,
     Tab = 1,
     Space = 2,
 }
+#endif
 
 /// <summary>
 /// Flags combine, so a paragraph can keep with next and also keep its lines together.
@@ -459,6 +479,7 @@ internal enum ParagraphKeepFlags
     PageBreakBefore = 8,
 }
 
+#if WG_DUPLICATE // GridType: a copy of another part's class; the built copy stands elsewhere
 internal enum GridType
 {
     None = 0,
@@ -466,6 +487,7 @@ internal enum GridType
     LinesAndCharacters = 2,
     Characters = 3,
 }
+#endif
 
 internal enum HorizontalAlign
 {
@@ -481,6 +503,7 @@ internal enum ScriptPosition
     Subscript = 2,
 }
 
+#if WG_DUPLICATE // ListNumberFormat: a copy of another part's class; the built copy stands elsewhere
 internal enum ListNumberFormat
 {
     None = 0,
@@ -507,7 +530,9 @@ internal enum ListNumberFormat
     AiueoHalfWidth = 18,
     AiueoFullWidth = 19,
 }
+#endif
 
+#if WG_DUPLICATE // BorderSides: a copy of another part's class; the built copy stands elsewhere
 /// <summary>
 /// All is Left and Right together, yet the enum is not marked Flags.
 /// </summary>
@@ -518,6 +543,7 @@ internal enum BorderSides
     Right = 2,
     All = 3,
 }
+#endif
 
 [Flags]
 internal enum RowOptions

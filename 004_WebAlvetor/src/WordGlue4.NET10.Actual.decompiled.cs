@@ -14,6 +14,7 @@ using WebAlvetor.WordGlue4;
 using WebAlvetor.WordGlue4.Layout;
 using WebAlvetor.WordGlue4.Rendering;
 
+#if WG_DUPLICATE // PresetShapeType94: a copy of another part's class; the built copy stands elsewhere
 [OfficeShapeType(94)]
 internal sealed class PresetShapeType94 : ShapeType
 {
@@ -42,7 +43,9 @@ internal sealed class PresetShapeType94 : ShapeType
         Handles.Add(handle);
     }
 }
+#endif
 
+#if WG_DUPLICATE // PresetShapeType57: a copy of another part's class; the built copy stands elsewhere
 [OfficeShapeType(57)]
 internal sealed class PresetShapeType57 : ShapeType
 {
@@ -79,6 +82,7 @@ internal sealed class PresetShapeType57 : ShapeType
         Handles.Add(handle);
     }
 }
+#endif
 
 [OfficeShapeType(79)]
 internal sealed class PresetShapeType79 : ShapeType
@@ -118,6 +122,7 @@ internal sealed class PresetShapeType79 : ShapeType
     }
 }
 
+#if WG_DUPLICATE // StyleSwapScope: a copy of another part's class; the built copy stands elsewhere
 internal sealed class StyleSwapScope : IDisposable
 {
     private CascadingStyleStore store;
@@ -160,6 +165,7 @@ internal sealed class StyleSwapScope : IDisposable
         target.Parent = savedParent;
     }
 }
+#endif
 
 internal sealed class OffsetNode : ExtensionBase
 {
@@ -167,6 +173,7 @@ internal sealed class OffsetNode : ExtensionBase
     public double offsetY;
 }
 
+#if WG_DUPLICATE // NamedFrame: a copy of another part's class; the built copy stands elsewhere
 internal sealed partial class NamedFrame : Frame
 {
     public readonly string name;
@@ -298,7 +305,9 @@ internal sealed partial class NamedFrame : Frame
         }
     }
 }
+#endif
 
+#if WG_DUPLICATE // UriImageSource: a copy of another part's class; the built copy stands elsewhere
 internal sealed class UriImageSource : ContentSource
 {
     private readonly Uri uri;
@@ -318,6 +327,7 @@ internal sealed class UriImageSource : ContentSource
         return uri;
     }
 }
+#endif
 
 internal static class DefaultStyleRegistry
 {
@@ -346,6 +356,7 @@ internal static class DefaultStyleRegistry
     }
 }
 
+#if WG_DUPLICATE // PresetShapeType101: a copy of another part's class; the built copy stands elsewhere
 [OfficeShapeType(101)]
 internal sealed class PresetShapeType101 : ShapeType
 {
@@ -359,7 +370,9 @@ internal sealed class PresetShapeType101 : ShapeType
         TextboxRectangle = StringTable.Get(-1933043988);
     }
 }
+#endif
 
+#if WG_DUPLICATE // PresetShapeType73: a copy of another part's class; the built copy stands elsewhere
 [OfficeShapeType(73)]
 internal sealed class PresetShapeType73 : ShapeType
 {
@@ -373,7 +386,9 @@ internal sealed class PresetShapeType73 : ShapeType
         TextboxRectangle = StringTable.Get(-1932991043);
     }
 }
+#endif
 
+#if WG_DUPLICATE // PropertyAccessorWrapper: a copy of another part's class; the built copy stands elsewhere
 internal sealed class PropertyAccessorWrapper
 {
     private readonly object target;
@@ -473,7 +488,9 @@ internal sealed class PropertyAccessorWrapper
         return (double)sixthProperty.GetValue(target, null);
     }
 }
+#endif
 
+#if WG_DUPLICATE // DelegatingFrame: a copy of another part's class; the built copy stands elsewhere
 internal sealed partial class DelegatingFrame : Frame
 {
     private ReflowHandler handler;
@@ -550,7 +567,9 @@ internal sealed partial class DelegatingFrame : Frame
 
     internal delegate LayoutAction ReflowHandler(ReflowState state);
 }
+#endif
 
+#if WG_DUPLICATE // EmbeddedResources: a copy of another part's class; the built copy stands elsewhere
 [DebuggerNonUserCode]
 internal sealed class EmbeddedResources
 {
@@ -596,7 +615,9 @@ internal sealed class EmbeddedResources
         return data;
     }
 }
+#endif
 
+#if WG_DUPLICATE // PresetShapeType78: a copy of another part's class; the built copy stands elsewhere
 [OfficeShapeType(78)]
 internal sealed class PresetShapeType78 : ShapeType
 {
@@ -633,7 +654,9 @@ internal sealed class PresetShapeType78 : ShapeType
         Handles.Add(third);
     }
 }
+#endif
 
+#if WG_DUPLICATE // EmbeddedImage: a copy of another part's class; the built copy stands elsewhere
 internal sealed class EmbeddedImage : ContentSource
 {
     private Uri uri;
@@ -716,6 +739,7 @@ internal sealed class EmbeddedImage : ContentSource
         return builder.ToString();
     }
 }
+#endif
 
 internal sealed class ReflectedPathWrapper
 {
@@ -768,6 +792,7 @@ internal sealed class ReflectedPathWrapper
     }
 }
 
+#if WG_DUPLICATE // RetryCounter: a copy of another part's class; the built copy stands elsewhere
 internal sealed class RetryCounter : CounterBase
 {
     public int count;
@@ -781,7 +806,9 @@ internal sealed class RetryCounter : CounterBase
         return ++count > 3;
     }
 }
+#endif
 
+#if WG_DUPLICATE // PositionedItem: a copy of another part's class; the built copy stands elsewhere
 internal partial class PositionedItem
 {
     private Rect bounds;
@@ -850,6 +877,7 @@ internal partial class PositionedItem
         return GetAnchor();
     }
 }
+#endif
 
 internal sealed class RecordDescriptor : Expression
 {

@@ -210,6 +210,7 @@ internal sealed class StreamDirectoryEntry : BaseDirectoryEntry
     }
 }
 
+#if WG_DUPLICATE // TextRun: a copy of another part's class; the built copy stands elsewhere
 /// <summary>
 /// Text and values are shared arrays; start and length select this run's slice of both.
 /// </summary>
@@ -288,7 +289,9 @@ internal sealed class TextRun
         SetWidth(GetWidth() + (double)length * amount);
     }
 }
+#endif
 
+#if WG_DUPLICATE // TextboxShapeType: a copy of another part's class; the built copy stands elsewhere
 [OfficeShapeType(130u)]
 internal sealed class TextboxShapeType : BelnoNo.b2xtranslator.OfficeDrawing.Shapetypes.ShapeType
 {
@@ -301,7 +304,9 @@ internal sealed class TextboxShapeType : BelnoNo.b2xtranslator.OfficeDrawing.Sha
         base.TextboxRectangle = StringTable.dtg(-1932992939);
     }
 }
+#endif
 
+#if WG_DUPLICATE // ConcentricShapeType: a copy of another part's class; the built copy stands elsewhere
 [OfficeShapeType(135u)]
 internal sealed class ConcentricShapeType : BelnoNo.b2xtranslator.OfficeDrawing.Shapetypes.ShapeType
 {
@@ -314,7 +319,9 @@ internal sealed class ConcentricShapeType : BelnoNo.b2xtranslator.OfficeDrawing.
         base.TextboxRectangle = StringTable.dtg(-1932999185);
     }
 }
+#endif
 
+#if WG_DUPLICATE // FormulaShapeType: a copy of another part's class; the built copy stands elsewhere
 [OfficeShapeType(91u)]
 internal sealed class FormulaShapeType : BelnoNo.b2xtranslator.OfficeDrawing.Shapetypes.ShapeType
 {
@@ -345,7 +352,9 @@ internal sealed class FormulaShapeType : BelnoNo.b2xtranslator.OfficeDrawing.Sha
         base.Handles.Add(handle);
     }
 }
+#endif
 
+#if WG_DUPLICATE // ImageCropper: a copy of another part's class; the built copy stands elsewhere
 internal sealed class ImageCropper : IBlockVisitor
 {
     private double left;
@@ -383,6 +392,7 @@ internal sealed class ImageCropper : IBlockVisitor
         args.bzv(flag ? null : bitmap.Clone(source, bitmap.PixelFormat), args.bzs().csu());
     }
 }
+#endif
 
 internal sealed class FooterItem : PositionedItem
 {
@@ -429,6 +439,7 @@ internal sealed class FooterItem : PositionedItem
     }
 }
 
+#if WG_DUPLICATE // EvalResult: a copy of another part's class; the built copy stands elsewhere
 internal sealed class EvalResult
 {
     public ResultStatus kind;
@@ -582,7 +593,9 @@ internal sealed class EvalResult
         return EvalResult.CreateEmpty();
     }
 }
+#endif
 
+#if WG_DUPLICATE // DocumentLoader: a copy of another part's class; the built copy stands elsewhere
 internal sealed class DocumentLoader
 {
     private string warnings;
@@ -729,7 +742,9 @@ internal sealed class DocumentLoader
         }
     }
 }
+#endif
 
+#if WG_DUPLICATE // CharEscaper: a copy of another part's class; the built copy stands elsewhere
 internal static class CharEscaper
 {
     private static readonly uint[] escapedChars = new uint[]
@@ -764,7 +779,9 @@ internal static class CharEscaper
         return text;
     }
 }
+#endif
 
+#if WG_DUPLICATE // LayoutContext2: a copy of another part's class; the built copy stands elsewhere
 internal sealed class LayoutContext2 : IDisposable
 {
     public WrapLayer pageState;
@@ -800,3 +817,4 @@ internal sealed class LayoutContext2 : IDisposable
         layoutState.Dispose();
     }
 }
+#endif

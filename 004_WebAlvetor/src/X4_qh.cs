@@ -10,6 +10,7 @@ internal sealed class FrameBucket
     }
 }
 
+#if WG_DUPLICATE // ConcentricFillShapeType: a copy of another part's class; the built copy stands elsewhere
 /// <summary>
 /// Sets the preset geometry for shape type 21: path, formulas, adjustment value, connector sites,
 /// text box and a single handle with its x range.
@@ -48,3 +49,4 @@ internal sealed class ConcentricFillShapeType : BelnoNo.b2xtranslator.OfficeDraw
         this.Limo = StringTable.Get(-1933010897);
     }
 }
+#endif

@@ -8,6 +8,7 @@ using BelnoNo.b2xtranslator.OfficeDrawing.Shapetypes;
 using BelnoNo.b2xtranslator.StructuredStorage.Common;
 using WebAlvetor.WordGlue4.Layout;
 
+#if WG_DUPLICATE // ComplexShapeType: a copy of another part's class; the built copy stands elsewhere
 [OfficeShapeType(79u)]
 internal sealed class ComplexShapeType : BelnoNo.b2xtranslator.OfficeDrawing.Shapetypes.ShapeType
 {
@@ -45,6 +46,7 @@ internal sealed class ComplexShapeType : BelnoNo.b2xtranslator.OfficeDrawing.Sha
 		Handles.Add(handle3);
 	}
 }
+#endif
 internal sealed class TempFileManager
 {
 	private string filePath;
@@ -260,6 +262,7 @@ internal sealed class LayoutState2
 
 	public bool IsDirty;
 }
+#if WG_DUPLICATE // ConcentricShapeType3: a copy of another part's class; the built copy stands elsewhere
 [OfficeShapeType(187u)]
 internal sealed class ConcentricShapeType3 : BelnoNo.b2xtranslator.OfficeDrawing.Shapetypes.ShapeType
 {
@@ -283,6 +286,8 @@ internal sealed class ConcentricShapeType3 : BelnoNo.b2xtranslator.OfficeDrawing
 		Handles.Add(handle);
 	}
 }
+#endif
+#if WG_DUPLICATE // SectorChainReader2: a copy of another part's class; the built copy stands elsewhere
 internal abstract class SectorChainReader2
 {
 	protected CompoundFileHeaderReader sourceStream;
@@ -350,3 +355,4 @@ internal abstract class SectorChainReader2
 		return reader.ckx();
 	}
 }
+#endif

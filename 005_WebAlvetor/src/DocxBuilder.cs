@@ -216,6 +216,7 @@ internal sealed class Preset21ShapeType : ShapeType
     }
 }
 
+#if WG_DUPLICATE // CompoundFileHeaderReader: a copy of another part's class; the built copy stands elsewhere
 /// <summary>
 /// Reads the compound-file header fields in layout order.
 /// </summary>
@@ -262,6 +263,7 @@ internal sealed class CompoundFileHeaderReader : StorageHeader
         SetNumberOfDifatSectors(stream.clb());
     }
 }
+#endif
 
 [OfficeShapeType(80)]
 internal sealed class Preset80ShapeType : ShapeType
@@ -302,6 +304,7 @@ internal sealed class Preset80ShapeType : ShapeType
     }
 }
 
+#if WG_DUPLICATE // Preset83ShapeType: a copy of another part's class; the built copy stands elsewhere
 [OfficeShapeType(83)]
 internal sealed class Preset83ShapeType : ShapeType
 {
@@ -342,3 +345,4 @@ internal sealed class Preset83ShapeType : ShapeType
         Handles.Add(handle3);
     }
 }
+#endif

@@ -1,3 +1,4 @@
+#if WG_DUPLICATE // ContentFactory: a copy of another part's class; the built copy stands elsewhere
 internal static class ContentFactory {
 	public static PartSource FromUri(System.Uri uri) {
 		return new UriContentHandler(uri);
@@ -16,6 +17,8 @@ internal static class ContentFactory {
 		return new BitmapHandler(bmp, System.Drawing.Imaging.ImageFormat.Png);
 	}
 }
+#endif
+#if WG_DUPLICATE // TaggedStream: a copy of another part's class; the built copy stands elsewhere
 internal sealed class TaggedStream<T0> {
 	public T0 Tag;
 	public System.IO.Stream Stream;
@@ -24,6 +27,7 @@ internal sealed class TaggedStream<T0> {
 		Stream = second;
 	}
 }
+#endif
 internal sealed class TextContent : ContentBase {
 	private TextContent(string text) : base(text) {
 	}
@@ -54,6 +58,7 @@ internal sealed class TextContent : ContentBase {
 		return context.Content.RenderField(GetText());
 	}
 }
+#if WG_DUPLICATE // FrameXmlReader: a copy of another part's class; the built copy stands elsewhere
 internal static class FrameXmlReader {
 	private static void ReadPicture(WebAlvetor.WordGlue4.Layout.DrawingFrame obj, Element2 doc, System.Xml.XmlNode node) {
 		if (node == null) {
@@ -347,6 +352,8 @@ internal static class FrameXmlReader {
 		return result;
 	}
 }
+#endif
+#if WG_DUPLICATE // ReflectionProxy2: a copy of another part's class; the built copy stands elsewhere
 internal sealed class ReflectionProxy2 {
 	private readonly object target;
 	private readonly System.Type targetType;
@@ -675,6 +682,8 @@ internal sealed class ReflectionProxy2 {
 		return (int)countMethod.Invoke(target, new object[0]);
 	}
 }
+#endif
+#if WG_DUPLICATE // FrameWalker: a copy of another part's class; the built copy stands elsewhere
 internal static partial class FrameWalker {
 	/// <summary>
 	/// A table row is replaced by its parent table, so page breaking moves whole tables rather than
@@ -797,3 +806,4 @@ internal static partial class FrameWalker {
 		}
 	}
 }
+#endif

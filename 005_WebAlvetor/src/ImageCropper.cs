@@ -496,6 +496,7 @@ internal sealed class VectorPathWriter
 	}
 }
 
+#if WG_DUPLICATE // ConcentricFillShapeType2: a copy of another part's class; the built copy stands elsewhere
 [BelnoNo.b2xtranslator.OfficeDrawing.OfficeShapeType(15)]
 internal sealed class ConcentricFillShapeType2 : BelnoNo.b2xtranslator.OfficeDrawing.Shapetypes.ShapeType
 {
@@ -520,7 +521,9 @@ internal sealed class ConcentricFillShapeType2 : BelnoNo.b2xtranslator.OfficeDra
 		Handles.Add(x);
 	}
 }
+#endif
 
+#if WG_DUPLICATE // PropertyReader: a copy of another part's class; the built copy stands elsewhere
 // Reads the properties of a CustomRC object through reflection
 internal sealed class PropertyReader
 {
@@ -578,3 +581,4 @@ internal sealed class PropertyReader
 		return (int[])valuesProperty.GetValue(obj, null);
 	}
 }
+#endif

@@ -14,6 +14,7 @@ internal sealed class StringObject : TreeNode {
         return new StringObject(letters);
     }
 }
+#if WG_DUPLICATE // BoundedList: a copy of another part's class; the built copy stands elsewhere
 /// <summary>
 /// Keeps a logical length apart from the stored items. The backing list is created on first write
 /// and may be shorter than the length; unset slots read as default(T).
@@ -81,6 +82,8 @@ internal sealed class BoundedList<T> {
         return copy;
     }
 }
+#endif
+#if WG_DUPLICATE // MiterJoinedShapeType: a copy of another part's class; the built copy stands elsewhere
 /// <summary>
 /// The attribute registers this type under shape type 121. The path, connector and textbox strings
 /// come from the string table.
@@ -95,6 +98,7 @@ internal sealed class MiterJoinedShapeType : BelnoNo.b2xtranslator.OfficeDrawing
         this.TextboxRectangle = StringTable.Get(301827709);
     }
 }
+#endif
 
 internal static class TextBoundaryRules {
     /// <summary>
@@ -172,6 +176,7 @@ internal sealed class CsvProbe : TreeNode {
         return null;
     }
 }
+#if WG_DUPLICATE // PointD: a copy of another part's class; the built copy stands elsewhere
 internal struct PointD {
     public double X;
     public double Y;
@@ -181,6 +186,7 @@ internal struct PointD {
         return new System.Text.StringBuilder().Append(StringTable.Get(301762877)).Append(this.X).Append(StringTable.Get(301762672)).Append(StringTable.Get(301762865)).Append(this.Y).Append(StringTable.Get(301762859)).ToString();
     }
 }
+#endif
 internal sealed class XmlProbe : TreeNode {
     private XmlProbe() {
     }
@@ -200,6 +206,7 @@ internal sealed class XmlProbe : TreeNode {
         return null;
     }
 }
+#if WG_DUPLICATE // PathRenderingContext: a copy of another part's class; the built copy stands elsewhere
 /// <summary>
 /// Collects the geometry of every drawing call into one path. Brushes and pens are ignored, so the
 /// path holds outlines only.
@@ -257,6 +264,8 @@ internal sealed class PathRenderingContext : WebAlvetor.WordGlue4.Rendering.IRen
     public void FrameEnd(WebAlvetor.WordGlue4.Layout.Frame frame) {
     }
 }
+#endif
+#if WG_DUPLICATE // DashStyleSettings: a copy of another part's class; the built copy stands elsewhere
 /// <summary>
 /// The setters are private, so the settings are fixed after construction. The arrays are kept by
 /// reference, so later changes by the caller show through.
@@ -315,6 +324,7 @@ internal sealed class DashStyleSettings {
         this.isRelative = value;
     }
 }
+#endif
 /// <summary>
 /// Chooses metrics by character class, and widths scale with the font size.
 /// </summary>
@@ -763,6 +773,7 @@ internal static class FieldFormatter {
         return builder.ToString();
     }
 }
+#if WG_DUPLICATE // FormattingState: a copy of another part's class; the built copy stands elsewhere
 internal sealed class FormattingState {
     public TabStopKind style;
     public double size;
@@ -772,6 +783,8 @@ internal sealed class FormattingState {
     public FormattingState() {
     }
 }
+#endif
+#if WG_DUPLICATE // FilterChain: a copy of another part's class; the built copy stands elsewhere
 internal sealed class FilterChain {
     public readonly System.Collections.Generic.List<ImageFilter> visitors = new System.Collections.Generic.List<ImageFilter>();
     /// <summary>
@@ -784,6 +797,7 @@ internal sealed class FilterChain {
         return target;
     }
 }
+#endif
 internal sealed partial class SourceInfo {
     private SourceInfo.Location location;
     private string title;

@@ -7,6 +7,7 @@ using BelnoNo.b2xtranslator.StructuredStorage.Common;
 using WebAlvetor.WordGlue4;
 using WebAlvetor.WordGlue4.Layout;
 
+#if WG_DUPLICATE // FieldCode: a copy of another part's class; the built copy stands elsewhere
 internal sealed class FieldCode : ContentBase
 {
 	private FieldCode(string text) : base(text)
@@ -70,6 +71,7 @@ internal sealed class FieldCode : ContentBase
 		}
 	}
 }
+#endif
 
 internal sealed class FormulaEvaluator
 {
@@ -395,6 +397,7 @@ internal sealed class FormulaEvaluator
 	}
 }
 
+#if WG_DUPLICATE // StorageHeader: a copy of another part's class; the built copy stands elsewhere
 /// <summary>
 /// Header values of a compound file; each setter stores the value before validating it, so a failed
 /// set still leaves the rejected value in place.
@@ -591,6 +594,7 @@ internal abstract class StorageHeader
 		}
 	}
 }
+#endif
 
 internal static class StyleImporter
 {
@@ -897,6 +901,7 @@ internal static class StyleImporter
 	}
 }
 
+#if WG_DUPLICATE // PartSource: a copy of another part's class; the built copy stands elsewhere
 internal abstract class PartSource
 {
 	public FlipRotation Document;
@@ -911,6 +916,7 @@ internal abstract class PartSource
 
 	public abstract Uri GetBaseUri();
 }
+#endif
 
 internal sealed class ZipPackageReader : DocumentSource, IDisposable
 {

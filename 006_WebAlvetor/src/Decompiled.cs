@@ -461,6 +461,7 @@ internal sealed class TextBlock
         SetBrush(new Brush(color));
     }
 }
+#if WG_DUPLICATE // PageInfoReader: a copy of another part's class; the built copy stands elsewhere
 /// <summary>
 /// Reads properties by reflection from an object whose type name is checked. Any failure in the
 /// constructor, including a type mismatch, comes out as one wrapping exception.
@@ -522,6 +523,8 @@ internal sealed class PageInfoReader
         return (int[])valuesProperty.GetValue(instance, null);
     }
 }
+#endif
+#if WG_DUPLICATE // TextCursor: a copy of another part's class; the built copy stands elsewhere
 /// <summary>
 /// A position within a source string, with an optional stack of labelled checkpoints for debugging.
 /// </summary>
@@ -612,6 +615,7 @@ internal sealed class TextCursor
         checkpoints.Push(label.Trim() + ResourceStrings.GetString(-1833379117) + GetPosition());
     }
 }
+#endif
 internal struct Vector2
 {
     public double X;

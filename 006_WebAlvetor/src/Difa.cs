@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 
+#if WG_DUPLICATE // ShapeDefinition55: a copy of another part's class; the built copy stands elsewhere
 /// <summary>
 /// Each handle and formula string is read from the resource table, and the formulas keep their
 /// listed order.
@@ -33,6 +34,7 @@ internal sealed class ShapeDefinition55 : BelnoNo.b2xtranslator.OfficeDrawing.Sh
 		Handles.Add(a);
 	}
 }
+#endif
 
 internal sealed class SectorChainStream : SectorChain
 {
@@ -179,6 +181,7 @@ internal sealed class LayerInfo
 	}
 }
 
+#if WG_DUPLICATE // ShapeDefinition94: a copy of another part's class; the built copy stands elsewhere
 [OfficeShapeType(94)]
 internal sealed class ShapeDefinition94 : BelnoNo.b2xtranslator.OfficeDrawing.Shapetypes.ShapeType
 {
@@ -207,7 +210,9 @@ internal sealed class ShapeDefinition94 : BelnoNo.b2xtranslator.OfficeDrawing.Sh
 		Handles.Add(a);
 	}
 }
+#endif
 
+#if WG_DUPLICATE // ShadowEffect: a copy of another part's class; the built copy stands elsewhere
 internal sealed class ShadowEffect : NodeVisitorBase
 {
 	private double left;
@@ -256,7 +261,9 @@ internal sealed class ShadowEffect : NodeVisitorBase
 		cropPart.dls(isEmpty ? null : image.Clone(cropRect, image.PixelFormat), cropPart.dlo().fgp());
 	}
 }
+#endif
 
+#if WG_DUPLICATE // ShapeDefinition99: a copy of another part's class; the built copy stands elsewhere
 [OfficeShapeType(99)]
 internal sealed class ShapeDefinition99 : BelnoNo.b2xtranslator.OfficeDrawing.Shapetypes.ShapeType
 {
@@ -331,7 +338,9 @@ internal sealed class ShapeDefinition99 : BelnoNo.b2xtranslator.OfficeDrawing.Sh
 		Handles.Add(b);
 	}
 }
+#endif
 
+#if WG_DUPLICATE // NativeZipWriter: a copy of another part's class; the built copy stands elsewhere
 internal sealed class NativeZipWriter : ZipWriter
 {
 	private IntPtr zipHandle;
@@ -537,7 +546,9 @@ internal sealed class NativeZipWriter : ZipWriter
 		get { return false; }
 	}
 }
+#endif
 
+#if WG_DUPLICATE // CharClassifier: a copy of another part's class; the built copy stands elsewhere
 internal static class CharClassifier
 {
 	/// <summary>
@@ -572,6 +583,7 @@ internal static class CharClassifier
 			   || (0x00A6 == aLatinByte));
 	}
 }
+#endif
 
 internal sealed class NamedStringRecord : FieldNode
 {

@@ -69,6 +69,7 @@ internal sealed class FormulaHandleShape : ShapeType
     }
 }
 
+#if WG_DUPLICATE // ConcentricPathShape: a copy of another part's class; the built copy stands elsewhere
 [OfficeShapeType(126)]
 internal sealed class ConcentricPathShape : ShapeType
 {
@@ -81,7 +82,9 @@ internal sealed class ConcentricPathShape : ShapeType
         this.TextboxRectangle = @"5400,5400,16200,16200";
     }
 }
+#endif
 
+#if WG_DUPLICATE // ConcentricConnectorShape: a copy of another part's class; the built copy stands elsewhere
 [OfficeShapeType(125)]
 internal sealed class ConcentricConnectorShape : ShapeType
 {
@@ -94,3 +97,4 @@ internal sealed class ConcentricConnectorShape : ShapeType
         this.TextboxRectangle = @"5400,5400,16200,16200";
     }
 }
+#endif

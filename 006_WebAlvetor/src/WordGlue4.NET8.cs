@@ -130,6 +130,7 @@ internal sealed class ResourceLoader
 	}
 }
 
+#if WG_DUPLICATE // PackagePartLoader: a copy of another part's class; the built copy stands elsewhere
 internal sealed class PackagePartLoader
 {
 	private PackagePartLoader()
@@ -248,6 +249,7 @@ internal sealed class PackagePartLoader
 	public readonly ContentPackage Package;
 	public readonly Uri BaseUri;
 }
+#endif
 
 internal sealed class FieldMatcher : FieldNode
 {
@@ -278,6 +280,7 @@ internal sealed class FieldMatcher : FieldNode
 	}
 }
 
+#if WG_DUPLICATE // FrameFilters: a copy of another part's class; the built copy stands elsewhere
 internal static class FrameFilters
 {
     [Serializable]
@@ -295,6 +298,7 @@ internal static class FrameFilters
         }
     }
 }
+#endif
 
 /// <summary>
 /// Holds the floating frames that text must flow around. While bypassed, every query behaves as if

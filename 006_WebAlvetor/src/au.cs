@@ -37,6 +37,7 @@ internal static class TempFileRegistry {
 	}
 }
 
+#if WG_DUPLICATE // TimingCollector: a copy of another part's class; the built copy stands elsewhere
 internal sealed class TimingCollector<T0> {
 	//--- Fields ---
 	private System.Collections.Generic.Dictionary<T0, TimingEntry<T0>> timers = new System.Collections.Generic.Dictionary<T0, TimingEntry<T0>>();
@@ -153,3 +154,4 @@ internal sealed class TimingCollector<T0> {
 		}
 	}
 }
+#endif

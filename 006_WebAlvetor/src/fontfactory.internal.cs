@@ -1,3 +1,4 @@
+#if WG_DUPLICATE // FontSubsetter: a copy of another part's class; the built copy stands elsewhere
 internal sealed class FontSubsetter {
     // The .NET typeface (font family + style + weight + stretch)
     private System.Windows.Media.Typeface m_type;
@@ -361,6 +362,7 @@ internal sealed class FontSubsetter {
         return pdf;
     }
 }
+#endif
 
 /// <summary>
 /// Line metrics: ascent, descent and leading.

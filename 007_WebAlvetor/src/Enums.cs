@@ -10,12 +10,14 @@ internal enum WhitespaceKind
     Space = 2,
 }
 
+#if WG_DUPLICATE // VerticalAlign2: a copy of another part's class; the built copy stands elsewhere
 internal enum VerticalAlign2
 {
     Top = 0,
     Center = 1,
     Bottom = 2,
 }
+#endif
 
 internal enum LineSpacingRule
 {
@@ -46,6 +48,7 @@ internal enum PositionReference
     ParentFrame = 14,
 }
 
+#if WG_DUPLICATE // RowFlags: a copy of another part's class; the built copy stands elsewhere
 /// <summary>
 /// RowFlags values are bits and may be combined.
 /// </summary>
@@ -56,6 +59,7 @@ internal enum RowFlags
     CantSplit = 1,
     RepeatAsHeader = 2,
 }
+#endif
 
 [Flags]
 internal enum ReservedFlags
@@ -78,6 +82,7 @@ internal enum BorderSides
     All = 3,
 }
 
+#if WG_DUPLICATE // PositioningMode: a copy of another part's class; the built copy stands elsewhere
 internal enum PositioningMode
 {
     /// <summary>
@@ -90,6 +95,7 @@ internal enum PositioningMode
     AbsoluteX = 4,
     AbsoluteY = 5,
 }
+#endif
 
 internal enum BorderPattern
 {
@@ -109,12 +115,14 @@ internal enum BorderPattern
     TopBottomRightLeftVertical = 13,
 }
 
+#if WG_DUPLICATE // TextAlignment: a copy of another part's class; the built copy stands elsewhere
 internal enum TextAlignment
 {
     Left = 0,
     Center = 1,
     Right = 2,
 }
+#endif
 
 internal enum NumberFormat
 {
@@ -140,6 +148,7 @@ internal enum NumberFormat
     AiueoFullWidth = 19,
 }
 
+#if WG_DUPLICATE // BorderStyle: a copy of another part's class; the built copy stands elsewhere
 internal enum BorderStyle
 {
     None = 0,
@@ -171,13 +180,16 @@ internal enum BorderStyle
     Thin = 26,
     Hair = 27,
 }
+#endif
 
+#if WG_DUPLICATE // PageNumberRestart: a copy of another part's class; the built copy stands elsewhere
 internal enum PageNumberRestart
 {
     Continuous = 0,
     RestartEachPage = 1,
     RestartEachSection = 2,
 }
+#endif
 
 /// <summary>
 /// Values rise from Line to Page, so numeric order can be used to compare scopes.
@@ -192,13 +204,16 @@ internal enum LayoutScope
     Page = 5,
 }
 
+#if WG_DUPLICATE // CapitalizationStyle: a copy of another part's class; the built copy stands elsewhere
 internal enum CapitalizationStyle
 {
     Normal = 0,
     Caps = 1,
     SmallCaps = 2,
 }
+#endif
 
+#if WG_DUPLICATE // FrameSizingFlags: a copy of another part's class; the built copy stands elsewhere
 /// <summary>
 /// Sizing flags are bits and may be combined; each value is a distinct power of two.
 /// </summary>
@@ -211,7 +226,9 @@ internal enum FrameSizingFlags
     DoNotIsolateFloatingSpace = 4,
     FitToText = 8,
 }
+#endif
 
+#if WG_DUPLICATE // TabAlignment: a copy of another part's class; the built copy stands elsewhere
 internal enum TabAlignment
 {
     Left = 0,
@@ -221,7 +238,9 @@ internal enum TabAlignment
     Clear = 4,
     Bar = 5,
 }
+#endif
 
+#if WG_DUPLICATE // ObjectLayer: a copy of another part's class; the built copy stands elsewhere
 /// <summary>
 /// Values rise from back to front, so a larger layer draws above a smaller one.
 /// </summary>
@@ -232,7 +251,9 @@ internal enum ObjectLayer
     Text = 2,
     AboveText = 3,
 }
+#endif
 
+#if WG_DUPLICATE // HeaderFooterOptions: a copy of another part's class; the built copy stands elsewhere
 /// <summary>
 /// Header and footer options are bits; a section may have both.
 /// </summary>
@@ -243,6 +264,7 @@ internal enum HeaderFooterOptions
     DifferentHeaderFooterOnFirstPage = 1,
     DifferentHeaderFooterForEvenOddPages = 2,
 }
+#endif
 
 internal enum NumberingContinuation
 {
@@ -251,6 +273,7 @@ internal enum NumberingContinuation
     Continue = 2,
 }
 
+#if WG_DUPLICATE // SectionBreakType: a copy of another part's class; the built copy stands elsewhere
 internal enum SectionBreakType
 {
     NextPage = 0,
@@ -259,6 +282,7 @@ internal enum SectionBreakType
     Continuous = 3,
     NextColumn = 4,
 }
+#endif
 
 internal enum DocumentGridType
 {
@@ -268,6 +292,7 @@ internal enum DocumentGridType
     Characters = 3,
 }
 
+#if WG_DUPLICATE // UnderlineStyle: a copy of another part's class; the built copy stands elsewhere
 internal enum UnderlineStyle
 {
     None = 0,
@@ -289,13 +314,16 @@ internal enum UnderlineStyle
     WavyHeavy = 16,
     WavyDouble = 17,
 }
+#endif
 
+#if WG_DUPLICATE // VerticalPosition: a copy of another part's class; the built copy stands elsewhere
 internal enum VerticalPosition
 {
     Normal = 0,
     Superscript = 1,
     Subscript = 2,
 }
+#endif
 
 /// <summary>
 /// Distinct from LineSpacingRule: here AtLeast is 0 and there is no Multiply, so the two enums
@@ -321,6 +349,7 @@ internal enum ParagraphFlags
     AutoSpacingBetweenNumberAndEastAsianText = 32,
 }
 
+#if WG_DUPLICATE // PropertyId: a copy of another part's class; the built copy stands elsewhere
 /// <summary>
 /// Property identifiers are contiguous from None to Max, so Max can size a table indexed by
 /// PropertyId; new ids belong before Max and Max must rise with them.
@@ -500,6 +529,7 @@ internal enum PropertyId
     /// </summary>
     Max = 168,
 }
+#endif
 
 internal enum ParagraphJustification
 {
@@ -519,6 +549,7 @@ internal enum ProtectionType
     TrackedChanges = 4,
 }
 
+#if WG_DUPLICATE // ParagraphControls: a copy of another part's class; the built copy stands elsewhere
 /// <summary>
 /// Paragraph controls are bits and may be combined.
 /// </summary>
@@ -531,7 +562,9 @@ internal enum ParagraphControls
     KeepLinesTogether = 4,
     PageBreakBefore = 8,
 }
+#endif
 
+#if WG_DUPLICATE // WrapMode: a copy of another part's class; the built copy stands elsewhere
 internal enum WrapMode
 {
     Around = 0,
@@ -541,3 +574,4 @@ internal enum WrapMode
     Through = 4,
     Tight = 5,
 }
+#endif

@@ -12,6 +12,7 @@ internal interface ICursor
     void Reset();
 }
 
+#if WG_DUPLICATE // IReleasable: a copy of another part's class; the built copy stands elsewhere
 /// <summary>
 /// Release lets an enumerator free what it holds when iteration is finished.
 /// </summary>
@@ -19,7 +20,9 @@ internal interface IReleasable
 {
     void Release();
 }
+#endif
 
+#if WG_DUPLICATE // IElementEnumerator: a copy of another part's class; the built copy stands elsewhere
 internal interface IElementEnumerator<T> : ICursor, IReleasable
 {
     /// <summary>
@@ -27,17 +30,21 @@ internal interface IElementEnumerator<T> : ICursor, IReleasable
     /// </summary>
     new T Current { get; }
 }
+#endif
 
 internal interface IEnumerableProvider
 {
     ICursor GetCursor();
 }
 
+#if WG_DUPLICATE // ITypedEnumerable: a copy of another part's class; the built copy stands elsewhere
 internal interface ITypedEnumerable<T> : IEnumerableProvider
 {
     IElementEnumerator<T> GetEnumerator();
 }
+#endif
 
+#if WG_DUPLICATE // IGlyphMetrics: a copy of another part's class; the built copy stands elsewhere
 internal interface IGlyphMetrics
 {
     double GetCharWidth(char c);
@@ -46,12 +53,14 @@ internal interface IGlyphMetrics
     double GetLineGap();
     double GetLineHeight();
 }
+#endif
 
 internal interface IStyleApplicable
 {
     void Accept(iu visitor);
 }
 
+#if WG_DUPLICATE // IResourceResolver: a copy of another part's class; the built copy stands elsewhere
 internal interface IResourceResolver
 {
     Stream OpenStream(Uri uri);
@@ -59,3 +68,4 @@ internal interface IResourceResolver
     IEnumerable<es.ev> GetEntries();
     IEnumerable<es.ev> GetEntries(Uri uri);
 }
+#endif

@@ -7,6 +7,7 @@ using BelnoNo.b2xtranslator.OfficeDrawing.Shapetypes;
 using WebAlvetor.WordGlue4.Layout;
 using WebAlvetor.WordGlue4.Rendering;
 
+#if WG_DUPLICATE // NumberingFormatter: a copy of another part's class; the built copy stands elsewhere
 /// <summary>
 /// Formats list and field numbers in the style picked by NumberFormat. It keeps no per-instance
 /// state, so one instance can be reused for any number of calls.
@@ -436,6 +437,7 @@ internal sealed class NumberingFormatter
         return value2.ToString();
     }
 }
+#endif
 /// <summary>
 /// Maps document attribute keywords to layout enum values, with one table per enum type. Keywords
 /// match without regard to case. Several keywords may map to the same value, but a keyword may be
@@ -720,6 +722,7 @@ internal static class EnumNameMap
         return false;
     }
 }
+#if WG_DUPLICATE // ConcentricFillShapeType: a copy of another part's class; the built copy stands elsewhere
 /// <summary>
 /// The attribute ties this class to drawing shape type 59. The formulas are added in a fixed order
 /// because path, handle and textbox strings refer to formulas by their position in the list, so
@@ -760,6 +763,8 @@ internal sealed class ConcentricFillShapeType : ShapeType
         base.Handles.Add(handle);
     }
 }
+#endif
+#if WG_DUPLICATE // FontEqualityComparer: a copy of another part's class; the built copy stands elsewhere
 /// <summary>
 /// Two fonts are equal when name, italic, bold and style all match. Name is compared with ordinal,
 /// case-sensitive string equality. Two nulls are equal, and null never equals a non-null font.
@@ -790,6 +795,8 @@ internal sealed class FontEqualityComparer : IEqualityComparer<Font>
         return (((31 * 23 + obj.Name.GetHashCode()) * 23 + obj.Italic.GetHashCode()) * 23 + obj.Bold.GetHashCode()) * 23 + obj.Style.GetHashCode();
     }
 }
+#endif
+#if WG_DUPLICATE // NameCollections: a copy of another part's class; the built copy stands elsewhere
 internal sealed class NameCollections
 {
     public List<string> Names = new List<string>();
@@ -822,6 +829,7 @@ internal sealed class NameCollections
         Comments = original.Comments;
     }
 }
+#endif
 internal sealed class TableLayoutState
 {
     public List<double> ColumnWidths;

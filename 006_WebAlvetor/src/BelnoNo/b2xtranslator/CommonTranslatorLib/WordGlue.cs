@@ -139,6 +139,7 @@ internal sealed class FieldParser : FieldNode
 // warnings - each message is reported a limited number of times
 // ----------------------------------------------------------------------------
 
+#if WG_DUPLICATE // Assertions: a copy of another part's class; the built copy stands elsewhere
 internal static class Assertions
 {
     private static bool enabled = true;
@@ -189,10 +190,12 @@ internal static class Assertions
         return count + 1;
     }
 }
+#endif
 
 // constants which control mutex access to resources
 // ----------------------------------------------------------------------------
 
+#if WG_DUPLICATE // PlatformKeys: a copy of another part's class; the built copy stands elsewhere
 internal static class PlatformKeys
 {
     public static readonly bool IsDefaultPlatform = PlatformInfo.GetPlatform() == HostPlatform.Windows;
@@ -200,7 +203,9 @@ internal static class PlatformKeys
     public static readonly string SecondaryPrefix = IsDefaultPlatform ? ResourceStrings.GetString(-1833391428) : ResourceStrings.GetString(-1833391438);
     public static readonly string CombinedName = string.Concat(PrimaryPrefix, SecondaryPrefix);
 }
+#endif
 
+#if WG_DUPLICATE // ParagraphBreak: a copy of another part's class; the built copy stands elsewhere
 internal sealed class ParagraphBreak : NodeVisitorBase
 {
     public ParagraphBreak()
@@ -243,7 +248,9 @@ internal sealed class ParagraphBreak : NodeVisitorBase
         node.Images.Add(new ImageBounds(merged, bounds));
     }
 }
+#endif
 
+#if WG_DUPLICATE // BitmapSourceConverter: a copy of another part's class; the built copy stands elsewhere
 internal static partial class BitmapSourceConverter
 {
     public static System.Windows.Media.Imaging.BitmapSource ToBitmapSource(Bitmap bitmap)
@@ -301,6 +308,7 @@ internal static partial class BitmapSourceConverter
         }
     }
 }
+#endif
 
 internal sealed class BlurEffect : MetricsBase
 {
@@ -763,6 +771,7 @@ internal sealed class PathRecorder : WebAlvetor.WordGlue4.Rendering.IRenderingCo
 // writes a native library to disk and loads it
 // ----------------------------------------------------------------------------
 
+#if WG_DUPLICATE // FileInstaller: a copy of another part's class; the built copy stands elsewhere
 internal static class FileInstaller
 {
     private static bool BytesEqual(byte[] first, byte[] second)
@@ -801,6 +810,7 @@ internal static class FileInstaller
         }
     }
 }
+#endif
 
 namespace BelnoNo.b2xtranslator.CommonTranslatorLib
 {
