@@ -2,7 +2,7 @@
 """Recomputes pending.props: the files of the chosen copies that don't compile yet, so the build holds every file
 that does. Drops the files with errors, and then those that fail for want of them, until the rest compiles.
 Run from Library/: python3 pending.py  (the whole chosen set: WholeSet=true ../../shared/tools/alldiag/run WordGlue4.csproj)"""
-import os, re, subprocess
+import fcntl, os, re, subprocess
 here = os.path.dirname(os.path.abspath(__file__))
 tool = os.path.join(here, "..", "..", "shared", "tools", "alldiag", "run")
 
@@ -13,6 +13,8 @@ def write(files):
                  "       what they wait for). WholeSet=true builds them too. -->\n"
                  f"  <ItemGroup Condition=\"'$(WholeSet)' != 'true'\">\n{items}  </ItemGroup>\n</Project>\n")
 
+lock = open(os.path.join("/tmp", "wordglue-pending.lock"), "w")
+fcntl.flock(lock, fcntl.LOCK_EX)  # one run at a time
 pending = set()
 while True:
     write(pending)

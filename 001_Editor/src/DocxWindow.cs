@@ -250,13 +250,13 @@ namespace Editor
             _doc.SaveAs(path);
             // Re-points the document at the new file and keeps the same entry, so the editor text
             // still matches the current entry.
-            _doc.SetFile(path, _doc.Entry);
+            this.SetFile(path, _doc.Entry, 0);
         }
 
         private void exitToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            if (this.CloseDoc())
-                this.Close();
+            // FormClosing gives the user the chance to save.
+            this.Close();
         }
         #endregion
 
@@ -373,7 +373,11 @@ namespace Editor
             var temp = new TempFile(".docx");
             _doc.Commit(textBox1.Text);
             _doc.SaveAs(temp.Path);
-            Process.Start(temp.Path);
+            // Mono's Process.Start runs only programs, so on Linux the file goes to the desktop's opener.
+            if (Environment.OSVersion.Platform == PlatformID.Unix)
+                Process.Start("xdg-open", "\"" + temp.Path + "\"");
+            else
+                Process.Start(temp.Path);
 
             // Keep the file around until we close
             _bin.Add(temp);
@@ -385,6 +389,8 @@ namespace Editor
         {
             if (disposing && components != null)
                 components.Dispose();
+            if (disposing)
+                _bin.ForEach(b => b.Dispose());
 
             base.Dispose(disposing);
         }
@@ -416,6 +422,7 @@ namespace Editor
             this.textBox1.AcceptsReturn = true;
             this.textBox1.AcceptsTab = true;
             this.textBox1.AllowDrop = true;
+            this.textBox1.Enabled = false;
             this.textBox1.Dock = DockStyle.Fill;
             this.textBox1.Font = new Font("Courier New", 8F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
             this.textBox1.HideSelection = false;

@@ -58,6 +58,8 @@ namespace Editor
 			if (txt.Substring(sel.Item1, sel.Item2).Equals(search, comp))
 			{
 				txt = txt.Substring(0, sel.Item1) + replace + txt.Substring(sel.Item1 + sel.Item2);
+				// The search goes on after the replacement.
+				sel = new Tuple<int, int>(sel.Item1, replace.Length);
 			}
 			return SearchUtilities.Find(txt, sel.Item1 + sel.Item2, search, matchWord, matchCase, wrapAround);
 		}
@@ -75,7 +77,7 @@ namespace Editor
 				txt = txt.Substring(0, pos) + replace + txt.Substring(pos + search.Length);
 				// Only replacements at or before the selection start move it, by the length
 				// difference each.
-				if (pos <= sel.Item1)
+				if (pos - offset <= sel.Item1)
 					offset += replace.Length - search.Length;
 				// Searching resumes after the inserted text, so a replacement containing search is
 				// not replaced again.

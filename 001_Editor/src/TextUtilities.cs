@@ -87,8 +87,8 @@ namespace Editor
 				if (txt[p] == '\r' || txt[p] == '\n')
 					return p - pos;
 			}
-			// Without a line break this is one less than the remaining characters.
-			return txt.Length - 1 - pos;
+			// Without a line break the line runs to the end of the text.
+			return txt.Length - pos;
 		}
 
 		public static string FormatXml(string xml)
@@ -125,7 +125,8 @@ namespace Editor
 			xws.Indent = true;
 			xws.IndentChars = "\t";
 			xws.NewLineOnAttributes = false;
-			xws.Encoding = Encoding.UTF8;
+			// No byte order mark, which would be decoded into the string as U+FEFF.
+			xws.Encoding = new UTF8Encoding(false);
 			MemoryStream val = new MemoryStream();
 			using (XmlWriter xw = XmlWriter.Create(val, xws))
 			{
