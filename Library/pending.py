@@ -20,7 +20,7 @@ while True:
     write(pending)
     env = dict(os.environ); env.pop("WholeSet", None)
     out = subprocess.run([tool, os.path.join(here, "WordGlue4.csproj")], capture_output=True, text=True, env=env).stdout
-    bad = {m.group(1) for m in re.finditer(r"^(\.\./[^(]+\.cs)\(\d+\): CS", out, re.M)}
+    bad = {m.group(1) for m in re.finditer(r"^([^\s(][^(]*\.cs)\(\d+\): CS", out, re.M)}
     if not bad:
         break
     pending |= bad

@@ -38,6 +38,9 @@ namespace Inspector
 				debugDrawDocumentGrids.Checked = _controller.Options.DrawDocumentGrid;
 				// Inverted: the box means clipping is off, the option holds whether it is on.
 				debugClippingDisabled.Checked = !_controller.Options.ClippingEnabled;
+				debugClippingOutlines.Checked = _controller.Options.ClippingOutlines;
+				showSignatures.Checked = _controller.Options.DrawSignatures;
+				keepOnSamePage.Checked = Settings.Default.KeepOnSamePage;
 				debugRenderMarginMarks.Checked = _controller.Options.DrawMarginMarks;
 				debugShowBlankPages.Checked = _controller.Options.ShowBlankPages;
 

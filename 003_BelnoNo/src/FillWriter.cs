@@ -1,15 +1,15 @@
 internal sealed class FillWriter
 {
-    public ImageInfo Image;
+    public OffsetBase Image;
 
     /// <summary>
     /// Adds nothing when no image is set.
     /// </summary>
-    public void WriteImageFill(RenderContext context)
+    public void WriteImageFill(FilterChain context)
     {
         if (this.Image != null)
         {
-            context.eea.Add(new ImageFillCommand(this.Image.buq, this.Image.bur));
+            context.filters.Add(new ShapeOffset(this.Image.OffsetX, this.Image.OffsetY));
         }
     }
 }

@@ -1,4 +1,4 @@
-using HandlerRegistry = ElementRegistry<string, DelegateHost<ConversionContext>.FactoryDelegate>;
+using Rules = PairKeyedMap<string, Cache<ConverterBase>.CacheEntry>;
 
 /// <summary>
 /// Builds the registry of handlers, combined with the common frame handlers.
@@ -8,12 +8,12 @@ internal static class GraphBuilder
   /// <summary>
   /// The combined handler registry.
   /// </summary>
-  public static HandlerRegistry Graph = Build();
+  public static Rules Graph = Build();
 
   /// <summary>
   /// Creates the registry: a root entry plus the parent/child links between the keys.
   /// </summary>
-  private static HandlerRegistry Build()
+  private static Rules Build()
   {
     // The root key also appears as a parent below, so it is registered both alone and in links.
     const int rootKey = 1755478500;
@@ -38,18 +38,18 @@ internal static class GraphBuilder
       new[] { 1755478021, 1755478065 },
     };
 
-    var registry = new HandlerRegistry();
+    var registry = new Rules();
     // The root handler only continues; the group rules come from the links.
-    registry.Add(StringTable.Get(rootKey), StyleRules.ContinueOutcome);
+    registry.Add(StringTable.Get(rootKey), FrameDirectives.Continue);
 
     foreach (var link in links)
     {
       // Each link adds a child under its parent, with its own rule instance. A key can have more
       // than one parent, as one child appears under two.
-      registry.Add(StringTable.Get(link[0]), StringTable.Get(link[1]), StyleRules.CreateGroupRule());
+      registry.Add(StringTable.Get(link[0]), StringTable.Get(link[1]), FrameDirectives.CreateBlock());
     }
 
     // The common frame handlers are listed before this registry.
-    return new HandlerRegistry(new HandlerRegistry[] { FrameHandlerTables.CommonHandlers, registry });
+    return new Rules(new Rules[] { BaseTable.CommonRules, registry });
   }
 }

@@ -1,7 +1,7 @@
 /// <summary>
 /// An element that carries a scaling ratio.
 /// </summary>
-internal sealed class ScaledElement : ElementBase
+internal sealed class ScaledElement : OptionsBase
 {
   /// <summary>
   /// The scaling ratio.

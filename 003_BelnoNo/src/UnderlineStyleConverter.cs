@@ -8,12 +8,12 @@ using WebAlvetor.WordGlue4.Rendering;
 /// value.
 /// </summary>
 internal sealed class UnderlineStyleConverter {
-    public FontUnderlineStyle Style;
+    public UnderlineStyle Style;
 
     public UnderlineStyleConverter() { }
-    public UnderlineStyleConverter(FontUnderlineStyle a) { Style = a; }
+    public UnderlineStyleConverter(UnderlineStyle a) { Style = a; }
 
-    public StrokeDashSettings CreatePattern() {
+    public DashStyleInfo CreatePattern() {
         double[] a = null;
         DashCap? b = null;
         double[] c = null;
@@ -23,38 +23,38 @@ internal sealed class UnderlineStyleConverter {
         switch (Style) {
             // The first array holds stroke widths in multiples of the base line width: 1 for
             // normal, 2 for heavy styles.
-            case FontUnderlineStyle.Single: a = new double[] { 1 }; break;
-            case FontUnderlineStyle.Thick: a = new double[] { 2 }; break;
+            case UnderlineStyle.Single: a = new double[] { 1 }; break;
+            case UnderlineStyle.Thick: a = new double[] { 2 }; break;
             // Double underline uses a five-value width array instead of one width; the extra
             // values describe the second stroke.
-            case FontUnderlineStyle.Double: a = new double[] { 0, -1, 1 / 2.0, 1, 1 / 2.0 }; break;
-            case FontUnderlineStyle.Dotted:
-            case FontUnderlineStyle.DottedHeavy:
+            case UnderlineStyle.Double: a = new double[] { 0, -1, 1 / 2.0, 1, 1 / 2.0 }; break;
+            case UnderlineStyle.Dotted:
+            case UnderlineStyle.DottedHeavy:
                 // The second array is the on/off dash pattern; {1, 1} gives equal dots and gaps.
-                c = new double[] { 1, 1 }; a = new double[] { Style == FontUnderlineStyle.Dotted ? 1 : 2 }; break;
-            case FontUnderlineStyle.Dash:
-            case FontUnderlineStyle.DashedHeavy:
-                c = new double[] { 3, 1 }; a = new double[] { Style == FontUnderlineStyle.Dash ? 1 : 2 }; break;
-            case FontUnderlineStyle.DashLong:
-            case FontUnderlineStyle.DashLongHeavy:
-                c = new double[] { 5, 1 }; a = new double[] { Style == FontUnderlineStyle.DashLong ? 1 : 2 }; break;
-            case FontUnderlineStyle.DotDash:
-            case FontUnderlineStyle.DashDotHeavy:
-                c = new double[] { 1, 2, 4, 2 }; a = new double[] { Style == FontUnderlineStyle.DotDash ? 1 : 2 }; break;
-            case FontUnderlineStyle.DotDotDash:
-            case FontUnderlineStyle.DashDotDotHeavy:
-                c = new double[] { 1, 1, 1, 1, 5 / 2.0, 1 }; a = new double[] { Style == FontUnderlineStyle.DotDotDash ? 1 : 2 }; break;
+                c = new double[] { 1, 1 }; a = new double[] { Style == UnderlineStyle.Dotted ? 1 : 2 }; break;
+            case UnderlineStyle.Dash:
+            case UnderlineStyle.DashedHeavy:
+                c = new double[] { 3, 1 }; a = new double[] { Style == UnderlineStyle.Dash ? 1 : 2 }; break;
+            case UnderlineStyle.DashLong:
+            case UnderlineStyle.DashLongHeavy:
+                c = new double[] { 5, 1 }; a = new double[] { Style == UnderlineStyle.DashLong ? 1 : 2 }; break;
+            case UnderlineStyle.DotDash:
+            case UnderlineStyle.DashDotHeavy:
+                c = new double[] { 1, 2, 4, 2 }; a = new double[] { Style == UnderlineStyle.DotDash ? 1 : 2 }; break;
+            case UnderlineStyle.DotDotDash:
+            case UnderlineStyle.DashDotDotHeavy:
+                c = new double[] { 1, 1, 1, 1, 5 / 2.0, 1 }; a = new double[] { Style == UnderlineStyle.DotDotDash ? 1 : 2 }; break;
             // Words keeps a single stroke but flags it so spaces between words are skipped.
-            case FontUnderlineStyle.Words: a = new double[] { 1 }; e = true; break;
-            case FontUnderlineStyle.Wave: a = new double[] { 1 }; f = true; break;
-            case FontUnderlineStyle.WavyHeavy: a = new double[] { 2 }; f = true; break;
-            case FontUnderlineStyle.WavyDouble: a = new double[] { 1, 1, 1 }; f = true; break;
-            case FontUnderlineStyle.None: break;
+            case UnderlineStyle.Words: a = new double[] { 1 }; e = true; break;
+            case UnderlineStyle.Wave: a = new double[] { 1 }; f = true; break;
+            case UnderlineStyle.WavyHeavy: a = new double[] { 2 }; f = true; break;
+            case UnderlineStyle.WavyDouble: a = new double[] { 1, 1, 1 }; f = true; break;
+            case UnderlineStyle.None: break;
             // Unknown styles fall through with null arrays, the same result as None, after an
             // optional warning.
             default: if (Logs.Warning != null) Logs.Warning.Write(string.Format("Unknown font style {0}; rendering as None", Style)); break;
         }
 
-        return new StrokeDashSettings(a, b, c, d, e, f);
+        return new DashStyleInfo(a, b, c, d, e, f);
     }
 }

@@ -40,7 +40,7 @@ internal sealed class BucketIndex<T0> {
         if (bucket == null) { return null; }
 
         for (int i = 0; i < bucket.Count; ++i) {
-            if (EqualityHelper.AreEqual(bucket[i].Data, item.Data)) { return bucket[i]; }
+            if (StreamUtil.StreamsEqual(bucket[i].Data, item.Data)) { return bucket[i]; }
         }
         return null;
     }

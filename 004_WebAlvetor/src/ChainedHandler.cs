@@ -3,30 +3,30 @@ internal class ChainedHandler : Expression
     protected ChainedHandler(Expression other) : base(other) { }
     protected ChainedHandler(string elementName) : base(elementName) { }
 
-    public static ChainedHandler Create(ByteCursor xmlReader)
+    public static ChainedHandler Create(SourceCursor xmlReader)
     {
-        int position = xmlReader.ReadCurrentElement();
+        int position = xmlReader.Position();
         Expression? instance = null;
         // Readers are tried in this fixed order and the first non-null result wins, so an earlier
         // reader takes precedence over a later one.
         if (instance == null) instance = GifProbe.CreateNv(xmlReader);
-        if (instance == null) instance = ValueTagHandler.Create5(xmlReader);
-        if (instance == null) instance = KeywordSelector.TryCreate(xmlReader);
-        if (instance == null) instance = FileFormatHandler.Create3(xmlReader);
+        if (instance == null) instance = FieldCode2.Create5(xmlReader);
+        if (instance == null) instance = TypedRecord.TryCreate(xmlReader);
+        if (instance == null) instance = ClauseParser.Create3(xmlReader);
         if (instance == null) instance = SchemeHandler.Create2(xmlReader);
-        if (instance == null) instance = WebpProbe.CreateExt(xmlReader);
-        if (instance == null) instance = ElementTagHandler.Create4(xmlReader);
-        if (instance == null) instance = PsdProbe.CreateAlphaModFix(xmlReader);
-        if (instance == null) instance = TgaProbe.CreatePrstGeom(xmlReader);
-        if (instance == null) instance = ExrProbe.CreateAvLst(xmlReader);
+        if (instance == null) instance = ReferenceNode.Parse(xmlReader);
+        if (instance == null) instance = PathCommand.Create4(xmlReader);
+        if (instance == null) instance = PathOperation.Parse(xmlReader);
+        if (instance == null) instance = StyleParser.TryParse(xmlReader);
+        if (instance == null) instance = BookmarkParser.TryParse(xmlReader);
         if (instance == null) instance = ParsedFieldCode.Read(xmlReader);
-        if (instance == null) instance = PcxProbe.CreateCNvPr(xmlReader);
+        if (instance == null) instance = FunctionReference.Create(xmlReader);
 
         if (instance is null)
         {
             // Rewinds to the position saved before any reader ran, so a failed chain leaves the
             // input where it started and the caller can try something else.
-            xmlReader.RewindElement(position);
+            xmlReader.SetPosition(position);
             // Returns null despite the non-nullable type; callers must check for it.
             return null!;
         }
@@ -34,14 +34,14 @@ internal class ChainedHandler : Expression
         return new ChainedHandler(instance);
     }
 
-    public EvalResult Execute(ReflowContext context)
+    public StyleValue Execute(EvalContext context)
     {
         // Passes execution to the first child element.
         return ((ChainedHandler)(object)this.Elements()[0]).ExecuteCore(context);
     }
 
-    public virtual EvalResult ExecuteCore(ReflowContext context)
+    public virtual StyleValue ExecuteCore(EvalContext context)
     {
-        return EvalResult.Ans();
+        return StyleValue.CreateAuto();
     }
 }

@@ -2,10 +2,10 @@ using System;
 using System.Linq;
 
 /// <summary>
-/// Lays out one chart axis's category labels: DrawContent computes label blocks and anchor points,
+/// Lays out one chart axis's category labels: Render computes label blocks and anchor points,
 /// Render draws them, and AdjustWidth/AdjustHeight estimate the space the axis needs.
 /// </summary>
-internal sealed class ChartAxisLayout : TextFitLayout
+internal sealed class ChartAxisLayout : ChartAxisLabel
 {
     public ChartAxisLayout(WebAlvetor.WordGlue4.Rect rect, System.Collections.Generic.List<string> labels, System.Collections.Generic.Dictionary<string, string> options, WebAlvetor.WordGlue4.Rendering.Font fontBase, System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, int>> groups) : base(rect, new WebAlvetor.WordGlue4.Rect(0, 0, 0, 0), options)
     {
@@ -116,27 +116,27 @@ internal sealed class ChartAxisLayout : TextFitLayout
     WebAlvetor.WordGlue4.Rendering.Font baseFont;
     WebAlvetor.WordGlue4.Rect outerBounds;
 
-    public override void DrawContent(System.Drawing.Graphics g, System.Nullable<WebAlvetor.WordGlue4.Rect> outer, WebAlvetor.WordGlue4.Rect bounds, WebAlvetor.WordGlue4.Rendering.Color c)
+    public override void Render(System.Drawing.Graphics g, System.Nullable<WebAlvetor.WordGlue4.Rect> outer, WebAlvetor.WordGlue4.Rect bounds, WebAlvetor.WordGlue4.Rendering.Color c)
     {
         if (outer.HasValue)
         {
             SetOuterBounds(outer.Value);
         }
 
-        SetBounds2(bounds);
+        SetBounds3(bounds);
         // The title's presence is passed in so the measured label box leaves room for it.
-        var cur = MeasureTextBox(GetLabels(), GetBaseFont(), GetOptions().ContainsKey(StringTable.dtg(-1933026797)));
+        var cur = MeasureLabelArea(GetLabels(), GetBaseFont(), GetAttributes().ContainsKey(StringTable.dtg(-1933026797)));
         SetBlocks(new System.Collections.Generic.List<TextBlock>());
         // This branch handles the two layouts whose labels run along a horizontal edge; the else
         // branch stacks labels vertically.
-        if (GetOptions()[StringTable.dtg(-1933017578)] == (StringTable.dtg(-1933026252)) || GetOptions()[StringTable.dtg(-1933017578)] == (StringTable.dtg(-1933028260)))
+        if (GetAttributes()[StringTable.dtg(-1933017578)] == (StringTable.dtg(-1933026252)) || GetAttributes()[StringTable.dtg(-1933017578)] == (StringTable.dtg(-1933028260)))
         {
             double available;
             double rowHeight;
             available = bounds.Height;
-            if (GetOptions().ContainsKey(StringTable.dtg(-1933026797)) && GetOptions()[StringTable.dtg(-1933026797)].Length > 0)
+            if (GetAttributes().ContainsKey(StringTable.dtg(-1933026797)) && GetAttributes()[StringTable.dtg(-1933026797)].Length > 0)
             {
-                var titleSize = g.MeasureString(GetOptions()[StringTable.dtg(-1933026797)], cur.btd());
+                var titleSize = g.MeasureString(GetAttributes()[StringTable.dtg(-1933026797)], cur.btd());
                 // The title is capped at half the available height so the labels always keep at
                 // least half.
                 if (titleSize.Height > available / 2)
@@ -147,14 +147,14 @@ internal sealed class ChartAxisLayout : TextFitLayout
                 available = available - titleSize.Height;
                 // The title block is 1.5 times the text height and sits at the bottom of the
                 // bounds.
-                SetTitleBlock(new TextBlock(GetOptions()[StringTable.dtg(-1933026797)], GeometryHelper.bwv(new WebAlvetor.WordGlue4.Rect(GetBounds2().X, GetBounds2().Bottom - titleSize.Height * 1.5, GetBounds2().Width, titleSize.Height * 1.5)), GetBaseFont()));
+                SetTitleBlock(new TextBlock(GetAttributes()[StringTable.dtg(-1933026797)], ChartRenderer.ToPixelRect(new WebAlvetor.WordGlue4.Rect(GetBounds3().X, GetBounds3().Bottom - titleSize.Height * 1.5, GetBounds3().Width, titleSize.Height * 1.5)), GetBaseFont()));
                 if (GetGroups() != null)
                 {
                     // Each group row and the label row share the remaining height equally. For
                     // example, 60 available with 2 groups gives rowHeight 20 and a group band 40
                     // high.
                     rowHeight = available / (GetGroups().Count + 1);
-                    SetGroupBounds(GeometryHelper.bwv(new WebAlvetor.WordGlue4.Rect(GetBounds2().X, GetBounds2().Bottom - titleSize.Height - rowHeight * GetGroups().Count, GetBounds2().Width, rowHeight * GetGroups().Count)));
+                    SetGroupBounds(ChartRenderer.ToPixelRect(new WebAlvetor.WordGlue4.Rect(GetBounds3().X, GetBounds3().Bottom - titleSize.Height - rowHeight * GetGroups().Count, GetBounds3().Width, rowHeight * GetGroups().Count)));
                 }
                 else
                 {
@@ -166,7 +166,7 @@ internal sealed class ChartAxisLayout : TextFitLayout
                 if (GetGroups() != null)
                 {
                     rowHeight = available / (GetGroups().Count + 1);
-                    SetGroupBounds(GeometryHelper.bwv(new WebAlvetor.WordGlue4.Rect(GetBounds2().X, GetBounds2().Bottom - rowHeight * GetGroups().Count, GetBounds2().Width, rowHeight * GetGroups().Count)));
+                    SetGroupBounds(ChartRenderer.ToPixelRect(new WebAlvetor.WordGlue4.Rect(GetBounds3().X, GetBounds3().Bottom - rowHeight * GetGroups().Count, GetBounds3().Width, rowHeight * GetGroups().Count)));
                 }
                 else
                 {
@@ -178,20 +178,20 @@ internal sealed class ChartAxisLayout : TextFitLayout
             double labelY;
             // One of the two horizontal layouts anchors labels at the top edge, the other at the
             // bottom.
-            if (!(GetOptions()[StringTable.dtg(-1933017578)] == (StringTable.dtg(-1933026252))))
+            if (!(GetAttributes()[StringTable.dtg(-1933017578)] == (StringTable.dtg(-1933026252))))
             {
-                labelY = GetBounds2().Bottom;
+                labelY = GetBounds3().Bottom;
             }
             else
             {
-                labelY = GetBounds2().Top;
+                labelY = GetBounds3().Top;
             }
 
             // Each anchor is the centre of its equal slot. For example, X 0, width 300 and 3
             // labels give anchors at 50, 150 and 250.
             for (int index = 0; index <= GetLabels().Count - 1; index++)
             {
-                GetAnchorPoints().Add(new WebAlvetor.WordGlue4.Point(GetBounds2().X + GetBounds2().Width / GetLabels().Count / 2 + index * (GetBounds2().Width / GetLabels().Count), labelY));
+                GetAnchorPoints().Add(new WebAlvetor.WordGlue4.Point(GetBounds3().X + GetBounds3().Width / GetLabels().Count / 2 + index * (GetBounds3().Width / GetLabels().Count), labelY));
             }
 
             var lines = GetLabels();
@@ -202,25 +202,25 @@ internal sealed class ChartAxisLayout : TextFitLayout
             double rotation;
             // This is the font size all labels would get unwrapped and unrotated in one slot.
             // Below 0.6 of the base size, a different arrangement is tried.
-            fitSize = (GeometryHelper.bwu(new TextBlock(string.Empty, GeometryHelper.bwv(cur.btb()), GetBaseFont()), GetLabels(), g)).Size;
-            if (FitsWithin(cur, GetLabels(), g) || fitSize < GetBaseFont().Size * 0.6)
+            fitSize = (ChartRenderer.FitFontToLabels(new TextBlock(string.Empty, ChartRenderer.ToPixelRect(cur.btb()), GetBaseFont()), GetLabels(), g)).Size;
+            if (NeedsRotation(cur, GetLabels(), g) || fitSize < GetBaseFont().Size * 0.6)
             {
-                if (!ShouldUseFallback(cur, GetLabels(), fitSize, g))
+                if (!ShouldSkipLabels(cur, GetLabels(), fitSize, g))
                 {
-                    lines = WrapLines(GetLabels(), GetBaseFont(), g, cur);
+                    lines = FitTextToLines(GetLabels(), GetBaseFont(), g, cur);
                 }
                 else
                 {
                     // An absent rotation option, or one holding either automatic value, lets the
                     // angle be chosen here. An explicit angle is left untouched.
-                    bool automatic = GetOptions().ContainsKey(StringTable.dtg(-1932944974)) && (GetOptions()[StringTable.dtg(-1932944974)] == (StringTable.dtg(-1933025771)) || GetOptions()[StringTable.dtg(-1932944974)] == StringTable.dtg(-1932945281));
-                    if (!GetOptions().ContainsKey(StringTable.dtg(-1932944974)) || automatic)
+                    bool automatic = GetAttributes().ContainsKey(StringTable.dtg(-1932944974)) && (GetAttributes()[StringTable.dtg(-1932944974)] == (StringTable.dtg(-1933025771)) || GetAttributes()[StringTable.dtg(-1932944974)] == StringTable.dtg(-1932945281));
+                    if (!GetAttributes().ContainsKey(StringTable.dtg(-1932944974)) || automatic)
                     {
                         if (!automatic)
                         {
                             // A placeholder automatic value is stored first, so the option exists
                             // even if no angle is written at 235.
-                            GetOptions().Add(StringTable.dtg(-1932944974), StringTable.dtg(-1933025771));
+                            GetAttributes().Add(StringTable.dtg(-1932944974), StringTable.dtg(-1933025771));
                         }
 
                         angle = 30;
@@ -236,16 +236,16 @@ internal sealed class ChartAxisLayout : TextFitLayout
                         // angle yields a size above 0.
                         while (angle <= 90)
                         {
-                            var rotated = RotateBlock(cur, angle, false);
+                            var rotated = RotateLabel(cur, angle, false);
                             // The rotated width is limited by the horizontal room a label may use
                             // at this angle, divided by the cosine of the angle.
-                            double maxWidth = ((GetBounds2().X * 0.95) + cur.btb().Width) / Math.Cos(Math.PI * angle / 180);
+                            double maxWidth = ((GetBounds3().X * 0.95) + cur.btb().Width) / Math.Cos(Math.PI * angle / 180);
                             if (rotated.btb().Width > maxWidth)
                             {
                                 rotated.btc(new WebAlvetor.WordGlue4.Rect(0, 0, maxWidth, rotated.btb().Height));
                             }
 
-                            double currentSize = (GeometryHelper.bwu(rotated, GetLabels(), g)).Size;
+                            double currentSize = (ChartRenderer.FitFontToLabels(rotated, GetLabels(), g)).Size;
                             // Vertical text wins whenever it reaches at least 90% of the best size
                             // so far. Among similar sizes, 90 degrees is preferred.
                             if (currentSize > bestSize || ((currentSize >= bestSize * 0.9) && angle == 90))
@@ -263,42 +263,42 @@ internal sealed class ChartAxisLayout : TextFitLayout
                         {
                             // Angles are stored as degrees times -60000. For example, 30 degrees
                             // becomes "-1800000", and parsing divides by -60000 to get 30 back.
-                            GetOptions()[StringTable.dtg(-1932944974)] = (bestAngle * -60000).ToString();
+                            GetAttributes()[StringTable.dtg(-1932944974)] = (bestAngle * -60000).ToString();
                         }
                     }
                 }
             }
 
-            rotation = GetOptions().ContainsKey(StringTable.dtg(-1932944974)) ? double.Parse(GetOptions()[StringTable.dtg(-1932944974)]) / -60000 : 0;
+            rotation = GetAttributes().ContainsKey(StringTable.dtg(-1932944974)) ? double.Parse(GetAttributes()[StringTable.dtg(-1932944974)]) / -60000 : 0;
             // If even the chosen rotation leaves text below 0.6 of the base size, wrapping is used
             // instead.
-            if ((GeometryHelper.bwu(RotateBlock(cur, rotation, false), GetLabels(), g)).Size < GetBaseFont().Size * 0.6)
+            if ((ChartRenderer.FitFontToLabels(RotateLabel(cur, rotation, false), GetLabels(), g)).Size < GetBaseFont().Size * 0.6)
             {
-                lines = WrapLines(GetLabels(), GetBaseFont(), g, cur);
+                lines = FitTextToLines(GetLabels(), GetBaseFont(), g, cur);
             }
 
             // Fewer lines than labels means wrapping merged some labels, so the box is re-measured
             // for the new line set.
             if (lines.Count < GetLabels().Count)
             {
-                cur = MeasureTextBox(lines, GetBaseFont(), GetOptions().ContainsKey(StringTable.dtg(-1933026797)));
+                cur = MeasureLabelArea(lines, GetBaseFont(), GetAttributes().ContainsKey(StringTable.dtg(-1933026797)));
             }
 
-            var sizing = new TextBlock(string.Empty, GeometryHelper.bwv(cur.btb()), GetBaseFont());
+            var sizing = new TextBlock(string.Empty, ChartRenderer.ToPixelRect(cur.btb()), GetBaseFont());
             // An automatic value is not numeric, so only an explicit angle is parsed here.
-            if (GetOptions().ContainsKey(StringTable.dtg(-1932944974)) && (GetOptions()[StringTable.dtg(-1932944974)] != (StringTable.dtg(-1933025771)) && GetOptions()[StringTable.dtg(-1932944974)] != (StringTable.dtg(-1932945281))))
+            if (GetAttributes().ContainsKey(StringTable.dtg(-1932944974)) && (GetAttributes()[StringTable.dtg(-1932944974)] != (StringTable.dtg(-1933025771)) && GetAttributes()[StringTable.dtg(-1932944974)] != (StringTable.dtg(-1932945281))))
             {
-                sizing = RotateBlock(cur, double.Parse(GetOptions()[StringTable.dtg(-1932944974)]) / -60000, false);
+                sizing = RotateLabel(cur, double.Parse(GetAttributes()[StringTable.dtg(-1932944974)]) / -60000, false);
             }
 
-            var labelFont = GeometryHelper.bwu(sizing, lines, g);
+            var labelFont = ChartRenderer.FitFontToLabels(sizing, lines, g);
             // The fitted size never exceeds the base font size; labels only shrink.
             if (labelFont.Size > GetBaseFont().Size)
             {
                 labelFont = new WebAlvetor.WordGlue4.Rendering.Font(labelFont.Name, GetBaseFont().Size, labelFont.Style);
             }
 
-            labelY = GeometryHelper.bwv(GetBounds2().Top);
+            labelY = ChartRenderer.ToPixels(GetBounds3().Top);
             string previous = string.Empty;
             for (int index = 0; index <= GetAnchorPoints().Count - 1; index++)
             {
@@ -308,7 +308,7 @@ internal sealed class ChartAxisLayout : TextFitLayout
                     // skipped. This keeps repeated neighbours from producing duplicate blocks.
                     if (lines.Count >= GetLabels().Count || (!(GetLabels()[index] == previous)))
                     {
-                        GetBlocks().Add(new TextBlock(GetLabels()[index], GeometryHelper.bwv(GetAnchorPoints()[index].X) - GeometryHelper.bwv(cur.btb().Width / 2), labelY, GeometryHelper.bwv(cur.btb().Width), GeometryHelper.bwv(cur.btb().Height), labelFont));
+                        GetBlocks().Add(new TextBlock(GetLabels()[index], ChartRenderer.ToPixels(GetAnchorPoints()[index].X) - ChartRenderer.ToPixels(cur.btb().Width / 2), labelY, ChartRenderer.ToPixels(cur.btb().Width), ChartRenderer.ToPixels(cur.btb().Height), labelFont));
                         GetBlocks().Last().btw(c);
                         previous = GetLabels()[index];
                     }
@@ -319,14 +319,14 @@ internal sealed class ChartAxisLayout : TextFitLayout
         {
             // In the vertical layout, each label gets an equal horizontal strip, filled from the
             // bottom up.
-            cur = new TextBlock(string.Empty, 0, 0, GeometryHelper.bwv(GetBounds2().Width), GeometryHelper.bwv(GetBounds2().Height / GetLabels().Count), GetBaseFont());
-            var labelFont = GeometryHelper.bwu(cur, GetLabels(), g);
+            cur = new TextBlock(string.Empty, 0, 0, ChartRenderer.ToPixels(GetBounds3().Width), ChartRenderer.ToPixels(GetBounds3().Height / GetLabels().Count), GetBaseFont());
+            var labelFont = ChartRenderer.FitFontToLabels(cur, GetLabels(), g);
             for (int index = 0; index <= GetLabels().Count - 1; index++)
             {
-                GetBlocks().Add(new TextBlock(GetLabels()[index], GeometryHelper.bwv(GetBounds2().X), GeometryHelper.bwv(GetBounds2().Bottom - ((index + 1) * GetBounds2().Height / GetLabels().Count)), GeometryHelper.bwv(GetBounds2().Width), GeometryHelper.bwv(GetBounds2().Height / GetLabels().Count), labelFont));
+                GetBlocks().Add(new TextBlock(GetLabels()[index], ChartRenderer.ToPixels(GetBounds3().X), ChartRenderer.ToPixels(GetBounds3().Bottom - ((index + 1) * GetBounds3().Height / GetLabels().Count)), ChartRenderer.ToPixels(GetBounds3().Width), ChartRenderer.ToPixels(GetBounds3().Height / GetLabels().Count), labelFont));
                 GetBlocks()[index].btw(c);
                 // The anchor is at the vertical centre of the label's strip, on the left edge.
-                GetAnchorPoints().Add(new WebAlvetor.WordGlue4.Point(GetBounds2().X, GetBounds2().Bottom + (GetBounds2().Height / GetLabels().Count / 2) - ((index + 1) * GetBounds2().Height / GetLabels().Count)));
+                GetAnchorPoints().Add(new WebAlvetor.WordGlue4.Point(GetBounds3().X, GetBounds3().Bottom + (GetBounds3().Height / GetLabels().Count / 2) - ((index + 1) * GetBounds3().Height / GetLabels().Count)));
             }
         }
     }
@@ -342,28 +342,28 @@ internal sealed class ChartAxisLayout : TextFitLayout
         string alignY = StringTable.dtg(-1933028260);
         // The layout picks which edge of the outer bounds gets the axis line and how the labels
         // align. Any unmatched value draws the line along the bottom edge.
-        string layout = GetOptions()[StringTable.dtg(-1933017578)];
+        string layout = GetAttributes()[StringTable.dtg(-1933017578)];
         if (layout == StringTable.dtg(-1932949939))
         {
             alignX = StringTable.dtg(-1932949899);
             alignY = StringTable.dtg(-1932949899);
-            rc.DrawLine(new WebAlvetor.WordGlue4.Rendering.Pen(WebAlvetor.WordGlue4.Rendering.Color.Black, 1), GeometryHelper.bwv(GetOuterBounds().Left, GetOuterBounds().Bottom), GeometryHelper.bwv(GetOuterBounds().Left, GetOuterBounds().Top));
+            rc.DrawLine(new WebAlvetor.WordGlue4.Rendering.Pen(WebAlvetor.WordGlue4.Rendering.Color.Black, 1), ChartRenderer.ToPixelPoint(GetOuterBounds().Left, GetOuterBounds().Bottom), ChartRenderer.ToPixelPoint(GetOuterBounds().Left, GetOuterBounds().Top));
         }
         else if (layout == StringTable.dtg(-1933025633))
         {
             alignX = StringTable.dtg(-1932949939);
             alignY = StringTable.dtg(-1932949899);
-            rc.DrawLine(new WebAlvetor.WordGlue4.Rendering.Pen(WebAlvetor.WordGlue4.Rendering.Color.Black, 1), GeometryHelper.bwv(GetOuterBounds().Right, GetOuterBounds().Bottom), GeometryHelper.bwv(GetOuterBounds().Right, GetOuterBounds().Top));
+            rc.DrawLine(new WebAlvetor.WordGlue4.Rendering.Pen(WebAlvetor.WordGlue4.Rendering.Color.Black, 1), ChartRenderer.ToPixelPoint(GetOuterBounds().Right, GetOuterBounds().Bottom), ChartRenderer.ToPixelPoint(GetOuterBounds().Right, GetOuterBounds().Top));
         }
         else if (layout == StringTable.dtg(-1933028260))
         {
             alignX = StringTable.dtg(-1932949899);
             alignY = StringTable.dtg(-1933026252);
-            rc.DrawLine(new WebAlvetor.WordGlue4.Rendering.Pen(WebAlvetor.WordGlue4.Rendering.Color.Black, 1), GeometryHelper.bwv(GetOuterBounds().Left, GetOuterBounds().Top), GeometryHelper.bwv(GetOuterBounds().Right, GetOuterBounds().Top));
+            rc.DrawLine(new WebAlvetor.WordGlue4.Rendering.Pen(WebAlvetor.WordGlue4.Rendering.Color.Black, 1), ChartRenderer.ToPixelPoint(GetOuterBounds().Left, GetOuterBounds().Top), ChartRenderer.ToPixelPoint(GetOuterBounds().Right, GetOuterBounds().Top));
         }
         else
         {
-            rc.DrawLine(new WebAlvetor.WordGlue4.Rendering.Pen(WebAlvetor.WordGlue4.Rendering.Color.Black, 1), GeometryHelper.bwv(GetOuterBounds().Left, GetOuterBounds().Bottom), GeometryHelper.bwv(GetOuterBounds().Right, GetOuterBounds().Bottom));
+            rc.DrawLine(new WebAlvetor.WordGlue4.Rendering.Pen(WebAlvetor.WordGlue4.Rendering.Color.Black, 1), ChartRenderer.ToPixelPoint(GetOuterBounds().Left, GetOuterBounds().Bottom), ChartRenderer.ToPixelPoint(GetOuterBounds().Right, GetOuterBounds().Bottom));
         }
 
         if (!(GetTitleBlock() == null))
@@ -374,20 +374,20 @@ internal sealed class ChartAxisLayout : TextFitLayout
         }
 
         BuildGroupBlocks(canvas);
-        // Blocks[0] is read here and below, so DrawContent must have produced at least one label
+        // Blocks[0] is read here and below, so Render must have produced at least one label
         // block.
         DrawGroupBlocks(rc, canvas, GetGroupBounds(), GetBlocks()[0].btf());
         DrawTickMarks(rc);
         var fit = new WebAlvetor.WordGlue4.Rendering.Font(GetBlocks()[0].btf().Name, GetBlocks()[0].btf().Size, GetBlocks()[0].btf().Style);
         var probe = new TextBlock(string.Empty, 0, 0, GetBlocks()[0].btb().Width, GetBlocks()[0].btb().Height, fit);
-        bool fits = FitsWithin(probe, GetLabels(), canvas);
-        ShouldUseFallback(probe, GetLabels(), GetBlocks()[0].btd().Size, canvas);
+        bool fits = NeedsRotation(probe, GetLabels(), canvas);
+        ShouldSkipLabels(probe, GetLabels(), GetBlocks()[0].btd().Size, canvas);
         if (fits)
         {
             // When the labels fit, width and height are swapped to size the font for text turned
             // on its side.
             probe = new TextBlock(string.Empty, 0, 0, GetBlocks()[0].btb().Height, GetBlocks()[0].btb().Width, fit);
-            fit = GeometryHelper.bwu(probe, GetLabels(), canvas);
+            fit = ChartRenderer.FitFontToLabels(probe, GetLabels(), canvas);
         }
 
         var texts = new System.Collections.Generic.List<string>();
@@ -398,8 +398,8 @@ internal sealed class ChartAxisLayout : TextFitLayout
 
         probe.bte(new System.Drawing.Font(fit.FontFamily.Name, (float)fit.Size));
         probe.btg(GetBaseFont());
-        var rotatedFont = GeometryHelper.bwu(probe, texts, canvas);
-        // The font used for rotation is capped at the base size, just as in DrawContent.
+        var rotatedFont = ChartRenderer.FitFontToLabels(probe, texts, canvas);
+        // The font used for rotation is capped at the base size, just as in Render.
         if (rotatedFont.Size > GetBaseFont().Size)
         {
             rotatedFont = GetBaseFont();
@@ -407,7 +407,7 @@ internal sealed class ChartAxisLayout : TextFitLayout
 
         // One rotation option value means no rotation. Any other present value is parsed as
         // degrees times -60000.
-        double rotation = GetOptions().ContainsKey(StringTable.dtg(-1932944974)) && GetOptions()[StringTable.dtg(-1932944974)] != (StringTable.dtg(-1932945357)) ? double.Parse(GetOptions()[StringTable.dtg(-1932944974)]) / -60000 : 0;
+        double rotation = GetAttributes().ContainsKey(StringTable.dtg(-1932944974)) && GetAttributes()[StringTable.dtg(-1932944974)] != (StringTable.dtg(-1932945357)) ? double.Parse(GetAttributes()[StringTable.dtg(-1932944974)]) / -60000 : 0;
         foreach (var label in GetBlocks())
         {
             if (rotation == 0)
@@ -418,8 +418,8 @@ internal sealed class ChartAxisLayout : TextFitLayout
             else
             {
                 var block = new TextBlock(label.bsz(), new WebAlvetor.WordGlue4.Rect(label.btb().X, label.btb().Y, label.btb().Width, label.btb().Height), rotatedFont);
-                block = RotateBlock(block, rotation, false);
-                block.btg(GeometryHelper.bwu(block, GetLabels(), canvas));
+                block = RotateLabel(block, rotation, false);
+                block.btg(ChartRenderer.FitFontToLabels(block, GetLabels(), canvas));
                 if (block.btf().Size > GetBaseFont().Size)
                 {
                     block.btg(GetBaseFont());
@@ -449,7 +449,7 @@ internal sealed class ChartAxisLayout : TextFitLayout
                     textWidth = block.btj().Max((line) => canvas.MeasureString(line, block.btd()).Width);
                 }
 
-                textWidth = GeometryHelper.bwv(textWidth);
+                textWidth = ChartRenderer.ToPixels(textWidth);
                 double cos = Math.Cos(Math.PI * rotation / 180);
                 double sin = Math.Sin(Math.PI * rotation / 180);
                 WebAlvetor.WordGlue4.Point origin;
@@ -564,7 +564,7 @@ internal sealed class ChartAxisLayout : TextFitLayout
             if (block.btb().Y != lastTop)
             {
                 row += 1;
-                var p1 = new WebAlvetor.WordGlue4.Point(block.btb().Left, GeometryHelper.bwv(GetOuterBounds().Bottom));
+                var p1 = new WebAlvetor.WordGlue4.Point(block.btb().Left, ChartRenderer.ToPixels(GetOuterBounds().Bottom));
                 WebAlvetor.WordGlue4.Point p2;
                 if (row < rowTops.Count)
                 {
@@ -602,34 +602,34 @@ internal sealed class ChartAxisLayout : TextFitLayout
     private void DrawTickMarks(WebAlvetor.WordGlue4.Rendering.IRenderingContext rc)
     {
         double step;
-        if (GetOptions()[StringTable.dtg(-1933017578)] == (StringTable.dtg(-1933026252)) || GetOptions()[StringTable.dtg(-1933017578)] == (StringTable.dtg(-1933028260)))
+        if (GetAttributes()[StringTable.dtg(-1933017578)] == (StringTable.dtg(-1933026252)) || GetAttributes()[StringTable.dtg(-1933017578)] == (StringTable.dtg(-1933028260)))
         {
-            step = GetBounds2().Width / GetAnchorPoints().Count;
+            step = GetBounds3().Width / GetAnchorPoints().Count;
         }
         else
         {
-            step = GetBounds2().Height / GetAnchorPoints().Count;
+            step = GetBounds3().Height / GetAnchorPoints().Count;
         }
 
         // Tick spacing equals one label slot, along the axis direction.
-        step = GeometryHelper.bwv(step);
+        step = ChartRenderer.ToPixels(step);
         double position;
-        if (GetOptions()[StringTable.dtg(-1933017578)] == (StringTable.dtg(-1933026252)) || GetOptions()[StringTable.dtg(-1933017578)] == (StringTable.dtg(-1933028260)))
+        if (GetAttributes()[StringTable.dtg(-1933017578)] == (StringTable.dtg(-1933026252)) || GetAttributes()[StringTable.dtg(-1933017578)] == (StringTable.dtg(-1933028260)))
         {
-            position = GeometryHelper.bwv(GetBounds2().Left);
+            position = ChartRenderer.ToPixels(GetBounds3().Left);
         }
         else
         {
-            position = GeometryHelper.bwv(GetBounds2().Bottom);
+            position = ChartRenderer.ToPixels(GetBounds3().Bottom);
         }
 
         var pen = new WebAlvetor.WordGlue4.Rendering.Pen(WebAlvetor.WordGlue4.Rendering.Color.Black, 0.5);
-        if (GetOptions().ContainsKey(StringTable.dtg(-1932945315)) || GetOptions().ContainsKey(StringTable.dtg(-1932944991)))
+        if (GetAttributes().ContainsKey(StringTable.dtg(-1932945315)) || GetAttributes().ContainsKey(StringTable.dtg(-1932944991)))
         {
             double tickLength = 0;
-            if (GetOptions().ContainsKey(StringTable.dtg(-1932945315)))
+            if (GetAttributes().ContainsKey(StringTable.dtg(-1932945315)))
             {
-                if (GetOptions()[StringTable.dtg(-1932945315)] == (StringTable.dtg(-1932945335)))
+                if (GetAttributes()[StringTable.dtg(-1932945315)] == (StringTable.dtg(-1932945335)))
                 {
                     // One tick option value flips the tick direction. The first tick option takes
                     // priority over the second when both are present.
@@ -642,7 +642,7 @@ internal sealed class ChartAxisLayout : TextFitLayout
             }
             else
             {
-                if (GetOptions()[StringTable.dtg(-1932944991)] == (StringTable.dtg(-1932945335)))
+                if (GetAttributes()[StringTable.dtg(-1932944991)] == (StringTable.dtg(-1932945335)))
                 {
                     tickLength = -5;
                 }
@@ -654,26 +654,26 @@ internal sealed class ChartAxisLayout : TextFitLayout
 
             foreach (var point in GetAnchorPoints())
             {
-                if (GetOptions()[StringTable.dtg(-1933017578)] == (StringTable.dtg(-1932949939)))
+                if (GetAttributes()[StringTable.dtg(-1933017578)] == (StringTable.dtg(-1932949939)))
                 {
                     // The position is stepped before each tick is drawn, so the first tick falls
                     // one slot in from the start, on the boundary after the first label.
-                    rc.DrawLine(pen, new WebAlvetor.WordGlue4.Point(GeometryHelper.bwv(GetBounds2().Right), position = position - step), new WebAlvetor.WordGlue4.Point(GeometryHelper.bwv(GetBounds2().Right + tickLength), position));
+                    rc.DrawLine(pen, new WebAlvetor.WordGlue4.Point(ChartRenderer.ToPixels(GetBounds3().Right), position = position - step), new WebAlvetor.WordGlue4.Point(ChartRenderer.ToPixels(GetBounds3().Right + tickLength), position));
                 }
 
-                if (GetOptions()[StringTable.dtg(-1933017578)] == (StringTable.dtg(-1933026252)))
+                if (GetAttributes()[StringTable.dtg(-1933017578)] == (StringTable.dtg(-1933026252)))
                 {
-                    rc.DrawLine(pen, new WebAlvetor.WordGlue4.Point(position = position + step, GeometryHelper.bwv(GetBounds2().Top)), new WebAlvetor.WordGlue4.Point(position, GeometryHelper.bwv(GetBounds2().Top - tickLength)));
+                    rc.DrawLine(pen, new WebAlvetor.WordGlue4.Point(position = position + step, ChartRenderer.ToPixels(GetBounds3().Top)), new WebAlvetor.WordGlue4.Point(position, ChartRenderer.ToPixels(GetBounds3().Top - tickLength)));
                 }
 
-                if (GetOptions()[StringTable.dtg(-1933017578)] == (StringTable.dtg(-1933028260)))
+                if (GetAttributes()[StringTable.dtg(-1933017578)] == (StringTable.dtg(-1933028260)))
                 {
-                    rc.DrawLine(pen, new WebAlvetor.WordGlue4.Point(position = position + step, GetBounds2().Top), new WebAlvetor.WordGlue4.Point(position, GetBounds2().Top + 5));
+                    rc.DrawLine(pen, new WebAlvetor.WordGlue4.Point(position = position + step, GetBounds3().Top), new WebAlvetor.WordGlue4.Point(position, GetBounds3().Top + 5));
                 }
 
-                if (GetOptions()[StringTable.dtg(-1933017578)] == (StringTable.dtg(-1933025633)))
+                if (GetAttributes()[StringTable.dtg(-1933017578)] == (StringTable.dtg(-1933025633)))
                 {
-                    rc.DrawLine(pen, new WebAlvetor.WordGlue4.Point(GetBounds2().Left, position = position + step), new WebAlvetor.WordGlue4.Point(GetBounds2().Left - 5, position));
+                    rc.DrawLine(pen, new WebAlvetor.WordGlue4.Point(GetBounds3().Left, position = position + step), new WebAlvetor.WordGlue4.Point(GetBounds3().Left - 5, position));
                 }
             }
         }
@@ -689,7 +689,7 @@ internal sealed class ChartAxisLayout : TextFitLayout
                 rc.DrawLine(pen, top, bottom);
             }
 
-            if (GetBlocks()[0].btb().X >= GeometryHelper.bwv(GetBounds2().X))
+            if (GetBlocks()[0].btb().X >= ChartRenderer.ToPixels(GetBounds3().X))
             {
                 var firstTop = new WebAlvetor.WordGlue4.Point(GetBlocks()[0].btb().Left, GetBlocks()[0].btb().Top);
                 var firstBottom = new WebAlvetor.WordGlue4.Point(GetBlocks()[0].btb().Left, GetBlocks()[0].btb().Bottom);
@@ -721,7 +721,7 @@ internal sealed class ChartAxisLayout : TextFitLayout
         {
             previous = current;
             width += 10;
-            current = GeometryHelper.bwu(new TextBlock(string.Empty, new WebAlvetor.WordGlue4.Rect(0, 0, width, height / GetLabels().Count), GetBaseFont()), GetLabels(), canvas).Size;
+            current = ChartRenderer.FitFontToLabels(new TextBlock(string.Empty, new WebAlvetor.WordGlue4.Rect(0, 0, width, height / GetLabels().Count), GetBaseFont()), GetLabels(), canvas).Size;
             if (current <= previous)
             {
                 stalls += 1;
@@ -739,11 +739,11 @@ internal sealed class ChartAxisLayout : TextFitLayout
             width = width - (10 * (stalls - 1));
         }
 
-        var titleFont = new System.Drawing.Font(GetBaseFont().FontFamily.Name, (float)GetBaseFont().Size, GetBaseFont().Style);
-        if (GetOptions().ContainsKey(StringTable.dtg(-1933026797)) && GetOptions()[StringTable.dtg(-1933026797)].Length > 0)
+        var titleFont = new System.Drawing.Font(GetBaseFont().FontFamily.Name, (float)GetBaseFont().Size, (System.Drawing.FontStyle)GetBaseFont().Style);
+        if (GetAttributes().ContainsKey(StringTable.dtg(-1933026797)) && GetAttributes()[StringTable.dtg(-1933026797)].Length > 0)
         {
             // The title adds 1.2 times its measured line height.
-            width = width + (canvas.MeasureString(GetOptions()[StringTable.dtg(-1933026797)], titleFont).Height * 1.2);
+            width = width + (canvas.MeasureString(GetAttributes()[StringTable.dtg(-1933026797)], titleFont).Height * 1.2);
         }
 
         if (GetGroups() != null)
@@ -758,29 +758,29 @@ internal sealed class ChartAxisLayout : TextFitLayout
     private double MeasureFitSize(System.Drawing.Graphics g, double width, double height)
     {
         double initialSize = 0;
-        var initialFont = GeometryHelper.bwu(new TextBlock(string.Empty, 0, 0, width / GetLabels().Count, height, GetBaseFont()), GetLabels(), g);
+        var initialFont = ChartRenderer.FitFontToLabels(new TextBlock(string.Empty, 0, 0, width / GetLabels().Count, height, GetBaseFont()), GetLabels(), g);
         var lines = new System.Collections.Generic.List<string>();
         initialSize = initialFont.Size;
         // A copy of the options is used, so the trial rotations chosen here never change the real
         // options.
-        var options = new System.Collections.Generic.Dictionary<string, string>(GetOptions());
-        // The bounds are seeded only when both sides are zero, so that RotateBlock has bounds to
+        var options = new System.Collections.Generic.Dictionary<string, string>(GetAttributes());
+        // The bounds are seeded only when both sides are zero, so that RotateLabel has bounds to
         // work against.
-        if (GetBounds2().Width == 0)
+        if (GetBounds3().Width == 0)
         {
-            if (GetBounds2().Height == 0)
+            if (GetBounds3().Height == 0)
             {
-                SetBounds2(new WebAlvetor.WordGlue4.Rect(0, 0, width, height));
+                SetBounds3(new WebAlvetor.WordGlue4.Rect(0, 0, width, height));
             }
         }
 
         // Rotation or wrapping is considered only when the unrotated fit is below 70% of the base
         // size.
-        if ((GeometryHelper.bwu(new TextBlock(string.Empty, new WebAlvetor.WordGlue4.Rect(0, 0, width / GetLabels().Count, height), GetBaseFont()), GetLabels(), g)).Size / GetBaseFont().Size < 0.7)
+        if ((ChartRenderer.FitFontToLabels(new TextBlock(string.Empty, new WebAlvetor.WordGlue4.Rect(0, 0, width / GetLabels().Count, height), GetBaseFont()), GetLabels(), g)).Size / GetBaseFont().Size < 0.7)
         {
-            if (!ShouldUseFallback(new TextBlock(string.Empty, 0, 0, width / GetLabels().Count, height, GetBaseFont()), GetLabels(), initialSize, g) && !options.ContainsKey(StringTable.dtg(-1932944974)))
+            if (!ShouldSkipLabels(new TextBlock(string.Empty, 0, 0, width / GetLabels().Count, height, GetBaseFont()), GetLabels(), initialSize, g) && !options.ContainsKey(StringTable.dtg(-1932944974)))
             {
-                lines = WrapLines(GetLabels(), GetBaseFont(), g, new TextBlock(string.Empty, 0, 0, width / GetLabels().Count, height, GetBaseFont()));
+                lines = FitTextToLines(GetLabels(), GetBaseFont(), g, new TextBlock(string.Empty, 0, 0, width / GetLabels().Count, height, GetBaseFont()));
             }
             else
             {
@@ -796,9 +796,9 @@ internal sealed class ChartAxisLayout : TextFitLayout
                 }
 
                 var temp = new TextBlock(string.Empty, 0, 0, width / GetLabels().Count, height, GetBaseFont());
-                if (FitsWithin(new TextBlock(string.Empty, 0, 0, width / GetLabels().Count, height, GetBaseFont()), GetLabels(), g))
+                if (NeedsRotation(new TextBlock(string.Empty, 0, 0, width / GetLabels().Count, height, GetBaseFont()), GetLabels(), g))
                 {
-                    lines = WrapLines(GetLabels(), GetBaseFont(), g, new TextBlock(string.Empty, 0, 0, width / GetLabels().Count, height, GetBaseFont()));
+                    lines = FitTextToLines(GetLabels(), GetBaseFont(), g, new TextBlock(string.Empty, 0, 0, width / GetLabels().Count, height, GetBaseFont()));
                 }
 
                 // Wrapping that did not reduce the line count leads to a search for the best angle
@@ -811,7 +811,7 @@ internal sealed class ChartAxisLayout : TextFitLayout
                     double bestSize = 0;
                     while (angle <= 90)
                     {
-                        size = (GeometryHelper.bwu(RotateBlock(temp, angle, false), GetLabels(), g)).Size;
+                        size = (ChartRenderer.FitFontToLabels(RotateLabel(temp, angle, false), GetLabels(), g)).Size;
                         if (size > bestSize || (size == bestSize && angle == 90))
                         {
                             bestSize = size;
@@ -837,12 +837,12 @@ internal sealed class ChartAxisLayout : TextFitLayout
         var sizing = new TextBlock(string.Empty, 0, 0, width / lines.Count, height, GetBaseFont());
         if (options.ContainsKey(StringTable.dtg(-1932944974)) && options[StringTable.dtg(-1932944974)] != (StringTable.dtg(-1933025771)))
         {
-            // RotateBlock reads the current bounds, so they are swapped to the trial size for the
+            // RotateLabel reads the current bounds, so they are swapped to the trial size for the
             // call and then restored.
-            var savedBounds = GetBounds2();
-            SetBounds2(new WebAlvetor.WordGlue4.Rect(0, 0, width, height));
-            sizing = RotateBlock(new TextBlock(string.Empty, 0, 0, width / lines.Count, height, GetBaseFont()), double.Parse(options[StringTable.dtg(-1932944974)]) / -60000, false);
-            SetBounds2(savedBounds);
+            var savedBounds = GetBounds3();
+            SetBounds3(new WebAlvetor.WordGlue4.Rect(0, 0, width, height));
+            sizing = RotateLabel(new TextBlock(string.Empty, 0, 0, width / lines.Count, height, GetBaseFont()), double.Parse(options[StringTable.dtg(-1932944974)]) / -60000, false);
+            SetBounds3(savedBounds);
         }
 
         // An empty line set yields size 0 rather than a fit.
@@ -851,7 +851,7 @@ internal sealed class ChartAxisLayout : TextFitLayout
             return 0;
         }
 
-        var fitFont = GeometryHelper.bwu(sizing, lines, g);
+        var fitFont = ChartRenderer.FitFontToLabels(sizing, lines, g);
 
         return fitFont.Size;
     }
@@ -861,7 +861,7 @@ internal sealed class ChartAxisLayout : TextFitLayout
         var image = new System.Drawing.Bitmap(1, 1);
         image.SetResolution(96, 96);
         var canvas = System.Drawing.Graphics.FromImage(image);
-        var titleFont = new System.Drawing.Font(GetBaseFont().FontFamily.Name, (float)GetBaseFont().Size, GetBaseFont().Style);
+        var titleFont = new System.Drawing.Font(GetBaseFont().FontFamily.Name, (float)GetBaseFont().Size, (System.Drawing.FontStyle)GetBaseFont().Style);
         double height = 10;
         double previous = -1;
         double current = MeasureFitSize(canvas, width, height);
@@ -899,9 +899,9 @@ internal sealed class ChartAxisLayout : TextFitLayout
             height = height + 5;
         }
 
-        if (GetOptions().ContainsKey(StringTable.dtg(-1933026797)) && GetOptions()[StringTable.dtg(-1933026797)].Length > 0)
+        if (GetAttributes().ContainsKey(StringTable.dtg(-1933026797)) && GetAttributes()[StringTable.dtg(-1933026797)].Length > 0)
         {
-            height = height + (canvas.MeasureString(GetOptions()[StringTable.dtg(-1933026797)], titleFont).Height * 1.2);
+            height = height + (canvas.MeasureString(GetAttributes()[StringTable.dtg(-1933026797)], titleFont).Height * 1.2);
         }
 
         if (GetGroups() != null)

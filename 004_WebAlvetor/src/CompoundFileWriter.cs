@@ -4,17 +4,17 @@ using System.Collections.Generic;
 /// Builds a compound-file header in memory; sector locations are collected with AddSector before
 /// WriteHeader is called.
 /// </summary>
-internal sealed class CompoundFileHeaderWriter : CompoundFileBase
+internal sealed class CompoundFileHeaderWriter : CompoundFileHeader
 {
     private int difatCount;
-    private DirectoryNode directory;
+    private CompoundFileWriter directory;
     private List<byte> difatBytes = new List<byte>();
 
-    internal CompoundFileHeaderWriter(DirectoryNode directory)
+    internal CompoundFileHeaderWriter(CompoundFileWriter directory)
     {
-        Output = new BinaryWriter(new System.IO.MemoryStream());
-        Output.Bind(this);
-        Output.SetActive(true);
+        owner = new BinaryStreamWriter(new System.IO.MemoryStream());
+        owner.SetContext(this);
+        owner.SetBuffering(true);
         this.directory = directory;
         InitializeHeader();
     }
@@ -25,7 +25,7 @@ internal sealed class CompoundFileHeaderWriter : CompoundFileBase
         // 4096-byte cutoff go to the mini stream.
         SetMiniSectorShift(6);
         SetSectorShift(9);
-        SetDirectorySectorCount(0u);
+        SetReservedField(0u);
         SetMiniStreamCutoff(4096u);
     }
 
@@ -39,13 +39,13 @@ internal sealed class CompoundFileHeaderWriter : CompoundFileBase
         }
 
         // Each sector number is added in the directory encoder's byte form.
-        difatBytes.AddRange(directory.GetEncoder().Encode(sector));
+        difatBytes.AddRange(directory.GetHeader().GetBytes(sector));
         difatCount++;
     }
 
     internal void WriteHeader()
     {
-        BinaryWriter writer = (BinaryWriter)Output;
+        BinaryStreamWriter writer = (BinaryStreamWriter)owner;
         // The sequence of fields and their widths is the fixed header layout, so no write can be
         // moved or dropped.
         writer.WriteBytes(System.BitConverter.GetBytes(16220472316735377360ul));
@@ -57,7 +57,7 @@ internal sealed class CompoundFileHeaderWriter : CompoundFileBase
         writer.WriteUInt16(GetMiniSectorShift());
         writer.WriteUInt16(0);
         writer.WriteUInt32(0u);
-        writer.WriteUInt32(GetDirectorySectorCount());
+        writer.WriteUInt32(GetReservedField());
         writer.WriteUInt32(GetFatSectorCount());
         writer.WriteUInt32(GetFirstDirectorySector());
         writer.WriteUInt32(0u);
@@ -77,6 +77,6 @@ internal sealed class CompoundFileHeaderWriter : CompoundFileBase
 
     internal void WriteContent(System.IO.Stream stream)
     {
-        ((BinaryWriter)Output).CopyTo(stream);
+        ((BinaryStreamWriter)owner).CopyStreamTo(stream);
     }
 }

@@ -8,9 +8,9 @@ internal sealed class ConjunctionNode : Expression
     /// Both children must parse; otherwise the cursor is reset and null is returned so another rule
     /// can try from the same place.
     /// </summary>
-    static public ConjunctionNode ReadConjunction(ByteCursor ctx)
+    static public ConjunctionNode ReadConjunction(SourceCursor ctx)
     {
-        int s0 = ctx.GetPosition();
+        int s0 = ctx.Position();
         ConjunctionNode node = new ConjunctionNode();
         if (node.AddChild(ReferenceReader.Read(ctx)) && node.AddChild(SecondRule.Read(ctx)))
         {

@@ -5,11 +5,11 @@ internal sealed class FallbackSelector : Expression {
     /// Tries a header first, then an expression, and resets the cursor after each failed try so
     /// both start from the same place.
     /// </summary>
-    public static FallbackSelector TryCreate(ByteCursor cursor) {
-        int start = cursor.SkipWhitespace();
+    public static FallbackSelector TryCreate(SourceCursor cursor) {
+        int start = cursor.Position();
         cursor.SetPosition(start);
         var withHeader = new FallbackSelector();
-        if (withHeader.TryAttachHeader(HeaderReader.Read(cursor))) { return withHeader; }
+        if (withHeader.TryAttachHeader(HeaderReader2.TryCreate(cursor))) { return withHeader; }
         cursor.SetPosition(start);
         var withExpression = new FallbackSelector();
         if (withExpression.TryAttachExpression(Expression.ParseExpression(cursor))) { return withExpression; }
@@ -17,9 +17,9 @@ internal sealed class FallbackSelector : Expression {
         return null;
     }
 
-    public override EvalResult Evaluate(ReflowContext context) {
+    public override StyleValue Evaluate(EvalContext context) {
         // With no child, the selector's own text is the result.
-        if (this.GetChildren().Count == 0) { return EvalResult.FromText(context, this.GetText()); }
+        if (this.GetChildren().Count == 0) { return StyleValue.Create(context, this.GetText()); }
         return this.GetChildren()[0].Evaluate(context);
     }
 } // class FallbackSelector

@@ -1,9 +1,6 @@
 using BelnoNo.b2xtranslator.CommonTranslatorLib;
 using BelnoNo.b2xtranslator.OfficeDrawing;
 using BelnoNo.b2xtranslator.OpenXmlLib;
-using BelnoNo.b2xtranslator.OpenXmlLib.DrawingML;
-using BelnoNo.b2xtranslator.PptFileFormat;
-using BelnoNo.b2xtranslator.VmlShapes;
 
 /// <summary>
 /// A single mutable switch that is on by default.

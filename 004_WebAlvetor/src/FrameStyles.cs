@@ -558,15 +558,15 @@ internal static class TextUtilities
 #endif
 internal sealed class ParsedFieldCode : ChainedHandler
 {
-	public override EvalResult ExecuteCore(ReflowContext queue)
+	public override StyleValue ExecuteCore(EvalContext queue)
 	{
 		string text = akm().ToUpperInvariant();
-		// All three accepted codes take the cge path; cfi is reached only by a kind outside them.
+		// All three accepted codes take the EvaluateShading path; EmptyResult is reached only by a kind outside them.
 		if (!(text == StringTable.dtg(-1932938931)) && !(text == StringTable.dtg(-1932938886)) && !(text == StringTable.dtg(-1932938985)))
 		{
-			return queue.Source.cfi(queue);
+			return queue.styleSheet.EmptyResult(queue);
 		}
-		return queue.Source.cge(queue);
+		return queue.styleSheet.EvaluateShading(queue);
 	}
 
 	private ParsedFieldCode(string kind)
@@ -574,14 +574,14 @@ internal sealed class ParsedFieldCode : ChainedHandler
 	{
 	}
 
-	public static ParsedFieldCode Read(ByteCursor parser)
+	public static ParsedFieldCode Read(SourceCursor parser)
 	{
-		int num = parser.dho();
+		int num = parser.Position();
 		string text = Expression.aku(parser, new string[] { StringTable.dtg(-1932938931), StringTable.dtg(-1932938886), StringTable.dtg(-1932938985) });
 		if (text == null)
 		{
 			// On no match the cursor is reset so another reader can try from the same place.
-			parser.dhp(num);
+			parser.SetPosition(num);
 			return null;
 		}
 		return new ParsedFieldCode(text);

@@ -10,47 +10,47 @@ internal sealed class GifProbe : ChainedHandler
     {
     }
 
-    public static GifProbe TryCreate(ByteCursor a)
+    public static GifProbe TryCreate(SourceCursor a)
     {
-        int b = a.dho();
+        int b = a.Position();
         string c = Expression.aku(a, new string[] { StringTable.dtg(-1932936567), StringTable.dtg(-1932936520), StringTable.dtg(-1932936531), StringTable.dtg(-1932937890), StringTable.dtg(-1932937906), StringTable.dtg(-1932937857) });
         // No name matched: the cursor value from dho goes back to dhp and null means "not this
         // handler".
         if (c == null)
         {
-            a.dhp(b);
+            a.SetPosition(b);
             return null;
         }
 
         return new GifProbe(c);
     }
 
-    public override EvalResult ExecuteCore(ReflowContext a)
+    public override StyleValue ExecuteCore(EvalContext a)
     {
         // Tests compare against the upper-cased name, so a table entry only matches if it is
         // itself upper case. Two accepted names and anything unmatched fall through to cfi.
         string b = akm().ToUpperInvariant();
         if (b == StringTable.dtg(-1932936567))
         {
-            return a.Source.cfx(a);
+            return a.styleSheet.EvaluateCreatedDate(a);
         }
 
         if (b == StringTable.dtg(-1932936520))
         {
-            return a.Source.cfz(a);
+            return a.styleSheet.EvaluateDateString(a);
         }
 
         if (b == StringTable.dtg(-1932937906))
         {
-            return a.Source.cfw(a);
+            return a.styleSheet.EvaluateModifiedDate(a);
         }
 
         if (b == StringTable.dtg(-1932937857))
         {
-            return a.Source.cfy(a);
+            return a.styleSheet.EvaluateCurrentDate(a);
         }
 
-        return a.Source.cfi(a);
+        return a.styleSheet.EmptyResult(a);
     }
 }
 #pragma warning restore CS1591

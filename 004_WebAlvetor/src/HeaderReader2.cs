@@ -4,9 +4,9 @@ internal sealed class HeaderReader2 : Expression
     {
     }
 
-    public static HeaderReader2 TryCreate(ByteCursor a)
+    public static HeaderReader2 TryCreate(SourceCursor a)
     {
-        int b = a.GetPosition();
+        int b = a.Position();
         var g = new HeaderReader2();
         if (Expression.MatchKeyword(a, StringTable.Get(-1932932798)))
         {
@@ -16,7 +16,7 @@ internal sealed class HeaderReader2 : Expression
             }
 
             // Reached only when the keyword matched but the descriptor was rejected.
-            a.ReportError(StringTable.Get(-1932932791));
+            a.PushContext(StringTable.Get(-1932932791));
         }
 
         // Any failure rewinds to the saved position, so no input is consumed.

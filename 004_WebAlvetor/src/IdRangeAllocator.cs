@@ -5,13 +5,13 @@ internal abstract class IdRangeAllocator
 {
     protected uint NextId;
 
-    protected DirectoryNode Owner;
+    protected CompoundFileWriter Owner;
 
     internal abstract void Finish();
 
     protected System.Collections.Generic.List<uint> Ids = new System.Collections.Generic.List<uint>();
 
-    protected IdRangeAllocator(DirectoryNode owner)
+    protected IdRangeAllocator(CompoundFileWriter owner)
     {
         Owner = owner;
     }

@@ -5,9 +5,9 @@ internal sealed class IdentifierNode : Expression
     {
     }
 
-    public static IdentifierNode Read(ByteCursor a)
+    public static IdentifierNode Read(SourceCursor a)
     {
-        int b = a.dho();
+        int b = a.Position();
         IdentifierNode node = new IdentifierNode();
         // Needs the prefix token, a name that alf accepts, and a name not starting with any of
         // three excluded prefixes. Otherwise the cursor is handed back through dhp.
@@ -23,7 +23,7 @@ internal sealed class IdentifierNode : Expression
             return node;
         }
 
-        a.dhp(b);
+        a.SetPosition(b);
         return null;
     }
 }

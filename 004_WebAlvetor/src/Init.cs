@@ -3,7 +3,7 @@ using WebAlvetor.WordGlue4.Utilities;
 /// <summary>
 /// Extension that carries one fragment; Payload stays null until a caller assigns it.
 /// </summary>
-internal sealed class ExtendedPayload : ExtensionBase
+internal sealed class ExtendedPayload : OptionsBase
 {
     public Fragment Payload;
 

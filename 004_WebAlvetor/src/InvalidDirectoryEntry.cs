@@ -5,7 +5,7 @@ using BelnoNo.b2xtranslator.StructuredStorage.Writer;
 /// A nameless directory entry marked invalid and colored red.
 /// </summary>
 internal sealed class InvalidDirectoryEntry : BaseDirectoryEntry {
-    internal InvalidDirectoryEntry(DirectoryNode node)
+    internal InvalidDirectoryEntry(CompoundFileWriter node)
         : base(string.Empty, node) {
         this.SetColor(DirectoryEntryColor.DE_RED);
         this.Type = DirectoryEntryType.STGTY_INVALID;

@@ -10,7 +10,7 @@ using WebAlvetor.WordGlue4.Layout;
 /// </summary>
 internal sealed class LayoutContext
 {
-    public readonly RenderSession Owner;
+    public readonly Document Owner;
     public CascadingStyleStore Styles;
     public FieldKind Resources;
     public string Name;
@@ -40,13 +40,13 @@ internal sealed class LayoutContext
     public readonly Dictionary<string, string> Attributes = [];
     public readonly TextframeManager Pool = new TextframeManager();
     public readonly Dictionary<string, List<string>> ClassNames = [];
-    public readonly Dictionary<FileNames.Pair<int, int>, ParagraphState> CellMap = [];
+    public readonly Dictionary<DigitConverter.IntPair<int, int>, ElementProperties> CellMap = [];
     public readonly Dictionary<int, FootnoteEntry> ItemsById = [];
     public readonly Dictionary<int, FootnoteEntry> ItemsByKey = [];
     public readonly BorderStyles Cache = new BorderStyles();
-    public Dictionary<string, NamedFrame> Entries = [];
+    public Dictionary<string, MetaFrame> Entries = [];
     public NullFramePool Metrics = new NullFramePool();
-    public LayoutContext(RenderSession owner)
+    public LayoutContext(Document owner)
     {
         Owner = owner;
     }
@@ -65,7 +65,7 @@ internal sealed class LayoutContext
     /// A null name returns null without calling the resolver; other names are resolved relative to
     /// BaseUri.
     /// </summary>
-    public Archive.ArchiveEntry ResolveResource(string name)
+    public Lookup.LookupResult ResolveResource(string name)
     {
         if (name == null)
         {

@@ -4,13 +4,13 @@ internal sealed class LengthPrefixedString : Expression
     {
     }
 
-    public static LengthPrefixedString ReadFrom(ByteCursor cursor)
+    public static LengthPrefixedString ReadFrom(SourceCursor cursor)
     {
-        int mark = cursor.dho();
+        int mark = cursor.Position();
         string text = Expression.akz(cursor);
         if (text == null)
         {
-            cursor.dhp(mark);
+            cursor.SetPosition(mark);
             return null;
         }
         return new LengthPrefixedString(text);

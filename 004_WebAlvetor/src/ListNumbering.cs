@@ -22,14 +22,14 @@ internal sealed partial class ListNumbering {
     public ListNumbering() { }
 
 
-    private string FormatFlat(ReflowContext context, string listId, int level) {
+    private string FormatFlat(EvalContext context, string listId, int level) {
         return NumberFormatting.ToDecimal(context, this.counters[listId][level]) + StringTable.Get(-1933014153);
     }
     /// <summary>
     /// Builds a dotted label from level 0 up to the lower of the requested level and the list's
     /// deepest level, so a level 2 item under counters 1, 3, 2 reads "1.3.2.".
     /// </summary>
-    private string FormatHierarchical(ReflowContext context, string listId, int level) {
+    private string FormatHierarchical(EvalContext context, string listId, int level) {
         System.Text.StringBuilder builder = new System.Text.StringBuilder();
         Dictionary<int, int> levelCounters = null;
         for (int current = 0, last = Math.Min(this.maxLevels[listId], level); current <= last; ++current) {
@@ -70,21 +70,21 @@ internal sealed partial class ListNumbering {
     /// <summary>
     /// An empty or absent first argument falls back to the default format string.
     /// </summary>
-    public EvalResult CreateNumbered(ReflowContext context) {
-        string argument = context.Target.Arguments.Count > 0 ? context.Target.Arguments[0] : string.Empty;
+    public StyleValue CreateNumbered(EvalContext context) {
+        string argument = context.selector.tagNames.Count > 0 ? context.selector.tagNames[0] : string.Empty;
         string format = string.IsNullOrEmpty(argument) ? StringTable.Get(-1932931526) : argument;
         return this.BuildNumber(context, StringTable.Get(-1932931369), ListNumbering.NumberingStyle.Hierarchical, format);
     }
-    public EvalResult CreateLowerAlpha(ReflowContext context) {
+    public StyleValue CreateLowerAlpha(EvalContext context) {
         return this.BuildNumber(context, StringTable.Get(-1932931367), ListNumbering.NumberingStyle.Hierarchical, StringTable.Get(-1932931384));
     }
-    public EvalResult CreateSymbol(ReflowContext context) {
+    public StyleValue CreateSymbol(EvalContext context) {
         return this.BuildNumber(context, StringTable.Get(-1932931336), ListNumbering.NumberingStyle.Flat, StringTable.Get(-1932931384));
     }
-    public EvalResult CreatePlain(ReflowContext context) {
+    public StyleValue CreatePlain(EvalContext context) {
         return this.BuildNumber(context, StringTable.Get(-1932931350), ListNumbering.NumberingStyle.Flat, StringTable.Get(-1932931384));
     }
     #endregion
 
-    private delegate string NumberFormatter(ReflowContext context, string listId, int level);
+    private delegate string NumberFormatter(EvalContext context, string listId, int level);
 } // class ListNumbering

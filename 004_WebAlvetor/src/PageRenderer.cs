@@ -17,15 +17,15 @@ internal sealed class PageRenderer
 
 	private Rect ContentBounds { get; set; }
 
-	private LayoutOwner Owner { get; set; }
+	private ChartDataReader Owner { get; set; }
 
 	private string Name { get; set; }
 
 	private List<ContentItem> ContentItems { get; set; }
 
-	private List<TextFitLayout> Layouts { get; set; }
+	private List<ChartAxisLabel> Layouts { get; set; }
 
-	private List<PositionedItem> Items { get; set; }
+	private List<DrawingNode> Items { get; set; }
 
 	private PageLayout Layout { get; set; }
 
@@ -38,11 +38,11 @@ internal sealed class PageRenderer
 		// 800 units. HasSize is taken from the unscaled area, so zero or negative size is caught
 		// before scaling.
 		this.Bounds = new Rect(area.X * 1.3333333333333333, area.Y * 1.3333333333333333, area.Width * 1.3333333333333333, area.Height * 1.3333333333333333);
-		this.Owner = new LayoutOwner(stream, stream2);
+		this.Owner = new ChartDataReader(stream, stream2);
 		this.SetRenderContext(context);
 		// Fonts must be set before Render runs, because BuildItems looks fonts up by key and a
 		// missing key throws.
-		this.SetFonts(this.Owner.auy());
+		this.SetFonts(this.Owner.ReadFonts());
 		this.CreateMeasureGraphics();
 		this.Name = name;
 		// The constructor builds and draws the whole page, so the rendering context must be set
@@ -70,7 +70,7 @@ internal sealed class PageRenderer
 		this.renderContext = context;
 	}
 
-	private void UpdateLayout(List<PositionedItem> items)
+	private void UpdateLayout(List<DrawingNode> items)
 	{
 		this.Layout = new PageLayout(this.Owner, items, this.Bounds, this.HasSize);
 	}
@@ -92,11 +92,11 @@ internal sealed class PageRenderer
 	/// </summary>
 	private void BuildItems()
 	{
-		List<Dictionary<string, string>> seriesOptions = this.Owner.auk();
-		List<Dictionary<string, string>> axisOptions = this.Owner.aul();
-		this.Items = new List<PositionedItem>();
+		List<Dictionary<string, string>> seriesOptions = this.Owner.ReadDataLabels();
+		List<Dictionary<string, string>> axisOptions = this.Owner.ReadSeriesInfo();
+		this.Items = new List<DrawingNode>();
 		HashSet<Color> colors = new HashSet<Color>();
-		this.ContentItems = this.Owner.aum();
+		this.ContentItems = this.Owner.ReadSeriesList();
 		// Each content item adds its colors to the shared set, which is passed by ref.
 		if (this.ContentItems.Count > 0)
 		{
@@ -105,7 +105,7 @@ internal sealed class PageRenderer
 				item.ckb(ref colors);
 			}
 		}
-		Dictionary<string, Color> backgrounds = this.Owner.avh();
+		Dictionary<string, Color> backgrounds = this.Owner.ReadChartColors();
 		Color? pageBackground;
 		if (backgrounds.ContainsKey(StringTable.dtg(-1932943858)))
 		{
@@ -116,23 +116,23 @@ internal sealed class PageRenderer
 			pageBackground = null;
 		}
 		// A header is added only when the owner has series names and the second flag also holds.
-		if (this.Owner.aua().Count > 0 && this.Owner.aux())
+		if (this.Owner.ReadSeriesNames().Count > 0 && this.Owner.HasLegend())
 		{
-			HeaderItem header = new HeaderItem(this.Bounds, this.MeasureGraphics, this.Owner, this.ContentItems, this.GetFonts()[StringTable.dtg(-1932943823)], pageBackground);
+			LabelLayout header = new LabelLayout(this.Bounds, this.MeasureGraphics, this.Owner, this.ContentItems, this.GetFonts()[StringTable.dtg(-1932943823)], pageBackground);
 			this.Items.Add(header);
 		}
-		if (this.Owner.auc().Length > 0)
+		if (this.Owner.ReadTitle().Length > 0)
 		{
-			TextItem text = new TextItem(this.Bounds, this.MeasureGraphics, this.Owner.auc(), this.GetFonts()[StringTable.dtg(-1932943840)], default(WebAlvetor.WordGlue4.Point?));
+			TextBlockElement text = new TextBlockElement(this.Bounds, this.MeasureGraphics, this.Owner.ReadTitle(), this.GetFonts()[StringTable.dtg(-1932943840)], default(WebAlvetor.WordGlue4.Point?));
 			this.Items.Add(text);
 		}
 		this.Layouts = this.BuildBoxItems(this.ContentItems, seriesOptions, axisOptions);
 		this.Items.AddRange(this.Layouts);
 		// This passes ContentItems[0] without a count check, so this path expects at least one
 		// content item.
-		if (this.Owner.avp())
+		if (this.Owner.HasDataTable())
 		{
-			ChartItem chart = this.CreateChart(this.Items, this.ContentItems[0]);
+			NoteItem chart = this.CreateChart(this.Items, this.ContentItems[0]);
 			if (chart != null)
 			{
 				this.Items.Add(chart);
@@ -151,20 +151,20 @@ internal sealed class PageRenderer
 		}
 		for (int i = 0; i < this.Items.Count; i++)
 		{
-			if (this.Items[i].GetType() == typeof(TextItem))
+			if (this.Items[i].GetType() == typeof(TextBlockElement))
 			{
 				this.Items[i].Arrange(this.Layout.ecf()[StringTable.dtg(-1933026797)]);
 			}
-			if (this.Items[i].GetType() == typeof(HeaderItem))
+			if (this.Items[i].GetType() == typeof(LabelLayout))
 			{
 				this.Items[i].Arrange(this.Layout.ecf()[StringTable.dtg(-1932943858)]);
 			}
-			if (this.Items[i].GetType() == typeof(ChartAxisLayout) || this.Items[i].GetType() == typeof(SeriesItem))
+			if (this.Items[i].GetType() == typeof(ChartAxisLayout) || this.Items[i].GetType() == typeof(AxisScale))
 			{
-				TextFitLayout layout = (TextFitLayout)this.Items[i];
+				ChartAxisLabel layout = (ChartAxisLabel)this.Items[i];
 				string kind = (this.Items[i].GetType() == typeof(ChartAxisLayout)) ? StringTable.dtg(-1932943629) : StringTable.dtg(-1932943679);
-				Color color = this.Owner.avo(kind, layout.GetOptions()[StringTable.dtg(-1932943643)]);
-				Rect fill = this.GetFillRect((TextFitLayout)this.Items[i], this.Layout.ecf());
+				Color color = this.Owner.FindSeriesColor(kind, layout.GetOptions()[StringTable.dtg(-1932943643)]);
+				Rect fill = this.GetFillRect((ChartAxisLabel)this.Items[i], this.Layout.ecf());
 				layout.DrawContent(this.MeasureGraphics, new Rect?(this.ContentBounds), fill, color);
 				// The element is written back to the list in place; the list is not reordered
 				// while the loop runs.
@@ -184,9 +184,9 @@ internal sealed class PageRenderer
 	{
 		this.BuildItems();
 		this.DrawBackground();
-		foreach (PositionedItem item in this.Items)
+		foreach (DrawingNode item in this.Items)
 		{
-			if (item.GetType() == typeof(ChartAxisLayout) || item.GetType() == typeof(SeriesItem))
+			if (item.GetType() == typeof(ChartAxisLayout) || item.GetType() == typeof(AxisScale))
 			{
 				item.Render(this.GetRenderContext());
 			}
@@ -195,9 +195,9 @@ internal sealed class PageRenderer
 		{
 			item.ckc(this.GetRenderContext());
 		}
-		foreach (PositionedItem item in this.Items)
+		foreach (DrawingNode item in this.Items)
 		{
-			if (item.GetType() != typeof(ChartAxisLayout) && item.GetType() != typeof(SeriesItem))
+			if (item.GetType() != typeof(ChartAxisLayout) && item.GetType() != typeof(AxisScale))
 			{
 				item.Render(this.GetRenderContext());
 			}
@@ -210,18 +210,18 @@ internal sealed class PageRenderer
 	/// the series or axis it belongs to, and unlinked items then fall back to every series or axis
 	/// of a matching placement. The result holds series first, then axes.
 	/// </summary>
-	public List<TextFitLayout> BuildBoxItems(List<ContentItem> contentItems, List<Dictionary<string, string>> seriesOptions, List<Dictionary<string, string>> axisOptions)
+	public List<ChartAxisLabel> BuildBoxItems(List<ContentItem> contentItems, List<Dictionary<string, string>> seriesOptions, List<Dictionary<string, string>> axisOptions)
 	{
-		List<TextFitLayout> result = new List<TextFitLayout>();
-		List<SeriesItem> series = new List<SeriesItem>();
+		List<ChartAxisLabel> result = new List<ChartAxisLabel>();
+		List<AxisScale> series = new List<AxisScale>();
 		// With no content items and exactly two series option sets, two empty series are returned
 		// and no axes are built.
 		if (contentItems.Count == 0)
 		{
 			if (seriesOptions.Count == 2)
 			{
-				SeriesItem first = new SeriesItem(null, seriesOptions[0], this.GetFonts()[StringTable.dtg(-1932943638)], this.Bounds);
-				SeriesItem second = new SeriesItem(null, seriesOptions[1], this.GetFonts()[StringTable.dtg(-1932943638)], this.Bounds);
+				AxisScale first = new AxisScale(null, seriesOptions[0], this.GetFonts()[StringTable.dtg(-1932943638)], this.Bounds);
+				AxisScale second = new AxisScale(null, seriesOptions[1], this.GetFonts()[StringTable.dtg(-1932943638)], this.Bounds);
 				result.Add(first);
 				result.Add(second);
 				return result;
@@ -231,7 +231,7 @@ internal sealed class PageRenderer
 		{
 			if (contentItems[0].cjb() == StringTable.dtg(-1932943719))
 			{
-				return new List<TextFitLayout>();
+				return new List<ChartAxisLabel>();
 			}
 		}
 		foreach (Dictionary<string, string> options in seriesOptions)
@@ -261,7 +261,7 @@ internal sealed class PageRenderer
 								// point list is empty, then cached on the item.
 								if (item.cjf() == null || item.cjf().All((List<double> point) => point.Count == 0))
 								{
-									item.cjg(GeometryHelper.bwz(item.cjd()));
+									item.cjg(ChartRenderer.BuildIndexLists(item.cjd()));
 								}
 								foreach (List<double> point in item.cjf())
 								{
@@ -285,7 +285,7 @@ internal sealed class PageRenderer
 			}
 			else
 			{
-				SeriesItem seriesItem = new SeriesItem(points, options, this.GetFonts()[StringTable.dtg(-1932943638)], this.Bounds);
+				AxisScale seriesItem = new AxisScale(points, options, this.GetFonts()[StringTable.dtg(-1932943638)], this.Bounds);
 				foreach (ContentItem member in members)
 				{
 					if (member.cjb() == StringTable.dtg(-1932943736) || member.cjb() == StringTable.dtg(-1932943707))
@@ -318,9 +318,9 @@ internal sealed class PageRenderer
 				// just the first one.
 				if (item.cjj() == null)
 				{
-					foreach (SeriesItem seriesItem in series)
+					foreach (AxisScale seriesItem in series)
 					{
-						if (seriesItem.GetPlacement() == StringTable.dtg(-1932949939) || seriesItem.GetPlacement() == StringTable.dtg(-1933025633))
+						if (seriesItem.GetDirection() == StringTable.dtg(-1932949939) || seriesItem.GetDirection() == StringTable.dtg(-1933025633))
 						{
 							item.cjk(seriesItem);
 						}
@@ -328,9 +328,9 @@ internal sealed class PageRenderer
 				}
 				if (item.cjn() == null)
 				{
-					foreach (SeriesItem seriesItem in series)
+					foreach (AxisScale seriesItem in series)
 					{
-						if (seriesItem.GetPlacement() == StringTable.dtg(-1933026252) || seriesItem.GetPlacement() == StringTable.dtg(-1933028260))
+						if (seriesItem.GetDirection() == StringTable.dtg(-1933026252) || seriesItem.GetDirection() == StringTable.dtg(-1933028260))
 						{
 							item.cjo(seriesItem);
 						}
@@ -354,7 +354,7 @@ internal sealed class PageRenderer
 			int index = 0;
 			// labelSets is indexed in step with contentItems, so it needs at least as many entries
 			// as there are items reached.
-			List<List<string>> labelSets = this.Owner.aup();
+			List<List<string>> labelSets = this.Owner.ReadFormattedCategories();
 			foreach (ContentItem item in contentItems)
 			{
 				List<string> itemLabels = labelSets[index];
@@ -366,7 +366,7 @@ internal sealed class PageRenderer
 				// scan stops there.
 				if (itemLabels == null || itemLabels.Count == 0)
 				{
-					itemLabels = GeometryHelper.bww(item);
+					itemLabels = ChartRenderer.BuildSeriesLabels(item);
 					foreach (string label in itemLabels)
 					{
 						labels.Add(label);
@@ -402,7 +402,7 @@ internal sealed class PageRenderer
 				ChartAxisLayout axis;
 				if (options.ContainsKey(StringTable.dtg(-1932945069)))
 				{
-					axis = new ChartAxisLayout(this.Bounds, labels, options, this.GetFonts()[StringTable.dtg(-1932945076)], this.Owner.ava(options[StringTable.dtg(-1932943643)]));
+					axis = new ChartAxisLayout(this.Bounds, labels, options, this.GetFonts()[StringTable.dtg(-1932945076)], this.Owner.ReadSeriesIndexMaps(options[StringTable.dtg(-1932943643)]));
 				}
 				else
 				{
@@ -448,7 +448,7 @@ internal sealed class PageRenderer
 	private void DrawBorder()
 	{
 		// The border is inset by 1 on each side so the 1-wide stroke stays inside the page bounds.
-		this.GetRenderContext().DrawRectangle(null, new Pen(Color.Black, 1.0), GeometryHelper.bwv(new Rect(this.Bounds.X + 1.0, this.Bounds.Y + 1.0, this.Bounds.Width - 2.0, this.Bounds.Height - 2.0)));
+		this.GetRenderContext().DrawRectangle(null, new Pen(Color.Black, 1.0), ChartRenderer.ToPixelRect(new Rect(this.Bounds.X + 1.0, this.Bounds.Y + 1.0, this.Bounds.Width - 2.0, this.Bounds.Height - 2.0)));
 	}
 
 	private void DrawBackground()
@@ -462,23 +462,23 @@ internal sealed class PageRenderer
 		{
 			baseColor = this.ContentItems[0].cjt()[0].Color;
 		}
-		Color accent = this.Owner.avf()[StringTable.dtg(-1932945121)];
-		int scheme = this.Owner.avg();
+		Color accent = this.Owner.ReadBackgroundColors()[StringTable.dtg(-1932945121)];
+		int scheme = this.Owner.ReadPaletteIndex();
 		// Schemes 1 to 42 fill only the content area from the palette. Any other value paints the
 		// page and then the content area from owner colors.
 		if (scheme >= 1 && scheme <= 42)
 		{
-			ColorPalette palette = new ColorPalette(this.Owner.avg(), baseColor, accent);
+			ColorPalette palette = new ColorPalette(this.Owner.ReadPaletteIndex(), baseColor, accent);
 			Dictionary<string, Color> colors = palette.BuildColorMap();
-			Rect area = GeometryHelper.bwv(this.ContentBounds);
+			Rect area = ChartRenderer.ToPixelRect(this.ContentBounds);
 			Brush brush = new Brush(colors[StringTable.dtg(-1932945147)]);
 			this.GetRenderContext().DrawRectangle(brush, null, area);
 			return;
 		}
-		Rect contentArea = GeometryHelper.bwv(this.ContentBounds);
-		Rect pageArea = GeometryHelper.bwv(this.Bounds);
-		Brush pageBrush = new Brush(this.Owner.avh()[StringTable.dtg(-1932945092)]);
-		Brush contentBrush = new Brush(this.Owner.avh()[StringTable.dtg(-1932943664)]);
+		Rect contentArea = ChartRenderer.ToPixelRect(this.ContentBounds);
+		Rect pageArea = ChartRenderer.ToPixelRect(this.Bounds);
+		Brush pageBrush = new Brush(this.Owner.ReadChartColors()[StringTable.dtg(-1932945092)]);
+		Brush contentBrush = new Brush(this.Owner.ReadChartColors()[StringTable.dtg(-1932943664)]);
 		this.GetRenderContext().DrawRectangle(pageBrush, null, pageArea);
 		this.GetRenderContext().DrawRectangle(contentBrush, null, contentArea);
 	}
@@ -488,15 +488,15 @@ internal sealed class PageRenderer
 		((SvgRenderingContext)this.GetRenderContext()).Save(path);
 	}
 
-	private Rect GetFillRect(TextFitLayout layout, Dictionary<string, Rect> rects)
+	private Rect GetFillRect(ChartAxisLabel layout, Dictionary<string, Rect> rects)
 	{
 		switch (layout.GetAnchor())
 		{
-		case PositionedItem.ItemKind.Chart:
+		case DrawingNode.ItemKind.Chart:
 			return rects[StringTable.dtg(-1932945109)];
-		case PositionedItem.ItemKind.Text:
+		case DrawingNode.ItemKind.Text:
 			return rects[StringTable.dtg(-1932944934)];
-		case PositionedItem.ItemKind.Image:
+		case DrawingNode.ItemKind.Image:
 			return rects[StringTable.dtg(-1932944948)];
 		default:
 			return rects[StringTable.dtg(-1932944900)];
@@ -520,11 +520,11 @@ internal sealed class PageRenderer
 		return this.Name;
 	}
 
-	private ChartItem CreateChart(List<PositionedItem> items, ContentItem first)
+	private NoteItem CreateChart(List<DrawingNode> items, ContentItem first)
 	{
 		// Only the first chart-anchored axis supplies the category labels, each as a 30x30 block
 		// at size 9.
-		PositionedItem[] charts = items.Where((PositionedItem item) => item.GetAnchor() == PositionedItem.ItemKind.Chart && item.GetType() == typeof(ChartAxisLayout)).ToArray();
+		DrawingNode[] charts = items.Where((DrawingNode item) => item.GetAnchor() == DrawingNode.ItemKind.Chart && item.GetType() == typeof(ChartAxisLayout)).ToArray();
 		if (charts.Length == 0)
 		{
 			return null;
@@ -535,19 +535,19 @@ internal sealed class PageRenderer
 		{
 			blocks.Add(new TextBlock(label, 0.0, 0.0, 30.0, 30.0, new Font(StringTable.dtg(-1932944915), 9.0)));
 		}
-		List<string> seriesNames = this.Owner.aua();
+		List<string> seriesNames = this.Owner.ReadSeriesNames();
 		if (seriesNames.Count == 0)
 		{
 			return null;
 		}
 		List<List<double>> points = first.cjd();
 		Dictionary<string, string> options = new Dictionary<string, string>();
-		return new ChartItem(this.Bounds, this.Owner, blocks, seriesNames, points, options, this.GetFonts()[StringTable.dtg(-1932943823)]);
+		return new NoteItem(this.Bounds, this.Owner, blocks, seriesNames, points, options, this.GetFonts()[StringTable.dtg(-1932943823)]);
 	}
 
-	private void ArrangeChartTables(List<PositionedItem> items)
+	private void ArrangeChartTables(List<DrawingNode> items)
 	{
-		PositionedItem[] tables = items.Where((PositionedItem item) => item.GetAnchor() == PositionedItem.ItemKind.Chart && item.GetType() == typeof(ChartAxisLayout)).ToArray();
+		DrawingNode[] tables = items.Where((DrawingNode item) => item.GetAnchor() == DrawingNode.ItemKind.Chart && item.GetType() == typeof(ChartAxisLayout)).ToArray();
 		if (tables.Length == 0)
 		{
 			return;
@@ -555,9 +555,9 @@ internal sealed class PageRenderer
 		ChartAxisLayout axis = (ChartAxisLayout)tables[0];
 		for (int i = 0; i < this.Items.Count; i++)
 		{
-			if (this.Items[i].GetType() == typeof(ChartItem))
+			if (this.Items[i].GetType() == typeof(NoteItem))
 			{
-				((ChartItem)this.Items[i]).eku(this.Layout.ecf()[StringTable.dtg(-1932944993)], axis.GetPublicBlocks());
+				((NoteItem)this.Items[i]).Arrange(this.Layout.ecf()[StringTable.dtg(-1932944993)], axis.GetPublicBlocks());
 			}
 		}
 	}

@@ -125,7 +125,7 @@ internal static partial class RtfControlHandlers
 
                 if (state.PendingTextRuns.Count > 0)
                 {
-                    DelegatingFrame frame = PopDelegatingFrame(state);
+                    OneShotFrame frame = PopDelegatingFrame(state);
                     state.CurrentFrame().Parent.addChildFrame(frame);
                     frame.Activate();
                     CurrentOrNewRun(state);
@@ -138,9 +138,9 @@ internal static partial class RtfControlHandlers
     /// The handler looks up the frame's action at reflow time, so actions registered after creation
     /// still apply; with none registered it returns a no-op action.
     /// </summary>
-    static private DelegatingFrame CreateDelegatingFrame(Frame frame)
+    static private OneShotFrame CreateDelegatingFrame(Frame frame)
     {
-        DelegatingFrame delegatingFrame = new DelegatingFrame(new DelegatingFrame.ReflowHandler(reflowState =>
+        OneShotFrame delegatingFrame = new OneShotFrame(new OneShotFrame.ReflowHandler(reflowState =>
         {
             LayoutAction action = LayoutAction.CreateNone(null);
             if (reflowState.Context.FrameActions.TryGetValue(frame, out Action<ReflowState> apply))
@@ -150,13 +150,13 @@ internal static partial class RtfControlHandlers
             return action;
         }))
         {
-            isMarked = true
+            IsReflowed = true
         };
-        delegatingFrame.SetSequence(frame.ID);
+        delegatingFrame.SetPosition(frame.ID);
         return delegatingFrame;
     }
 
-    static private DelegatingFrame PopDelegatingFrame(LayoutContext state)
+    static private OneShotFrame PopDelegatingFrame(LayoutContext state)
     {
         return CreateDelegatingFrame(state.PendingTextRuns.Pop());
     }
@@ -203,8 +203,8 @@ internal static partial class RtfControlHandlers
 
     static public void AppendSymbolChar(LayoutContext state, ElementData element, Dictionary<string, string> attributes)
     {
-        string code = NamedFrame.TryGetFromDictionary(attributes, StringTable.Get(-1932920903));
-        string font = NamedFrame.TryGetFromDictionary(attributes, StringTable.Get(-1932920916));
+        string code = MetaFrame.GetValue(attributes, StringTable.Get(-1932920903));
+        string font = MetaFrame.GetValue(attributes, StringTable.Get(-1932920916));
         if (code == null || font == null)
         {
             return;

@@ -11,9 +11,9 @@ internal sealed class SchemeHandler : ChainedHandler
 	/// needs a following element and none parses, an error is reported and the cursor is restored
 	/// to its start, so a failed parse consumes nothing.
 	/// </summary>
-	public static SchemeHandler Create2(ByteCursor cursor)
+	public static SchemeHandler Create2(SourceCursor cursor)
 	{
-		int position = cursor.dho();
+		int position = cursor.Position();
 		string name = Expression.aku(cursor, new string[]
 		{
 			StringTable.dtg(-1932936263)
@@ -43,16 +43,16 @@ internal sealed class SchemeHandler : ChainedHandler
 		{
 			return handler;
 		}
-		cursor.dhu(StringTable.dtg(-1932937693) + handler.akm().ToUpperInvariant() + StringTable.dtg(-1932937328));
-		cursor.dhp(position);
+		cursor.PushContext(StringTable.dtg(-1932937693) + handler.akm().ToUpperInvariant() + StringTable.dtg(-1932937328));
+		cursor.SetPosition(position);
 		return null;
 	}
 
-	public override EvalResult ExecuteCore(ReflowContext context)
+	public override StyleValue ExecuteCore(EvalContext context)
 	{
 		// The target state is saved and restored in finally, so evaluation leaves it unchanged
 		// even when it throws.
-		ReflowTarget saved = this.akq(context.Target);
+		ReflowTarget saved = this.akq(context.selector);
 		try
 		{
 			// The name is compared upper-cased, so the element path runs only when the stored
@@ -61,11 +61,11 @@ internal sealed class SchemeHandler : ChainedHandler
 			{
 				return ((ElementHandler)this.akk()[0]).__n656efab88524e9f8c2722452(context);
 			}
-			return context.Source.cfi(context);
+			return context.styleSheet.EmptyResult(context);
 		}
 		finally
 		{
-			this.akr(context.Target, saved);
+			this.akr(context.selector, saved);
 		}
 	}
 }

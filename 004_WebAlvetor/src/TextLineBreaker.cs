@@ -116,7 +116,7 @@ internal sealed class TextLineBreaker {
         // fit, so the line still makes progress.
         if (run.Start == 0 && run.Length == 1 && line.Width > this.maxWidth && line.Width > available) { line.Width = available; }
         if (line.Width > available) {
-            Actions.RollbackAction rollback = () => {
+            SeqHelpers.Callback rollback = () => {
                 --this.position;
                 double lastWidth = this.GetCharWidth(previousChar);
                 line.Width -= lastWidth;

@@ -30,7 +30,7 @@ internal sealed class TransformBuilder
         {
             double x = (frame.Left + frame.Right) / 2;
             double y = (frame.Top + frame.Bottom) / 2;
-            result.RotateAt(Rotation, new WebAlvetor.WordGlue4.Point(x, y));
+            result.RotateAbout(Rotation, new WebAlvetor.WordGlue4.Point(x, y));
         }
         return result;
     }

@@ -9,11 +9,11 @@ internal interface IPackageAccess
 {
     Stream OpenStream(Uri uri);
     string ReadText(Uri uri);
-    IEnumerable<Archive.ArchiveEntry> GetEntries();
+    IEnumerable<Lookup.LookupResult> GetEntries();
     /// <summary>
     /// The overload taking a URI lists only entries under that location.
     /// </summary>
-    IEnumerable<Archive.ArchiveEntry> GetEntries(Uri uri);
+    IEnumerable<Lookup.LookupResult> GetEntries(Uri uri);
 }
 
 internal interface IStateProvider

@@ -167,7 +167,7 @@ internal sealed class StyleSwapScope : IDisposable
 }
 #endif
 
-internal sealed class OffsetNode : ExtensionBase
+internal sealed class OffsetNode : OptionsBase
 {
     public double offsetX;
     public double offsetY;
@@ -335,23 +335,23 @@ internal static class DefaultStyleRegistry
     /// Built once when the type is first used. Entries are keyed by a name, or by a parent and
     /// child pair, and the first three map to the shared default converter.
     /// </summary>
-    public static LookupTable<string, ElementProcessor<LayoutContext>.CachedStyleEntry> DefaultStyles = CreateDefaultStyles();
+    public static PairKeyedMap<string, Cache<ConverterBase>.CacheEntry> DefaultStyles = CreateDefaultStyles();
 
-    private static LookupTable<string, ElementProcessor<LayoutContext>.CachedStyleEntry> CreateDefaultStyles()
+    private static PairKeyedMap<string, Cache<ConverterBase>.CacheEntry> CreateDefaultStyles()
     {
-        LookupTable<string, ElementProcessor<LayoutContext>.CachedStyleEntry> table = new LookupTable<string, ElementProcessor<LayoutContext>.CachedStyleEntry>();
-        ElementProcessor<LayoutContext>.CachedStyleEntry defaultEntry = new ElementProcessor<LayoutContext>.CachedStyleEntry(ConverterFactory.ConvertDefault);
+        PairKeyedMap<string, Cache<ConverterBase>.CacheEntry> table = new PairKeyedMap<string, Cache<ConverterBase>.CacheEntry>();
+        Cache<ConverterBase>.CacheEntry defaultEntry = new Cache<ConverterBase>.CacheEntry(FrameDirectives.Continue);
         table.Add(StringTable.Get(-1932982340), defaultEntry);
         table.Add(StringTable.Get(-1932982340), StringTable.Get(-1932982354), defaultEntry);
         table.Add(StringTable.Get(-1932982354), StringTable.Get(-1932982696), defaultEntry);
-        table.Add(StringTable.Get(-1932982696), StringTable.Get(-1932982667), ConverterFactory.CreateConverter());
-        table.Add(StringTable.Get(-1932982696), StringTable.Get(-1932982685), ConverterFactory.CreateConverter());
-        table.Add(StringTable.Get(-1932982667), StringTable.Get(-1932982767), ConverterFactory.CreateConverter());
-        table.Add(StringTable.Get(-1932982667), StringTable.Get(-1932982781), ConverterFactory.CreateConverter());
-        table.Add(StringTable.Get(-1932982667), StringTable.Get(-1932982776), ConverterFactory.CreateConverter());
-        table.Add(StringTable.Get(-1932982685), StringTable.Get(-1932982767), ConverterFactory.CreateConverter());
-        table.Add(StringTable.Get(-1932982685), StringTable.Get(-1932982781), ConverterFactory.CreateConverter());
-        table.Add(StringTable.Get(-1932982685), StringTable.Get(-1932982776), ConverterFactory.CreateConverter());
+        table.Add(StringTable.Get(-1932982696), StringTable.Get(-1932982667), FrameDirectives.CreateBlock());
+        table.Add(StringTable.Get(-1932982696), StringTable.Get(-1932982685), FrameDirectives.CreateBlock());
+        table.Add(StringTable.Get(-1932982667), StringTable.Get(-1932982767), FrameDirectives.CreateBlock());
+        table.Add(StringTable.Get(-1932982667), StringTable.Get(-1932982781), FrameDirectives.CreateBlock());
+        table.Add(StringTable.Get(-1932982667), StringTable.Get(-1932982776), FrameDirectives.CreateBlock());
+        table.Add(StringTable.Get(-1932982685), StringTable.Get(-1932982767), FrameDirectives.CreateBlock());
+        table.Add(StringTable.Get(-1932982685), StringTable.Get(-1932982781), FrameDirectives.CreateBlock());
+        table.Add(StringTable.Get(-1932982685), StringTable.Get(-1932982776), FrameDirectives.CreateBlock());
         return table;
     }
 }
@@ -889,12 +889,12 @@ internal sealed class RecordDescriptor : Expression
     /// Tries a header first and then an expression, each from the same starting position. On
     /// failure the cursor is put back there, so a null result consumes no input.
     /// </summary>
-    public static RecordDescriptor ReadDescriptor(ByteCursor cursor)
+    public static RecordDescriptor ReadDescriptor(SourceCursor cursor)
     {
-        int position = cursor.GetPosition();
+        int position = cursor.Position();
         cursor.SetPosition(position);
         RecordDescriptor fromHeader = new RecordDescriptor();
-        if (fromHeader.TryLoadHeader(HeaderReader.Read(cursor)))
+        if (fromHeader.TryLoadHeader(HeaderReader2.TryCreate(cursor)))
         {
             return fromHeader;
         }

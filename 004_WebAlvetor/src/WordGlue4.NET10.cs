@@ -20,29 +20,29 @@ using WebAlvetor.WordGlue4.Layout;
 
 internal sealed class DirectoryTree
 {
-    private fh fat;
-    private DocumentHeaderReader header;
-    private BinaryStorageStream stream;
+    private SectorChain fat;
+    private CompoundDocument header;
+    private SectorReader stream;
     private List<uint> sectors;
     private List<DirectoryEntry> entries = new List<DirectoryEntry>();
-    internal DirectoryTree(fh fatTable, DocumentHeaderReader headerReader, BinaryStorageStream storageStream)
+    internal DirectoryTree(SectorChain fatTable, CompoundDocument headerReader, SectorReader storageStream)
     {
         fat = fatTable;
         header = headerReader;
         stream = storageStream;
-        ReadDirectory(header.eog());
+        ReadDirectory(header.GetFirstDirectorySector());
     }
     private void ReadDirectory(uint startSector)
     {
         // A nonzero header value is passed straight to agw. Zero falls back to the stream length
         // over eny, rounded up: 5000 bytes with eny 512 gives 10.
-        if (header.eoc() > 0u)
+        if (header.GetReservedField() > 0u)
         {
-            sectors = fat.agw(startSector, (ulong)header.eoc(), StringTable.dtg(-1933031935));
+            sectors = fat.FollowChain(startSector, (ulong)header.GetReservedField(), StringTable.dtg(-1933031935));
         }
         else
         {
-            sectors = fat.agw(startSector, (ulong)System.Math.Ceiling((double)stream.__nfefd517a768978553e64c9ba() / (double)header.eny()), StringTable.dtg(-1933031935), true);
+            sectors = fat.FollowChain(startSector, (ulong)System.Math.Ceiling((double)stream.GetStreamLength() / (double)header.GetSectorSize()), StringTable.dtg(-1933031935), true);
         }
         ReadEntry(0u, string.Empty);
     }
@@ -85,14 +85,14 @@ internal sealed class DirectoryTree
     {
         // Directory entries are 128 bytes each. With eny = 512, sid 5 is byte 640: sector index 1,
         // offset 128 within it.
-        int sectorIndex = (int)(sid * 128u) / header.eny();
+        int sectorIndex = (int)(sid * 128u) / header.GetSectorSize();
         // A product above int.MaxValue turns negative after the cast and is rejected. An index
         // past the end of sectors throws from the list indexer.
         if (sectorIndex < 0)
         {
             throw new ArgumentOutOfRangeException();
         }
-        stream.biv(sectors[sectorIndex], sid * 128u % header.eny());
+        stream.SeekSectorOffset(sectors[sectorIndex], sid * 128u % header.GetSectorSize());
     }
     internal DirectoryEntry FindEntry(string searchValue)
     {
@@ -190,7 +190,7 @@ internal sealed class DirectoryTree
 internal sealed class StreamDirectoryEntry : BaseDirectoryEntry
 {
     private Stream stream;
-    internal StreamDirectoryEntry(string name, Stream content, DirectoryNode parent)
+    internal StreamDirectoryEntry(string name, Stream content, CompoundFileWriter parent)
         : base(name, parent)
     {
         stream = content;
@@ -198,15 +198,15 @@ internal sealed class StreamDirectoryEntry : BaseDirectoryEntry
     }
     internal override void __nedf6c75b8ebc8353f50408ca()
     {
-        og sectorWriter = null;
+        StreamBlockWriter sectorWriter = null;
         // Streams of at least eoi bytes go through the boc writer with eny-size sectors, shorter
         // ones through bod with eob-size sectors.
-        sectorWriter = ((stream.Length >= (long)fsg().bob().eoi()) ? new og(stream, fsg().boc(), fsg().bob().eny(), fsg().boe()) : new og(stream, fsg().bod(), fsg().bob().eob(), fsg().boh().fsk()));
+        sectorWriter = ((stream.Length >= (long)fsg().GetFat().GetMiniStreamCutoff()) ? new StreamBlockWriter(stream, fsg().GetMiniFat(), fsg().GetFat().GetSectorSize(), fsg().GetScratchStreamOne()) : new StreamBlockWriter(stream, fsg().GetDirectory(), fsg().GetFat().GetMiniSectorSize(), fsg().GetRootEntry().fsk()));
         // Must run before dbr and dbs are read, since they report the start sector and size of
         // what was written.
-        sectorWriter.dbu();
-        base.StartSector = sectorWriter.dbr();
-        base.SizeOfStream = sectorWriter.dbs();
+        sectorWriter.WriteBlocks();
+        base.StartSector = sectorWriter.GetCurrentId();
+        base.SizeOfStream = sectorWriter.GetLength();
     }
 }
 
@@ -394,14 +394,14 @@ internal sealed class ImageCropper : IBlockVisitor
 }
 #endif
 
-internal sealed class FooterItem : PositionedItem
+internal sealed class FooterItem : DrawingNode
 {
     private List<TextBlock> blocks;
     private Graphics graphics;
-    public FooterItem(Graphics graphics, LayoutOwner owner, Rect bounds, Rect area, Dictionary<string, WebAlvetor.WordGlue4.Rendering.Font> fonts)
+    public FooterItem(Graphics graphics, ChartDataReader owner, Rect bounds, Rect area, Dictionary<string, WebAlvetor.WordGlue4.Rendering.Font> fonts)
         : base(bounds, owner)
     {
-        SetBlocks(owner.avb(bounds, area));
+        SetBlocks(owner.BuildTextBoxes(bounds, area));
         SetGraphics(graphics);
     }
     private List<TextBlock> GetBlocks()
@@ -432,7 +432,7 @@ internal sealed class FooterItem : PositionedItem
         }
         for (int i = 0; i < GetBlocks().Count; i++)
         {
-            GetBlocks()[i] = new TextBlock(GetBlocks()[i].bsz(), GeometryHelper.bwv(GetBlocks()[i].btb()), GetBlocks()[i].btf());
+            GetBlocks()[i] = new TextBlock(GetBlocks()[i].bsz(), ChartRenderer.ToPixelRect(GetBlocks()[i].btb()), GetBlocks()[i].btf());
             GetBlocks()[i].btp(GetGraphics());
             GetBlocks()[i].btl(context, GetGraphics(), StringTable.dtg(-1932949899), StringTable.dtg(-1933028260));
         }

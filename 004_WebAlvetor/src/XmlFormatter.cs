@@ -19,7 +19,7 @@ internal sealed class XmlFormatter
         {
             return null;
         }
-        if (!EqualityHelper.emw(a, 16).StartsWith(StringTable.dtg(-1932940049), StringComparison.InvariantCultureIgnoreCase))
+        if (!StreamUtil.PeekString(a, 16).StartsWith(StringTable.dtg(-1932940049), StringComparison.InvariantCultureIgnoreCase))
         {
             return a;
         }

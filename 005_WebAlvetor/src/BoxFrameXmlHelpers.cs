@@ -31,8 +31,8 @@ internal sealed partial class MetaFrame : WebAlvetor.WordGlue4.Layout.Frame
     public string GetAttribute(string key) { return GetAttribute(string.Empty, key); }
     public string GetAttribute(string path, string key) { MetaFrame child = FindChild(path); if (child == null) { return null; } return GetValue(child.Attributes, key); }
     protected override WebAlvetor.WordGlue4.Layout.Frame NewSelf() { throw new InvalidStateException(); }
-    internal override LayoutStep __n4da18cade7aee0d9badc0fbc(WebAlvetor.WordGlue4.Layout.ReflowState state) { Assert.ccj(StringTable.cin(301752207)); return LayoutStep.Nothing(this); }
-    private protected override LayoutStep ReflowFrom(WebAlvetor.WordGlue4.Layout.ReflowState state, System.Collections.Generic.LinkedListNode<WebAlvetor.WordGlue4.Layout.Frame> node) { Assert.ccj(StringTable.cin(301752163)); return LayoutStep.Nothing(this); }
+    internal override LayoutAction ReflowSelf(WebAlvetor.WordGlue4.Layout.ReflowState state) { Assert.LogOnce(StringTable.cin(301752207)); return LayoutAction.CreateNone(this); }
+    private protected override LayoutAction HandleChildReflow(WebAlvetor.WordGlue4.Layout.ReflowState state, System.Collections.Generic.LinkedListNode<WebAlvetor.WordGlue4.Layout.Frame> node) { Assert.LogOnce(StringTable.cin(301752163)); return LayoutAction.CreateNone(this); }
 }
 [BelnoNo.b2xtranslator.OfficeDrawing.OfficeShapeType(135)] internal sealed class ConcentricFillShapeType3 : BelnoNo.b2xtranslator.OfficeDrawing.Shapetypes.ShapeType
 {
@@ -46,12 +46,12 @@ internal sealed class LinkFieldCode : ContentBase
     /// rewind to start lets another field parser try the same text, and a marker comment is left in
     /// the context.
     /// </summary>
-    public static LinkFieldCode Create(SourceCursor cursor) { int start = cursor.Position(); string name = TreeNode.MatchAny(cursor, new string[] { "Math" }, false); if (name == null) { name = TreeNode.MatchAny(cursor, new string[] { "Dist", "Line" }); } if (name == null) { return null; } LinkFieldCode field = new LinkFieldCode(name); if (field.GetText() == "Math" && (field.TryAddChild(FormulaNode.Parse(cursor)))) { return field; } if (field.GetText() == "Dist") { return field; } if (field.GetText() == "Line" && (field.TryAddChild(ValueReader.bxy(cursor)))) { return field; } cursor.PushContext("<!-- bad " + field.GetText().ToUpperInvariant() + " -->"); cursor.SetPosition(start); return null; }
+    public static LinkFieldCode Create(SourceCursor cursor) { int start = cursor.Position(); string name = TreeNode.MatchAny(cursor, new string[] { "Math" }, false); if (name == null) { name = TreeNode.MatchAny(cursor, new string[] { "Dist", "Line" }); } if (name == null) { return null; } LinkFieldCode field = new LinkFieldCode(name); if (field.GetText() == "Math" && (field.TryAddChild(FormulaNode.Parse(cursor)))) { return field; } if (field.GetText() == "Dist") { return field; } if (field.GetText() == "Line" && (field.TryAddChild(FallbackSelector.TryCreate(cursor)))) { return field; } cursor.PushContext("<!-- bad " + field.GetText().ToUpperInvariant() + " -->"); cursor.SetPosition(start); return null; }
     /// <summary>
     /// Child texts are restored in finally, so a failed evaluation does not leave the locator
     /// changed.
     /// </summary>
-    public override EvalResult Emit(ReflowContext context) { NameList saved = CopyWithChildTexts(context.Locator); try { if (GetText().ToUpperInvariant() == "MATH") { return ((FormulaNode)GetChildren()[0]).Resolve(context); } else { return context.Content.dif(context); } } finally { CopyChildTexts(context.Locator, saved); } }
+    public override StyleValue Emit(EvalContext context) { FieldState saved = CopyWithChildTexts(context.selector); try { if (GetText().ToUpperInvariant() == "MATH") { return ((FormulaNode)GetChildren()[0]).Resolve(context); } else { return context.styleSheet.EmptyResult(context); } } finally { CopyChildTexts(context.selector, saved); } }
 }
 internal static class StreamUtil
 {
@@ -106,8 +106,8 @@ internal sealed class IfFieldCode : ContentBase
     /// The HTMLText message names the first missing argument, judged by how many children were
     /// added before parsing stopped.
     /// </summary>
-    public static IfFieldCode Create(SourceCursor cursor) { int start = cursor.Position(); string name = TreeNode.MatchAny(cursor, new string[] { "MsgBox", "VBButton", "ClientTextbox", "WPI", "WPG", "HTMLText", "HTMLFragment" }); if (name == null) { return null; } string message = string.Empty; IfFieldCode field = new IfFieldCode(name); if (field.GetText() == "MsgBox" && (field.TryAddChild(ComparisonPredicate.FromContext(cursor)))) { return field; } if (field.GetText() == "VBButton" || field.GetText() == "WPG") { if (field.TryAddChild(ValueReader.bxy(cursor))) { return field; } } if (field.GetText() == "ClientTextbox" || field.GetText() == "WPI") { if (field.TryAddChild(ValueReader.bxy(cursor)) && (field.TryAddChild(ValueReader.bxy(cursor)))) { return field; } } if (field.GetText() == "HTMLText") { if (field.TryAddChild(ComparisonPredicate.FromContext(cursor)) && (field.TryAddChild(ValueReader.bxy(cursor))) && (field.TryAddChild(ValueReader.bxy(cursor)))) { return field; } message = (field.GetChildren().Count == 0) ? "Base URL is missing." : (field.GetChildren().Count == 1) ? "Height is missing." : "Width is missing."; } if (field.GetText() == "HTMLFragment") { return field; } cursor.PushContext("<!-- bad " + field.GetText().ToUpperInvariant() + " -->" + message); cursor.SetPosition(start); return null; }
-    public override EvalResult Emit(ReflowContext context) { string name = GetText().ToUpperInvariant(); if (name == "MSGBOX") { return context.Content.dik(context); } if (name == "HTMLTEXT") { return context.Content.diz(context, GetChildren()); } else { return context.Content.dif(context); } }
+    public static IfFieldCode Create(SourceCursor cursor) { int start = cursor.Position(); string name = TreeNode.MatchAny(cursor, new string[] { "MsgBox", "VBButton", "ClientTextbox", "WPI", "WPG", "HTMLText", "HTMLFragment" }); if (name == null) { return null; } string message = string.Empty; IfFieldCode field = new IfFieldCode(name); if (field.GetText() == "MsgBox" && (field.TryAddChild(SwitchParser.FromContext(cursor)))) { return field; } if (field.GetText() == "VBButton" || field.GetText() == "WPG") { if (field.TryAddChild(FallbackSelector.TryCreate(cursor))) { return field; } } if (field.GetText() == "ClientTextbox" || field.GetText() == "WPI") { if (field.TryAddChild(FallbackSelector.TryCreate(cursor)) && (field.TryAddChild(FallbackSelector.TryCreate(cursor)))) { return field; } } if (field.GetText() == "HTMLText") { if (field.TryAddChild(SwitchParser.FromContext(cursor)) && (field.TryAddChild(FallbackSelector.TryCreate(cursor))) && (field.TryAddChild(FallbackSelector.TryCreate(cursor)))) { return field; } message = (field.GetChildren().Count == 0) ? "Base URL is missing." : (field.GetChildren().Count == 1) ? "Height is missing." : "Width is missing."; } if (field.GetText() == "HTMLFragment") { return field; } cursor.PushContext("<!-- bad " + field.GetText().ToUpperInvariant() + " -->" + message); cursor.SetPosition(start); return null; }
+    public override StyleValue Emit(EvalContext context) { string name = GetText().ToUpperInvariant(); if (name == "MSGBOX") { return context.styleSheet.EvaluateEmptyString(context); } if (name == "HTMLTEXT") { return context.styleSheet.EvaluateIf(context, GetChildren()); } else { return context.styleSheet.EmptyResult(context); } }
 }
 internal sealed class SetFieldCode : ContentBase
 {
@@ -116,8 +116,8 @@ internal sealed class SetFieldCode : ContentBase
     /// Four of the names take no argument. The rest need exactly one value and are otherwise
     /// rejected with a rewind.
     /// </summary>
-    public static SetFieldCode Create(SourceCursor cursor) { int start = cursor.Position(); string name = TreeNode.MatchAny(cursor, new string[] { "Org", StringTable.cin(301788671), "Plumbpar", "Interpar", "Pgbdr", "Label", StringTable.cin(301788620) }); if (name == null) { return null; } SetFieldCode field = new SetFieldCode(name); if (field.GetText() == "Org" || field.GetText() == "Plumbpar" || field.GetText() == "Pgbdr" || field.GetText() == "Label") { return field; } if (field.TryAddChild(ValueReader.bxy(cursor))) { return field; } cursor.PushContext("<!-- bad " + field.GetText().ToUpperInvariant() + " -->"); cursor.SetPosition(start); return null; }
-    public override EvalResult Emit(ReflowContext context) { if (GetText().ToUpperInvariant() == "LABEL") { return context.Content.din(context); } else { return context.Content.dif(context); } }
+    public static SetFieldCode Create(SourceCursor cursor) { int start = cursor.Position(); string name = TreeNode.MatchAny(cursor, new string[] { "Org", StringTable.cin(301788671), "Plumbpar", "Interpar", "Pgbdr", "Label", StringTable.cin(301788620) }); if (name == null) { return null; } SetFieldCode field = new SetFieldCode(name); if (field.GetText() == "Org" || field.GetText() == "Plumbpar" || field.GetText() == "Pgbdr" || field.GetText() == "Label") { return field; } if (field.TryAddChild(FallbackSelector.TryCreate(cursor))) { return field; } cursor.PushContext("<!-- bad " + field.GetText().ToUpperInvariant() + " -->"); cursor.SetPosition(start); return null; }
+    public override StyleValue Emit(EvalContext context) { if (GetText().ToUpperInvariant() == "LABEL") { return context.styleSheet.din(context); } else { return context.styleSheet.EmptyResult(context); } }
 }
 internal sealed class DateFieldCode : ContentBase
 {
@@ -126,8 +126,8 @@ internal sealed class DateFieldCode : ContentBase
     /// Unlike the other field codes, a missing argument does not reject the field, because the
     /// child is optional.
     /// </summary>
-    public static DateFieldCode Create(SourceCursor cursor) { int start = cursor.Position(); string name = TreeNode.MatchAny(cursor, new[] { "Line", "Polygon", "Curve" }); if (name == null) { cursor.SetPosition(start); return null; } DateFieldCode field = new DateFieldCode(name); field.TryAddOptionalChild(ValueReader.bxy(cursor)); return field; }
-    public override EvalResult Emit(ReflowContext context) { switch (GetText().ToUpperInvariant()) { case "LINE": return context.Content.dih(context, GetText(), string.Empty); case "POLYGON": return context.Content.dih(context, GetText(), string.Empty); case "CURVE": return context.Content.dih(context, GetText(), string.Empty); default: return context.Content.dif(context); } }
+    public static DateFieldCode Create(SourceCursor cursor) { int start = cursor.Position(); string name = TreeNode.MatchAny(cursor, new[] { "Line", "Polygon", "Curve" }); if (name == null) { cursor.SetPosition(start); return null; } DateFieldCode field = new DateFieldCode(name); field.TryAddOptionalChild(FallbackSelector.TryCreate(cursor)); return field; }
+    public override StyleValue Emit(EvalContext context) { switch (GetText().ToUpperInvariant()) { case "LINE": return context.styleSheet.EvaluateReference(context, GetText(), string.Empty); case "POLYGON": return context.styleSheet.EvaluateReference(context, GetText(), string.Empty); case "CURVE": return context.styleSheet.EvaluateReference(context, GetText(), string.Empty); default: return context.styleSheet.EmptyResult(context); } }
 }
 internal sealed class FlipRotation
 {
@@ -141,7 +141,7 @@ internal sealed class FlipRotation
     public WebAlvetor.WordGlue4.Rendering.Transform BuildTransform(WebAlvetor.WordGlue4.Rect rect) { WebAlvetor.WordGlue4.Rendering.Transform transform = WebAlvetor.WordGlue4.Rendering.Transform.NewIdentity(); if (FlipHorizontal) { transform.M11 = -1; transform.OffsetX = rect.Width; } if (FlipVertical) { transform.M22 = -1; transform.OffsetY = rect.Height; } if (Rotation != 0) { double centerX = (rect.Left + rect.Right) / 2, centerY = (rect.Top + rect.Bottom) / 2; transform.RotateAbout(Rotation, new WebAlvetor.WordGlue4.Point(centerX, centerY)); } return transform; }
 }
 internal abstract class DrawingOperationBase { protected DrawingOperationBase() { } }
-internal sealed class WrappedTextShape : LayoutElement
+internal sealed class WrappedTextShape : DrawingNode
 {
     private string content;
     private WebAlvetor.WordGlue4.Rendering.Font font;
@@ -151,7 +151,7 @@ internal sealed class WrappedTextShape : LayoutElement
     /// Backslashes are doubled before the text is stored, so each literal backslash survives as
     /// one.
     /// </summary>
-    public WrappedTextShape(Rect bounds, System.Drawing.Graphics graphics, string text, WebAlvetor.WordGlue4.Rendering.Font font, WebAlvetor.WordGlue4.Point? origin) : base(bounds, null) { SetContainer(default(LayoutElement.LayoutContainer)); SetGraphics(graphics); SetContent(text.Replace("\\", "\\\\")); SetFont(font); }
+    public WrappedTextShape(Rect bounds, System.Drawing.Graphics graphics, string text, WebAlvetor.WordGlue4.Rendering.Font font, WebAlvetor.WordGlue4.Point? origin) : base(bounds, null) { SetContainer(default(DrawingNode.LayoutContainer)); SetGraphics(graphics); SetContent(text.Replace("\\", "\\\\")); SetFont(font); }
     private string GetContent() { return content; }
     private void SetContent(string value) { content = value; }
     private WebAlvetor.WordGlue4.Rendering.Font GetFont() { return font; }
@@ -160,7 +160,7 @@ internal sealed class WrappedTextShape : LayoutElement
     private void SetTextBlock(TextBlock value) { textBlock = value; }
     private System.Drawing.Graphics GetGraphics() { return graphics; }
     private void SetGraphics(System.Drawing.Graphics value) { graphics = value; }
-    public override void __na1e70ae0828619034ecaf601(Rect rect) { rect = BrushFactory.bhq(rect); SetTextBlock(new TextBlock(GetContent(), rect, GetFont())); GetTextBlock().apq(GetGraphics()); }
+    public override void __na1e70ae0828619034ecaf601(Rect rect) { rect = ChartRenderer.ToPixelRect(rect); SetTextBlock(new TextBlock(GetContent(), rect, GetFont())); GetTextBlock().apq(GetGraphics()); }
     public override void Render(IRenderingContext context) { GetTextBlock().apm(context, GetGraphics(), "[content]", "[content]"); }
     /// <summary>
     /// Grows the trial box 5 units at a time from a height of 20 until the fitted text size reaches

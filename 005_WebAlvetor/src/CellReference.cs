@@ -23,15 +23,15 @@ internal sealed class CellReference : ContentBase
         return new CellReference(text1);
     }
 
-    public override EvalResult Evaluate(ReflowContext a)
+    public override StyleValue Evaluate(EvalContext a)
     {
         // Matching is case-insensitive here, because the text is upper-cased before comparing.
         // Anything that is not one of the three keywords goes to dif.
         string text1 = GetText().ToUpperInvariant();
         if ((text1 == StringTable.cin(301788877)) || (text1 == StringTable.cin(301788862)) || (text1 == StringTable.cin(301788843)))
         {
-            return a.Content.djb(a);
+            return a.styleSheet.EvaluateShading(a);
         }
-        return a.Content.dif(a);
+        return a.styleSheet.EmptyResult(a);
     }
 }

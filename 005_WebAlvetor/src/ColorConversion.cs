@@ -308,7 +308,7 @@ if ( b.HasValue == false ) return Color.Transparent; return (Color)b;
 				);
 		}
 		// The dash cap is copied even when the pen is solid.
-		q.DashCap = a.DashCap;
+		q.DashCap = (System.Windows.Media.PenLineCap)a.DashCap;
 		return q;
 	}
 
@@ -569,7 +569,7 @@ if ( b.HasValue == false ) return Color.Transparent; return (Color)b;
 		// default solid style.
 		if (a.Dashed)
 		{
-			p.DashCap = a.DashCap;
+			p.DashCap = (System.Drawing.Drawing2D.DashCap)a.DashCap;
 			p.DashStyle = System.Drawing.Drawing2D.DashStyle.Custom;
 			p.DashPattern = ToSingleArray(a.DashPattern);
 		}

@@ -10,7 +10,7 @@ internal sealed class CompoundFileFatWriter : SequentialIdAllocator
     private uint lastDifatSector;
     private List<uint> fatSectors = new List<uint>();
 
-    internal CompoundFileFatWriter(SectionOwner owner)
+    internal CompoundFileFatWriter(CompoundFileWriter owner)
         : base(owner)
     {
     }
@@ -51,9 +51,9 @@ internal sealed class CompoundFileFatWriter : SequentialIdAllocator
         for (int index = 0; index < 109; ++index)
         {
             if (index < this.fatSectors.Count)
-                this.owner.dxt().cox(this.fatSectors[index]);
+                this.owner.GetFat().AddSector(this.fatSectors[index]);
             else
-                this.owner.dxt().cox(uint.MaxValue);
+                this.owner.GetFat().AddSector(uint.MaxValue);
         }
         if (this.fatSectors.Count <= 109)
             return;
@@ -64,7 +64,7 @@ internal sealed class CompoundFileFatWriter : SequentialIdAllocator
         uint nextDifatSector = this.lastDifatSector + 1U;
         // Each DIFAT sector holds sectorSize/4 slots, and the last slot points to the next DIFAT
         // sector. With 512-byte sectors that is 128 slots: 127 FAT ids plus one pointer.
-        int entriesPerSector = (int) this.owner.dxt().csu() / 4;
+        int entriesPerSector = (int) this.owner.GetFat().GetSectorSize() / 4;
         int insertAt;
         // A pointer is inserted only when another sector will follow. With exactly 127 overflow
         // ids none is inserted; with 128, one is inserted at slot 127.
@@ -74,15 +74,15 @@ internal sealed class CompoundFileFatWriter : SequentialIdAllocator
             ++nextDifatSector;
         }
         // Pads the final DIFAT sector with FREESECT, then replaces its last slot with ENDOFCHAIN.
-        while (collection.Count % ((int) this.owner.dxt().csu() / 4) != 0)
+        while (collection.Count % ((int) this.owner.GetFat().GetSectorSize() / 4) != 0)
             collection.Add(uint.MaxValue);
         collection.RemoveAt(collection.Count - 1);
         collection.Add(uint.MaxValue - 1U);
-        List<byte> byteList = this.owner.dxy().doo(collection);
+        List<byte> byteList = this.owner.GetHeader().GetBytes(collection);
         // The serialized DIFAT must fill whole sectors.
-        if ((uint) byteList.Count % this.owner.dxt().csu() != 0U)
+        if ((uint) byteList.Count % this.owner.GetFat().GetSectorSize() != 0U)
             throw new DiFatInconsistentException();
-        this.owner.dxw().faf(byteList.ToArray(), this.owner.dxt().csu(), uint.MaxValue);
+        this.owner.GetScratchStreamOne().PadToSector(byteList.ToArray(), this.owner.GetFat().GetSectorSize(), uint.MaxValue);
     }
 
     internal override void Flush()
@@ -95,8 +95,8 @@ internal sealed class CompoundFileFatWriter : SequentialIdAllocator
         do
         {
             previous = this.difatSectorCount;
-            this.fatSectorCount = (uint) Math.Ceiling((double) (this.chain.Count * 4) / (double) this.owner.dxt().csu()) + this.difatSectorCount;
-            this.difatSectorCount = this.fatSectorCount <= 109U ? 0U : (uint) Math.Ceiling((double) ((this.fatSectorCount - 109U) * 4U) / (double) (this.owner.dxt().csu() - 1));
+            this.fatSectorCount = (uint) Math.Ceiling((double) (this.chain.Count * 4) / (double) this.owner.GetFat().GetSectorSize()) + this.difatSectorCount;
+            this.difatSectorCount = this.fatSectorCount <= 109U ? 0U : (uint) Math.Ceiling((double) ((this.fatSectorCount - 109U) * 4U) / (double) (this.owner.GetFat().GetSectorSize() - 1));
         }
         while (previous != this.difatSectorCount);
         // DIFAT sectors are reserved before the FAT sectors, so the FAT starts at the next index
@@ -107,6 +107,6 @@ internal sealed class CompoundFileFatWriter : SequentialIdAllocator
         // their ids.
         for (int index = 0; (long) index < (long) this.fatSectorCount; ++index)
             this.chain.Add(uint.MaxValue - 2U);
-        this.owner.dxw().faf(this.owner.dxy().doo(this.chain).ToArray(), this.owner.dxt().csu(), uint.MaxValue);
+        this.owner.GetScratchStreamOne().PadToSector(this.owner.GetHeader().GetBytes(this.chain).ToArray(), this.owner.GetFat().GetSectorSize(), uint.MaxValue);
     }
 }

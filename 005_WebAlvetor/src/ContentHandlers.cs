@@ -13,58 +13,58 @@ internal static partial class ContentHandlers
     /// Makes sure the current run is empty: if the top run already holds content, it is closed and
     /// a fresh empty run is opened, so text added next never merges with earlier text.
     /// </summary>
-    private static TextRunFrame EnsureEmptyRun(Element2 a)
+    private static TextRunFrame EnsureEmptyRun(ConverterBase a)
     {
-        TextRunFrame frame1 = (TextRunFrame)a.caw();
+        TextRunFrame frame1 = (TextRunFrame)a.CurrentFrame();
         if (frame1.gwr() != 0)
         {
             frame1 = new TextRunFrame();
-            a.cax();
-            a.cay(frame1);
+            a.PopFrame();
+            a.PushFrame(frame1);
         }
         return frame1;
     }
-    private static void PushListRun(Element2 a)
+    private static void PushListRun(ConverterBase a)
     {
-        TextRunFrame item = (TextRunFrame)a.caw();
+        TextRunFrame item = (TextRunFrame)a.CurrentFrame();
         a.bzr.Push(item);
     }
     /// <summary>
     /// Writes the collected list text into the run on top of bzr. It pops the text builder from bzo
     /// but leaves the run on bzr, so each call needs one builder pushed beforehand.
     /// </summary>
-    private static void FlushListText(Element2 a)
+    private static void FlushListText(ConverterBase a)
     {
         TextRunFrame frame1 = a.bzr.Peek();
         StringBuilder builder1 = a.bzo.Pop();
-        if (a.bzs == StateKind.listCounter)
+        if (a.SectionKind == SectionKind.ComboBox)
         {
             // The value in bzu wins and bzw is only a fallback. A value that fails to parse in
             // both counts as false.
-            bool? nullable1 = XmlHelpers.ParseBool(a.bzu);
+            bool? nullable1 = XmlHelpers.ParseBool(a.SectionValue);
             if (nullable1 == null)
             {
-                nullable1 = XmlHelpers.ParseBool(a.bzw);
+                nullable1 = XmlHelpers.ParseBool(a.SectionTitle);
             }
             string text1 = (nullable1.GetValueOrDefault() ? StringTable.cin(301771240) : StringTable.cin(301770753));
             builder1 = builder1.Replace(StringTable.cin(301788877), text1);
         }
-        else if (a.bzs == StateKind.numberedList)
+        else if (a.SectionKind == SectionKind.DropDownList)
         {
-            int? nullable2 = XmlHelpers.ParseInt(a.bzu);
+            int? nullable2 = XmlHelpers.ParseInt(a.SectionValue);
             if (nullable2 == null)
             {
-                nullable2 = XmlHelpers.ParseInt(a.bzw);
+                nullable2 = XmlHelpers.ParseInt(a.SectionTitle);
             }
             // An index that is missing, negative or past the end of bzv falls back to 0, so a bad
             // value picks the first entry instead of throwing.
-            if ((nullable2 == null) || (nullable2.Value < 0) || (nullable2.Value >= a.bzv.Count))
+            if ((nullable2 == null) || (nullable2.Value < 0) || (nullable2.Value >= a.SectionItems.Count))
             {
                 nullable2 = 0;
             }
             // With an empty bzv the text becomes empty. Without this check, the fallback index 0
             // would throw.
-            string text2 = ((a.bzv.Count > 0) ? a.bzv[nullable2.Value] : string.Empty);
+            string text2 = ((a.SectionItems.Count > 0) ? a.SectionItems[nullable2.Value] : string.Empty);
             text2 = text2.Replace(StringTable.cin(301771219), StringTable.cin(301823688))
                 .Replace(StringTable.cin(301775101), StringTable.cin(301800633))
                 .Replace(StringTable.cin(301771210), StringTable.cin(301781818));
@@ -75,14 +75,14 @@ internal static partial class ContentHandlers
         // cleared, so it does not carry over to the next list.
         if (a.bzp != null)
         {
-            frame1.StyleStore.gbi(a.bzp);
+            frame1.StyleStore.CopyFrom(a.bzp);
         }
         a.bzp = null;
     }
-    public static void AppendNullRun(Element2 a, SourceToken b)
+    public static void AppendNullRun(ConverterBase a, ParseState b)
     {
-        a.cay(a.car.exs());
-        a.cay(new TextRunFrame(true, (CascadingStyleStore)null, (FrameStyleReader)null));
+        a.PushFrame(a.car.Rent());
+        a.PushFrame(new TextRunFrame(true, (CascadingStyleStore)null, (StyleReader)null));
     }
 
     /// <summary>
@@ -90,10 +90,10 @@ internal static partial class ContentHandlers
     /// after that they go to the grandparent NullFrame. Any remaining children move to the current
     /// element, but empty runs are dropped.
     /// </summary>
-    public static void MergeNullFrame(Element2 a, SourceToken b)
+    public static void MergeNullFrame(ConverterBase a, ParseState b)
     {
-        a.cax();
-        NullFrame frame3 = (NullFrame)a.cax();
+        a.PopFrame();
+        NullFrame frame3 = (NullFrame)a.PopFrame();
         LinkedListNode<Frame> item = frame3.Children.First;
         TextRunFrame frame1 = frame3.Parent as TextRunFrame;
         if (frame1 != null)
@@ -132,20 +132,20 @@ internal static partial class ContentHandlers
             TextRunFrame frame2 = item.Value as TextRunFrame;
             if ((frame2 == null) || (frame2.gwr() != 0) || (frame2.Children.Count > 0))
             {
-                a.caw().AppendChild(item.Value);
+                a.CurrentFrame().AppendChild(item.Value);
             }
             item = next;
         }
         // The frame is detached from its parent before it is handed to car.ext.
         frame3.Parent.RemoveChild(frame3);
-        a.car.ext(frame3);
+        a.car.Return(frame3);
     }
     /// <summary>
     /// Acts on the field-character type in c. One value opens a list scope, one marks the separator
     /// that turns the scope into a list item, and one closes the scope. Tokens without the key are
     /// ignored.
     /// </summary>
-    public static void HandleFieldToken(Element2 a, SourceToken b, Dictionary<string, string> c)
+    public static void HandleFieldToken(ConverterBase a, ParseState b, Dictionary<string, string> c)
     {
         string text1 = null;
         if (!c.TryGetValue(StringTable.cin(301771187), out text1))
@@ -172,7 +172,7 @@ internal static partial class ContentHandlers
                         if (a.bzr.Count > 0)
                         {
                             OneShotFrame oneShot = PopReflowFrame(a);
-                            a.caw().Parent.AppendChild(oneShot);
+                            a.CurrentFrame().Parent.AppendChild(oneShot);
                             oneShot.clr();
                             EnsureEmptyRun(a);
                         }
@@ -195,7 +195,7 @@ internal static partial class ContentHandlers
             if (((a.bzn.Count > 0) && (a.bzn.Peek() == ScopeMode.list)))
             {
                 a.bzo.Peek().Append(string.Format(StringTable.cin(301771167), StringTable.cin(301775646), frame1.ID, StringTable.cin(301775621)));
-                a.bzq[frame1.ID] = frame1;
+                a.fieldResolver[frame1.ID] = frame1;
             }
             a.bzn.Push(ScopeMode.list);
             a.bzo.Push(new StringBuilder());
@@ -213,17 +213,17 @@ internal static partial class ContentHandlers
         oneShot.SetPosition(action1.frame.ID);
         return oneShot;
     }
-    private static OneShotFrame PopReflowFrame(Element2 a)
+    private static OneShotFrame PopReflowFrame(ConverterBase a)
     {
         return CreateReflowFrame(a.bzr.Pop());
     }
-    public static void HandleBreak(Element2 a, SourceToken b)
+    public static void HandleBreak(ConverterBase a, ParseState b)
     {
         // Tabs are kept only outside any scope or inside a list item. In list mode they are
         // dropped.
         if (((a.bzn.Count <= 0) || (a.bzn.Peek() == ScopeMode.listItem)))
         {
-            ((TextRunFrame)a.caw()).gxm();
+            ((TextRunFrame)a.CurrentFrame()).gxm();
         }
     }
     /// <summary>
@@ -231,7 +231,7 @@ internal static partial class ContentHandlers
     /// pushes, fills and flushes a builder against a new run. The scope is then replaced with
     /// listItem. If the attribute is missing, parsing just continues.
     /// </summary>
-    public static ActionResult<Element2>.ActionOutcome BeginField(Element2 a, SourceToken b)
+    public static Cache<ConverterBase>.RuleResult BeginField(ConverterBase a, ParseState b)
     {
         FieldState state = new FieldState();
         if (a.bzn.Count > 0)
@@ -243,27 +243,27 @@ internal static partial class ContentHandlers
             state.mode = null;
         }
         string text1 = null;
-        if (!XmlHelpers.ReadAttributes(b.cjd).TryGetValue(StringTable.cin(301771133), out text1))
+        if (!XmlHelpers.ReadAttributes(b.Reader).TryGetValue(StringTable.cin(301771133), out text1))
         {
-            return new ActionResult<Element2>.ActionOutcome(ActionResult<Element2>.FlowKind.Continue);
+            return new Cache<ConverterBase>.RuleResult(Cache<ConverterBase>.RuleOutcome.Continue);
         }
         state.run = new TextRunFrame();
         a.bzo.Push(new StringBuilder());
         a.bzo.Peek().Append(text1);
-        a.cay(state.run);
+        a.PushFrame(state.run);
         PushListRun(a);
         // FlushListText pops the builder pushed just above, so the push and the flush must stay
         // paired.
         FlushListText(a);
-        a.cax();
+        a.PopFrame();
         if (a.bzn.Count > 0)
         {
             a.bzn.Pop();
         }
         a.bzn.Push(ScopeMode.listItem);
-        return new ActionResult<Element2>.ActionOutcome(ActionResult<Element2>.FlowKind.Continue, new Callbacks.NodeAction<Element2, SourceToken>(state.cdo));
+        return new Cache<ConverterBase>.RuleResult(Cache<ConverterBase>.RuleOutcome.Continue, new SeqHelpers.Callback2<ConverterBase, ParseState>(state.cdo));
     }
-    public static void ApplyCharacterCode(Element2 a, SourceToken b, Dictionary<string, string> c)
+    public static void ApplyCharacterCode(ConverterBase a, ParseState b, Dictionary<string, string> c)
     {
         string value1 = MetaFrame.GetValue(c, StringTable.cin(301771123));
         string familyName = MetaFrame.GetValue(c, StringTable.cin(301771110));
@@ -276,16 +276,16 @@ internal static partial class ContentHandlers
             if (int.TryParse(value1, NumberStyles.HexNumber, (IFormatProvider)CultureInfo.InvariantCulture, out num1))
             {
                 TextRunFrame frame1 = EnsureEmptyRun(a);
-                frame1.StyleStore.gbo(StyleProperty.FontFamilyAscii, familyName);
+                frame1.StyleStore.SetTypedValue(PropertyKey.FontFamilyAscii, familyName);
                 frame1.gxh(((char)num1).ToString());
                 EnsureEmptyRun(a);
             }
         }
     }
-    public static void AppendText(Element2 a, SourceToken b)
+    public static void AppendText(ConverterBase a, ParseState b)
     {
-        string text1 = b.cjc.ToString();
-        TextRunFrame frame1 = (TextRunFrame)a.caw();
+        string text1 = b.Text.ToString();
+        TextRunFrame frame1 = (TextRunFrame)a.CurrentFrame();
         if (a.bzn.Count <= 0)
         {
             frame1.gxh(text1);
@@ -313,13 +313,13 @@ internal static partial class ContentHandlers
             frame1.gxh(text1);
         }
     }
-    public static void AppendTabbedText(Element2 a, SourceToken b)
+    public static void AppendTabbedText(ConverterBase a, ParseState b)
     {
-        TextRunFrame frame1 = (TextRunFrame)a.caw();
-        frame1.gwo(a.cba());
+        TextRunFrame frame1 = (TextRunFrame)a.CurrentFrame();
+        frame1.SetContext(a.GetParagraphContext());
         if (((a.bzn.Count <= 0) || (a.bzn.Peek() == ScopeMode.listItem)))
         {
-            string text1 = b.cjc.ToString();
+            string text1 = b.Text.ToString();
             int num1 = 0;
             // Splits the text on tabs. Each tab becomes a tab element and empty pieces are
             // skipped. For example, "a\t\tb" gives a, tab, tab, b.
@@ -340,16 +340,16 @@ internal static partial class ContentHandlers
             }
         }
     }
-    public static ActionResult<Element2>.ActionFactory CreateReflowHandler()
+    public static Cache<ConverterBase>.CacheEntry CreateReflowHandler()
     {
         // The delegate is created once and then reused from the static cache.
-        return FrameBindings.ElementBlock(DelegateCache.CachedHandler ?? (DelegateCache.CachedHandler = new Callbacks.NodeAction<Element2, SourceToken>(DelegateCache.Instance.cdl)));
+        return FrameDirectives.CreateBlockWith(DelegateCache.CachedHandler ?? (DelegateCache.CachedHandler = new SeqHelpers.Callback2<ConverterBase, ParseState>(DelegateCache.Instance.cdl)));
     }
 
     [Serializable]
     private sealed partial class DelegateCache
     {
-        public static Callbacks.NodeAction<Element2, SourceToken> CachedHandler;
+        public static SeqHelpers.Callback2<ConverterBase, ParseState> CachedHandler;
         public static readonly DelegateCache Instance = new DelegateCache();
     }
 
@@ -367,9 +367,9 @@ internal static partial class ContentHandlers
         /// Runs whatever action is registered for this frame in the reflow state, if there is one.
         /// It always returns a Nothing step.
         /// </summary>
-        internal LayoutStep Reflow(ReflowState a)
+        internal LayoutAction Reflow(ReflowState a)
         {
-            LayoutStep step1 = LayoutStep.Nothing(null);
+            LayoutAction step1 = LayoutAction.CreateNone(null);
             Action<ReflowState> action1 = null;
             if (a.gpb.akg.TryGetValue(this.frame, out action1))
             {

@@ -67,36 +67,36 @@ internal static class CssValueParser
         return ColorConversion.ParseColor(text, (Color?)defaultValue);
     }
 
-    public static AnchorPoint ParseColumnUnit(string text)
+    public static PositionReference ParseColumnUnit(string text)
     {
-        return ParseAnchorPoint(text, AnchorPoint.Column);
+        return ParseAnchorPoint(text, PositionReference.Column);
     }
 
-    public static AnchorPoint ParseParagraphUnit(string text)
+    public static PositionReference ParseParagraphUnit(string text)
     {
-        return ParseAnchorPoint(text, AnchorPoint.Paragraph);
+        return ParseAnchorPoint(text, PositionReference.Paragraph);
     }
 
     /// <summary>
     /// Text must not be null. An unknown value gives Margin, not the caller's default; only one
     /// keyword gives the default.
     /// </summary>
-    private static AnchorPoint ParseAnchorPoint(string text, AnchorPoint defaultValue)
+    private static PositionReference ParseAnchorPoint(string text, PositionReference defaultValue)
     {
         string lower = text.ToLowerInvariant();
-        if (lower == StringTable.cin(301796281)) { return AnchorPoint.Page; }
-        if (lower == StringTable.cin(301796274)) { return AnchorPoint.Column; }
-        if (lower == StringTable.cin(301784497)) { return AnchorPoint.Margin; }
-        if (lower == StringTable.cin(301775131)) { return AnchorPoint.Paragraph; }
-        if (lower == StringTable.cin(301801539)) { return AnchorPoint.Line; }
-        if (lower == StringTable.cin(301795498)) { return AnchorPoint.Character; }
-        if (lower == StringTable.cin(301776075)) { return AnchorPoint.TopMarginArea; }
-        if (lower == StringTable.cin(301776096)) { return AnchorPoint.BottomMarginArea; }
-        if (lower == StringTable.cin(301744686)) { return AnchorPoint.LeftMargin; }
-        if (lower == StringTable.cin(301744662)) { return AnchorPoint.RightMargin; }
+        if (lower == StringTable.cin(301796281)) { return PositionReference.Page; }
+        if (lower == StringTable.cin(301796274)) { return PositionReference.Column; }
+        if (lower == StringTable.cin(301784497)) { return PositionReference.Margin; }
+        if (lower == StringTable.cin(301775131)) { return PositionReference.Paragraph; }
+        if (lower == StringTable.cin(301801539)) { return PositionReference.Line; }
+        if (lower == StringTable.cin(301795498)) { return PositionReference.Character; }
+        if (lower == StringTable.cin(301776075)) { return PositionReference.TopMarginArea; }
+        if (lower == StringTable.cin(301776096)) { return PositionReference.BottomMarginArea; }
+        if (lower == StringTable.cin(301744686)) { return PositionReference.LeftMargin; }
+        if (lower == StringTable.cin(301744662)) { return PositionReference.RightMargin; }
         if (lower == StringTable.cin(301797273)) { return defaultValue; }
         if (Logs.Warning != null) { Logs.Warning.hjk(StringTable.cin(301745151) + text + StringTable.cin(301751979)); }
-        return AnchorPoint.Margin;
+        return PositionReference.Margin;
     }
 
     public static VerticalAlignment ParseVerticalAlign(string text)
@@ -436,7 +436,7 @@ internal static class CssValueParser
         var singleCharCommands = new HashSet<char>(new[] { 'm', 'l', 'c', 'x', 'e', 't', 'r', 'v' });
         while (i < text.Length)
         {
-            StringUtil.SkipWhitespace(text, ref i);
+            TextHelpers.SkipWhitespace(text, ref i);
             string token = text[i].ToString();
             // A letter outside the single-character set is read together with the next character
             // as a two-letter command.
@@ -448,7 +448,7 @@ internal static class CssValueParser
             {
                 while (true)
                 {
-                    StringUtil.SkipWhitespace(text, ref i);
+                    TextHelpers.SkipWhitespace(text, ref i);
                     int previousI = i;
                     var x = ReadNumber(text, ref i);
                     var y = ReadNumber(text, ref i);
@@ -460,8 +460,8 @@ internal static class CssValueParser
                     }
                     var entryType = (token == StringTable.cin(301783511) || token == StringTable.cin(301796342)) ? GraphicsPath.EntryType.Move : GraphicsPath.EntryType.Line;
                     current = (token == StringTable.cin(301793589) || token == StringTable.cin(301796342)) ? new Point(x + current.X, y + current.Y) : new Point(x, y);
-                    path.hfz(entryType, current);
-                    StringUtil.SkipWhitespace(text, ref i);
+                    path.AddEntry(entryType, current);
+                    TextHelpers.SkipWhitespace(text, ref i);
                     // A move takes exactly one pair; any following pairs are read as a fresh
                     // command rather than extra moves.
                     if (entryType == GraphicsPath.EntryType.Move)
@@ -470,7 +470,7 @@ internal static class CssValueParser
                     }
                     // Coordinates repeat until the next command letter; at the end of the text the
                     // fallback letter also ends the loop.
-                    if (char.IsLetter(StringUtil.CharAt(text, i) ?? 'a'))
+                    if (char.IsLetter(TextHelpers.CharAt(text, i) ?? 'a'))
                     {
                         break;
                     }
@@ -481,7 +481,7 @@ internal static class CssValueParser
                 // Cubic Bezier Curve.
                 while (true)
                 {
-                    StringUtil.SkipWhitespace(text, ref i);
+                    TextHelpers.SkipWhitespace(text, ref i);
                     int previousI = i;
                     var x1 = ReadNumber(text, ref i);
                     var y1 = ReadNumber(text, ref i);
@@ -499,9 +499,9 @@ internal static class CssValueParser
                     var control1 = relative ? new Point(x1 + current.X, y1 + current.Y) : new Point(x1, y1);
                     var control2 = relative ? new Point(x2 + current.X, y2 + current.Y) : new Point(x2, y2);
                     current = relative ? new Point(x3 + current.X, y3 + current.Y) : new Point(x3, y3);
-                    path.hfz(GraphicsPath.EntryType.Curve, control1, control2, current);
-                    StringUtil.SkipWhitespace(text, ref i);
-                    if (char.IsLetter(StringUtil.CharAt(text, i) ?? 'a'))
+                    path.AddEntry(GraphicsPath.EntryType.Curve, control1, control2, current);
+                    TextHelpers.SkipWhitespace(text, ref i);
+                    if (char.IsLetter(TextHelpers.CharAt(text, i) ?? 'a'))
                     {
                         break;
                     }
@@ -514,7 +514,7 @@ internal static class CssValueParser
                 int quadrant = 0;
                 while (true)
                 {
-                    StringUtil.SkipWhitespace(text, ref i);
+                    TextHelpers.SkipWhitespace(text, ref i);
                     int previousI = i;
                     var x = ReadNumber(text, ref i);
                     var y = ReadNumber(text, ref i);
@@ -524,8 +524,8 @@ internal static class CssValueParser
                     }
                     Point previous = current;
                     current = new Point(x, y);
-                    path.hgb(previous, current, quadrant++, token == StringTable.cin(301744280));
-                    if (char.IsLetter(StringUtil.CharAt(text, i) ?? 'a'))
+                    path.AddCornerCurve(previous, current, quadrant++, token == StringTable.cin(301744280));
+                    if (char.IsLetter(TextHelpers.CharAt(text, i) ?? 'a'))
                     {
                         break;
                     }
@@ -535,11 +535,11 @@ internal static class CssValueParser
             {
                 // The current end point is read before any points are added, so a null value means
                 // this command opened the path.
-                var oldStart = path.hga();
+                var oldStart = path.LastPoint();
                 var keyPoints = new List<Point>();
                 while (true)
                 {
-                    StringUtil.SkipWhitespace(text, ref i);
+                    TextHelpers.SkipWhitespace(text, ref i);
                     int previousI = i;
                     var x = ReadNumber(text, ref i);
                     var y = ReadNumber(text, ref i);
@@ -548,7 +548,7 @@ internal static class CssValueParser
                         break;
                     }
                     keyPoints.Add(new Point(x, y));
-                    if (char.IsLetter(StringUtil.CharAt(text, i) ?? 'a'))
+                    if (char.IsLetter(TextHelpers.CharAt(text, i) ?? 'a'))
                     {
                         break;
                     }
@@ -560,7 +560,7 @@ internal static class CssValueParser
                     {
                         // When the path was empty, the figure starts at the last key point and is
                         // closed afterwards, making a closed loop through all points.
-                        path.hfz(GraphicsPath.EntryType.Move, keyPoints[keyPoints.Count - 1]);
+                        path.AddEntry(GraphicsPath.EntryType.Move, keyPoints[keyPoints.Count - 1]);
                     }
                     for (int j = 0; j < keyPoints.Count; ++j)
                     {
@@ -568,13 +568,13 @@ internal static class CssValueParser
                         // ends on its own point. For key points (0,0) and (10,4) the first segment
                         // ends at (5,2).
                         var end = j == keyPoints.Count - 1 ? keyPoints[j] : (keyPoints[j] + keyPoints[j + 1]) / 2d;
-                        path.hgc(keyPoints[j], end);
+                        path.AddQuadraticCurve(keyPoints[j], end);
                     }
                     if (!oldStart.HasValue)
                     {
-                        path.hfz(GraphicsPath.EntryType.CloseSubpath);
+                        path.AddEntry(GraphicsPath.EntryType.CloseSubpath);
                     }
-                    current = path.hga() ?? default(Point);
+                    current = path.LastPoint() ?? default(Point);
                 }
             }
             else if (token == StringTable.cin(301744253) || token == StringTable.cin(301744244))
@@ -582,7 +582,7 @@ internal static class CssValueParser
                 int ellipseIndex = 0;
                 while (true)
                 {
-                    StringUtil.SkipWhitespace(text, ref i);
+                    TextHelpers.SkipWhitespace(text, ref i);
                     int previousI = i;
                     var centerX = ReadNumber(text, ref i);
                     var centerY = ReadNumber(text, ref i);
@@ -601,9 +601,9 @@ internal static class CssValueParser
                     // the start angle.
                     NormalizeAngles(ref startAngle, ref endAngle, true);
                     path.AddArc(startAngle, endAngle, centerX, centerY, width / 2, height / 2, 0, entryType);
-                    current = path.hga() ?? default(Point);
-                    StringUtil.SkipWhitespace(text, ref i);
-                    if (char.IsLetter(StringUtil.CharAt(text, i) ?? 'a'))
+                    current = path.LastPoint() ?? default(Point);
+                    TextHelpers.SkipWhitespace(text, ref i);
+                    if (char.IsLetter(TextHelpers.CharAt(text, i) ?? 'a'))
                     {
                         break;
                     }
@@ -615,7 +615,7 @@ internal static class CssValueParser
                 int arcIndex = 0;
                 while (true)
                 {
-                    StringUtil.SkipWhitespace(text, ref i);
+                    TextHelpers.SkipWhitespace(text, ref i);
                     int previousI = i;
                     double left = ReadNumber(text, ref i);
                     double top = ReadNumber(text, ref i);
@@ -647,7 +647,7 @@ internal static class CssValueParser
                     GraphicsPath.EntryType? arcType = (token[1] == 'r' && arcIndex == 0) ? GraphicsPath.EntryType.Move : GraphicsPath.EntryType.Line;
                     // With no current point there is nothing to join to, so the arc must start
                     // with a move.
-                    if (!path.hga().HasValue)
+                    if (!path.LastPoint().HasValue)
                     {
                         arcType = GraphicsPath.EntryType.Move;
                     }
@@ -657,10 +657,10 @@ internal static class CssValueParser
 
                     path.AddArc(startAngle, endAngle, mx, my, rx, ry, 0, arcType);
 
-                    current = path.hga() ?? default(Point);
+                    current = path.LastPoint() ?? default(Point);
 
-                    StringUtil.SkipWhitespace(text, ref i);
-                    if (char.IsLetter(StringUtil.CharAt(text, i) ?? 'a'))
+                    TextHelpers.SkipWhitespace(text, ref i);
+                    if (char.IsLetter(TextHelpers.CharAt(text, i) ?? 'a'))
                     {
                         break;
                     }
@@ -669,7 +669,7 @@ internal static class CssValueParser
             }
             else if (token == "x")
             {
-                path.hfz(GraphicsPath.EntryType.CloseSubpath);
+                path.AddEntry(GraphicsPath.EntryType.CloseSubpath);
             }
             else if (token == "e")
             {
@@ -710,11 +710,11 @@ internal static class CssValueParser
     {
         // A missing number reads as zero and leaves the index unchanged, which callers use to find
         // the end of a coordinate run.
-        double value = StringUtil.ParseDouble(text, ref index) ?? 0;
-        StringUtil.SkipWhitespace(text, ref index);
-        if (StringUtil.TryConsumeChar(text, ref index, ','))
+        double value = TextHelpers.ParseDouble(text, ref index) ?? 0;
+        TextHelpers.SkipWhitespace(text, ref index);
+        if (TextHelpers.TryConsume(text, ref index, ','))
         {
-            StringUtil.SkipWhitespace(text, ref index); // Treat a comma as like a space, too.
+            TextHelpers.SkipWhitespace(text, ref index); // Treat a comma as like a space, too.
         }
         return value;
     }

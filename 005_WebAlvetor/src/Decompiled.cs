@@ -53,7 +53,7 @@ internal sealed class TempFileManager
 
 	public TempFileManager(string folder, string name)
 	{
-		filePath = Path.Combine(FileOps.GetTempFolder(folder), BuildFileName(name, StringTable.cin(301729734)));
+		filePath = Path.Combine(FileHelper.GetTempFolder(folder), BuildFileName(name, StringTable.cin(301729734)));
 	}
 
 	public string GetFilePath()
@@ -63,13 +63,13 @@ internal sealed class TempFileManager
 
 	private static string BuildFileName(string name, string suffix)
 	{
-		return FileOps.SanitizeFileName(name) + suffix;
+		return FileHelper.SanitizeFileName(name) + suffix;
 	}
 
 	public static void CleanDirectory(string folder, string referencePath)
 	{
 		DateTime dateTime = DateTime.Now;
-		FileOps.GetLatestWriteTime(referencePath, ref dateTime);
+		FileHelper.GetLatestWriteTime(referencePath, ref dateTime);
 		// maxAge is the age of the reference file's last write. If dateTime is left unchanged,
 		// maxAge is near zero.
 		TimeSpan maxAge = DateTime.Now.Subtract(dateTime);
@@ -78,7 +78,7 @@ internal sealed class TempFileManager
 
 	private static void CleanDirectory(string folder, TimeSpan maxAge)
 	{
-		string[] files = Directory.GetFiles(FileOps.GetTempFolder(folder), StringTable.cin(301729723));
+		string[] files = Directory.GetFiles(FileHelper.GetTempFolder(folder), StringTable.cin(301729723));
 		foreach (string file in files)
 		{
 			DeleteIfOlder(file, maxAge);
@@ -92,11 +92,11 @@ internal sealed class TempFileManager
 		// time.
 		if (DateTime.Now.Subtract(fileInfo.CreationTime) > maxAge)
 		{
-			FileOps.DeleteFile(file);
+			FileHelper.DeleteFile(file);
 		}
 	}
 }
-internal sealed class GaussianBlurFilter : ImageFilter
+internal sealed class GaussianBlurFilter : NodeVisitorBase
 {
 	private sealed class BlurKernel
 	{
@@ -171,7 +171,7 @@ internal sealed class GaussianBlurFilter : ImageFilter
 
 	public void ApplyBlur(RenderTarget target)
 	{
-		System.Drawing.Bitmap bitmap = target.PeekLayer().ehs();
+		System.Drawing.Bitmap bitmap = target.PeekLayer().GetImage();
 		if (bitmap != null)
 		{
 			// Half the radius is used as sigma.
@@ -252,7 +252,7 @@ internal sealed class LayoutState2
 
 	public Nullable<int> Offset;
 
-	public LineNumberCountBy Owner;
+	public DocumentGridType Owner;
 
 	public double OffsetX;
 

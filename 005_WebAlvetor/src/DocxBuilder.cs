@@ -101,15 +101,15 @@ internal sealed class NativeZipWriter : ZipWriter
     public override void AddEntry(string name)
     {
         string utfFilename = PathUtils.NormalizePath(name);
-        dje_z5A5WP3XGWAVNFDYCFBEJHECK5DUVR334ZP4HPY8XKADHDFXBUG7M55APAGPA_ejd newFile = default;
-        newFile.dje_z4VVGNFB2_ejd = (dje_zX6ZCQMUVSA4F6QJ545BLHXKJ4629LPVR3EGPSVZXPARRYJQ62M2QCRFY46YA_ejd)DateTime.Now;
+        PathUtils.zip_fileinfo newFile = default;
+        newFile.tmz_date = (PathUtils.tm_unz)DateTime.Now;
         // The previous entry has to be closed before a new one is opened.
         if (_needsCommit)
         {
             PathUtils.ZipCloseFileInZip(_zip);
             _needsCommit = false;
         }
-        var err = PathUtils.dje_zRHUR5FUCQHR6JRRXXF43S_ejd(_zip, utfFilename, out newFile, null, 0, null, 0, string.Empty, 8, -1);
+        var err = PathUtils.ZipOpenNewFileInZip(_zip, utfFilename, out newFile, null, 0, null, 0, string.Empty, 8, -1);
         if (err < 0)
             throw new ZipException(@"Unable to create zip file entry '" + name + @"' code " + err.ToString());
         // Set only after the entry was created, so a failed AddEntry leaves nothing to close.

@@ -9,7 +9,7 @@ internal sealed class EffectApplier
 		// Without shadow settings, no filter is added.
 		if (this.shadow != null)
 		{
-			chain.fkt.Add(new ImageAdjustFilter(this.shadow.offsetX, this.shadow.offsetY));
+			chain.filters.Add(new ShapeOffset(this.shadow.offsetX, this.shadow.offsetY));
 		}
 	}
 }

@@ -3,9 +3,9 @@
 /// </summary>
 struct ElementLocation
 {
-	public PositionRelativeTo Kind;
+	public LayoutScope Kind;
 	public BorderSides Flags;
-	public ElementLocation(PositionRelativeTo kind, BorderSides flags)
+	public ElementLocation(LayoutScope kind, BorderSides flags)
 	{
 		Kind = kind;
 		Flags = flags;
@@ -19,22 +19,22 @@ struct ElementLocation
 	/// </summary>
 	public static ElementLocation ZeroLocation()
 	{
-		return new ElementLocation(PositionRelativeTo.Zero, BorderSides.None);
+		return new ElementLocation(LayoutScope.Zero, BorderSides.None);
 	}
 	public static ElementLocation TableRowLocation()
 	{
-		return new ElementLocation(PositionRelativeTo.TableRow, BorderSides.None);
+		return new ElementLocation(LayoutScope.TableRow, BorderSides.None);
 	}
 	public static ElementLocation ColumnLocation()
 	{
-		return new ElementLocation(PositionRelativeTo.Column, BorderSides.None);
+		return new ElementLocation(LayoutScope.Column, BorderSides.None);
 	}
 	public static ElementLocation SectionLocation()
 	{
-		return new ElementLocation(PositionRelativeTo.Section, BorderSides.None);
+		return new ElementLocation(LayoutScope.Section, BorderSides.None);
 	}
 	public static ElementLocation PageLocation()
 	{
-		return new ElementLocation(PositionRelativeTo.Page, BorderSides.None);
+		return new ElementLocation(LayoutScope.Page, BorderSides.None);
 	}
 }

@@ -8,7 +8,7 @@ sealed class ElementProperties
 	public string Value;
 	public bool IsEnabled;
 	public int? Span;
-	public CellKey Parent;
+	public NumberFormat Parent;
 	public readonly WebAlvetor.WordGlue4.Layout.CascadingStyleStore InlineStyles = new WebAlvetor.WordGlue4.Layout.CascadingStyleStore();
 	public readonly WebAlvetor.WordGlue4.Layout.CascadingStyleStore BlockStyles = new WebAlvetor.WordGlue4.Layout.CascadingStyleStore();
 	public ElementProperties()

@@ -17,27 +17,27 @@ sealed class FieldNode : ContentBase
 		}
 		return new FieldNode(keyword);
 	}
-	public override EvalResult Evaluate(ReflowContext context)
+	public override StyleValue Evaluate(EvalContext context)
 	{
 		// Matching ignores case, though the keyword must end with its space.
 		string keyword = GetText().ToUpperInvariant();
 		if (keyword == "EMB ")
 		{
-			return context.Content.diu(context);
+			return context.styleSheet.EvaluateCreatedDate(context);
 		}
 		else if (keyword == "FDP ")
 		{
-			return context.Content.diw(context);
+			return context.styleSheet.EvaluateDateString(context);
 		}
 		else if (keyword == "LBL ")
 		{
-			return context.Content.dit(context);
+			return context.styleSheet.EvaluateModifiedDate(context);
 		}
 		else if (keyword == "LIM ")
 		{
-			return context.Content.div(context);
+			return context.styleSheet.EvaluateCurrentDate(context);
 		}
 		// FUNC and any other keyword fall through to the default handler.
-		return context.Content.dif(context);
+		return context.styleSheet.EmptyResult(context);
 	}
 }

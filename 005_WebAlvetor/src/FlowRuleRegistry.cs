@@ -3,20 +3,20 @@ internal static class FlowRuleRegistry
 	/// <summary>
 	/// Built once when the class is first used; later changes to the map are shared by all callers.
 	/// </summary>
-	public static DefinitionMap<string, ActionResult<Element2>.ActionFactory> Rules = CreateRules();
+	public static PairKeyedMap<string, Cache<ConverterBase>.CacheEntry> Rules = CreateRules();
 
-	private static DefinitionMap<string, ActionResult<Element2>.ActionFactory> CreateRules()
+	private static PairKeyedMap<string, Cache<ConverterBase>.CacheEntry> CreateRules()
 	{
-		DefinitionMap<string, ActionResult<Element2>.ActionFactory> rules = new DefinitionMap<string, ActionResult<Element2>.ActionFactory>();
-		rules.eoh("*font-weight:bold", FrameBindings.ElementBlock());
+		PairKeyedMap<string, Cache<ConverterBase>.CacheEntry> rules = new PairKeyedMap<string, Cache<ConverterBase>.CacheEntry>();
+		rules.Add("*font-weight:bold", FrameDirectives.CreateBlock());
 		// The same key appears both alone and paired with "*margin:auto", so both forms map to an
 		// element block.
-		rules.eoh("*font-weight:bold", "*margin:auto", FrameBindings.ElementBlock());
-		rules.eoh("*margin:auto", StringTable.cin(301750516), FrameBindings.ElementBlock());
-		rules.eoh("*margin:auto", StringTable.cin(301750500), FrameBindings.ElementBlock());
-		rules.eoh("*margin:auto", StringTable.cin(301750483), FrameBindings.ElementBlock());
-		rules.eoh("*margin:auto", StringTable.cin(301750461), FrameBindings.ElementBlock());
-		rules.eoh("*margin:auto", StringTable.cin(301750441), FrameBindings.ElementBlock());
+		rules.Add("*font-weight:bold", "*margin:auto", FrameDirectives.CreateBlock());
+		rules.Add("*margin:auto", StringTable.cin(301750516), FrameDirectives.CreateBlock());
+		rules.Add("*margin:auto", StringTable.cin(301750500), FrameDirectives.CreateBlock());
+		rules.Add("*margin:auto", StringTable.cin(301750483), FrameDirectives.CreateBlock());
+		rules.Add("*margin:auto", StringTable.cin(301750461), FrameDirectives.CreateBlock());
+		rules.Add("*margin:auto", StringTable.cin(301750441), FrameDirectives.CreateBlock());
 		return rules;
 	}
 }

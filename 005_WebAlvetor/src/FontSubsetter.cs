@@ -5,6 +5,7 @@ using System.Text;
 using System.Windows;
 using System.Windows.Media;
 using WebAlvetor.WordGlue4.Rendering;
+using FontFamily = System.Windows.Media.FontFamily;
 
 #nullable disable
 /// <summary>

@@ -88,7 +88,7 @@ internal sealed class FormulaNode : TreeNode
                 StringTable.cin(301786527), StringTable.cin(301786535) });
             // The groups in list5 are ordered by binding strength. Each pass folds the leftmost
             // match within a group until none is left, so operators in the same group bind left to
-            // right. Comparison operators are wrapped as ComparisonPredicate.
+            // right. Comparison operators are wrapped as SwitchParser.
             List<HashSet<string>> list5 = new List<HashSet<string>>();
             list5.Add(new HashSet<string>(new string[] { StringTable.cin(301787456) }));
             list5.Add(new HashSet<string>(new string[] { StringTable.cin(301787448), StringTable.cin(301823680) }));
@@ -115,7 +115,7 @@ internal sealed class FormulaNode : TreeNode
                                 FormulaNode nodeTemp5;
                                 if (set1.Contains(list2[num4]))
                                 {
-                                    nodeTemp5 = new FormulaNode(new ComparisonPredicate(list2[num4], list1[num4], list1[(num4 + 1)]));
+                                    nodeTemp5 = new FormulaNode(new SwitchParser(list2[num4], list1[num4], list1[(num4 + 1)]));
                                 }
                                 else
                                 {
@@ -218,11 +218,11 @@ internal sealed class FormulaNode : TreeNode
     /// A leaf resolves to its text and one child is passed through. Two children are evaluated as a
     /// binary operator. If either side is not numeric, an error result is returned.
     /// </summary>
-    public override EvalResult Resolve(ReflowContext a)
+    public override StyleValue Resolve(EvalContext a)
     {
         if (GetChildren().Count == 0)
         {
-            return EvalResult.emx(a, GetText());
+            return StyleValue.Create(a, GetText());
         }
         if (GetChildren().Count == 1)
         {
@@ -230,16 +230,16 @@ internal sealed class FormulaNode : TreeNode
         }
         if (GetChildren().Count == 2)
         {
-            EvalResult thisTemp = GetChildren()[0].Resolve(a);
-            EvalResult thisTemp2 = GetChildren()[1].Resolve(a);
-            double? nullable1 = thisTemp.emu();
-            double? nullable2 = thisTemp2.emu();
+            StyleValue thisTemp = GetChildren()[0].Resolve(a);
+            StyleValue thisTemp2 = GetChildren()[1].Resolve(a);
+            double? nullable1 = thisTemp.AsDouble();
+            double? nullable2 = thisTemp2.AsDouble();
             if ((nullable1 == null || nullable2 == null))
             {
-                return EvalResult.ena(a, StringTable.cin(301787432));
+                return StyleValue.CreateEmpty(a, StringTable.cin(301787432));
             }
-            int? nullable3 = thisTemp.ems();
-            int? nullable4 = thisTemp2.ems();
+            int? nullable3 = thisTemp.AsInt();
+            int? nullable4 = thisTemp2.AsInt();
             // Integer arithmetic is used only when both values are integers. For division, the
             // divisor must also be nonzero and divide exactly: 6/3 stays integer, while 7/2 falls
             // through to double and gives 3.5.
@@ -259,21 +259,21 @@ internal sealed class FormulaNode : TreeNode
                         switch (text1[0])
                         {
                             case '^':
-                                return EvalResult.emx(a, Math.Pow(nullable3.Value, nullable4.Value));
+                                return StyleValue.Create(a, Math.Pow(nullable3.Value, nullable4.Value));
                             case '*':
-                                return EvalResult.emx(a, (nullable3.Value * nullable4.Value));
+                                return StyleValue.Create(a, (nullable3.Value * nullable4.Value));
                             case '/':
-                                return EvalResult.emx(a, (nullable3.Value / nullable4.Value));
+                                return StyleValue.Create(a, (nullable3.Value / nullable4.Value));
                             case '+':
-                                return EvalResult.emx(a, (nullable3.Value + nullable4.Value));
+                                return StyleValue.Create(a, (nullable3.Value + nullable4.Value));
                             case '-':
-                                return EvalResult.emx(a, (nullable3.Value - nullable4.Value));
+                                return StyleValue.Create(a, (nullable3.Value - nullable4.Value));
                             case '=':
-                                return EvalResult.emx(a, (nullable3.Value == nullable4.Value));
+                                return StyleValue.Create(a, (nullable3.Value == nullable4.Value));
                             case '<':
-                                return EvalResult.emx(a, (nullable3.Value < nullable4.Value));
+                                return StyleValue.Create(a, (nullable3.Value < nullable4.Value));
                             case '>':
-                                return EvalResult.emx(a, (nullable3.Value > nullable4.Value));
+                                return StyleValue.Create(a, (nullable3.Value > nullable4.Value));
                         }
                     }
                     else if (text1.Length == 2)
@@ -282,20 +282,20 @@ internal sealed class FormulaNode : TreeNode
                         {
                             if (text1 == StringTable.cin(301786609))
                             {
-                                return EvalResult.emx(a, (nullable3.Value != nullable4.Value));
+                                return StyleValue.Create(a, (nullable3.Value != nullable4.Value));
                             }
                             if (text1 == StringTable.cin(301786510))
                             {
-                                return EvalResult.emx(a, (nullable3.Value <= nullable4.Value));
+                                return StyleValue.Create(a, (nullable3.Value <= nullable4.Value));
                             }
                         }
                         else if ((text1[0] == '>') && (text1 == StringTable.cin(301786519)))
                         {
-                            return EvalResult.emx(a, (nullable3.Value >= nullable4.Value));
+                            return StyleValue.Create(a, (nullable3.Value >= nullable4.Value));
                         }
                     }
                 }
-                return EvalResult.ena(a, StringTable.cin(301788926));
+                return StyleValue.CreateEmpty(a, StringTable.cin(301788926));
             }
             text1 = GetText();
             if (text1 != null)
@@ -305,21 +305,21 @@ internal sealed class FormulaNode : TreeNode
                     switch (text1[0])
                     {
                         case '^':
-                            return EvalResult.emx(a, Math.Pow(nullable1.Value, nullable2.Value));
+                            return StyleValue.Create(a, Math.Pow(nullable1.Value, nullable2.Value));
                         case '*':
-                            return EvalResult.emx(a, (nullable1.Value * nullable2.Value));
+                            return StyleValue.Create(a, (nullable1.Value * nullable2.Value));
                         case '/':
-                            return EvalResult.emx(a, (nullable1.Value / nullable2.Value));
+                            return StyleValue.Create(a, (nullable1.Value / nullable2.Value));
                         case '+':
-                            return EvalResult.emx(a, (nullable1.Value + nullable2.Value));
+                            return StyleValue.Create(a, (nullable1.Value + nullable2.Value));
                         case '-':
-                            return EvalResult.emx(a, (nullable1.Value - nullable2.Value));
+                            return StyleValue.Create(a, (nullable1.Value - nullable2.Value));
                         case '=':
-                            return EvalResult.emx(a, (nullable1.Value == nullable2.Value));
+                            return StyleValue.Create(a, (nullable1.Value == nullable2.Value));
                         case '<':
-                            return EvalResult.emx(a, (nullable1.Value < nullable2.Value));
+                            return StyleValue.Create(a, (nullable1.Value < nullable2.Value));
                         case '>':
-                            return EvalResult.emx(a, (nullable1.Value > nullable2.Value));
+                            return StyleValue.Create(a, (nullable1.Value > nullable2.Value));
                     }
                 }
                 else if (text1.Length == 2)
@@ -328,20 +328,20 @@ internal sealed class FormulaNode : TreeNode
                     {
                         if (text1 == StringTable.cin(301786609))
                         {
-                            return EvalResult.emx(a, (nullable1.Value != nullable2.Value));
+                            return StyleValue.Create(a, (nullable1.Value != nullable2.Value));
                         }
                         if (text1 == StringTable.cin(301786510))
                         {
-                            return EvalResult.emx(a, (nullable1.Value <= nullable2.Value));
+                            return StyleValue.Create(a, (nullable1.Value <= nullable2.Value));
                         }
                     }
                     else if ((text1[0] == '>') && (text1 == StringTable.cin(301786519)))
                     {
-                        return EvalResult.emx(a, (nullable1.Value >= nullable2.Value));
+                        return StyleValue.Create(a, (nullable1.Value >= nullable2.Value));
                     }
                 }
             }
         }
-        return EvalResult.ena(a, StringTable.cin(301788926));
+        return StyleValue.CreateEmpty(a, StringTable.cin(301788926));
     }
 }

@@ -4,12 +4,8 @@ using BelnoNo.b2xtranslator.OfficeDrawing.Shapetypes;
 using BelnoNo.b2xtranslator.DocFileFormat;
 using BelnoNo.b2xtranslator.StructuredStorage.Common;
 using BelnoNo.b2xtranslator.OfficeDrawing;
-using BelnoNo.b2xtranslator.PptFileFormat;
 using BelnoNo.b2xtranslator.OpenXmlLib;
-using BelnoNo.b2xtranslator.OpenXmlLib.Wordprocessingml; 
 using BelnoNo.b2xtranslator.Tools;
-using BelnoNo.b2xtranslator.OpenXmlLib.Shared;
-using BelnoNo.b2xtranslator.OpenXmlLib.DrawingML;
 
 /// <summary>
 /// The number in this attribute is the shape type id this class is registered under. Changing it

@@ -110,24 +110,24 @@ internal sealed partial class FrameProperties
 		// Defaults that are always written near the end, even when no related key is present: a
 		// frame with no z-order key stays Text, and one without the matching anchor value stays
 		// Inline.
-		FrameKind layer = FrameKind.Text;
-		FlowMode flow = FlowMode.Inline;
+		WrapLayer layer = WrapLayer.Text;
+		ShapePositioning flow = ShapePositioning.Inline;
 		string value;
 		if (Values.TryGetValue(StringTable.GetString(301801718), out value))
 		{
-			store.SetValue(StyleProperty.FrameX, CssValueParser.ParseDimension(value));
+			store.SetValue(PropertyKey.FrameX, CssValueParser.ParseDimension(value));
 		}
 		if (Values.TryGetValue(StringTable.GetString(301801478), out value))
 		{
-			store.SetValue(StyleProperty.FrameY, CssValueParser.ParseDimension(value));
+			store.SetValue(PropertyKey.FrameY, CssValueParser.ParseDimension(value));
 		}
 		if (Values.TryGetValue(StringTable.GetString(301782420), out value))
 		{
-			store.SetValue(StyleProperty.FrameWidth, CssValueParser.ParseDimension(value));
+			store.SetValue(PropertyKey.FrameWidth, CssValueParser.ParseDimension(value));
 		}
 		if (Values.TryGetValue(StringTable.GetString(301785012), out value))
 		{
-			store.SetValue(StyleProperty.FrameHeight, CssValueParser.ParseDimension(value));
+			store.SetValue(PropertyKey.FrameHeight, CssValueParser.ParseDimension(value));
 		}
 		if (Values.TryGetValue(StringTable.GetString(301783474), out value))
 		{
@@ -136,38 +136,38 @@ internal sealed partial class FrameProperties
 			// leading digits keeps the Text layer and sets no ZOrder.
 			if (zOrder > 0)
 			{
-				layer = FrameKind.AboveText;
+				layer = WrapLayer.AboveText;
 			}
 			else if (zOrder < 0)
 			{
-				layer = FrameKind.BelowText;
+				layer = WrapLayer.BelowText;
 			}
 			if (zOrder.HasValue)
 			{
-				store.SetValue(StyleProperty.ZOrder, zOrder.Value);
+				store.SetValue(PropertyKey.ZOrder, zOrder.Value);
 			}
 		}
 		// Only an exact, case-sensitive match on this value switches to relative flow; the
 		// vertical anchor set here can be replaced below when the vertical anchor key is present.
 		if (Values.TryGetValue(StringTable.GetString(301785077), out value) && value == StringTable.GetString(301785066))
 		{
-			flow = FlowMode.Relative;
-			store.SetValue<AnchorPoint>(StyleProperty.RelativePositionAnchorV, AnchorPoint.Paragraph);
+			flow = ShapePositioning.Relative;
+			store.SetValue<PositionReference>(PropertyKey.RelativePositionAnchorV, PositionReference.Paragraph);
 		}
 		if (Values.TryGetValue(StringTable.GetString(301784969), out value))
 		{
-			store.SetValue<AnchorPoint>(StyleProperty.RelativePositionAnchorH, CssValueParser.ParseColumnUnit(value));
+			store.SetValue<PositionReference>(PropertyKey.RelativePositionAnchorH, CssValueParser.ParseColumnUnit(value));
 		}
 		if (Values.TryGetValue(StringTable.GetString(301784906), out value))
 		{
-			store.SetValue<AnchorPoint>(StyleProperty.RelativePositionAnchorV, CssValueParser.ParseParagraphUnit(value));
+			store.SetValue<PositionReference>(PropertyKey.RelativePositionAnchorV, CssValueParser.ParseParagraphUnit(value));
 		}
 		if (Values.TryGetValue(StringTable.GetString(301785003), out value))
 		{
-			HorizontalAlignment? horizontal = CssValueParser.ParseAnchorHorizontalAlign(value);
+			HorizontalAlign? horizontal = CssValueParser.ParseAnchorHorizontalAlign(value);
 			if (horizontal.HasValue)
 			{
-				store.SetValue<HorizontalAlignment>(StyleProperty.AnchorAlignmentH, horizontal.Value);
+				store.SetValue<HorizontalAlign>(PropertyKey.AnchorAlignmentH, horizontal.Value);
 			}
 		}
 		if (Values.TryGetValue(StringTable.GetString(301784934), out value))
@@ -175,56 +175,56 @@ internal sealed partial class FrameProperties
 			VerticalAlignment? vertical = CssValueParser.ParseAnchorVerticalAlign(value);
 			if (vertical.HasValue)
 			{
-				store.SetValue<VerticalAlignment>(StyleProperty.AnchorAlignmentV, vertical.Value);
+				store.SetValue<VerticalAlignment>(PropertyKey.AnchorAlignmentV, vertical.Value);
 			}
 		}
 		if (Values.TryGetValue(StringTable.GetString(301745747), out value) && CssValueParser.ParseBool(value, false))
 		{
-			store.SetFlag<BoxAttribute>(StyleProperty.BoxAttrs, BoxAttribute.FlexibleHeight);
-			store.SetFlag<BoxAttribute>(StyleProperty.BoxAttrs, BoxAttribute.FitToText);
+			store.SetFlag<SizingFlags>(PropertyKey.BoxAttrs, SizingFlags.FlexibleHeight);
+			store.SetFlag<SizingFlags>(PropertyKey.BoxAttrs, SizingFlags.FitToText);
 		}
 		if (Values.TryGetValue(StringTable.GetString(301784309), out value))
 		{
-			store.SetValue(StyleProperty.MarginLeft, CssValueParser.ParseDimension(value));
+			store.SetValue(PropertyKey.MarginLeft, CssValueParser.ParseDimension(value));
 		}
 		if (Values.TryGetValue(StringTable.GetString(301784280), out value))
 		{
-			store.SetValue(StyleProperty.MarginRight, CssValueParser.ParseDimension(value));
+			store.SetValue(PropertyKey.MarginRight, CssValueParser.ParseDimension(value));
 		}
 		if (Values.TryGetValue(StringTable.GetString(301784223), out value))
 		{
-			store.SetValue(StyleProperty.MarginTop, CssValueParser.ParseDimension(value));
+			store.SetValue(PropertyKey.MarginTop, CssValueParser.ParseDimension(value));
 		}
 		if (Values.TryGetValue(StringTable.GetString(301784254), out value))
 		{
-			store.SetValue(StyleProperty.MarginBottom, CssValueParser.ParseDimension(value));
+			store.SetValue(PropertyKey.MarginBottom, CssValueParser.ParseDimension(value));
 		}
 		if (Values.TryGetValue(StringTable.GetString(301784841), out value))
 		{
-			store.SetValue<VerticalAlignment>(StyleProperty.TextBoxAlignmentV, CssValueParser.ParseVerticalAlign(value));
+			store.SetValue<VerticalAlignment>(PropertyKey.TextBoxAlignmentV, CssValueParser.ParseVerticalAlign(value));
 		}
 		// Written after the anchor and margin steps and before the font steps; the values come
 		// only from the z-order and anchor checks above.
-		store.SetValue<FrameKind>(StyleProperty.Layer, layer);
-		store.SetValue<FlowMode>(StyleProperty.Flow, flow);
+		store.SetValue<WrapLayer>(PropertyKey.Layer, layer);
+		store.SetValue<ShapePositioning>(PropertyKey.Flow, flow);
 		if (Values.TryGetValue(StringTable.GetString(301783883), out value) && value != null)
 		{
-			store.SetValue<string>(StyleProperty.FontFamilyAscii, value);
+			store.SetValue<string>(PropertyKey.FontFamilyAscii, value);
 		}
 		if (Values.TryGetValue(StringTable.GetString(301745719), out value) && value != null)
 		{
 			double fontSize = CssValueParser.ParseDimension(value);
-			store.SetValue(StyleProperty.FontSize, fontSize);
+			store.SetValue(PropertyKey.FontSize, fontSize);
 		}
 		if (Values.TryGetValue(StringTable.GetString(301783286), out value) && value != null)
 		{
 			WebAlvetor.WordGlue4.Rendering.FontStyle fontStyle = CssValueParser.ParseFontStyle(value);
-			store.SetFlag<WebAlvetor.WordGlue4.Rendering.FontStyle>(StyleProperty.FontStyle, fontStyle);
+			store.SetFlag<WebAlvetor.WordGlue4.Rendering.FontStyle>(PropertyKey.FontStyle, fontStyle);
 		}
 		if (Values.TryGetValue(StringTable.GetString(301745703), out value) && value != null)
 		{
 			WebAlvetor.WordGlue4.Rendering.FontStyle fontVariant = CssValueParser.ParseFontVariant(value);
-			store.SetFlag<WebAlvetor.WordGlue4.Rendering.FontStyle>(StyleProperty.FontStyle, fontVariant);
+			store.SetFlag<WebAlvetor.WordGlue4.Rendering.FontStyle>(PropertyKey.FontStyle, fontVariant);
 		}
 		if (Values.TryGetValue(StringTable.GetString(301783252), out value) && value != null)
 		{
@@ -232,10 +232,10 @@ internal sealed partial class FrameProperties
 			// since this is the last step.
 			if (CssValueParser.ParseFontWeight(value) >= 700)
 			{
-				store.SetFlag<WebAlvetor.WordGlue4.Rendering.FontStyle>(StyleProperty.FontStyle, WebAlvetor.WordGlue4.Rendering.FontStyle.Bold);
+				store.SetFlag<WebAlvetor.WordGlue4.Rendering.FontStyle>(PropertyKey.FontStyle, WebAlvetor.WordGlue4.Rendering.FontStyle.Bold);
 				return;
 			}
-			store.SetFlag<WebAlvetor.WordGlue4.Rendering.FontStyle>(StyleProperty.FontStyle, WebAlvetor.WordGlue4.Rendering.FontStyle.Bold, false);
+			store.SetFlag<WebAlvetor.WordGlue4.Rendering.FontStyle>(PropertyKey.FontStyle, WebAlvetor.WordGlue4.Rendering.FontStyle.Bold, false);
 		}
 	}
 	/// <summary>

@@ -109,12 +109,12 @@ internal static partial class FrameTreeHelpers
     /// example, Center with a reference at Top 100, Height 40 and a frame at Top 10, Height 20
     /// gives 120 - 20 = 100. Any other alignment returns 0.
     /// </summary>
-    public static double GetVerticalOffset(Frame frame, AnchorPoint anchor, VerticalAlignment alignment, Frame reference)
+    public static double GetVerticalOffset(Frame frame, PositionReference anchor, VerticalAlignment alignment, Frame reference)
     {
         Rect rect = FrameTreeHelpers.GetFrameBounds(reference, frame);
-        if (anchor != AnchorPoint.TopMarginArea)
+        if (anchor != PositionReference.TopMarginArea)
         {
-            if (anchor == AnchorPoint.BottomMarginArea)
+            if (anchor == PositionReference.BottomMarginArea)
             {
                 rect.Top = rect.Bottom;
                 rect.Height = 0.0;
@@ -406,7 +406,7 @@ internal static partial class FrameTreeHelpers
         return count;
     }
 
-    public static IEnumerable<Frame> EnumerateChildrenOfKind(Frame parent, FrameKind kind)
+    public static IEnumerable<Frame> EnumerateChildrenOfKind(Frame parent, WrapLayer kind)
     {
         List<KeyValuePair<Frame, int>> list = new List<KeyValuePair<Frame, int>>();
         foreach (Frame frame in parent.Children)
@@ -422,8 +422,8 @@ internal static partial class FrameTreeHelpers
         // equal ZOrder keep their document order.
         list.Sort(delegate(KeyValuePair<Frame, int> first, KeyValuePair<Frame, int> second)
         {
-            int x = first.Key.StyleStore.gce(StyleProperty.ZOrder);
-            int y = second.Key.StyleStore.gce(StyleProperty.ZOrder);
+            int x = first.Key.StyleStore.gce(PropertyKey.ZOrder);
+            int y = second.Key.StyleStore.gce(PropertyKey.ZOrder);
             int order = x.CompareTo(y);
             if (order == 0)
             {
@@ -573,27 +573,27 @@ internal static partial class FrameTreeHelpers
         return drawingFrame != null && drawingFrame.gen != null;
     }
 
-    public static FlowMode GetPositionMode(Frame frame)
+    public static ShapePositioning GetPositionMode(Frame frame)
     {
         return frame.GetFrameStyle().bov();
     }
 
-    public static bool IsRelativePosition(FlowMode mode)
+    public static bool IsRelativePosition(ShapePositioning mode)
     {
-        return mode == FlowMode.Relative || mode == FlowMode.InlineRelative;
+        return mode == ShapePositioning.Relative || mode == ShapePositioning.InlineRelative;
     }
 
     /// <summary>
     /// None counts as inline, together with InlineRelative.
     /// </summary>
-    public static bool IsInlinePosition(FlowMode mode)
+    public static bool IsInlinePosition(ShapePositioning mode)
     {
-        return mode == FlowMode.None || mode == FlowMode.InlineRelative;
+        return mode == ShapePositioning.Inline || mode == ShapePositioning.InlineRelative;
     }
 
     public static bool IsTextFrame(Frame frame)
     {
-        return frame.GetFrameStyle().bou() == FrameKind.Text;
+        return frame.GetFrameStyle().bou() == WrapLayer.Text;
     }
 
     public static bool IsFloatingFrame(Frame frame)
@@ -621,17 +621,17 @@ internal static partial class FrameTreeHelpers
     /// </summary>
     public static bool HasRelativeAnchor(Frame frame)
     {
-        AnchorPoint anchor = AnchorPoint.Character;
-        if (frame.StyleStore.gck<AnchorPoint>(StyleProperty.RelativePositionAnchorH, ref anchor))
+        PositionReference anchor = PositionReference.Character;
+        if (frame.StyleStore.gck<PositionReference>(PropertyKey.RelativePositionAnchorH, ref anchor))
         {
-            if (anchor == AnchorPoint.Paragraph || anchor == AnchorPoint.Line || anchor == AnchorPoint.Character)
+            if (anchor == PositionReference.Paragraph || anchor == PositionReference.Line || anchor == PositionReference.Character)
             {
                 return true;
             }
         }
-        if (frame.StyleStore.gck<AnchorPoint>(StyleProperty.RelativePositionAnchorV, ref anchor))
+        if (frame.StyleStore.gck<PositionReference>(PropertyKey.RelativePositionAnchorV, ref anchor))
         {
-            return anchor == AnchorPoint.Paragraph || anchor == AnchorPoint.Line || anchor == AnchorPoint.Character;
+            return anchor == PositionReference.Paragraph || anchor == PositionReference.Line || anchor == PositionReference.Character;
         }
         return false;
     }
@@ -652,17 +652,17 @@ internal static partial class FrameTreeHelpers
     /// any other mode adjusts both. Returns true when the frame moved by more than a negligible
     /// amount.
     /// </summary>
-    public static bool PositionFrameAt(Frame frame, FlowMode mode)
+    public static bool PositionFrameAt(Frame frame, ShapePositioning mode)
     {
         Point point = FrameTreeHelpers.GetAnchorPosition(frame);
         double dx = 0.0;
         double dy = 0.0;
         switch (mode)
         {
-            case FlowMode.AbsoluteX:
+            case ShapePositioning.AbsoluteX:
                 dy = (double.IsInfinity(point.Y) ? 0.0 : point.Y) - frame.Bounds.Y;
                 break;
-            case FlowMode.AbsoluteY:
+            case ShapePositioning.AbsoluteY:
                 dx = (double.IsInfinity(point.X) ? 0.0 : point.X) - frame.Bounds.X;
                 break;
             default:
@@ -677,10 +677,10 @@ internal static partial class FrameTreeHelpers
     public static Rect GetMarginBounds(Frame frame)
     {
         Rect rect = frame.Bounds;
-        rect = ClipGeometry.ckc(rect, frame.StyleStore.gcf(StyleProperty.MarginLeft));
-        rect.Width += frame.StyleStore.gcf(StyleProperty.MarginRight);
-        rect = ClipGeometry.cka(rect, frame.StyleStore.gcf(StyleProperty.MarginTop));
-        rect.Height += frame.StyleStore.gcf(StyleProperty.MarginBottom);
+        rect = GeometryUtil.GrowLeft(rect, frame.StyleStore.gcf(PropertyKey.MarginLeft));
+        rect.Width += frame.StyleStore.gcf(PropertyKey.MarginRight);
+        rect = GeometryUtil.GrowTop(rect, frame.StyleStore.gcf(PropertyKey.MarginTop));
+        rect.Height += frame.StyleStore.gcf(PropertyKey.MarginBottom);
         return rect;
     }
 
@@ -692,29 +692,29 @@ internal static partial class FrameTreeHelpers
     {
         return new WebAlvetor.WordGlue4.Inset
         {
-            Left = -frame.StyleStore.gcf(StyleProperty.MarginLeft, 0.0),
-            Right = -frame.StyleStore.gcf(StyleProperty.MarginRight, 0.0),
-            Top = -frame.StyleStore.gcf(StyleProperty.MarginTop, 0.0),
-            Bottom = -frame.StyleStore.gcf(StyleProperty.MarginBottom, 0.0)
+            Left = -frame.StyleStore.gcf(PropertyKey.MarginLeft, 0.0),
+            Right = -frame.StyleStore.gcf(PropertyKey.MarginRight, 0.0),
+            Top = -frame.StyleStore.gcf(PropertyKey.MarginTop, 0.0),
+            Bottom = -frame.StyleStore.gcf(PropertyKey.MarginBottom, 0.0)
         };
     }
 
     public static void SetMarginInset(Frame frame, WebAlvetor.WordGlue4.Inset inset)
     {
-        frame.StyleStore.gbo(StyleProperty.MarginLeft, -inset.Left);
-        frame.StyleStore.gbo(StyleProperty.MarginRight, -inset.Right);
-        frame.StyleStore.gbo(StyleProperty.MarginTop, -inset.Top);
-        frame.StyleStore.gbo(StyleProperty.MarginBottom, -inset.Bottom);
+        frame.StyleStore.gbo(PropertyKey.MarginLeft, -inset.Left);
+        frame.StyleStore.gbo(PropertyKey.MarginRight, -inset.Right);
+        frame.StyleStore.gbo(PropertyKey.MarginTop, -inset.Top);
+        frame.StyleStore.gbo(PropertyKey.MarginBottom, -inset.Bottom);
     }
 
     public static WebAlvetor.WordGlue4.Inset GetPaddingInset(Frame frame)
     {
         return new WebAlvetor.WordGlue4.Inset
         {
-            Left = frame.StyleStore.gcf(StyleProperty.PaddingLeft, 0.0),
-            Right = frame.StyleStore.gcf(StyleProperty.PaddingRight, 0.0),
-            Top = frame.StyleStore.gcf(StyleProperty.PaddingTop, 0.0),
-            Bottom = frame.StyleStore.gcf(StyleProperty.PaddingBottom, 0.0)
+            Left = frame.StyleStore.gcf(PropertyKey.PaddingLeft, 0.0),
+            Right = frame.StyleStore.gcf(PropertyKey.PaddingRight, 0.0),
+            Top = frame.StyleStore.gcf(PropertyKey.PaddingTop, 0.0),
+            Bottom = frame.StyleStore.gcf(PropertyKey.PaddingBottom, 0.0)
         };
     }
 
@@ -722,14 +722,14 @@ internal static partial class FrameTreeHelpers
     {
         return new WebAlvetor.WordGlue4.Inset
         {
-            Left = frame.StyleStore.gcf(StyleProperty.TableCellPaddingLeft, 0.0),
-            Right = frame.StyleStore.gcf(StyleProperty.TableCellPaddingRight, 0.0),
-            Top = frame.StyleStore.gcf(StyleProperty.TableCellPaddingTop, 0.0),
-            Bottom = frame.StyleStore.gcf(StyleProperty.TableCellPaddingBottom, 0.0)
+            Left = frame.StyleStore.gcf(PropertyKey.TableCellPaddingLeft, 0.0),
+            Right = frame.StyleStore.gcf(PropertyKey.TableCellPaddingRight, 0.0),
+            Top = frame.StyleStore.gcf(PropertyKey.TableCellPaddingTop, 0.0),
+            Bottom = frame.StyleStore.gcf(PropertyKey.TableCellPaddingBottom, 0.0)
         };
     }
 
-    public static Predicate<T> CreateStyleFlagPredicate<T>(StyleProperty style) where T : Frame
+    public static Predicate<T> CreateStyleFlagPredicate<T>(PropertyKey style) where T : Frame
     {
         return delegate (T frame)
         {
@@ -786,7 +786,7 @@ internal static partial class FrameTreeHelpers
             if (child is TableRowFrame)
             {
                 // Only rows flagged RepeatAsHeader let the search continue past them.
-                if (!child.StyleStore.gbs<TableRowOption>(StyleProperty.TableRowReflowControl, TableRowOption.RepeatAsHeader))
+                if (!child.StyleStore.gbs<RowOptions>(PropertyKey.TableRowReflowControl, RowOptions.RepeatAsHeader))
                 {
                     pastHeader = true;
                 }
@@ -849,5 +849,5 @@ internal static partial class FrameTreeHelpers
         return (frame is TextRunFrame && ((TextRunFrame)frame).gwp()) || (frame is TabFrame && ((TabFrame)frame).gre());
     }
 
-    public delegate bool FrameReflowHandler(ReflowState state, LayoutStep step);
+    public delegate bool FrameReflowHandler(ReflowState state, LayoutAction step);
 }

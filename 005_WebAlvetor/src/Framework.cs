@@ -42,20 +42,20 @@ internal sealed class TextContent : ContentBase {
 		}
 		return new TextContent(text);
 	}
-	public override EvalResult Render(ReflowContext context) {
+	public override StyleValue Render(EvalContext context) {
 		// Comparison uses the invariant upper-case form, but the fallback passes the original text
 		// with its case intact.
 		string name = GetText().ToUpperInvariant();
 		if (name == StringTable.Get(301764924)) {
-			return context.Content.Fields.RenderPrimary(context);
+			return context.styleSheet.Fields.RenderPrimary(context);
 		}
 		if (name == StringTable.Get(301764957)) {
-			return context.Content.Fields.RenderSecondary(context);
+			return context.styleSheet.Fields.RenderSecondary(context);
 		}
 		if (name == StringTable.Get(301764914)) {
-			return context.Content.Fields.RenderTertiary(context);
+			return context.styleSheet.Fields.RenderTertiary(context);
 		}
-		return context.Content.RenderField(GetText());
+		return context.styleSheet.EmptyResultFor(GetText());
 	}
 }
 #if WG_DUPLICATE // FrameXmlReader: a copy of another part's class; the built copy stands elsewhere

@@ -380,6 +380,9 @@ internal sealed partial class GlueRenderingContext : IRenderingContext
     {
         this.clipStack.Pop();
     }
+    public void FrameStart(Frame frame)
+    {
+    }
     public void FrameEnd(Frame frame)
     {
     }

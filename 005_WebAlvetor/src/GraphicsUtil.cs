@@ -19,19 +19,19 @@ static class GraphicsUtil
 	{
 		color = System.Drawing.Color.Empty;
 		int pos = 0;
-		StringUtil.SkipWhitespace(text, ref pos);
-		if (StringUtil.ReadWord(text, ref pos) != "rgba")
+		TextHelpers.SkipWhitespace(text, ref pos);
+		if (TextHelpers.ReadWord(text, ref pos) != "rgba")
 		{
 			return false;
 		}
-		StringUtil.SkipWhitespace(text, ref pos);
-		if (!StringUtil.SkipPast(text, "(", ref pos))
+		TextHelpers.SkipWhitespace(text, ref pos);
+		if (!TextHelpers.FindNextAfter(text, "(", ref pos))
 		{
 			return false;
 		}
 		// The body runs up to a ']' character; if none is found ReadUntil gives null and parsing
 		// fails.
-		text = StringUtil.ReadUntil(text, ref pos, PredicateCache.ClosingBracketPredicate ?? (PredicateCache.ClosingBracketPredicate = new System.Predicate<char>(PredicateCache.Instance.IsClosingBracket)));
+		text = TextHelpers.ReadToken(text, ref pos, PredicateCache.ClosingBracketPredicate ?? (PredicateCache.ClosingBracketPredicate = new System.Predicate<char>(PredicateCache.Instance.IsClosingBracket)));
 		pos = 0;
 		if (text == null)
 		{
@@ -58,43 +58,43 @@ static class GraphicsUtil
 		}
 		// Leading whitespace and punctuation are skipped, and everything before the first comma is
 		// passed over.
-		StringUtil.SkipWhile(text, ref pos, s => { return char.IsWhiteSpace(s) || char.IsPunctuation(s); });
-		if (!StringUtil.SkipPast(text, ",", ref pos))
+		TextHelpers.SkipWhile(text, ref pos, s => { return char.IsWhiteSpace(s) || char.IsPunctuation(s); });
+		if (!TextHelpers.FindNextAfter(text, ",", ref pos))
 		{
 			return false;
 		}
-		StringUtil.SkipWhile(text, ref pos, PredicateCache.RedSeparatorPredicate ?? (PredicateCache.RedSeparatorPredicate = new System.Predicate<char>(PredicateCache.Instance.IsSeparatorBeforeRed)));
-		int? red = StringUtil.ParseInt(text, ref pos);
+		TextHelpers.SkipWhile(text, ref pos, PredicateCache.RedSeparatorPredicate ?? (PredicateCache.RedSeparatorPredicate = new System.Predicate<char>(PredicateCache.Instance.IsSeparatorBeforeRed)));
+		int? red = TextHelpers.ParseInt(text, ref pos);
 		if (!red.HasValue)
 		{
 			return false;
 		}
-		if (!StringUtil.SkipPast(text, ",", ref pos))
+		if (!TextHelpers.FindNextAfter(text, ",", ref pos))
 		{
 			return false;
 		}
-		StringUtil.SkipWhile(text, ref pos, PredicateCache.GreenSeparatorPredicate ?? (PredicateCache.GreenSeparatorPredicate = new System.Predicate<char>(PredicateCache.Instance.IsSeparatorBeforeGreen)));
-		int? green = StringUtil.ParseInt(text, ref pos);
+		TextHelpers.SkipWhile(text, ref pos, PredicateCache.GreenSeparatorPredicate ?? (PredicateCache.GreenSeparatorPredicate = new System.Predicate<char>(PredicateCache.Instance.IsSeparatorBeforeGreen)));
+		int? green = TextHelpers.ParseInt(text, ref pos);
 		if (!green.HasValue)
 		{
 			return false;
 		}
-		if (!StringUtil.SkipPast(text, ",", ref pos))
+		if (!TextHelpers.FindNextAfter(text, ",", ref pos))
 		{
 			return false;
 		}
-		StringUtil.SkipWhile(text, ref pos, PredicateCache.BlueSeparatorPredicate ?? (PredicateCache.BlueSeparatorPredicate = new System.Predicate<char>(PredicateCache.Instance.IsSeparatorBeforeBlue)));
-		int? blue = StringUtil.ParseInt(text, ref pos);
+		TextHelpers.SkipWhile(text, ref pos, PredicateCache.BlueSeparatorPredicate ?? (PredicateCache.BlueSeparatorPredicate = new System.Predicate<char>(PredicateCache.Instance.IsSeparatorBeforeBlue)));
+		int? blue = TextHelpers.ParseInt(text, ref pos);
 		if (!blue.HasValue)
 		{
 			return false;
 		}
-		if (!StringUtil.SkipPast(text, ",", ref pos))
+		if (!TextHelpers.FindNextAfter(text, ",", ref pos))
 		{
 			return false;
 		}
-		StringUtil.SkipWhile(text, ref pos, PredicateCache.AlphaSeparatorPredicate ?? (PredicateCache.AlphaSeparatorPredicate = new System.Predicate<char>(PredicateCache.Instance.IsSeparatorBeforeAlpha)));
-		int? alpha = StringUtil.ParseInt(text, ref pos);
+		TextHelpers.SkipWhile(text, ref pos, PredicateCache.AlphaSeparatorPredicate ?? (PredicateCache.AlphaSeparatorPredicate = new System.Predicate<char>(PredicateCache.Instance.IsSeparatorBeforeAlpha)));
+		int? alpha = TextHelpers.ParseInt(text, ref pos);
 		if (!alpha.HasValue)
 		{
 			return false;

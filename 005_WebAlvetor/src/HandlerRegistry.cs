@@ -4,13 +4,13 @@ static class HandlerRegistry
 	/// Built once when the type initializes; the same key is registered both on its own and
 	/// together with a sub-key.
 	/// </summary>
-	public static DefinitionMap<string, ActionResult<Element2>.ActionFactory> Handlers = HandlerRegistry.CreateHandlers();
+	public static PairKeyedMap<string, Cache<ConverterBase>.CacheEntry> Handlers = HandlerRegistry.CreateHandlers();
 
-	private static DefinitionMap<string, ActionResult<Element2>.ActionFactory> CreateHandlers()
+	private static PairKeyedMap<string, Cache<ConverterBase>.CacheEntry> CreateHandlers()
 	{
-		DefinitionMap<string, ActionResult<Element2>.ActionFactory> map = new DefinitionMap<string, ActionResult<Element2>.ActionFactory>();
-		map.eoh(StringTable.cin(301823731), new ActionResult<Element2>.ActionFactory(FrameBindings.WrapAttributeAction));
-		map.eoh(StringTable.cin(301823731), StringTable.cin(301823711), FrameBindings.ElementBlock());
+		PairKeyedMap<string, Cache<ConverterBase>.CacheEntry> map = new PairKeyedMap<string, Cache<ConverterBase>.CacheEntry>();
+		map.Add(StringTable.cin(301823731), new Cache<ConverterBase>.CacheEntry(FrameDirectives.Continue));
+		map.Add(StringTable.cin(301823731), StringTable.cin(301823711), FrameDirectives.CreateBlock());
 		return map;
 	}
 }

@@ -63,6 +63,6 @@ internal static partial class ImageConverter
     }
     private static class ColorCache
     {
-        public static Callbacks.ColorPair<System.Windows.Media.Color, System.Drawing.Color> ColorMap;
+        public static SeqHelpers.Projection<System.Windows.Media.Color, System.Drawing.Color> ColorMap;
     }
 }

@@ -8,7 +8,7 @@ using System.Drawing;
 using System.Drawing.Imaging;
 
 // Crops a shape image by fractional margins
-internal sealed class ImageCropper : ImageFilter
+internal sealed class ImageCropper : NodeVisitorBase
 {
 	private double leftMargin;
 	private double rightMargin;
@@ -34,7 +34,7 @@ internal sealed class ImageCropper : ImageFilter
 
 	public void CropImage(RenderTarget target)
 	{
-		Bitmap original = target.fbu().ehs();
+		Bitmap original = target.PeekLayer().GetImage();
 
 		if (ReferenceEquals(original, null))
 		{
@@ -51,9 +51,9 @@ internal sealed class ImageCropper : ImageFilter
 
 		// A zero-area crop gives a null image but keeps the original bounds.
 		bool empty = (r.Width * r.Height) == 0;
-		target.fbx(
+		target.PushLayer(
 			(empty ? null : original.Clone(r, original.PixelFormat)),
-			target.fbu().ehu()
+			target.PeekLayer().GetBounds()
 		);
 	}
 }

@@ -2,7 +2,7 @@ using System;
 using System.Drawing;
 using WebAlvetor.WordGlue4;
 
-internal sealed class ImageMerger : ImageFilter
+internal sealed class ImageMerger : NodeVisitorBase
 {
 	public ImageMerger()
 	{
@@ -14,7 +14,7 @@ internal sealed class ImageMerger : ImageFilter
 	/// </summary>
 	public void MergeShapes(RenderTarget target) // merge the images of all shapes into a single image
 	{
-		if (target.fbo.Count <= 1)
+		if (target.Layers.Count <= 1)
 		{
 			return;
 		}
@@ -25,12 +25,12 @@ internal sealed class ImageMerger : ImageFilter
 		Rect r;
 		r = default(Rect);
 
-		for (int i = 0; i < target.fbo.Count; i++)
+		for (int i = 0; i < target.Layers.Count; i++)
 		{
-			var line = target.fbo[i];
-			r = (i == 0 ? line.ehu() : Rect.Union(r, line.ehu()));
+			var line = target.Layers[i];
+			r = (i == 0 ? line.GetBounds() : Rect.Union(r, line.GetBounds()));
 
-			if (ReferenceEquals(line.ehs(), null) == false)
+			if (ReferenceEquals(line.GetImage(), null) == false)
 			{
 				imagecount++;
 			}
@@ -48,24 +48,24 @@ internal sealed class ImageMerger : ImageFilter
 
 			using (var g = Graphics.FromImage(bitmap))
 			{
-				for (int i = 0; i < target.fbo.Count; i++)
+				for (int i = 0; i < target.Layers.Count; i++)
 				{
-					var line = target.fbo[i];
+					var line = target.Layers[i];
 
-					if (line.ehs() != null)
+					if (line.GetImage() != null)
 					{
-						Rect thisimage = line.ehu() - r.Position;
+						Rect thisimage = line.GetBounds() - r.Position;
 						thisimage.Round();
-						g.DrawImage(line.ehs(), new Rectangle((int)thisimage.X, (int)thisimage.Y, (int)thisimage.Width, (int)thisimage.Height));
+						g.DrawImage(line.GetImage(), new Rectangle((int)thisimage.X, (int)thisimage.Y, (int)thisimage.Width, (int)thisimage.Height));
 						// Source images are disposed once drawn, since the list is cleared below.
-						line.ehs().Dispose();
+						line.GetImage().Dispose();
 					}
 				}
 			}
 		}
 
-		target.fbo.Clear();
+		target.Layers.Clear();
 		// With no images, the single entry holds a null bitmap but keeps the combined bounds.
-		target.fbo.Add(new ShapeImage(bitmap, r));
+		target.Layers.Add(new ImageBounds(bitmap, r));
 	}
 }

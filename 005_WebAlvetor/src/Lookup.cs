@@ -14,7 +14,7 @@ internal sealed partial class Lookup
     /// Loaded objects are cached per URI for the life of this instance. A URI cached under one T
     /// and later requested as another T throws InvalidCastException on the cast.
     /// </summary>
-    public T LoadCached<T>(Uri uri, Callbacks.ColorPair<T, Stream> load) where T : class
+    public T LoadCached<T>(Uri uri, SeqHelpers.Projection<T, Stream> load) where T : class
     {
         object o;
         if (this.cache.TryGetValue(uri, out o))

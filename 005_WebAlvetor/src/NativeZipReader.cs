@@ -13,10 +13,10 @@ internal sealed partial class NativeZipReader : ZipReader, IDisposable
   /// </summary>
   internal NativeZipReader(string path)
   {
-    string fullPath = PathUtils.ccc(path);
+    string fullPath = PathUtils.NormalizePath(path);
     if (!File.Exists(fullPath))
       throw new FileNotFoundException(StringTable.cin(301777878) + path);
-    handle = PathUtils.dje_zXXR3V9T5UQ2ZY22_ejd(fullPath);
+    handle = PathUtils.UnzOpen(fullPath);
     // A zero handle means the native reader could not open the package.
     if (handle == IntPtr.Zero)
       throw new ZipException(StringTable.cin(301777851) + path);

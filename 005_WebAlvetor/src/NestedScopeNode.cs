@@ -25,36 +25,36 @@ sealed class NestedScopeNode : TreeNode
 	/// <summary>
 	/// Evaluates the content inside a fresh name scope and then puts the caller's scope back.
 	/// </summary>
-	public override EvalResult Resolve(ReflowContext context)
+	public override StyleValue Resolve(EvalContext context)
 	{
 		ContentBase content = (ContentBase)GetChildren()[0];
 		ParsedSequence sequence = GetChildren().Count > 1 ? GetChildren()[1] as ParsedSequence : null;
-		NameList saved = EnterScope(sequence, context.Locator);
+		FieldState saved = EnterScope(sequence, context.selector);
 		// An exception here skips RestoreScope and leaves the new scope in place.
-		EvalResult result = content.ehp(context);
-		RestoreScope(context.Locator, saved);
+		StyleValue result = content.ehp(context);
+		RestoreScope(context.selector, saved);
 		return result;
 	}
-	private NameList EnterScope(ParsedSequence sequence, NameList names)
+	private FieldState EnterScope(ParsedSequence sequence, FieldState names)
 	{
 		// The copy keeps the old collections so they can be restored afterward.
-		NameList saved = new NameList(names);
-		names.cco = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-		names.ccq = new List<string>();
-		names.ccr = new List<string>();
+		FieldState saved = new FieldState(names);
+		names.attributeMap = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+		names.classNames = new List<string>();
+		names.styleRules = new List<string>();
 		if (sequence != null)
 		{
 			foreach (TreeNode child in sequence.GetChildren())
 			{
-				TokenReader token = child as TokenReader;
+				IdentifierNode token = child as IdentifierNode;
 				if (token != null)
 				{
 					// Keys are stored with a "Math." prefix and looked up without regard to case;
 					// a later duplicate key overwrites the earlier one.
 					string key = "Math." + token.GetText();
-					ValueReader valueNode = token.GetChildren().Count > 0 ? token.GetChildren()[0] as ValueReader : null;
+					FallbackSelector valueNode = token.GetChildren().Count > 0 ? token.GetChildren()[0] as FallbackSelector : null;
 					string value = valueNode != null ? valueNode.GetText() : string.Empty;
-					names.cco[key] = value;
+					names.attributeMap[key] = value;
 				}
 				FormatProbe probe = child as FormatProbe;
 				if (probe != null)
@@ -65,27 +65,27 @@ sealed class NestedScopeNode : TreeNode
 					if (probeChild is LeafNode)
 					{
 						string leafPath = pathNode != null ? pathNode.GetText() : string.Empty;
-						if (!names.ccq.Contains(leafPath))
+						if (!names.classNames.Contains(leafPath))
 						{
-							names.ccq.Add(leafPath);
+							names.classNames.Add(leafPath);
 						}
 					}
 					else if (probeChild is XmlProbe)
 					{
 						string xmlPath = pathNode != null ? pathNode.GetText() : string.Empty;
-						// ccs is not replaced when the scope is entered or restored, so XML paths
+						// pseudoNames is not replaced when the scope is entered or restored, so XML paths
 						// build up across scopes.
-						if (!names.ccs.Contains(xmlPath))
+						if (!names.pseudoNames.Contains(xmlPath))
 						{
-							names.ccs.Add(xmlPath);
+							names.pseudoNames.Add(xmlPath);
 						}
 					}
 					else if (probeChild is CsvProbe)
 					{
 						string csvPath = pathNode != null ? pathNode.GetText() : string.Empty;
-						if (!names.ccr.Contains(csvPath))
+						if (!names.styleRules.Contains(csvPath))
 						{
-							names.ccr.Add(csvPath);
+							names.styleRules.Add(csvPath);
 						}
 					}
 				}
@@ -94,12 +94,12 @@ sealed class NestedScopeNode : TreeNode
 		return saved;
 	}
 	/// <summary>
-	/// Only cco, ccq and ccr are restored.
+	/// Only attributeMap, classNames and styleRules are restored.
 	/// </summary>
-	private void RestoreScope(NameList names, NameList saved)
+	private void RestoreScope(FieldState names, FieldState saved)
 	{
-		names.cco = saved.cco;
-		names.ccq = saved.ccq;
-		names.ccr = saved.ccr;
+		names.attributeMap = saved.attributeMap;
+		names.classNames = saved.classNames;
+		names.styleRules = saved.styleRules;
 	}
 }

@@ -35,41 +35,41 @@ internal sealed class NumberingFormatter
       { "eighty", "eightieth" },
       { "ninety", "ninetieth" }
    };
-   public string FormatNumber(CellKey format, int number)
+   public string FormatNumber(NumberFormat format, int number)
    {
       switch (format)
       {
-      case CellKey.None: 
+      case NumberFormat.None: 
          return string.Empty;
-      case CellKey.Decimal: 
+      case NumberFormat.Decimal: 
          return FormatDecimal(number);
-      case CellKey.DecimalZero: 
+      case NumberFormat.DecimalZero: 
          return FormatDecimalZero(number);
-      case CellKey.Bullet: 
+      case NumberFormat.Bullet: 
          return "\u00B7";
-      case CellKey.LowerRoman: 
+      case NumberFormat.LowerRoman: 
          return FormatLowerRoman(number);
-      case CellKey.UpperRoman: 
+      case NumberFormat.UpperRoman: 
          return FormatUpperRoman(number);
-      case CellKey.UpperLetter: 
+      case NumberFormat.UpperLetter: 
          return FormatUpperLetter(number);
-      case CellKey.LowerLetter: 
+      case NumberFormat.LowerLetter: 
          return FormatLowerLetter(number);
-      case CellKey.IdeographDigital: 
+      case NumberFormat.IdeographDigital: 
          return FormatIdeographDigital(IdeographDigitalChars, number);
-      case CellKey.IdeographTraditional: 
+      case NumberFormat.IdeographTraditional: 
          return FormatFromCharTable(IdeographTraditionalChars, 1, 10, number);
-      case CellKey.Ordinal: 
+      case NumberFormat.Ordinal: 
          return FormatOrdinal(number);
-      case CellKey.CardinalText: 
+      case NumberFormat.CardinalText: 
          return FormatCardinalText(number);
-      case CellKey.OrdinalText: 
+      case NumberFormat.OrdinalText: 
          return FormatOrdinalText(number);
-      case CellKey.DecimalEnclosedCircle: 
+      case NumberFormat.DecimalEnclosedCircle: 
          return FormatEnclosedCircle(number);
-      case CellKey.AiueoFullWidth: 
+      case NumberFormat.AiueoFullWidth: 
          return FormatAiueoFullWidth(number);
-      case CellKey.AiueoHalfWidth: 
+      case NumberFormat.AiueoHalfWidth: 
          return FormatAiueoHalfWidth(number);
       default: 
          // Returns null for any format not handled here, so callers must not assume a non-null

@@ -15,7 +15,7 @@ internal sealed class ParsedSequence : TreeNode
 		do
 		{
 		}
-		while (sequence.TryAddChild(TokenReader.ehy(cursor)));
+		while (sequence.TryAddChild(IdentifierNode.Read(cursor)));
 		sequence.TryAddOptionalChild(FormatProbe.Detect(cursor));
 		if (sequence.GetChildren().Count == 0)
 		{

@@ -33,12 +33,12 @@ sealed class PathCommand : ContentBase
 		}
 		if (command.GetText() == StringTable.cin(301764975))
 		{
-			if (command.TryAddOptionalChild(ValueReader.bxy(context)))
+			if (command.TryAddOptionalChild(FallbackSelector.TryCreate(context)))
 			{
 				return command;
 			}
 		}
-		else if (command.GetText() == StringTable.cin(301766385) && command.TrySetText(TreeNode.ReadToken(context)) && command.TryAddOptionalChild(ValueReader.bxy(context)))
+		else if (command.GetText() == StringTable.cin(301766385) && command.TrySetText(TreeNode.ReadToken(context)) && command.TryAddOptionalChild(FallbackSelector.TryCreate(context)))
 		{
 			return command;
 		}
@@ -49,11 +49,11 @@ sealed class PathCommand : ContentBase
 		return null;
 	}
 
-	public override EvalResult Render(ReflowContext context)
+	public override StyleValue Render(EvalContext context)
 	{
 		// Child texts are written into the locator only while this command renders and are
 		// restored in finally, even if rendering throws.
-		NameList saved = this.CopyWithChildTexts(context.Locator);
+		FieldState saved = this.CopyWithChildTexts(context.selector);
 		try
 		{
 			string text = this.GetText().ToUpperInvariant();
@@ -65,17 +65,17 @@ sealed class PathCommand : ContentBase
 					{
 						// Any keyword not handled above falls back to the general content
 						// evaluation.
-						return context.Content.dif(context);
+						return context.styleSheet.EmptyResult(context);
 					}
-					return EvalResult.emx(context, context.ReflowInfo.gpb.ajs);
+					return StyleValue.Create(context, context.reflowState.gpb.ajs);
 				}
-				return context.Content.dio(context);
+				return context.styleSheet.RegisterRefresh(context);
 			}
-			return context.Content.dhr.cof(context);
+			return context.styleSheet.dhr.cof(context);
 		}
 		finally
 		{
-			this.CopyChildTexts(context.Locator, saved);
+			this.CopyChildTexts(context.selector, saved);
 		}
 	}
 }

@@ -33,35 +33,35 @@ sealed class PathOperation : ContentBase
 		// comparison. Keywords with no special case return without arguments.
 		if (operation.GetText() == StringTable.cin(301764656))
 		{
-			if (operation.TryAddChild(ValueReader.bxy(context)) && operation.TryAddChild(ValueReader.bxy(context)))
+			if (operation.TryAddChild(FallbackSelector.TryCreate(context)) && operation.TryAddChild(FallbackSelector.TryCreate(context)))
 			{
 				return operation;
 			}
 		}
 		else if (operation.GetText() == StringTable.cin(301764635))
 		{
-			if (operation.TryAddOptionalChild(ValueReader.bxy(context)))
+			if (operation.TryAddOptionalChild(FallbackSelector.TryCreate(context)))
 			{
 				return operation;
 			}
 		}
 		else if (operation.GetText() == StringTable.cin(301765115))
 		{
-			if (operation.TryAddChild(ValueReader.bxy(context)))
+			if (operation.TryAddChild(FallbackSelector.TryCreate(context)))
 			{
 				return operation;
 			}
 		}
 		else if (operation.GetText() == StringTable.cin(301765053) || operation.GetText() == StringTable.cin(301765034))
 		{
-			if (operation.TryAddChild(ComparisonPredicate.FromContext(context)))
+			if (operation.TryAddChild(SwitchParser.FromContext(context)))
 			{
 				return operation;
 			}
 		}
 		else if (operation.GetText() == StringTable.cin(301765040))
 		{
-			if (operation.TryAddChild(ValueReader.bxy(context)) && operation.TryAddChild(ValueReader.bxy(context)))
+			if (operation.TryAddChild(FallbackSelector.TryCreate(context)) && operation.TryAddChild(FallbackSelector.TryCreate(context)))
 			{
 				return operation;
 			}
@@ -76,45 +76,45 @@ sealed class PathOperation : ContentBase
 		return null;
 	}
 
-	public override EvalResult Render(ReflowContext context)
+	public override StyleValue Render(EvalContext context)
 	{
 		// Same save-and-restore of the child texts around evaluation as in PathCommand.Render.
-		NameList saved = this.CopyWithChildTexts(context.Locator);
+		FieldState saved = this.CopyWithChildTexts(context.selector);
 		try
 		{
 			string text = this.GetText().ToUpperInvariant();
 			if (text == StringTable.cin(301764679))
 			{
-				return context.Content.diq(context);
+				return context.styleSheet.EvaluateQuotedList(context);
 			}
 			if (text == StringTable.cin(301764635))
 			{
-				return EvalResult.emx(context);
+				return StyleValue.Create(context);
 			}
 			if (text == StringTable.cin(301764622))
 			{
-				return context.Content.dip(context);
+				return context.styleSheet.EvaluateFormattedValue(context);
 			}
 			if (text == StringTable.cin(301765115))
 			{
-				return context.Content.dii(context, this.GetText());
+				return context.styleSheet.EvaluateNamedValue(context, this.GetText());
 			}
 			if (text == StringTable.cin(301765040))
 			{
 				// With fewer than two child values the call is skipped without error and an empty
 				// result is still returned.
-				if (context.Locator.ccn.Count > 1)
+				if (context.selector.tagNames.Count > 1)
 				{
-					context.Content.dhy(context.Locator.ccn[0], context.Locator.ccn[1]);
+					context.styleSheet.dhy(context.selector.tagNames[0], context.selector.tagNames[1]);
 				}
-				return EvalResult.emv();
+				return StyleValue.CreateNull();
 			}
 			// Keywords that parse but have no branch here use the general content evaluation.
-			return context.Content.dif(context);
+			return context.styleSheet.EmptyResult(context);
 		}
 		finally
 		{
-			this.CopyChildTexts(context.Locator, saved);
+			this.CopyChildTexts(context.selector, saved);
 		}
 	}
 }

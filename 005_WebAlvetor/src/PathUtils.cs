@@ -48,6 +48,21 @@ internal sealed class PathUtils
 		public uint tm_mday;
 		public uint tm_mon;
 		public uint tm_year;
+
+		/// <summary>
+		/// The native date counts months from 0 and keeps the full year.
+		/// </summary>
+		public static explicit operator tm_unz(DateTime date)
+		{
+			tm_unz result;
+			result.tm_sec = (uint)date.Second;
+			result.tm_min = (uint)date.Minute;
+			result.tm_hour = (uint)date.Hour;
+			result.tm_mday = (uint)date.Day;
+			result.tm_mon = (uint)(date.Month - 1);
+			result.tm_year = (uint)date.Year;
+			return result;
+		}
 	}
 
 	[StructLayout(LayoutKind.Sequential)]

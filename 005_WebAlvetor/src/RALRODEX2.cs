@@ -337,15 +337,15 @@ internal sealed class FontMetrics2 : IFontMetrics {
     public FontMetrics2(WebAlvetor.WordGlue4.Rendering.Font font) {
         this.SetSize((double)font.Size);
         // One font serves all four character classes.
-        this.asciiMetrics = this.highAnsiMetrics = this.complexScriptMetrics = this.eastAsiaMetrics = FontRegistry.GetMetrics(font);
+        this.asciiMetrics = this.highAnsiMetrics = this.complexScriptMetrics = this.eastAsiaMetrics = FlowRuleRegistry.GetMetrics(font);
     }
     public FontMetrics2(WebAlvetor.WordGlue4.Rendering.Font asciiFont, WebAlvetor.WordGlue4.Rendering.Font highAnsiFont, WebAlvetor.WordGlue4.Rendering.Font complexScriptFont, WebAlvetor.WordGlue4.Rendering.Font eastAsiaFont) {
         // The size comes from the ASCII font only; the sizes of the other fonts are ignored.
         this.SetSize((double)asciiFont.Size);
-        this.asciiMetrics = FontRegistry.GetMetrics(asciiFont);
-        this.highAnsiMetrics = FontRegistry.GetMetrics(highAnsiFont);
-        this.complexScriptMetrics = FontRegistry.GetMetrics(complexScriptFont);
-        this.eastAsiaMetrics = FontRegistry.GetMetrics(eastAsiaFont);
+        this.asciiMetrics = FlowRuleRegistry.GetMetrics(asciiFont);
+        this.highAnsiMetrics = FlowRuleRegistry.GetMetrics(highAnsiFont);
+        this.complexScriptMetrics = FlowRuleRegistry.GetMetrics(complexScriptFont);
+        this.eastAsiaMetrics = FlowRuleRegistry.GetMetrics(eastAsiaFont);
     }
     private GlyphMetrics GetMetricsFor(char ch) {
         switch (CharacterClasses.GetCharClass(ch)) {
@@ -508,7 +508,7 @@ internal sealed class TablePropertiesMapping : BelnoNo.b2xtranslator.Wordprocess
 /// </summary>
 internal sealed class Document : System.IDisposable {
     public readonly System.Collections.Generic.Dictionary<string, byte[]> streams = new System.Collections.Generic.Dictionary<string, byte[]>();
-    public readonly RecentList<string> history = new RecentList<string>();
+    public readonly BucketIndex<string> history = new BucketIndex<string>();
     public readonly System.Collections.Generic.List<System.IDisposable> disposables = new System.Collections.Generic.List<System.IDisposable>();
     public System.Diagnostics.Stopwatch Timer = System.Diagnostics.Stopwatch.StartNew();
     public string Name;
@@ -564,9 +564,9 @@ internal static class FieldFormatter {
     /// The first recognised switch wins. The case of its first character picks upper- or lower-case
     /// letters and roman numerals. With no match, the value is formatted as an invariant decimal.
     /// </summary>
-    public static string FormatNumberByLocale(ReflowContext context, int value) {
+    public static string FormatNumberByLocale(EvalContext context, int value) {
         NumberingFormatter formatter = new NumberingFormatter();
-        foreach (string option in context.Locator.FormatSwitches) {
+        foreach (string option in context.selector.classNames) {
             string upper = option.ToUpperInvariant();
             if (upper == StringTable.Get(301788810)) {
                 return char.IsUpper(option[0]) ? formatter.FormatUpperLetter(value) : formatter.FormatLowerLetter(value);
@@ -588,9 +588,9 @@ internal static class FieldFormatter {
         }
         return value.ToString(System.Globalization.CultureInfo.InvariantCulture);
     }
-    public static string FormatText(ReflowContext context, string text) {
+    public static string FormatText(EvalContext context, string text) {
         // Only the first recognised case switch applies.
-        foreach (string option in context.Locator.FormatSwitches) {
+        foreach (string option in context.selector.classNames) {
             string upper = option.ToUpperInvariant();
             if (upper == StringTable.Get(301788698)) {
                 return TextCase.ToUpperCase(text);
@@ -604,10 +604,10 @@ internal static class FieldFormatter {
         }
         return text;
     }
-    public static string FormatPercent(ReflowContext context, double value) {
+    public static string FormatPercent(EvalContext context, double value) {
         // Without a numeric picture, the format is chosen by magnitude: 100 or more, less than 1,
         // or in between.
-        if (context.Locator.NumericPictures.Count == 0) {
+        if (context.selector.styleRules.Count == 0) {
             System.Globalization.NumberFormatInfo invariant = System.Globalization.NumberFormatInfo.InvariantInfo;
             if (value >= 100d || value <= -100d) {
                 return value.ToString(StringTable.Get(301789156), invariant);
@@ -617,7 +617,7 @@ internal static class FieldFormatter {
                 return value.ToString(StringTable.Get(301789094), invariant);
             }
         }
-        string picture = context.Locator.NumericPictures[0];
+        string picture = context.selector.styleRules[0];
         System.Text.StringBuilder builder = new System.Text.StringBuilder();
         var scaled = false;
         for (int index = 0; index < picture.Length; index++) {

@@ -167,7 +167,7 @@ static partial class RectGeometry
 			}
 			// After the swap inplay holds the survivors and next is the drained, empty stack,
 			// ready for the next exclusion.
-			Callbacks.Swap(ref inplay, ref next);
+			SeqHelpers.Swap(ref inplay, ref next);
 		}
 		// Order of the pieces follows stack order and is not left to right.
 		return new System.Collections.Generic.List<WebAlvetor.WordGlue4.Rect>(inplay);

@@ -12,7 +12,7 @@ internal sealed class ReferenceResolver
 
 	private int _lastIndex;
 
-	private readonly Dictionary<CellKey, ReferenceResolver.SlotCounts> _counters = new Dictionary<CellKey, ReferenceResolver.SlotCounts>();
+	private readonly Dictionary<NumberFormat, ReferenceResolver.SlotCounts> _counters = new Dictionary<NumberFormat, ReferenceResolver.SlotCounts>();
 
 	private readonly Dictionary<int, object> _seen = new Dictionary<int, object>();
 

@@ -10,7 +10,7 @@ internal sealed class RenderTarget
         private GraphicsPath _path;
         private WebAlvetor.WordGlue4.Rendering.Transform _transform;
         private FlipRotation _clip;
-        public List<ShapeImage> Layers = new List<ShapeImage>();
+        public List<ImageBounds> Layers = new List<ImageBounds>();
 
         public RenderTarget()
         {
@@ -36,7 +36,7 @@ internal sealed class RenderTarget
             _transform = transform;
         }
 
-        public ShapeImage PeekLayer()
+        public ImageBounds PeekLayer()
         {
             if (Layers.Count <= 0) return null;
             return Layers[Layers.Count - 1];
@@ -53,16 +53,16 @@ internal sealed class RenderTarget
         }
 
         /// <summary>
-        /// Replaces rather than stacks. Any top layer is disposed through ehs() and removed before
+        /// Replaces rather than stacks. Any top layer is disposed through GetImage() and removed before
         /// the new one is added.
         /// </summary>
         public void PushLayer(System.Drawing.Bitmap bitmap, Rect clip)
         {
             if (PeekLayer() != null)
             {
-                PeekLayer().ehs().Dispose();
+                PeekLayer().GetImage().Dispose();
                 Layers.RemoveAt(Layers.Count - 1);
             }
-            Layers.Add(new ShapeImage(bitmap, clip));
+            Layers.Add(new ImageBounds(bitmap, clip));
         }
     }

@@ -100,12 +100,12 @@ sealed partial class OneShotFrame : Frame
 		this.ResetAfterClone();
 	}
 
-	internal override LayoutStep __n4da18cade7aee0d9badc0fbc(ReflowState state)
+	internal override LayoutAction ReflowSelf(ReflowState state)
 	{
 		return this.reflowHandler.Invoke(state);
 	}
 
-	private protected override LayoutStep ReflowFrom(ReflowState state, LinkedListNode<Frame> node)
+	private protected override LayoutAction HandleChildReflow(ReflowState state, LinkedListNode<Frame> node)
 	{
 		throw new Exception("Should not be here");
 	}
@@ -116,16 +116,16 @@ sealed partial class OneShotFrame : Frame
 
 	private long position;
 
-	internal delegate LayoutStep ReflowHandler(ReflowState state);
+	internal delegate LayoutAction ReflowHandler(ReflowState state);
 
 	private sealed class ReflowClosure
 	{
-		internal LayoutStep InvokeAndDetach(ReflowState state)
+		internal LayoutAction InvokeAndDetach(ReflowState state)
 		{
 			this.Action.Invoke(state);
 			// The next node is taken before RemoveChild, because after removal the frame's list
 			// node no longer leads to its sibling.
-			LayoutStep result = LayoutStep.Resume(null, this.Frame.GetListNode().Next);
+			LayoutAction result = LayoutAction.CreateContinue(null, this.Frame.GetListNode().Next);
 			OneShotFrame frame = this.Frame;
 			frame.Parent.RemoveChild(frame);
 			return result;

@@ -8,9 +8,9 @@ sealed class SectionLayoutBuilder
 
 	public BlurSettings Footnote;
 
-	public OffsetInfo Preamble;
+	public LineMetrics Preamble;
 
-	public AppendixBlock Appendix;
+	public GradientFillStyle Appendix;
 
 	public MeasuredItem Body;
 
@@ -33,35 +33,35 @@ sealed class SectionLayoutBuilder
 		if (mode == EmitMode.Header)
 		{
 			if (Caption != null)
-				chain.Filters.Add(new Spacer());
+				chain.filters.Add(new NoOpVisitor());
 			if (Preamble != null)
-				chain.Filters.Add(new Spacer());
+				chain.filters.Add(new NoOpVisitor());
 		}
 
-		chain.Filters.Add(new ImageMerger());
+		chain.filters.Add(new ImageMerger());
 
 		if (mode != EmitMode.Footnote && Body != null)
-			chain.Filters.Add(new Spacer());
+			chain.filters.Add(new NoOpVisitor());
 		else
 		{
 			if (Summary != null)
-				chain.Filters.Add(new Spacer());
+				chain.filters.Add(new NoOpVisitor());
 			if (Heading != null)
-				chain.Filters.Add(new Spacer());
+				chain.filters.Add(new NoOpVisitor());
 			if (Footnote != null)
-				chain.Filters.Add(new Spacer());
+				chain.filters.Add(new NoOpVisitor());
 			// The merger is added before the shadow so the shadow applies to the merged result.
 			if (Appendix != null)
 			{
-				chain.Filters.Add(new ImageMerger());
-				chain.Filters.Add(new ShadowEffect(Appendix));
+				chain.filters.Add(new ImageMerger());
+				chain.filters.Add(new ShadowEffect(Appendix));
 			}
 		}
 
-		chain.Filters.Add(new ImageMerger());
+		chain.filters.Add(new ImageMerger());
 
 		if (Trailer != null)
-			chain.Filters.Add(new Spacer());
-		chain.Filters.Add(new ImageMerger());
+			chain.filters.Add(new NoOpVisitor());
+		chain.filters.Add(new ImageMerger());
 	}
 }

@@ -3,9 +3,9 @@ using System.Collections.Generic;
 abstract class SequentialIdAllocator
 {
 	protected uint nextIndex;
-	protected SectionOwner owner;
+	protected CompoundFileWriter owner;
 	protected List<uint> chain = new List<uint>();
-	protected SequentialIdAllocator(SectionOwner sectionOwner)
+	protected SequentialIdAllocator(CompoundFileWriter sectionOwner)
 	{
 		owner = sectionOwner;
 	}

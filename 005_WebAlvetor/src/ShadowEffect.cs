@@ -6,51 +6,51 @@ using Rect = WebAlvetor.WordGlue4.Rect;
 /// <summary>
 /// ApplyShadow.
 /// </summary>
-internal sealed class ShadowEffect : ImageFilter
+internal sealed class ShadowEffect : NodeVisitorBase
 {
-	private AppendixBlock settings;
+	private GradientFillStyle settings;
 
 	private ShadowEffect() { }
 
-	public ShadowEffect(AppendixBlock block) { this.settings = block; }
+	public ShadowEffect(GradientFillStyle block) { this.settings = block; }
 
 	public void Apply(RenderTarget target) {
 		Transform transform = new Transform();
-		transform.Scale(this.settings.bec, this.settings.bed);
-		transform.Skew(this.settings.bdz, this.settings.bea);
+		transform.Scale(this.settings.btp, this.settings.btq);
+		transform.Skew(this.settings.btm, this.settings.btn);
 
-		var angle = this.settings.beb && target.fbv() != null ? this.settings.bdx + target.fbv().evd : this.settings.bdx;
+		var angle = this.settings.bto && target.GetClip() != null ? this.settings.btk + target.GetClip().Rotation : this.settings.btk;
 
 		// Converts degrees to radians; for example, 90 degrees gives an offset of (0, distance).
-		double offsetX = Math.Cos(angle * 0.0174532925199432958) * this.settings.bdy;
-		double offsetY = Math.Sin(angle * 0.0174532925199432958) * this.settings.bdy;
+		double offsetX = Math.Cos(angle * 0.0174532925199432958) * this.settings.btl;
+		double offsetY = Math.Sin(angle * 0.0174532925199432958) * this.settings.btl;
 		transform.Translate(offsetX, offsetY);
 
-		GraphicsPath path = new GraphicsPath(target.fbq());
+		GraphicsPath path = new GraphicsPath(target.GetPath());
 		path.Transform(transform);
 		// The bounds are widened by twice the blur value so that the blurred edge still fits
 		// inside the bitmap.
-		Rect bounds = path.GetBounds(this.settings.bdw * 2);
+		Rect bounds = path.GetBounds(this.settings.btj * 2);
 
-		var blur = this.settings.bdw;
+		var blur = this.settings.btj;
 		Rect area = new Rect(new Point(), bounds.Size);
 		// Moves the path to the origin so that it fills the shadow bitmap from (0,0); the bounds
 		// keep the placement.
 		path.Transform(new Transform(1, 0, 0, 1, -bounds.Position.X, -bounds.Position.Y));
-		if (target.fbs() != null) {
-			path.Transform(target.fbs());
-			area = target.fbs().TransformBounds(area);
-			var vector = target.fbs().TransformVector(new Point(blur, blur));
+		if (target.GetTransform() != null) {
+			path.Transform(target.GetTransform());
+			area = target.GetTransform().TransformBounds(area);
+			var vector = target.GetTransform().TransformVector(new Point(blur, blur));
 			// The blur radius is scaled by the length of the transformed (blur, blur) vector, so
 			// that it matches the device transform.
 			blur = Math.Sqrt(vector.X * vector.X + vector.Y * vector.Y);
 		}
 		System.Drawing.Bitmap source, shadow;
-		source = target.fbu().ehs();
+		source = target.PeekLayer().GetImage();
 		shadow = null;
 		if (source != null)
 		{
-			System.Drawing.Color color = ColorConversion.ToGdiColor(this.settings.bee);
+			System.Drawing.Color color = ColorConversion.ToGdiColor(this.settings.btr);
 			System.Drawing.Size size = ColorConversion.ToGdiSize(area.Size);
 			// A zero-sized area leaves the shadow null, and an image with a null bitmap is still
 			// inserted below.
@@ -66,14 +66,14 @@ internal sealed class ShadowEffect : ImageFilter
 					}
 				}
 				if (!AngleMath.AreNearlyEqual(blur, 0)) {
-					m blurFilter = new m(blur);
+					GaussianBlurFilter blurFilter = new GaussianBlurFilter(blur);
 					RenderTarget blurTarget = new RenderTarget();
-					blurTarget.fbo.Add(new ShapeImage(shadow, target.fbu().ehu()));
-					blurFilter.__na19f4823d8d7fefb2b170772(blurTarget);
+					blurTarget.Layers.Add(new ImageBounds(shadow, target.PeekLayer().GetBounds()));
+					blurFilter.ApplyBlur(blurTarget);
 				}
 			}
 		}
 		// The shadow is inserted before the last item so that it is drawn beneath the shape.
-		target.fbo.Insert(target.fbo.Count - 1, new ShapeImage(shadow, bounds));
+		target.Layers.Insert(target.Layers.Count - 1, new ImageBounds(shadow, bounds));
 	}
 }

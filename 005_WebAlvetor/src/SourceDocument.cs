@@ -22,7 +22,7 @@ internal sealed class SourceDocument
         private List<long> ObjectPositions = new List<long>();
         private Dictionary<string, int> StyleKeys = new Dictionary<string, int>();
         private Dictionary<Uri, int> _uriIds = new Dictionary<Uri, int>();
-        private Dictionary<Font, FontSubsetter> FontCache = new Dictionary<Font, FontSubsetter>(new FontEqualityComparer());
+        private Dictionary<Font, FontSubsetter> FontCache = new Dictionary<Font, FontSubsetter>(new FontComparer());
 
         private SourceDocument()
         {

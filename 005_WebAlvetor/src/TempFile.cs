@@ -244,7 +244,7 @@ internal sealed class TempFile : IDisposable
 	{
 		try
 		{
-			FileUtil.bzk(filetodelete);
+			FileHelper.TryDeleteFile(filetodelete);
 		}
 		catch (Exception)
 		{

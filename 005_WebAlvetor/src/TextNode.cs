@@ -15,8 +15,8 @@ sealed class TextNode : TreeNode
 		}
 		return new TextNode(text);
 	}
-	public override EvalResult Resolve(ReflowContext context)
+	public override StyleValue Resolve(EvalContext context)
 	{
-		return EvalResult.emx(context, GetText());
+		return StyleValue.Create(context, GetText());
 	}
 }

@@ -106,27 +106,27 @@ internal abstract class TreeNode
 	/// <summary>
 	/// Returns a copy of the given list, then refills the given list with the texts of the children
 	/// </summary>
-	protected NameList CopyWithChildTexts(NameList names)
+	protected FieldState CopyWithChildTexts(FieldState names)
 	{
 		// The copy is taken before the list is replaced, so the caller keeps the old names while
 		// the given list gets the child texts.
-		NameList copy = new NameList(names);
+		FieldState copy = new FieldState(names);
 		// A fresh list is assigned rather than clearing the old one, so the returned copy is not
 		// emptied if it shares that list.
-		names.Names = new List<string>();
+		names.tagNames = new List<string>();
 		foreach (TreeNode child in GetChildren())
 		{
-			names.Names.Add(child.GetText());
+			names.tagNames.Add(child.GetText());
 		}
 		return copy;
 	}
 	/// <summary>
 	/// Gives the target the names of the source
 	/// </summary>
-	protected void CopyChildTexts(NameList target, NameList source)
+	protected void CopyChildTexts(FieldState target, FieldState source)
 	{
 		// The list is shared, not copied, so later changes through either object show in both.
-		target.Names = source.Names;
+		target.tagNames = source.tagNames;
 	}
 	/// <summary>
 	/// Moves the current position past any whitespace or control characters
@@ -532,9 +532,9 @@ internal abstract class TreeNode
 	/// <summary>
 	/// Generic resolve method; by default gives an empty result
 	/// </summary>
-	public virtual EvalResult Resolve(ReflowContext context)
+	public virtual StyleValue Resolve(EvalContext context)
 	{
-		return EvalResult.Empty();
+		return StyleValue.CreateAuto();
 	}
 
 }

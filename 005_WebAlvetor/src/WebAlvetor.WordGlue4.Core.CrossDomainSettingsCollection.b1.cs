@@ -7,19 +7,19 @@ internal sealed class CascadingStyleDictionary : ObservableDictionary<string, st
     this.store = store;
     // Every enum value except the None and Max markers is copied in, and only when the store holds
     // a non-null value.
-    foreach (StyleProperty property in System.Linq.Enumerable.Cast<StyleProperty>((System.Collections.IEnumerable) System.Enum.GetValues(typeof (StyleProperty))))
+    foreach (PropertyKey property in System.Linq.Enumerable.Cast<PropertyKey>((System.Collections.IEnumerable) System.Enum.GetValues(typeof (PropertyKey))))
     {
       switch (property)
       {
-        case StyleProperty.None:
+        case PropertyKey.None:
           continue;
-        case StyleProperty.Max:
+        case PropertyKey.Max:
           continue;
         default:
           string value = store.gbf(property);
           if (value != null)
           {
-            string name = System.Enum.GetName(typeof (StyleProperty), (object) property);
+            string name = System.Enum.GetName(typeof (PropertyKey), (object) property);
             // Written directly to the backing dictionary, so SetItem is not called and the store
             // is not written back during setup.
             this.cbt[name] = value;
@@ -33,19 +33,19 @@ internal sealed class CascadingStyleDictionary : ObservableDictionary<string, st
   protected override void SetItem(string key, string value)
   {
     // Keys are parsed case-insensitively; an unknown name makes Enum.Parse throw.
-    StyleProperty property = (StyleProperty) System.Enum.Parse(typeof (StyleProperty), key, true);
+    PropertyKey property = (PropertyKey) System.Enum.Parse(typeof (PropertyKey), key, true);
     this.store.gbg(property, value);
   }
 
   protected override void RemoveItem(string key)
   {
-    StyleProperty cssProperty = (StyleProperty) System.Enum.Parse(typeof (StyleProperty), key, true);
+    PropertyKey cssProperty = (PropertyKey) System.Enum.Parse(typeof (PropertyKey), key, true);
     this.store.gbl(cssProperty);
   }
 
   protected override void __nadb3c9c9c319bab741fa3f5e(string key, string value)
   {
-    StyleProperty property = (StyleProperty) System.Enum.Parse(typeof (StyleProperty), key, true);
+    PropertyKey property = (PropertyKey) System.Enum.Parse(typeof (PropertyKey), key, true);
     this.store.gbg(property, value);
   }
 

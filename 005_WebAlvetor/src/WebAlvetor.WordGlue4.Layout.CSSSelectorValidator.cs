@@ -55,10 +55,10 @@ internal sealed class FormulaToken : TreeNode
     return null;
   }
 
-  public override EvalResult Resolve(ReflowContext context)
+  public override StyleValue Resolve(EvalContext context)
   {
     // Comparison ignores case and any trailing opening parenthesis in the token text.
     string upperInvariant = this.GetText().ToUpperInvariant().TrimEnd('(');
-    return !(upperInvariant == StringTable.cin(301788229)) ? context.Content.dif(context) : context.Content.dja(context, upperInvariant, this.GetChildren());
+    return !(upperInvariant == StringTable.cin(301788229)) ? context.styleSheet.EmptyResult(context) : context.styleSheet.EvaluateFunction(context, upperInvariant, this.GetChildren());
   }
 }

@@ -127,7 +127,7 @@ static class XmlHelpers
 		value2 = default(T);
 		// value2 stays default(T) when the lookup fails, but null is returned in that case so the
 		// default is never exposed.
-		if (!EnumValueRegistry.TryGetEnumValue<T>(value, ref value2))
+		if (!EnumNameMap.TryGetEnumValue<T>(value, ref value2))
 		{
 			return null;
 		}

@@ -109,7 +109,7 @@ internal sealed class FormulaEvaluator
 		{
 			int result = num;
 			int input0 = result;
-			if (!StringUtil.FindAnyOf(textInput0, new char[]
+			if (!TextHelpers.FindNext(textInput0, new char[]
 			{
 				'@',
 				'#'
@@ -123,7 +123,7 @@ internal sealed class FormulaEvaluator
 			int posNumTransform = num + 1;
 			// Advances past the digits after the marker; a marker with no digits yields a token of
 			// just '@' or '#'.
-			StringUtil.ParseInt(textInput0, ref posNumTransform);
+			TextHelpers.ParseInt(textInput0, ref posNumTransform);
 			string textEvery = textInput0.Substring(num, posNumTransform - num);
 			int value2 = this.Resolve(textEvery, 0);
 			stringBuilder.Append("'");
@@ -209,7 +209,7 @@ internal sealed class FormulaEvaluator
 		if (expression[0] == '@' || expression[0] == '#')
 		{
 			int posNumTransform = 1;
-			int? num2 = StringUtil.ParseInt(expression, ref posNumTransform);
+			int? num2 = TextHelpers.ParseInt(expression, ref posNumTransform);
 			if (expression[0] == '@')
 			{
 				// A reference without digits has a null index here, and reading Value on it throws
@@ -292,7 +292,7 @@ internal sealed class FormulaEvaluator
 		}
 		else
 		{
-			int? num5 = ValueConverter.ToNullableInt(expression);
+			int? num5 = XmlValueParser.ParseInt(expression);
 			if (!num5.HasValue)
 			{
 				errors.Add("Invalid text \"" + expression + "\" ends the resolution of '$' operations");
@@ -319,14 +319,14 @@ internal sealed class FormulaEvaluator
 		string text = references[index];
 		int start = 0;
 		int depth2 = depth + 1;
-		StringUtil.SkipWhitespace(text, ref start);
-		string text2 = StringUtil.ReadToken(text, ref start);
-		StringUtil.SkipWhitespace(text, ref start);
-		string text3 = StringUtil.ReadToken(text, ref start);
-		StringUtil.SkipWhitespace(text, ref start);
-		string text4 = StringUtil.ReadToken(text, ref start);
-		StringUtil.SkipWhitespace(text, ref start);
-		string text5 = StringUtil.ReadToken(text, ref start);
+		TextHelpers.SkipWhitespace(text, ref start);
+		string text2 = TextHelpers.ReadToken(text, ref start);
+		TextHelpers.SkipWhitespace(text, ref start);
+		string text3 = TextHelpers.ReadToken(text, ref start);
+		TextHelpers.SkipWhitespace(text, ref start);
+		string text4 = TextHelpers.ReadToken(text, ref start);
+		TextHelpers.SkipWhitespace(text, ref start);
+		string text5 = TextHelpers.ReadToken(text, ref start);
 		// Only the first token is taken as the operator, so the two-word cases such as "sin atan2"
 		// never match a single token.
 		switch (text2.ToLowerInvariant())
@@ -635,7 +635,7 @@ internal static class StyleImporter
 		return null;
 	}
 
-	public static void ApplyStyle(Frame frame, StyleProperty property, Element2 element, string value)
+	public static void ApplyStyle(Frame frame, PropertyKey property, ConverterBase element, string value)
 	{
 		if (string.IsNullOrEmpty(value))
 		{
@@ -646,16 +646,16 @@ internal static class StyleImporter
 		{
 			return;
 		}
-		frame.StyleStore.gbo<string>(property, text);
+		frame.StyleStore.SetTypedValue<string>(property, text);
 	}
 
-	public static void ApplyFontFamilies(Element2 element, SourceToken token, Dictionary<string, string> attributes)
+	public static void ApplyFontFamilies(ConverterBase element, ParseState token, Dictionary<string, string> attributes)
 	{
-		Frame frame = element.caw();
-		StyleImporter.ApplyStyle(frame, StyleProperty.FontFamilyAscii, element, MetaFrame.GetValue(attributes, "wAscii"));
-		StyleImporter.ApplyStyle(frame, StyleProperty.FontFamilyComplexScript, element, MetaFrame.GetValue(attributes, "wCs"));
-		StyleImporter.ApplyStyle(frame, StyleProperty.FontFamilyEastAsia, element, MetaFrame.GetValue(attributes, "wEastAsia"));
-		StyleImporter.ApplyStyle(frame, StyleProperty.FontFamilyHighAnsi, element, MetaFrame.GetValue(attributes, "wHAnsi"));
+		Frame frame = element.CurrentFrame();
+		StyleImporter.ApplyStyle(frame, PropertyKey.FontFamilyAscii, element, MetaFrame.GetValue(attributes, "wAscii"));
+		StyleImporter.ApplyStyle(frame, PropertyKey.FontFamilyComplexScript, element, MetaFrame.GetValue(attributes, "wCs"));
+		StyleImporter.ApplyStyle(frame, PropertyKey.FontFamilyEastAsia, element, MetaFrame.GetValue(attributes, "wEastAsia"));
+		StyleImporter.ApplyStyle(frame, PropertyKey.FontFamilyHighAnsi, element, MetaFrame.GetValue(attributes, "wHAnsi"));
 		string text = MetaFrame.GetValue(attributes, "ascii");
 		string text2 = MetaFrame.GetValue(attributes, "cs");
 		string text3 = MetaFrame.GetValue(attributes, "eastAsia");
@@ -664,43 +664,43 @@ internal static class StyleImporter
 		// the same property.
 		if (!string.IsNullOrEmpty(text))
 		{
-			frame.StyleStore.gbo<string>(StyleProperty.FontFamilyAscii, text);
+			frame.StyleStore.SetTypedValue<string>(PropertyKey.FontFamilyAscii, text);
 			List<string> value;
 			if (element.cag.TryGetValue(text, out value))
 			{
-				frame.StyleStore.gbo<List<string>>(StyleProperty.AltFontFamiliesAscii, value);
+				frame.StyleStore.SetTypedValue<List<string>>(PropertyKey.AltFontFamiliesAscii, value);
 			}
 		}
 		if (!string.IsNullOrEmpty(text2))
 		{
-			frame.StyleStore.gbo<string>(StyleProperty.FontFamilyComplexScript, text2);
+			frame.StyleStore.SetTypedValue<string>(PropertyKey.FontFamilyComplexScript, text2);
 			List<string> value2;
 			if (element.cag.TryGetValue(text2, out value2))
 			{
-				frame.StyleStore.gbo<List<string>>(StyleProperty.AltFontFamiliesComplexScript, value2);
+				frame.StyleStore.SetTypedValue<List<string>>(PropertyKey.AltFontFamiliesComplexScript, value2);
 			}
 		}
 		if (!string.IsNullOrEmpty(text3))
 		{
-			frame.StyleStore.gbo<string>(StyleProperty.FontFamilyEastAsia, text3);
+			frame.StyleStore.SetTypedValue<string>(PropertyKey.FontFamilyEastAsia, text3);
 			List<string> value3;
 			if (element.cag.TryGetValue(text3, out value3))
 			{
-				frame.StyleStore.gbo<List<string>>(StyleProperty.AltFontFamiliesEastAsia, value3);
+				frame.StyleStore.SetTypedValue<List<string>>(PropertyKey.AltFontFamiliesEastAsia, value3);
 			}
 		}
 		if (!string.IsNullOrEmpty(fontFamilyHighAnsi))
 		{
-			frame.StyleStore.gbo<string>(StyleProperty.FontFamilyHighAnsi, fontFamilyHighAnsi);
+			frame.StyleStore.SetTypedValue<string>(PropertyKey.FontFamilyHighAnsi, fontFamilyHighAnsi);
 			List<string> value4;
 			if (element.cag.TryGetValue(fontFamilyHighAnsi, out value4))
 			{
-				frame.StyleStore.gbo<List<string>>(StyleProperty.AltFontFamiliesHighAnsi, value4);
+				frame.StyleStore.SetTypedValue<List<string>>(PropertyKey.AltFontFamiliesHighAnsi, value4);
 			}
 		}
 	}
 
-	private static bool HasSameSetting<T>(StyleProperty property, Frame first, Frame second) where T : struct
+	private static bool HasSameSetting<T>(PropertyKey property, Frame first, Frame second) where T : struct
 	{
 		T t = default(T);
 		T t2 = default(T);
@@ -712,26 +712,26 @@ internal static class StyleImporter
 
 	private static bool HasSameAnchoring(BoxFrame first, BoxFrame second)
 	{
-		return first.Bounds == second.Bounds && StyleImporter.HasSameSetting<AnchorPoint>(StyleProperty.RelativePositionAnchorH, first, second) && StyleImporter.HasSameSetting<AnchorPoint>(StyleProperty.RelativePositionAnchorV, first, second) && StyleImporter.HasSameSetting<HorizontalAlignment>(StyleProperty.AnchorAlignmentH, first, second) && StyleImporter.HasSameSetting<VerticalAlignment>(StyleProperty.AnchorAlignmentV, first, second) && StyleImporter.HasSameSetting<FrameKind>(StyleProperty.Layer, first, second) && StyleImporter.HasSameSetting<FlowMode>(StyleProperty.Flow, first, second);
+		return first.Bounds == second.Bounds && StyleImporter.HasSameSetting<PositionReference>(PropertyKey.RelativePositionAnchorH, first, second) && StyleImporter.HasSameSetting<PositionReference>(PropertyKey.RelativePositionAnchorV, first, second) && StyleImporter.HasSameSetting<HorizontalAlign>(PropertyKey.AnchorAlignmentH, first, second) && StyleImporter.HasSameSetting<VerticalAlignment>(PropertyKey.AnchorAlignmentV, first, second) && StyleImporter.HasSameSetting<WrapLayer>(PropertyKey.Layer, first, second) && StyleImporter.HasSameSetting<ShapePositioning>(PropertyKey.Flow, first, second);
 	}
 
-	public static bool IsAnchoredToPage(AnchorPoint anchor)
+	public static bool IsAnchoredToPage(PositionReference anchor)
 	{
 		switch (anchor)
 		{
-		case AnchorPoint.Character:
-		case AnchorPoint.Column:
-		case AnchorPoint.Paragraph:
-		case AnchorPoint.Line:
-		case AnchorPoint.Margin:
-		case AnchorPoint.ParentFrame:
+		case PositionReference.Character:
+		case PositionReference.Column:
+		case PositionReference.Paragraph:
+		case PositionReference.Line:
+		case PositionReference.Margin:
+		case PositionReference.ParentFrame:
 			return false;
 		default:
 			return true;
 		}
 	}
 
-	public static void ApplyBasedOnStyle(Element2 element, SourceToken token, Dictionary<string, string> attributes)
+	public static void ApplyBasedOnStyle(ConverterBase element, ParseState token, Dictionary<string, string> attributes)
 	{
 		string text = MetaFrame.GetValue(attributes, "styleId");
 		if (string.IsNullOrEmpty(text))
@@ -739,14 +739,14 @@ internal static class StyleImporter
 			return;
 		}
 		CascadingStyleStore basedOn;
-		if (!element.caf.cpt.TryGetValue(text, out basedOn))
+		if (!element.Styles.stylesByName.TryGetValue(text, out basedOn))
 		{
 			return;
 		}
-		element.caw().StyleStore.BasedOn = basedOn;
+		element.CurrentFrame().StyleStore.BasedOn = basedOn;
 	}
 
-	public static void ApplyFootnoteSeparator(Element2 element, SourceToken token, Dictionary<string, string> attributes)
+	public static void ApplyFootnoteSeparator(ConverterBase element, ParseState token, Dictionary<string, string> attributes)
 	{
 		int? num = XmlHelpers.ParseInt(MetaFrame.GetValue(attributes, "id"));
 		if (!num.HasValue)
@@ -754,34 +754,34 @@ internal static class StyleImporter
 			return;
 		}
 		BoxContext boxContext;
-		if (!element.cai.TryGetValue(num.Value, out boxContext))
+		if (!element.NoteBoxes.TryGetValue(num.Value, out boxContext))
 		{
 			return;
 		}
 		switch (boxContext.Context)
 		{
 		case ProtectionLevel.Separator:
-			element.caw().StyleStore.gbo<BoxFrame>(StyleProperty.FootnoteSeparator, boxContext.Box);
+			element.CurrentFrame().StyleStore.SetTypedValue<BoxFrame>(PropertyKey.FootnoteSeparator, boxContext.Box);
 			return;
 		case ProtectionLevel.ContinuationSeparator:
-			element.caw().StyleStore.gbo<BoxFrame>(StyleProperty.FootnoteContinuationSeparator, boxContext.Box);
+			element.CurrentFrame().StyleStore.SetTypedValue<BoxFrame>(PropertyKey.FootnoteContinuationSeparator, boxContext.Box);
 			return;
 		case ProtectionLevel.ContinuationNotice:
-			element.caw().StyleStore.gbo<BoxFrame>(StyleProperty.FootnoteContinuationNotice, boxContext.Box);
+			element.CurrentFrame().StyleStore.SetTypedValue<BoxFrame>(PropertyKey.FootnoteContinuationNotice, boxContext.Box);
 			return;
 		default:
 			return;
 		}
 	}
 
-	public static void ApplyDoNotShadeFormData(Element2 element, SourceToken token, Dictionary<string, string> attributes)
+	public static void ApplyDoNotShadeFormData(ConverterBase element, ParseState token, Dictionary<string, string> attributes)
 	{
 		// A missing or unparsable value counts as true.
 		bool value = XmlHelpers.ParseBool(MetaFrame.GetValue(attributes, "styleId")).GetValueOrDefault(true);
-		element.caw().StyleStore.gbo<bool>(StyleProperty.DoNotShadeFormData, value);
+		element.CurrentFrame().StyleStore.SetTypedValue<bool>(PropertyKey.DoNotShadeFormData, value);
 	}
 
-	public static void ApplyCompatibilityFlag(Element2 element, SourceToken token, Dictionary<string, string> attributes)
+	public static void ApplyCompatibilityFlag(ConverterBase element, ParseState token, Dictionary<string, string> attributes)
 	{
 		string text = MetaFrame.GetValue(attributes, "name");
 		if (string.IsNullOrEmpty(text))
@@ -802,14 +802,14 @@ internal static class StyleImporter
 		{
 			if (num.HasValue)
 			{
-				element.caw().StyleStore.gbo<int>(StyleProperty.CompatibilityMode, num.Value);
+				element.CurrentFrame().StyleStore.SetTypedValue<int>(PropertyKey.CompatibilityMode, num.Value);
 			}
 		}
 		else if (text3 == "donotflipmirrorindentsforrtllayout")
 		{
 			if (val.HasValue)
 			{
-				element.caw().StyleStore.gbo<bool>(StyleProperty.DoNotFlipMirrorIndents, val.Value);
+				element.CurrentFrame().StyleStore.SetTypedValue<bool>(PropertyKey.DoNotFlipMirrorIndents, val.Value);
 			}
 		}
 	}
@@ -829,75 +829,75 @@ internal static class StyleImporter
 	/// Any part other than "footer", or a header type other than even or first, maps to the default
 	/// header.
 	/// </summary>
-	public static StyleProperty GetHeaderFooterKind(string part, string type)
+	public static PropertyKey GetHeaderFooterKind(string part, string type)
 	{
 		if (part == "footer")
 		{
 			if (type == "even")
 			{
-				return StyleProperty.FooterEvenPage;
+				return PropertyKey.FooterEvenPage;
 			}
 			if (type == "first")
 			{
-				return StyleProperty.FooterFirstPage;
+				return PropertyKey.FooterFirstPage;
 			}
-			return StyleProperty.FooterDefault;
+			return PropertyKey.FooterDefault;
 		}
 		if (part == "header")
 		{
 			if (type == "even")
 			{
-				return StyleProperty.HeaderEvenPage;
+				return PropertyKey.HeaderEvenPage;
 			}
 			if (type == "first")
 			{
-				return StyleProperty.HeaderFirstPage;
+				return PropertyKey.HeaderFirstPage;
 			}
 		}
-		return StyleProperty.HeaderDefault;
+		return PropertyKey.HeaderDefault;
 	}
 
-	private static Frame LoadFrame(Stream stream, Element2 element, DefinitionMap<string, ActionResult<Element2>.ActionFactory> definitions)
+	private static Frame LoadFrame(Stream stream, ConverterBase element, PairKeyedMap<string, Cache<ConverterBase>.CacheEntry> definitions)
 	{
-		ActionResult<Element2> actionResult = new ActionResult<Element2>(definitions);
+		Cache<ConverterBase> actionResult = new Cache<ConverterBase>(definitions);
 		// A placeholder container is pushed so the parse has a parent; the first child of the
 		// popped container is the loaded frame.
-		element.caa.Push(new NullFrame(NullFrame.aam.DummyContainer));
-		actionResult.bal(stream, element);
-		return element.cax().Children.First.Value;
+		element.FrameStack.Push(new NullFrame(NullFrame.aam.DummyContainer));
+		actionResult.Dispatch(stream, element);
+		return element.PopFrame().Children.First.Value;
 	}
 
 	private sealed class FrameLoader
 	{
-		public Element2 Context;
+		public ConverterBase Context;
 
 		public Lookup.LookupResult Part;
 
 		internal Frame Load(Stream stream)
 		{
-			Uri baseUri = this.Context.bzz;
+			Uri baseUri = this.Context.BaseUri;
 			// The base URI is swapped to the part's so relative links resolve against it, then
 			// restored; an exception leaves the swapped URI in place.
-			this.Context.bzz = this.Part.ayq();
-			Frame result = StyleImporter.LoadFrame(stream, this.Context, ParserMappings.BoxStyles);
-			this.Context.bzz = baseUri;
+			this.Context.BaseUri = this.Part.ayq();
+			Frame result = StyleImporter.LoadFrame(stream, this.Context, BaseTable.BoxFrameRules);
+			this.Context.BaseUri = baseUri;
 			return result;
 		}
 	}
 
 	private static class FrameLookups
 	{
-		public static Callbacks.ColorPair<LineSpacingRule, string> KindNames;
+		public static SeqHelpers.Projection<LineSpacingRule, string> KindNames;
 
-		public static Callbacks.ColorPair<AnchorPoint, string> FrameAnchorNames;
+		public static SeqHelpers.Projection<PositionReference, string> FrameAnchorNames;
 
-		public static Callbacks.ColorPair<HorizontalAlignment, string> HorizontalAlignNames;
+		public static SeqHelpers.Projection<HorizontalAlign, string> HorizontalAlignNames;
 
-		public static Callbacks.ColorPair<VerticalAlignment, string> VerticalAlignNames;
+		public static SeqHelpers.Projection<VerticalAlignment, string> VerticalAlignNames;
 
-		public static Callbacks.ColorPair<TextWrapping, string> FlowNames;
+		public static SeqHelpers.Projection<TextWrapping, string> FlowNames;
 
-		public static Callbacks.ColorPair<yl, MetaFrame> SpacingAttributes;
+		public static SeqHelpers.Projection<yl, MetaFrame> SpacingAttributes;
 	}
 }
 

@@ -7,8 +7,8 @@ internal sealed class AlternativeMatcher : FieldNode {
 	private AlternativeMatcher() {}
 
 	//--- Methods ---
-	public static AlternativeMatcher Parse(TextCursor cursor) {
-		int position = cursor.GetPosition();
+	public static AlternativeMatcher Parse(SourceCursor cursor) {
+		int position = cursor.Position();
 		cursor.SetPosition(position);
 		AlternativeMatcher withChild = new AlternativeMatcher();
 		if (withChild.AddChild(uo.eis(cursor))) {

@@ -988,7 +988,7 @@ internal sealed class AxisScale : ChartAxisLabel
 		System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(1, 1);
 		bitmap.SetResolution(96f, 96f);
 		System.Drawing.Graphics graphics = System.Drawing.Graphics.FromImage(bitmap);
-		System.Drawing.Font font = new System.Drawing.Font(GetLabelFont().FontFamily.Name, (float)GetLabelFont().Size, GetLabelFont().Style);
+		System.Drawing.Font font = new System.Drawing.Font(GetLabelFont().FontFamily.Name, (float)GetLabelFont().Size, (System.Drawing.FontStyle)GetLabelFont().Style);
 		// Each label gets an equal share of the axis length. This needs at least two values.
 		length /= (double)(GetValues().Count - 1);
 		string longest = string.Empty;
@@ -1022,7 +1022,7 @@ internal sealed class AxisScale : ChartAxisLabel
 		System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(1, 1);
 		bitmap.SetResolution(96f, 96f);
 		System.Drawing.Graphics graphics = System.Drawing.Graphics.FromImage(bitmap);
-		System.Drawing.Font font = new System.Drawing.Font(GetLabelFont().FontFamily.Name, (float)GetLabelFont().Size, GetLabelFont().Style);
+		System.Drawing.Font font = new System.Drawing.Font(GetLabelFont().FontFamily.Name, (float)GetLabelFont().Size, (System.Drawing.FontStyle)GetLabelFont().Style);
 		string format = GetAttributes()[ResourceStrings.GetString(-1833339120)];
 		if (format.IndexOf(ResourceStrings.GetString(-1833396869)) != -1 || format.IndexOf(ResourceStrings.GetString(-1833341482)) != -1)
 		{

@@ -3,7 +3,7 @@ using System.Linq;
 using WebAlvetor.WordGlue4.Layout;
 using Rules = PairKeyedMap<string, Cache<ConverterBase>.CacheEntry>;
 using RuleEntry = Cache<ConverterBase>.CacheEntry;
-using AttributeAction = Delegates.AttributeAction<ConverterBase, ParseState, System.Collections.Generic.Dictionary<string, string>>;
+using AttributeAction = SeqHelpers.Callback3<ConverterBase, ParseState, System.Collections.Generic.Dictionary<string, string>>;
 
 internal static partial class BaseTable
 {
@@ -42,9 +42,9 @@ internal static partial class BaseTable
   {
     Rules rules = new Rules();
     rules.Add(ResourceStrings.GetString(-1833377786), FrameDirectives.CreateBlock());
-    rules.Add(ResourceStrings.GetString(-1833377786), ResourceStrings.GetString(-1833377735), FrameDirectives.ApplyDefaultDoubleStyle(StyleProperty.DefaultTabWidth));
-    rules.Add(ResourceStrings.GetString(-1833377786), ResourceStrings.GetString(-1833377746), FrameDirectives.ApplyEnumStyle(StyleProperty.HeaderFooterFlags, HeaderFooterOptions.DifferentHeaderFooterOnFirstPage));
-    rules.Add(ResourceStrings.GetString(-1833377786), ResourceStrings.GetString(-1833377570), FrameDirectives.ApplyEnumStyle(StyleProperty.HeaderFooterFlags, HeaderFooterOptions.DifferentHeaderFooterForEvenOddPages));
+    rules.Add(ResourceStrings.GetString(-1833377786), ResourceStrings.GetString(-1833377735), FrameDirectives.ApplyDefaultDoubleStyle(PropertyKey.DefaultTabWidth));
+    rules.Add(ResourceStrings.GetString(-1833377786), ResourceStrings.GetString(-1833377746), FrameDirectives.ApplyEnumStyle(PropertyKey.HeaderFooterFlags, HeaderFooterOptions.DifferentHeaderFooterOnFirstPage));
+    rules.Add(ResourceStrings.GetString(-1833377786), ResourceStrings.GetString(-1833377570), FrameDirectives.ApplyEnumStyle(PropertyKey.HeaderFooterFlags, HeaderFooterOptions.DifferentHeaderFooterForEvenOddPages));
     rules.Add(ResourceStrings.GetString(-1833377786), ResourceStrings.GetString(-1833377544), FrameDirectives.CreateAttributeRule(new AttributeAction(MatchHelpers.ApplyHeader)));
     rules.Add(ResourceStrings.GetString(-1833377786), ResourceStrings.GetString(-1833377643), FrameDirectives.CreateAttributeRule(new AttributeAction(MatchHelpers.ApplyFooter)));
     rules.Add(ResourceStrings.GetString(-1833377786), ResourceStrings.GetString(-1833377650), new RuleEntry(FrameDirectives.Continue));
@@ -88,47 +88,47 @@ internal static partial class BaseTable
       if (attributes.TryGetValue(ResourceStrings.GetString(-1833376095), out style) && style != null)
       {
         if (style == ResourceStrings.GetString(-1833376902))
-          frame.Parent.StyleStore.SetTypedValue(StyleProperty.TableOddRowStyleStore, frame.StyleStore);
+          frame.Parent.StyleStore.SetTypedValue(PropertyKey.TableOddRowStyleStore, frame.StyleStore);
         else if (style == ResourceStrings.GetString(-1833376918))
-          frame.Parent.StyleStore.SetTypedValue(StyleProperty.TableOddColStyleStore, frame.StyleStore);
+          frame.Parent.StyleStore.SetTypedValue(PropertyKey.TableOddColStyleStore, frame.StyleStore);
         else if (style == ResourceStrings.GetString(-1833376998))
-          frame.Parent.StyleStore.SetTypedValue(StyleProperty.TableEvenRowStyleStore, frame.StyleStore);
+          frame.Parent.StyleStore.SetTypedValue(PropertyKey.TableEvenRowStyleStore, frame.StyleStore);
         else if (style == ResourceStrings.GetString(-1833377014))
-          frame.Parent.StyleStore.SetTypedValue(StyleProperty.TableEvenColStyleStore, frame.StyleStore);
+          frame.Parent.StyleStore.SetTypedValue(PropertyKey.TableEvenColStyleStore, frame.StyleStore);
         else if (style == ResourceStrings.GetString(-1833376966))
-          frame.Parent.StyleStore.SetTypedValue(StyleProperty.TableFirstColStyleStore, frame.StyleStore);
+          frame.Parent.StyleStore.SetTypedValue(PropertyKey.TableFirstColStyleStore, frame.StyleStore);
         else if (style == ResourceStrings.GetString(-1833376981))
-          frame.Parent.StyleStore.SetTypedValue(StyleProperty.TableFirstRowStyleStore, frame.StyleStore);
+          frame.Parent.StyleStore.SetTypedValue(PropertyKey.TableFirstRowStyleStore, frame.StyleStore);
         else if (style == ResourceStrings.GetString(-1833376808))
-          frame.Parent.StyleStore.SetTypedValue(StyleProperty.TableLastColStyleStore, frame.StyleStore);
+          frame.Parent.StyleStore.SetTypedValue(PropertyKey.TableLastColStyleStore, frame.StyleStore);
         else if (style == ResourceStrings.GetString(-1833376826))
-          frame.Parent.StyleStore.SetTypedValue(StyleProperty.TableLastRowStyleStore, frame.StyleStore);
+          frame.Parent.StyleStore.SetTypedValue(PropertyKey.TableLastRowStyleStore, frame.StyleStore);
         else if (style == ResourceStrings.GetString(-1833376780))
-          frame.Parent.StyleStore.SetTypedValue(StyleProperty.TableTopRightCellStyleStore, frame.StyleStore);
+          frame.Parent.StyleStore.SetTypedValue(PropertyKey.TableTopRightCellStyleStore, frame.StyleStore);
         else if (style == ResourceStrings.GetString(-1833376797))
-          frame.Parent.StyleStore.SetTypedValue(StyleProperty.TableTopLeftCellStyleStore, frame.StyleStore);
+          frame.Parent.StyleStore.SetTypedValue(PropertyKey.TableTopLeftCellStyleStore, frame.StyleStore);
         else if (style == ResourceStrings.GetString(-1833376786))
-          frame.Parent.StyleStore.SetTypedValue(StyleProperty.TableBottomRightCellStyleStore, frame.StyleStore);
+          frame.Parent.StyleStore.SetTypedValue(PropertyKey.TableBottomRightCellStyleStore, frame.StyleStore);
         else if (style == ResourceStrings.GetString(-1833376867))
-          frame.Parent.StyleStore.SetTypedValue(StyleProperty.TableBottomLeftCellStyleStore, frame.StyleStore);
+          frame.Parent.StyleStore.SetTypedValue(PropertyKey.TableBottomLeftCellStyleStore, frame.StyleStore);
       }
       frame.Parent.RemoveChild(frame);
     }
 
     internal ParagraphFrame CreateParagraphFrame(ConverterBase converter, ParseState state)
     {
-      return new ParagraphFrame { StyleStore = { BasedOn = converter.Styles.GetDefault(StyleBase.Paragraph) } };
+      return new ParagraphFrame { StyleStore = { BasedOn = converter.Styles.FindStyle(StyleBase.Paragraph) } };
     }
 
     internal void ApplyRunBookmark(ConverterBase converter, ParseState state, Dictionary<string, string> attributes)
     {
       // A missing or non-integer id, or an id with no note box, appends nothing. The current frame
       // must be a TextRunFrame or the cast throws.
-      int? id = AttributeReader.ParseInt(NamedFrame.GetValue(attributes, ResourceStrings.GetString(-1833375600)));
-      LayoutBoxInfo info = null;
+      int? id = XmlHelpers.ParseInt(MetaFrame.GetValue(attributes, ResourceStrings.GetString(-1833375600)));
+      BoxContext info = null;
       if (!id.HasValue || !converter.NoteBoxes.TryGetValue(id.Value, out info))
         return;
-      ((TextRunFrame)converter.CurrentFrame()).AppendFootnote(info.frame);
+      ((TextRunFrame)converter.CurrentFrame()).AppendFootnote(info.Box);
     }
 
     internal TextRunFrame CreateTextRunFrame(ConverterBase converter, ParseState state)
@@ -147,14 +147,14 @@ internal static partial class BaseTable
     {
       TextRunFrame run = (TextRunFrame)converter.CurrentFrame();
       ParagraphFrame paragraph = (ParagraphFrame)run.Parent;
-      paragraph.StyleStore.SetTypedValue(StyleProperty.PilcrowFrame, run);
+      paragraph.StyleStore.SetTypedValue(PropertyKey.PilcrowFrame, run);
       paragraph.RemoveChild(run);
       return true;
     }
 
     internal System.Drawing.Color ParseColor(string text)
     {
-      return RenderingConverter.ParseColor(text, System.Drawing.Color.Empty);
+      return ColorConversion.ParseColor(text, System.Drawing.Color.Empty);
     }
 
     internal void SetLineBreak(ConverterBase converter, ParseState state)
@@ -171,8 +171,8 @@ internal static partial class BaseTable
     {
       // A missing value is stored as an empty string, a missing name is ignored, and an existing
       // name is overwritten.
-      string value = NamedFrame.GetValue(attributes, ResourceStrings.GetString(-1833375556)) ?? string.Empty;
-      string name = NamedFrame.GetValue(attributes, ResourceStrings.GetString(-1833375600));
+      string value = MetaFrame.GetValue(attributes, ResourceStrings.GetString(-1833375556)) ?? string.Empty;
+      string name = MetaFrame.GetValue(attributes, ResourceStrings.GetString(-1833375600));
       if (name != null)
         converter.Variables[name] = value;
     }
@@ -184,7 +184,7 @@ internal static partial class BaseTable
     internal Frame CreateBookmarkFrame(ConverterBase converter, ParseState state)
     {
       Frame frame = new NullFrame();
-      string name = NamedFrame.GetValue(AttributeReader.ReadAttributes(state.Reader), ResourceStrings.GetString(-1833375600));
+      string name = MetaFrame.GetValue(XmlHelpers.ReadAttributes(state.Reader), ResourceStrings.GetString(-1833375600));
       string text = null;
       if (name != null && converter.Variables.TryGetValue(name, out text))
         frame = new BookmarkFrame(text);
@@ -198,14 +198,14 @@ internal static partial class BaseTable
 
     internal void StartBookmarkField(ConverterBase converter, ParseState state)
     {
-      Dictionary<string, string> attributes = AttributeReader.ReadAttributes(state.Reader);
+      Dictionary<string, string> attributes = XmlHelpers.ReadAttributes(state.Reader);
       // Replaces any current paragraph context instead of stacking, so a nested start discards the
       // outer one and EndField clears it entirely.
       ParagraphContext context = new ParagraphContext();
       context.SetKind(ParagraphContext.FieldKind.Primary);
-      context.SetGroup(NamedFrame.GetValue(attributes, ResourceStrings.GetString(-1833376842)));
-      context.SetEditor(NamedFrame.GetValue(attributes, ResourceStrings.GetString(-1833376857)));
-      context.SetId(NamedFrame.GetValue(attributes, ResourceStrings.GetString(-1833375600)));
+      context.SetGroup(MetaFrame.GetValue(attributes, ResourceStrings.GetString(-1833376842)));
+      context.SetEditor(MetaFrame.GetValue(attributes, ResourceStrings.GetString(-1833376857)));
+      context.SetId(MetaFrame.GetValue(attributes, ResourceStrings.GetString(-1833375600)));
       converter.SetParagraphContext(context);
     }
 
@@ -220,12 +220,12 @@ internal static partial class BaseTable
     /// </summary>
     internal void StartFieldAlt(ConverterBase converter, ParseState state)
     {
-      Dictionary<string, string> attributes = AttributeReader.ReadAttributes(state.Reader);
+      Dictionary<string, string> attributes = XmlHelpers.ReadAttributes(state.Reader);
       ParagraphContext context = new ParagraphContext();
       context.SetKind(ParagraphContext.FieldKind.Secondary);
-      context.SetGroup(NamedFrame.GetValue(attributes, ResourceStrings.GetString(-1833376842)));
-      context.SetEditor(NamedFrame.GetValue(attributes, ResourceStrings.GetString(-1833376857)));
-      context.SetId(NamedFrame.GetValue(attributes, ResourceStrings.GetString(-1833375600)));
+      context.SetGroup(MetaFrame.GetValue(attributes, ResourceStrings.GetString(-1833376842)));
+      context.SetEditor(MetaFrame.GetValue(attributes, ResourceStrings.GetString(-1833376857)));
+      context.SetId(MetaFrame.GetValue(attributes, ResourceStrings.GetString(-1833375600)));
       converter.SetParagraphContext(context);
     }
 
@@ -261,7 +261,7 @@ internal static partial class BaseTable
 
     internal TableFrame CreateTableFrame(ConverterBase converter, ParseState state)
     {
-      return new TableFrame { StyleStore = { BasedOn = converter.Styles.GetDefault(StyleBase.Table) } };
+      return new TableFrame { StyleStore = { BasedOn = converter.Styles.FindStyle(StyleBase.Table) } };
     }
 
     /// <summary>
@@ -272,19 +272,19 @@ internal static partial class BaseTable
     internal bool ApplyRelativePosition(ConverterBase converter, ParseState state)
     {
       Frame frame = converter.CurrentFrame();
-      bool hasAnchorH = frame.StyleStore.HasBooleanValue(StyleProperty.RelativePositionAnchorH);
-      bool hasAnchorV = frame.StyleStore.HasBooleanValue(StyleProperty.RelativePositionAnchorV);
+      bool hasAnchorH = frame.StyleStore.HasBooleanValue(PropertyKey.RelativePositionAnchorH);
+      bool hasAnchorV = frame.StyleStore.HasBooleanValue(PropertyKey.RelativePositionAnchorV);
       if (hasAnchorH | hasAnchorV)
       {
-        FrameFlow flow = MatchHelpers.GetFlow(frame, hasAnchorH, hasAnchorV);
-        if (flow == FrameFlow.InlineRelative)
+        ShapePositioning flow = MatchHelpers.GetFlow(frame, hasAnchorH, hasAnchorV);
+        if (flow == ShapePositioning.InlineRelative)
         {
-          if (hasAnchorH && !frame.StyleStore.HasDoubleValue(StyleProperty.RelativePositionOffsetH) && !frame.StyleStore.HasBooleanValue(StyleProperty.AnchorAlignmentH))
-            frame.StyleStore.SetTypedValue(StyleProperty.RelativePositionOffsetH, frame.Bounds.X);
-          if (hasAnchorV && !frame.StyleStore.HasDoubleValue(StyleProperty.RelativePositionOffsetV) && !frame.StyleStore.HasBooleanValue(StyleProperty.AnchorAlignmentV))
-            frame.StyleStore.SetTypedValue(StyleProperty.RelativePositionOffsetV, frame.Bounds.Y);
+          if (hasAnchorH && !frame.StyleStore.HasDoubleValue(PropertyKey.RelativePositionOffsetH) && !frame.StyleStore.HasBooleanValue(PropertyKey.AnchorAlignmentH))
+            frame.StyleStore.SetTypedValue(PropertyKey.RelativePositionOffsetH, frame.Bounds.X);
+          if (hasAnchorV && !frame.StyleStore.HasDoubleValue(PropertyKey.RelativePositionOffsetV) && !frame.StyleStore.HasBooleanValue(PropertyKey.AnchorAlignmentV))
+            frame.StyleStore.SetTypedValue(PropertyKey.RelativePositionOffsetV, frame.Bounds.Y);
         }
-        frame.StyleStore.SetTypedValue(StyleProperty.Flow, flow);
+        frame.StyleStore.SetTypedValue(PropertyKey.Flow, flow);
       }
       return true;
     }
@@ -302,12 +302,12 @@ internal static partial class BaseTable
     {
       Frame frame = converter.CurrentFrame();
       List<double> columns = new List<double>();
-      foreach (NamedFrame column in NamedFrame.FindAll(frame, ResourceStrings.GetString(-1833377710)))
+      foreach (MetaFrame column in MetaFrame.FindChildren(frame, ResourceStrings.GetString(-1833377710)))
       {
-        double? width = AttributeReader.ParseDouble(column.GetValue(ResourceStrings.GetString(-1833375705)));
+        double? width = XmlHelpers.ParseDouble(column.GetAttribute(ResourceStrings.GetString(-1833375705)));
         columns.Add((width * 0.05).GetValueOrDefault());
       }
-      frame.Parent.StyleStore.SetTypedValue(StyleProperty.TableGridColumns, columns);
+      frame.Parent.StyleStore.SetTypedValue(PropertyKey.TableGridColumns, columns);
       frame.Parent.RemoveChild(frame);
       return true;
     }
@@ -316,17 +316,17 @@ internal static partial class BaseTable
     {
       // A frame is created even with no id or an unresolved id, with a null source. Absolute URIs
       // load directly; relative ones resolve inside the document package.
-      string id = NamedFrame.GetValue(AttributeReader.ReadAttributes(state.Reader), ResourceStrings.GetString(-1833400424));
+      string id = MetaFrame.GetValue(XmlHelpers.ReadAttributes(state.Reader), ResourceStrings.GetString(-1833400424));
       ImageSource source = null;
       if (id != null)
       {
-        ContentPackage.ResourceLocator locator;
+        Lookup.LookupResult locator;
         if ((locator = converter.ResolveResource(id)) != null)
         {
           if (locator.ResolveUri().IsAbsoluteUri)
             source = ContentFactory.CreateFromUri(locator.ResolveUri());
           else
-            source = ContentFactory.CreateForPart(converter.Context.Document.Package, locator);
+            source = ContentFactory.CreateForPart(converter.Context.Source.store, locator);
         }
       }
       return new AltChunkFrame(id, source);
@@ -372,7 +372,7 @@ internal static partial class BaseTable
       foreach (Frame child in children)
       {
         frame.Parent.AppendChild(child);
-        child.StyleStore.SetTypedValue(StyleProperty.StructuredDocumentTag, true);
+        child.StyleStore.SetTypedValue(PropertyKey.StructuredDocumentTag, true);
       }
       frame.Parent.RemoveChild(frame);
     }
@@ -396,7 +396,7 @@ internal static partial class BaseTable
     {
       // Name, value, title and items all read the same attribute; which field gets it depends only
       // on the rule that calls the handler.
-      converter.SectionName = NamedFrame.GetValue(attributes, ResourceStrings.GetString(-1833375516));
+      converter.SectionName = MetaFrame.GetValue(attributes, ResourceStrings.GetString(-1833375516));
     }
 
     internal void SetSectionKindOne(ConverterBase converter, ParseState state, Dictionary<string, string> attributes)
@@ -406,12 +406,12 @@ internal static partial class BaseTable
 
     internal void SetSectionValue(ConverterBase converter, ParseState state, Dictionary<string, string> attributes)
     {
-      converter.SectionValue = NamedFrame.GetValue(attributes, ResourceStrings.GetString(-1833375516));
+      converter.SectionValue = MetaFrame.GetValue(attributes, ResourceStrings.GetString(-1833375516));
     }
 
     internal void SetSectionTitle(ConverterBase converter, ParseState state, Dictionary<string, string> attributes)
     {
-      converter.SectionTitle = NamedFrame.GetValue(attributes, ResourceStrings.GetString(-1833375516));
+      converter.SectionTitle = MetaFrame.GetValue(attributes, ResourceStrings.GetString(-1833375516));
     }
 
     internal void SetSectionKindTwo(ConverterBase converter, ParseState state, Dictionary<string, string> attributes)
@@ -421,12 +421,12 @@ internal static partial class BaseTable
 
     internal void SetSectionValueB(ConverterBase converter, ParseState state, Dictionary<string, string> attributes)
     {
-      converter.SectionValue = NamedFrame.GetValue(attributes, ResourceStrings.GetString(-1833375516));
+      converter.SectionValue = MetaFrame.GetValue(attributes, ResourceStrings.GetString(-1833375516));
     }
 
     internal void SetSectionTitleB(ConverterBase converter, ParseState state, Dictionary<string, string> attributes)
     {
-      converter.SectionTitle = NamedFrame.GetValue(attributes, ResourceStrings.GetString(-1833375516));
+      converter.SectionTitle = MetaFrame.GetValue(attributes, ResourceStrings.GetString(-1833375516));
     }
 
     /// <summary>
@@ -434,7 +434,7 @@ internal static partial class BaseTable
     /// </summary>
     internal void AddSectionItem(ConverterBase converter, ParseState state, Dictionary<string, string> attributes)
     {
-      converter.SectionItems.Add(NamedFrame.GetValue(attributes, ResourceStrings.GetString(-1833375516)));
+      converter.SectionItems.Add(MetaFrame.GetValue(attributes, ResourceStrings.GetString(-1833375516)));
     }
   }
 }

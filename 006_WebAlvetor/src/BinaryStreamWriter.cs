@@ -1,7 +1,7 @@
 using System.IO;
 using BelnoNo.b2xtranslator.StructuredStorage.Common;
 
-internal sealed class BinaryStreamWriter : jm
+internal sealed class BinaryStreamWriter : CompoundDocument2
 {
     /// <summary>
     /// The multi-byte writes use the converter built with true, so byte order follows that setting.
@@ -9,46 +9,43 @@ internal sealed class BinaryStreamWriter : jm
     internal BinaryStreamWriter(MemoryStream ms)
         : base()
     {
-        this.byb = ms;
-        this.byd = new EndianConverter(true);
+        this.BaseStream = ms;
+        this.Options = new EndianConverter(true);
     }
 
     internal Stream GetStream()
     {
-        return this.byb;
+        return this.BaseStream;
     }
 
-    internal override ulong MaxPosition
+    internal override ulong GetStreamLength()
     {
-        get
-        {
-            return ulong.MaxValue;
-        }
+        return ulong.MaxValue;
     }
 
     internal void WriteUInt8(byte bval)
     {
-        this.byb.WriteByte(bval);
+        this.BaseStream.WriteByte(bval);
     }
 
     internal void WriteUInt16(ushort val)
     {
-        this.byb.Write(this.byd.GetBytes(val), 0, 2);
+        this.BaseStream.Write(this.Options.GetBytes(val), 0, 2);
     }
 
     internal void WriteUInt32(uint val)
     {
-        this.byb.Write(this.byd.GetBytes(val), 0, 4);
+        this.BaseStream.Write(this.Options.GetBytes(val), 0, 4);
     }
 
     internal void WriteUInt64(ulong val)
     {
-        this.byb.Write(this.byd.GetBytes(val), 0, 8);
+        this.BaseStream.Write(this.Options.GetBytes(val), 0, 8);
     }
 
     internal void WriteBytes(byte[] buffer)
     {
-        this.byb.Write(buffer, 0, buffer.Length);
+        this.BaseStream.Write(buffer, 0, buffer.Length);
     }
 
     /// <summary>
@@ -57,7 +54,7 @@ internal sealed class BinaryStreamWriter : jm
     internal void PadToSector(byte[] buffer, ushort sectorSize, byte padding)
     {
         uint lastSectorBytes = (uint)(buffer.Length % sectorSize);
-        this.byb.Write(buffer, 0, buffer.Length);
+        this.BaseStream.Write(buffer, 0, buffer.Length);
 
         //perfect fit to the sector size, nothing to pad
         if (lastSectorBytes == 0)
@@ -67,7 +64,7 @@ internal sealed class BinaryStreamWriter : jm
 
         //pad the last sector
         for (uint i = 0; i < sectorSize - lastSectorBytes; i++)
-            this.byb.WriteByte(padding);
+            this.BaseStream.WriteByte(padding);
     }
 
     /// <summary>
@@ -77,7 +74,7 @@ internal sealed class BinaryStreamWriter : jm
     {
         uint lastSectorBytes = (uint)(buffer.Length % sectorSize);
 
-        this.byb.Write(buffer, 0, buffer.Length);
+        this.BaseStream.Write(buffer, 0, buffer.Length);
 
         //perfect fit to the sector size, nothing to pad
         if (lastSectorBytes == 0)

@@ -8,9 +8,9 @@ internal sealed class BlockParser : FieldNode
     /// Returns the parsed block, or null with the cursor restored to where it started. A match
     /// needs both the keyword and a following field.
     /// </summary>
-    public static BlockParser TryRead(TextCursor istream)
+    public static BlockParser TryRead(SourceCursor istream)
     {
-        int initPos = istream.GetPosition();
+        int initPos = istream.Position();
         var result = new BlockParser();
         if (bao(istream, ResourceStrings.GetString(-1833379260)))
         {
@@ -20,7 +20,7 @@ internal sealed class BlockParser : FieldNode
             }
             // The keyword matched but no field followed, so a checkpoint is pushed before
             // rewinding.
-            istream.PushCheckpoint(ResourceStrings.GetString(-1833379249));
+            istream.PushContext(ResourceStrings.GetString(-1833379249));
         }
         istream.SetPosition(initPos);
         return null;

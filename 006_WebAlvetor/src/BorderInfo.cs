@@ -2,14 +2,14 @@ sealed class BorderInfo
 {
     public FlagState Payload;
     public double Weight;
-    public FillStyle Source;
+    public OptionsBase Source;
     public BorderInfo()
     {
     }
     public bool IsUsable()
     {
         // A near-zero weight is never usable, whatever the source.
-        if (FloatUtil.ApproxEquals(Weight, 0.0))
+        if (AngleMath.AreNearlyEqual(Weight, 0.0))
         {
             return false;
         }

@@ -4,7 +4,7 @@ using WebAlvetor.WordGlue4.Rendering;
 
 internal sealed class BorderLine : IEquatable<BorderLine>
 {
-    public gm Type = gm.Single;
+    public BorderStyle Type = BorderStyle.Single;
 
     public double WidthFactor = 0.25;
 
@@ -14,7 +14,7 @@ internal sealed class BorderLine : IEquatable<BorderLine>
 
     public bool HasStyle()
     {
-        return Type != gm.None;
+        return Type != BorderStyle.None;
     }
 
     public bool MatchesAppearance(BorderLine other)
@@ -32,7 +32,7 @@ internal sealed class BorderLine : IEquatable<BorderLine>
         BorderLine p = new BorderLine();
 
         string[] parts = str.Split(' ');
-        p.Type = (gm)Convert.ToInt32(parts[0]);
+        p.Type = (BorderStyle)Convert.ToInt32(parts[0]);
         p.WidthFactor = Convert.ToDouble(parts[1].Substring(0, parts[1].Length - 2), System.Globalization.CultureInfo.InvariantCulture);
         p.Spacing = Convert.ToDouble(parts[2].Substring(0, parts[2].Length - 2), System.Globalization.CultureInfo.InvariantCulture);
         p.Color = ColorNames.ParseColor(parts[3]);
@@ -73,99 +73,99 @@ internal sealed class BorderLine : IEquatable<BorderLine>
 
         switch (Type)
         {
-            case gm.Single:
+            case BorderStyle.Single:
                 widths = new double[] { 1 };
                 break;
 
-            case gm.Thick:
+            case BorderStyle.Thick:
                 widths = new double[] { 1 };
                 break;
 
-            case gm.Thin:
+            case BorderStyle.Thin:
                 widths = new double[] { 1 };
                 break;
 
-            case gm.Hair:
+            case BorderStyle.Hair:
                 widths = new double[] { 1 };
                 break;
 
-            case gm.Double:
+            case BorderStyle.Double:
                 widths = new double[] { 1, 1, 1 };
                 numerator = 3;
                 break;
 
-            case gm.Dotted:
+            case BorderStyle.Dotted:
                 gaps = new double[] { 1, 1 };
                 widths = new double[] { 1 };
                 break;
 
-            case gm.Dashed:
+            case BorderStyle.Dashed:
                 gaps = new double[] { 3, 1 };
                 widths = new double[] { 1 };
                 break;
 
-            case gm.DotDash:
+            case BorderStyle.DotDash:
                 gaps = new double[] { 2, 4, 2, 2 };
                 one_gap_width = 2;
                 widths = new double[] { 1 };
                 break;
 
-            case gm.DotDotDash:
+            case BorderStyle.DotDotDash:
                 dash_cap = DashCap.Round;
                 gaps = new[] { 1, 1, 1, 1, 2.5, 1 };
                 widths = new double[] { 1 };
                 break;
 
-            case gm.Triple:
+            case BorderStyle.Triple:
                 widths = new double[] { 1, 1, 1, 1, 1 };
                 numerator = 5;
                 break;
 
-            case gm.ThinThickSmallGap:
+            case BorderStyle.ThinThickSmallGap:
                 widths = new double[] { 2, 1, 1 };
                 break;
 
-            case gm.ThickThinSmallGap:
+            case BorderStyle.ThickThinSmallGap:
                 widths = new double[] { 1, 1, 2 };
                 break;
 
-            case gm.ThinThickThinSmallGap:
+            case BorderStyle.ThinThickThinSmallGap:
                 widths = new double[] { 1, 1, 2, 1, 1 };
                 break;
 
-            case gm.ThinThickMediumGap:
+            case BorderStyle.ThinThickMediumGap:
                 widths = new[] { 2, 1.5, 1 };
                 break;
 
-            case gm.ThickThinMediumGap:
+            case BorderStyle.ThickThinMediumGap:
                 widths = new[] { 1, 1.5, 2 };
                 break;
 
-            case gm.ThinThickThinMediumGap:
+            case BorderStyle.ThinThickThinMediumGap:
                 widths = new[] { 1, 1.5, 2, 1.5, 1 };
                 break;
 
-            case gm.ThinThickLargeGap:
+            case BorderStyle.ThinThickLargeGap:
                 widths = new double[] { 1, 2, 1 };
                 break;
 
-            case gm.ThickThinLargeGap:
+            case BorderStyle.ThickThinLargeGap:
                 widths = new double[] { 1, 2, 2 };
                 break;
 
-            case gm.ThinThickThinLargeGap:
+            case BorderStyle.ThinThickThinLargeGap:
                 widths = new double[] { 1, 2, 2, 2, 1 };
                 break;
 
-            case gm.Outset:
+            case BorderStyle.Outset:
                 widths = new double[] { 1 };
                 break;
 
-            case gm.Inset:
+            case BorderStyle.Inset:
                 widths = new double[] { 1 };
                 break;
 
-            case gm.None:
+            case BorderStyle.None:
                 break;
 
             default:
@@ -191,23 +191,23 @@ internal sealed class BorderLine : IEquatable<BorderLine>
     {
         switch (Type)
         {
-            case gm.None:
+            case BorderStyle.None:
                 return 0;
 
-            case gm.Double:
-            case gm.ThinThickSmallGap:
-            case gm.ThickThinSmallGap:
-            case gm.ThinThickMediumGap:
-            case gm.ThickThinMediumGap:
-            case gm.ThinThickLargeGap:
-            case gm.ThickThinLargeGap:
-            case gm.DoubleWave:
+            case BorderStyle.Double:
+            case BorderStyle.ThinThickSmallGap:
+            case BorderStyle.ThickThinSmallGap:
+            case BorderStyle.ThinThickMediumGap:
+            case BorderStyle.ThickThinMediumGap:
+            case BorderStyle.ThinThickLargeGap:
+            case BorderStyle.ThickThinLargeGap:
+            case BorderStyle.DoubleWave:
                 return 2;
 
-            case gm.Triple:
-            case gm.ThinThickThinSmallGap:
-            case gm.ThinThickThinMediumGap:
-            case gm.ThinThickThinLargeGap:
+            case BorderStyle.Triple:
+            case BorderStyle.ThinThickThinSmallGap:
+            case BorderStyle.ThinThickThinMediumGap:
+            case BorderStyle.ThinThickThinLargeGap:
                 return 3;
 
             default:

@@ -12,7 +12,7 @@ internal static partial class BorderRendering {
 			return null;
 		}
 
-		return new WebAlvetor.WordGlue4.Rendering.Pen(RenderingConverter.FromDrawingColor(a.caq), a.cao);
+		return new WebAlvetor.WordGlue4.Rendering.Pen(ColorConversion.FromGdiColor(a.caq), a.cao);
 	}
 
 	public static void DrawOutline(IRenderingContext a, Rect b, BorderInfo c) {
@@ -181,26 +181,26 @@ internal static partial class BorderRendering {
 		if (a.bxg != null) {
 			double c = a.bxg.cau();
 			if (c != 0 && b != null) {
-				double? d = b.GetNullableDouble(StyleProperty.PaddingTop);
-				b.SetTypedValue(StyleProperty.PaddingTop, d.GetValueOrDefault() + c);
+				double? d = b.GetNullableDouble(PropertyKey.PaddingTop);
+				b.SetTypedValue(PropertyKey.PaddingTop, d.GetValueOrDefault() + c);
 			}
 		}
 
 		if (a.bxh != null) {
 			double e = a.bxh.cau();
 			if (e != 0 && b != null) {
-				double? f = b.GetNullableDouble(StyleProperty.PaddingBottom);
-				b.SetTypedValue(StyleProperty.PaddingBottom, f.GetValueOrDefault() + e);
+				double? f = b.GetNullableDouble(PropertyKey.PaddingBottom);
+				b.SetTypedValue(PropertyKey.PaddingBottom, f.GetValueOrDefault() + e);
 			}
 		}
 
 		if (a.bxi != null) {
 			double g = a.bxi.cau();
 			if (g != 0 && b != null) {
-				double? h = b.GetNullableDouble(StyleProperty.PaddingLeft);
+				double? h = b.GetNullableDouble(PropertyKey.PaddingLeft);
 				// The padding grows by 1 here, not by the border width, while the bounds still
 				// move out by half the width.
-				b.SetTypedValue(StyleProperty.PaddingLeft, h.GetValueOrDefault() + 1);
+				b.SetTypedValue(PropertyKey.PaddingLeft, h.GetValueOrDefault() + 1);
 			}
 
 			a.bxf.Left -= g / 2;
@@ -209,8 +209,8 @@ internal static partial class BorderRendering {
 		if (a.bxj != null) {
 			double i = a.bxj.cau();
 			if (i != 0 && b != null) {
-				double? j = b.GetNullableDouble(StyleProperty.PaddingRight);
-				b.SetTypedValue(StyleProperty.PaddingRight, j.GetValueOrDefault() + 1);
+				double? j = b.GetNullableDouble(PropertyKey.PaddingRight);
+				b.SetTypedValue(PropertyKey.PaddingRight, j.GetValueOrDefault() + 1);
 			}
 
 			a.bxf.Right += i / 2;
@@ -233,34 +233,34 @@ internal static partial class BorderRendering {
 	/// when done.
 	/// </summary>
 	public static void DrawFrameLayers(IRenderingContext a, Frame b, Frame c, RenderContext e) {
-		FrameLayer f = e.LayerMode;
-		e.LayerMode = FrameLayer.BelowDoc;
+		WrapLayer f = e.LayerMode;
+		e.LayerMode = WrapLayer.BelowDoc;
 		if (b != null) {
-			foreach (Frame d in FrameUtil.czd(b, FrameLayer.BelowDoc)) {
+			foreach (Frame d in FrameUtil.czd(b, WrapLayer.BelowDoc)) {
 				d.Render(a, e);
 			}
 		}
 
 		if (c != null) {
-			foreach (Frame d in FrameUtil.czd(c, FrameLayer.BelowDoc)) {
+			foreach (Frame d in FrameUtil.czd(c, WrapLayer.BelowDoc)) {
 				d.Render(a, e);
 			}
 		}
 
-		e.LayerMode = FrameLayer.BelowText;
+		e.LayerMode = WrapLayer.BelowText;
 		if (b != null) {
-			foreach (Frame d in FrameUtil.czd(b, FrameLayer.BelowText)) {
+			foreach (Frame d in FrameUtil.czd(b, WrapLayer.BelowText)) {
 				d.Render(a, e);
 			}
 		}
 
 		if (c != null) {
-			foreach (Frame d in FrameUtil.czd(c, FrameLayer.BelowText)) {
+			foreach (Frame d in FrameUtil.czd(c, WrapLayer.BelowText)) {
 				d.Render(a, e);
 			}
 		}
 
-		e.LayerMode = FrameLayer.Text;
+		e.LayerMode = WrapLayer.Text;
 		if (b != null) {
 			foreach (Frame d in b.Children) {
 				d.Render(a, e);
@@ -273,15 +273,15 @@ internal static partial class BorderRendering {
 			}
 		}
 
-		e.LayerMode = FrameLayer.AboveText;
+		e.LayerMode = WrapLayer.AboveText;
 		if (b != null) {
-			foreach (Frame d in FrameUtil.czd(b, FrameLayer.AboveText)) {
+			foreach (Frame d in FrameUtil.czd(b, WrapLayer.AboveText)) {
 				d.Render(a, e);
 			}
 		}
 
 		if (c != null) {
-			foreach (Frame d in FrameUtil.czd(c, FrameLayer.AboveText)) {
+			foreach (Frame d in FrameUtil.czd(c, WrapLayer.AboveText)) {
 				d.Render(a, e);
 			}
 		}
@@ -427,8 +427,8 @@ internal static partial class BorderRendering {
 		// Reads the cap's operator path. Numbers are collected until an operator uses them, and
 		// the transform operator stacks a six-number matrix onto the one before it.
 		while (true) {
-			PathTokenizer.bzu(k, ref l);
-			string r = PathTokenizer.bzw(k, ref l);
+			TextHelpers.SkipWhitespace(k, ref l);
+			string r = TextHelpers.ReadToken(k, ref l);
 
 			if (r == null) {
 				break;
@@ -577,7 +577,7 @@ internal static partial class BorderRendering {
 		return new Tuple<string, double>(d, e);
 	}
 
-	public static void DrawImage(DeferredRenderingContext a, Rect b, kj c, ImageSource d) {
+	public static void DrawImage(DeferredRenderingContext a, Rect b, FillSettings c, ImageSource d) {
 		if (d == null) {
 			return;
 		}

@@ -1,15 +1,15 @@
 using System.Runtime.CompilerServices;
 
 /// <summary>
-/// Pairs a frame kind with a break mode. Every factory below uses BreakMode.None.
+/// Pairs a frame kind with a break mode. Every factory below uses BorderSides.None.
 /// </summary>
 internal struct BreakContext
 {
-    public FrameKind Anchor;
+    public LayoutScope Anchor;
 
-    public BreakMode Scope;
+    public BorderSides Scope;
 
-    public BreakContext(FrameKind camera, BreakMode alignment)
+    public BreakContext(LayoutScope camera, BorderSides alignment)
     {
         this.Anchor = camera;
         this.Scope = alignment;
@@ -23,26 +23,26 @@ internal struct BreakContext
 
     public static BreakContext AtZero()
     {
-        return new BreakContext(FrameKind.Zero, BreakMode.None);
+        return new BreakContext(LayoutScope.Zero, BorderSides.None);
     }
 
     public static BreakContext AtTableRow()
     {
-        return new BreakContext(FrameKind.TableRow, BreakMode.None);
+        return new BreakContext(LayoutScope.TableRow, BorderSides.None);
     }
 
     public static BreakContext AtColumn()
     {
-        return new BreakContext(FrameKind.Column, BreakMode.None);
+        return new BreakContext(LayoutScope.Column, BorderSides.None);
     }
 
     public static BreakContext AtSection()
     {
-        return new BreakContext(FrameKind.Section, BreakMode.None);
+        return new BreakContext(LayoutScope.Section, BorderSides.None);
     }
 
     public static BreakContext AtPage()
     {
-        return new BreakContext(FrameKind.Page, BreakMode.None);
+        return new BreakContext(LayoutScope.Page, BorderSides.None);
     }
 }

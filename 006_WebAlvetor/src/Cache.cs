@@ -10,7 +10,7 @@ internal sealed partial class Cache<T0>
 	{
 		public readonly RuleOutcome mode;
 
-		public readonly Delegates.NodeAction<T0, ParseState> contentHandler;
+		public readonly SeqHelpers.Callback2<T0, ParseState> contentHandler;
 
 		public RuleResult(RuleOutcome outcome)
 		{
@@ -18,7 +18,7 @@ internal sealed partial class Cache<T0>
 			contentHandler = null;
 		}
 
-		public RuleResult(RuleOutcome outcome, Delegates.NodeAction<T0, ParseState> handler)
+		public RuleResult(RuleOutcome outcome, SeqHelpers.Callback2<T0, ParseState> handler)
 		{
 			mode = outcome;
 			contentHandler = handler;
@@ -31,7 +31,7 @@ internal sealed partial class Cache<T0>
 	{
 		public string elementName;
 
-		public Delegates.NodeAction<T0, ParseState> handler;
+		public SeqHelpers.Callback2<T0, ParseState> handler;
 
 		public readonly ParseState context = new ParseState();
 

@@ -37,16 +37,16 @@ internal class ChartAxisLabel : DrawingNode {
             if (GetDirection() == ResourceStrings.GetString(-1833396917)) {
                 // The checks are separate ifs, so a direction matching none of them leaves the
                 // mode unchanged.
-                SetMode(ElementFlags.up);
+                SetMode(ElementFlags.Top);
             }
             if (GetDirection() == ResourceStrings.GetString(-1833351334)) {
-                SetMode(ElementFlags.below);
+                SetMode(ElementFlags.Bottom);
             }
             if (GetDirection() == ResourceStrings.GetString(-1833349735)) {
-                SetMode(ElementFlags.left);
+                SetMode(ElementFlags.Left);
             }
             if (GetDirection() == ResourceStrings.GetString(-1833349326)) {
-                SetMode(ElementFlags.right);
+                SetMode(ElementFlags.Right);
             }
         }
         else {
@@ -145,7 +145,7 @@ internal class ChartAxisLabel : DrawingNode {
             double width = 0;
             double height = 0;
             // Labels running right or below share the width; the others share the height.
-            if ((GetMode() == ElementFlags.right) | (GetMode() == ElementFlags.below)) {
+            if ((GetMode() == ElementFlags.Right) | (GetMode() == ElementFlags.Bottom)) {
                 width = GetBounds3().Width / sublist.Count;
                 height = GetBounds3().Height;
             }

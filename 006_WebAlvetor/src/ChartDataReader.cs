@@ -857,7 +857,7 @@ using WebAlvetor.WordGlue4.Rendering;
             if (name == ResourceStrings.GetString(-1833389015))
             {
                 if (colorNode.Attributes[ResourceStrings.GetString(-1833349299)] != null)
-                    return RenderingConverter.FromDrawingColor(System.Drawing.ColorTranslator.FromHtml(colorNode.Attributes[ResourceStrings.GetString(-1833349299)].Value));
+                    return ColorConversion.FromGdiColor(System.Drawing.ColorTranslator.FromHtml(colorNode.Attributes[ResourceStrings.GetString(-1833349299)].Value));
                 if (colorNode.Attributes[ResourceStrings.GetString(-1833349735)] != null && colorNode.Attributes[ResourceStrings.GetString(-1833388739)] != null && colorNode.Attributes[ResourceStrings.GetString(-1833349326)] != null)
                     return Color.FromArgb(byte.Parse(colorNode.Attributes[ResourceStrings.GetString(-1833349735)].Value), byte.Parse(colorNode.Attributes[ResourceStrings.GetString(-1833388739)].Value), byte.Parse(colorNode.Attributes[ResourceStrings.GetString(-1833349326)].Value));
                 return null;
@@ -867,12 +867,12 @@ using WebAlvetor.WordGlue4.Rendering;
                 string preset = colorNode.Attributes[ResourceStrings.GetString(-1833349299)].Value;
                 if (preset == null)
                     return null;
-                return RenderingConverter.FromDrawingColor(System.Drawing.Color.FromName(preset));
+                return ColorConversion.FromGdiColor(System.Drawing.Color.FromName(preset));
             }
             if (name == ResourceStrings.GetString(-1833388856))
             {
                 if (colorNode.Attributes[ResourceStrings.GetString(-1833349299)] != null)
-                    return RenderingConverter.FromDrawingColor(System.Drawing.ColorTranslator.FromHtml(ResourceStrings.GetString(-1833396195) + colorNode.Attributes[ResourceStrings.GetString(-1833349299)].Value));
+                    return ColorConversion.FromGdiColor(System.Drawing.ColorTranslator.FromHtml(ResourceStrings.GetString(-1833396195) + colorNode.Attributes[ResourceStrings.GetString(-1833349299)].Value));
                 if (colorNode.Attributes[ResourceStrings.GetString(-1833349735)] != null && colorNode.Attributes[ResourceStrings.GetString(-1833388739)] != null && colorNode.Attributes[ResourceStrings.GetString(-1833349326)] != null)
                     return Color.FromArgb(byte.Parse(colorNode.Attributes[ResourceStrings.GetString(-1833349735)].Value), byte.Parse(colorNode.Attributes[ResourceStrings.GetString(-1833388739)].Value), byte.Parse(colorNode.Attributes[ResourceStrings.GetString(-1833349326)].Value));
             }

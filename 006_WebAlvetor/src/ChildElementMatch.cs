@@ -4,9 +4,9 @@ internal sealed class ChildElementMatch : FieldNode
 	{
 	}
 
-	public static ChildElementMatch Match(TextCursor a)
+	public static ChildElementMatch Match(SourceCursor a)
 	{
-		int pos = a.GetPosition();
+		int pos = a.Position();
 		ChildElementMatch match = new ChildElementMatch();
 		if (FieldNode.bao(a, "CLIENT_DATA"))
 		{
@@ -16,7 +16,7 @@ internal sealed class ChildElementMatch : FieldNode
 			}
 			// CLIENT_DATA with no following part records a checkpoint message, then still rewinds
 			// and returns null.
-			a.PushCheckpoint("CLIENT_DATA is without a SP_CLIENT_MACRO or SP_CLIENT_TEXTBOX");
+			a.PushContext("CLIENT_DATA is without a SP_CLIENT_MACRO or SP_CLIENT_TEXTBOX");
 		}
 		a.SetPosition(pos);
 		return null;

@@ -6,9 +6,9 @@ internal sealed class ChoiceSelector : FieldBase
     /// <summary>
     /// Tries the three selector keywords; on no match the cursor is put back and null is returned.
     /// </summary>
-    public static ChoiceSelector TryReadSelector(TextCursor cursor)
+    public static ChoiceSelector TryReadSelector(SourceCursor cursor)
     {
-        int num = cursor.GetPosition();
+        int num = cursor.Position();
         string value = FieldNode.ReadOneOf(cursor, new string[]
         {
             ResourceStrings.GetString(-1833393589),
@@ -40,11 +40,11 @@ internal sealed class ChoiceSelector : FieldBase
             {
                 if (!(text == ResourceStrings.GetString(-1833393647)))
                 {
-                    return context.styleSheet.EvaluateDefault(context);
+                    return context.styleSheet.EmptyResult(context);
                 }
             }
-            return context.styleSheet.EvaluateChoice(context);
+            return context.styleSheet.EvaluateShading(context);
         }
-        return context.styleSheet.EvaluateChoice(context);
+        return context.styleSheet.EvaluateShading(context);
     }
 }

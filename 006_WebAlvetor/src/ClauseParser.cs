@@ -7,9 +7,9 @@ internal sealed class ClauseParser : FieldBase
     /// Returns null at once if no keyword matches. The cursor is rewound only when a keyword was
     /// read but its argument failed.
     /// </summary>
-    public static ClauseParser TryParseClause(TextCursor cursor)
+    public static ClauseParser TryParseClause(SourceCursor cursor)
     {
-        int num = cursor.GetPosition();
+        int num = cursor.Position();
         string text = FieldNode.ReadOneOf(cursor, new string[]
         {
             ResourceStrings.GetString(-1833392542),
@@ -42,7 +42,7 @@ internal sealed class ClauseParser : FieldBase
         string text2 = clause.GetValue().ToUpperInvariant();
         // Records the upper-cased keyword in a checkpoint message before rewinding, so the failed
         // attempt can be reported.
-        cursor.PushCheckpoint(ResourceStrings.GetString(-1833392879) + text2 + ResourceStrings.GetString(-1833393002));
+        cursor.PushContext(ResourceStrings.GetString(-1833392879) + text2 + ResourceStrings.GetString(-1833393002));
         cursor.SetPosition(num);
         return null;
     }
@@ -62,7 +62,7 @@ internal sealed class ClauseParser : FieldBase
             string text = this.GetValue().ToUpperInvariant();
             if (text == ResourceStrings.GetString(-1833392769))
             {
-                return context.styleSheet.EvaluateReference(context);
+                return context.styleSheet.EvaluateDocumentProperty(context);
             }
             if (text == ResourceStrings.GetString(-1833392542)
                 || text == ResourceStrings.GetString(-1833392426)
@@ -72,9 +72,9 @@ internal sealed class ClauseParser : FieldBase
             {
                 // Passes the value in its original case, not the upper-cased copy used for
                 // matching.
-                return context.styleSheet.EvaluateNamed(context, this.GetValue(), string.Empty);
+                return context.styleSheet.EvaluateReference(context, this.GetValue(), string.Empty);
             }
-            return context.styleSheet.EvaluateDefault(context);
+            return context.styleSheet.EmptyResult(context);
         }
         finally
         {

@@ -5,7 +5,7 @@ internal sealed class CompoundDocument : CompoundFileHeader
 	internal CompoundDocument(SectorReader stream)
 	{
 		owner = stream;
-		owner.byf(this);
+		owner.SetContext(this);
 		ReadHeader();
 	}
 
@@ -18,11 +18,11 @@ internal sealed class CompoundDocument : CompoundFileHeader
 		reader.ReadAt(array, 28L);
 		if (array[0] == 254 && array[1] == 255)
 		{
-			reader.bye(true);
+			reader.SetBuffering(true);
 		}
 		else
 		{
-			reader.bye(false);
+			reader.SetBuffering(false);
 		}
 		if (reader.ReadUInt64At(0L) != 16220472316735377360uL)
 		{

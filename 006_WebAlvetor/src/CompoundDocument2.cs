@@ -3,7 +3,7 @@ abstract class CompoundDocument2
     protected System.IO.Stream BaseStream;
     protected CompoundFileHeader Context;
     protected EndianConverter Options;
-    internal abstract ulong ComputeChecksum();
+    internal abstract ulong GetStreamLength();
     protected CompoundDocument2()
     {
     }

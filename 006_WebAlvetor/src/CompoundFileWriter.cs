@@ -8,8 +8,8 @@ using BelnoNo.b2xtranslator.StructuredStorage.Writer;
 internal sealed class CompoundFileWriter
 {
     private uint m_NextId;
-    private FileAllocationTable m_Fat;
-    private MiniStreamWriter m_MiniFat;
+    private CompoundFileHeaderWriter m_Fat;
+    private CompoundFileFatWriter m_MiniFat;
     private DirectoryWriter m_Directory;
     private BinaryStreamWriter m_ScratchStreamOne;
     private BinaryStreamWriter m_ScratchStreamTwo;
@@ -24,19 +24,19 @@ internal sealed class CompoundFileWriter
     {
         this.m_ScratchStreamOne = new BinaryStreamWriter(new MemoryStream());
         this.m_ScratchStreamTwo = new BinaryStreamWriter(new MemoryStream());
-        this.m_Fat = new FileAllocationTable(this);
+        this.m_Fat = new CompoundFileHeaderWriter(this);
         this.m_Header = new EndianConverter(true);
-        this.m_MiniFat = new MiniStreamWriter(this);
+        this.m_MiniFat = new CompoundFileFatWriter(this);
         this.m_Directory = new DirectoryWriter(this);
         this.m_Root = new RootDirectoryEntry(this);
     }
 
-    internal FileAllocationTable GetFat()
+    internal CompoundFileHeaderWriter GetFat()
     {
         return m_Fat;
     }
 
-    internal MiniStreamWriter GetMiniFat()
+    internal CompoundFileFatWriter GetMiniFat()
     {
         return m_MiniFat;
     }

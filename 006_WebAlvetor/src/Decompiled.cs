@@ -406,7 +406,7 @@ internal sealed class TextBlock
         // This rotates about the coordinate origin. The second transform below translates the
         // anchor back to where it was, so the net effect is rotation about the anchor.
         Transform transform = new Transform(Math.Cos(radians), 0.0 - Math.Sin(radians), Math.Sin(radians), Math.Cos(radians), 0.0, 0.0);
-        GraphicsPath rendered = RenderingConverter.FromDrawingPathUnscaled(path);
+        GraphicsPath rendered = ColorConversion.FromGdiPathExact(path);
         rendered.Transform(transform);
         Point anchor = origin;
         Point rotatedAnchor = transform.TransformPoint(anchor);
@@ -689,7 +689,7 @@ internal sealed partial class DocumentLoader : IDisposable
     private static DocumentFormat FormatFromSignature(Stream stream)
     {
         // These four leading bytes choose the format. Any other signature throws.
-        byte[] signature = StreamHelper.PeekBytes(stream, 4);
+        byte[] signature = StreamUtil.PeekBytes(stream, 4);
         if (signature[0] == 80 && signature[1] == 75 && signature[2] == 3 && signature[3] == 4)
         {
             return DocumentFormat.OpenXml;
@@ -708,8 +708,8 @@ internal sealed partial class DocumentLoader : IDisposable
         DocumentFormat detected = ((fileName != null) ? FormatFromExtension(fileName) : FormatFromSignature(stream));
         TempFile tempFile = new TempFile();
         disposables.Add((IDisposable)tempFile);
-        StreamHelper.SaveToFile(stream, tempFile.dtw());
-        SetPath(tempFile.dtw(), detected);
+        StreamUtil.SaveToFile(stream, tempFile.Path());
+        SetPath(tempFile.Path(), detected);
     }
 
     public void SetPath(string filePath)
@@ -760,14 +760,14 @@ internal sealed partial class DocumentLoader : IDisposable
                     // loading then continues from that file.
                     TempFile tempFile = new TempFile();
                     disposables.Add((IDisposable)tempFile);
-                    DocumentConverter converter = DocumentConverter.eoa(GetTimestamp());
-                    converter.eof(filePath, tempFile.dtw());
+                    WordDocumentLoader converter = WordDocumentLoader.Create(GetTimestamp());
+                    converter.ConvertFile(filePath, tempFile.Path());
                     converted = true;
-                    if (!string.IsNullOrEmpty(converter.eod()) && Logs.Warning != null)
+                    if (!string.IsNullOrEmpty(converter.GetWarningText()) && Logs.Warning != null)
                     {
-                        Logs.Warning.hji(converter.eod().TrimEnd());
+                        Logs.Warning.hji(converter.GetWarningText().TrimEnd());
                     }
-                    filePath = tempFile.dtw();
+                    filePath = tempFile.Path();
                     break;
                 }
             default:
@@ -832,7 +832,7 @@ internal sealed partial class ReflowManager
         state.Cursor = reflowState.Cursor;
         state.Constraint = reflowState.Constraint;
         ReflowState target = state;
-        Size constraint = target.Constraint;
+        Rect constraint = target.Constraint;
         constraint.Y = reflowState.Cursor.Y;
         target.Constraint = constraint;
         container = frame;
@@ -1029,7 +1029,7 @@ internal abstract class SectorChain
         reader = sectorReader;
         // This is a quarter of the value from the document. Going by its name, it is how many
         // four-byte entries one sector holds.
-        sectorSize = document.cnm() / 4;
+        sectorSize = document.GetSectorSize() / 4;
     }
 
     internal List<uint> FollowChain(uint startSector, ulong chainlength, string chainname)
@@ -1074,12 +1074,12 @@ internal abstract class SectorChain
 
     internal int ReadBytes(byte[] buffer, int offset, int count)
     {
-        return reader.clz(buffer, offset, count);
+        return reader.ReadBytes(buffer, offset, count);
     }
 
     internal int GetStreamLength()
     {
-        return reader.cly();
+        return reader.ReadByteOrMinusOne();
     }
 
     protected abstract uint NextSector(uint sector);

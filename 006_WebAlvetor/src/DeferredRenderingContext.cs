@@ -112,6 +112,16 @@ internal sealed class DeferredRenderingContext : IRenderingContext, IDisposable
 		});
 	}
 
+	public void DrawImage(Bitmap image, Rect bounds)
+	{
+		// The bitmap is cloned at record time and the clone is disposed with this context.
+		Bitmap copy = CloneTracked(image);
+		Record(delegate(IRenderingContext target)
+		{
+			target.DrawImage(copy, bounds + offset);
+		});
+	}
+
 	public void PushClip(Rect clipRect)
 	{
 		Record(delegate(IRenderingContext target)

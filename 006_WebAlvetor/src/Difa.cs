@@ -80,7 +80,7 @@ internal sealed class SectorChainStream : SectorChain
 	/// <param name="streamOffset">Offset to map in the stream.</param>
 	/// <param name="length">Number of bytes to map.</param>
 	/// <returns>Offset to the container's byte array.</returns>
-	internal override long __n28f66b54d42f9218b4cfec50(long streamOffset, long length)
+	internal override long MapPosition(long streamOffset, long length)
 	{
 		int sectorIndex = (int)(streamOffset * document.GetMiniSectorSize() / chainReader.GetSectorShift());
 		int sectorOffset = (int)(streamOffset * document.GetMiniSectorSize() % chainReader.GetSectorShift());
@@ -592,7 +592,7 @@ internal sealed class NamedStringRecord : FieldNode
 	{
 	}
 
-	public static NamedStringRecord FromSource(TextCursor cursor)
+	public static NamedStringRecord FromSource(SourceCursor cursor)
 	{
 		string path = FieldNode.ReadNumber(cursor);
 		// Returns null when no number can be read, so callers must check the result.

@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.CompilerServices;
 
-internal sealed class DirectoryWriter : Allocator
+internal sealed class DirectoryWriter : SequentialIdAllocator
 {
     internal DirectoryWriter(CompoundFileWriter writer)
         : base(writer)
@@ -18,13 +18,13 @@ internal sealed class DirectoryWriter : Allocator
         return this.blockCount;
     }
 
-    internal override void Prepare()
+    internal override void Flush()
     {
         // Four bytes per entry, rounded up to whole sectors. For example, 300 entries with
         // 512-byte sectors is 1200 bytes, giving 3 blocks.
-        this.blockCount = (uint)Math.Ceiling((double)(this.entries.Count * 4) / (double)writer.GetFat().GetSectorSize());
-        this.mapOffset = writer.GetMiniFat().AllocateSectors(this.blockCount);
-        writer.GetScratchStreamOne().WriteChain(writer.GetHeader().Encode(this.entries).ToArray(), writer.GetFat().GetSectorSize(), uint.MaxValue);
+        this.blockCount = (uint)Math.Ceiling((double)(this.chain.Count * 4) / (double)owner.GetFat().GetSectorSize());
+        this.mapOffset = owner.GetMiniFat().AllocateRange(this.blockCount);
+        owner.GetScratchStreamOne().PadToSector(owner.GetHeader().GetBytes(this.chain).ToArray(), owner.GetFat().GetSectorSize(), uint.MaxValue);
     }
 
     private uint blockCount;

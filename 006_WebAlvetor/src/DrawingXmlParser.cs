@@ -18,15 +18,15 @@ internal static class DrawingXmlParser {
         XmlNode transform = node.SelectSingleNode(ResourceStrings.GetString(-1833374689), XmlValueParser.NamespaceManager);
         if (transform != null) {
             Nullable<double> first,second,third,fourth;
-            Nullable<double> raw = AttributeReader.dya((XmlNode)transform.Attributes[ResourceStrings.GetString(-1833396917)]);
+            Nullable<double> raw = XmlHelpers.ReadDouble((XmlNode)transform.Attributes[ResourceStrings.GetString(-1833396917)]);
             // Each raw value is scaled by 0.00001, so 50000 becomes 0.5; an absent attribute stays
             // null and is passed on as 0.
             if (raw == null) {first = null;} else {first = raw.GetValueOrDefault() * 0.00001;}
-            raw = AttributeReader.dya((XmlNode)transform.Attributes[ResourceStrings.GetString(-1833349735)]);
+            raw = XmlHelpers.ReadDouble((XmlNode)transform.Attributes[ResourceStrings.GetString(-1833349735)]);
             if (raw == null) {second = null;} else {second = raw.GetValueOrDefault() * 0.00001;}
-            raw = AttributeReader.dya((XmlNode)transform.Attributes[ResourceStrings.GetString(-1833351334)]);
+            raw = XmlHelpers.ReadDouble((XmlNode)transform.Attributes[ResourceStrings.GetString(-1833351334)]);
             if (raw == null) {third = null;} else {third = raw.GetValueOrDefault() * 0.00001;}
-            raw = AttributeReader.dya((XmlNode)transform.Attributes[ResourceStrings.GetString(-1833349326)]);
+            raw = XmlHelpers.ReadDouble((XmlNode)transform.Attributes[ResourceStrings.GetString(-1833349326)]);
             if (raw == null) {fourth = null;} else {fourth = raw.GetValueOrDefault() * 0.00001;}
             // The arguments go in the order first, third, second, fourth rather than in the order
             // they were read, so swapping the middle pair changes the result.
@@ -44,25 +44,25 @@ private static ImageSource ReadImage(ConverterBase converter, XmlNode node) {
     // different attribute name is read for its id.
     if ((blip==null)&&(node.Name.IndexOf(ResourceStrings.GetString(-1833374526))!=(-1))) {blip=node;embedAttribute=ResourceStrings.GetString(-1833400424);}
     if (blip==null) {return null;}
-    var embedId=AttributeReader.dyd(blip.Attributes[embedAttribute]);
-    var linkId=AttributeReader.dyd(blip.Attributes[ResourceStrings.GetString(-1833374480)]);
+    var embedId=XmlHelpers.ReadText(blip.Attributes[embedAttribute]);
+    var linkId=XmlHelpers.ReadText(blip.Attributes[ResourceStrings.GetString(-1833374480)]);
     ImageSource image=null;
             // The embedded id is tried first; the link id is consulted only when that produces no
             // image.
             if ((image==null)&&(!string.IsNullOrEmpty(embedId))) {
-                var embedded=converter.dzu(embedId);
+                var embedded=converter.ResolveResource(embedId);
                 if (embedded!=null) {
-                    image=ContentFactory.CreateForPart(converter.dyk.dhw.arr,embedded);
+                    image=ContentFactory.CreateForPart(converter.Context.Source.store,embedded);
                 }
             }
             if ((image==null)&&(!string.IsNullOrEmpty(linkId))) {
-                var linked=converter.dzu(linkId);
+                var linked=converter.ResolveResource(linkId);
                 if (linked!=null) {
                     // A relative link is loaded from the package like an embedded part; an
                     // absolute URI is fetched only when the converter setting dsh is true, and is
                     // otherwise skipped.
                     if (!linked.clc.IsAbsoluteUri) {
-                        image=ContentFactory.CreateForPart(converter.dyk.dhw.arr,linked);
+                        image=ContentFactory.CreateForPart(converter.Context.Source.store,linked);
                     } else if (converter.dza.dsh) {
                         image=ContentFactory.CreateFromUri(linked.clc);
                     }
@@ -84,7 +84,7 @@ private static ShapeTransformSettings ReadTransform(XmlNode node) {
     var settings=new ShapeTransformSettings();
     settings.FlipHorizontal=XmlValueParser.ParseBool((XmlNode)node.Attributes[ResourceStrings.GetString(-1833374558)],false);
     settings.FlipVertical=XmlValueParser.ParseBool((XmlNode)node.Attributes[ResourceStrings.GetString(-1833374546)],false);
-    var rotation=AttributeReader.dyb((XmlNode)node.Attributes[ResourceStrings.GetString(-1833387886)]);
+    var rotation=XmlHelpers.ReadInt((XmlNode)node.Attributes[ResourceStrings.GetString(-1833387886)]);
             // A rotation of zero or an absent one leaves the default in place, and so does any
             // zero bound below.
             if (rotation!=null && rotation.Value!=0) {
@@ -92,16 +92,16 @@ private static ShapeTransformSettings ReadTransform(XmlNode node) {
     }
             double? value;XmlNode child=node.SelectSingleNode(ResourceStrings.GetString(-1833374374),XmlValueParser.NamespaceManager);
             if (child!=null) {
-                value=AttributeReader.dya((XmlNode)child.Attributes[ResourceStrings.GetString(-1833341650)]);if (value!=null && value.Value!=0) {
+                value=XmlHelpers.ReadDouble((XmlNode)child.Attributes[ResourceStrings.GetString(-1833341650)]);if (value!=null && value.Value!=0) {
     settings.Bounds.X=value.Value*(1.00/12700.00);
-}value=AttributeReader.dya((XmlNode)child.Attributes[ResourceStrings.GetString(-1833341482)]);if (value!=null && value.Value!=0) {
+}value=XmlHelpers.ReadDouble((XmlNode)child.Attributes[ResourceStrings.GetString(-1833341482)]);if (value!=null && value.Value!=0) {
     settings.Bounds.Y=value.Value*(1.00/12700.00);
 }
 }child=node.SelectSingleNode(ResourceStrings.GetString(-1833374394),XmlValueParser.NamespaceManager);
             if (child!=null) {
-                value=AttributeReader.dya((XmlNode)child.Attributes[ResourceStrings.GetString(-1833400395)]);if (value!=null && value.Value!=0) {
+                value=XmlHelpers.ReadDouble((XmlNode)child.Attributes[ResourceStrings.GetString(-1833400395)]);if (value!=null && value.Value!=0) {
     settings.Bounds.Width=value.Value*(1.00/12700.00);
-}value=AttributeReader.dya((XmlNode)child.Attributes[ResourceStrings.GetString(-1833400388)]);if (value!=null && value.Value!=0) {
+}value=XmlHelpers.ReadDouble((XmlNode)child.Attributes[ResourceStrings.GetString(-1833400388)]);if (value!=null && value.Value!=0) {
     settings.Bounds.Height=value.Value*(1.00/12700.00);
 }
 }return settings;
@@ -110,9 +110,9 @@ private static ShapeTransformSettings ReadTransform(XmlNode node) {
 /// Child names are compared in lower case; unknown children are ignored, and when a name repeats,
 /// the last one wins.
 /// </summary>
-private static PartAssembler ReadParts(XmlNode node) {
+private static SectionLayoutBuilder ReadParts(XmlNode node) {
     if (node==null) {return null;}
-    var parts=new PartAssembler();
+    var parts=new SectionLayoutBuilder();
     foreach (XmlNode child in node.ChildNodes) {
         string name=child.Name.ToLowerInvariant();
         if (name==ResourceStrings.GetString(-1833374350)) {
@@ -138,7 +138,7 @@ private static PartAssembler ReadParts(XmlNode node) {
 private static BorderInfo ReadBorder(XmlNode node) {
     if (node==null) {return null;}
     // A negative width is clamped to 0 before dividing by 12700.
-    return new BorderInfo() {bxp=XmlValueParser.ParseFlag(AttributeReader.dyd(node.Attributes[ResourceStrings.GetString(-1833374213)]),default(FlagState)),bxq=XmlValueParser.ClampMinZero(AttributeReader.dya((XmlNode)node.Attributes[ResourceStrings.GetString(-1833349630)]).GetValueOrDefault(0))*(1.00/12700.00),bxr=ReadFill(node)};
+    return new BorderInfo() {bxp=XmlValueParser.ParseFlag(XmlHelpers.ReadText(node.Attributes[ResourceStrings.GetString(-1833374213)]),default(FlagState)),bxq=XmlValueParser.ClampMinZero(XmlHelpers.ReadDouble((XmlNode)node.Attributes[ResourceStrings.GetString(-1833349630)]).GetValueOrDefault(0))*(1.00/12700.00),bxr=ReadFill(node)};
 }
 /// <summary>
 /// Returns null unless at least one matching child exists; when several match, only the last one is
@@ -160,7 +160,7 @@ private static LayerInfo ReadLayer(XmlNode node) {
 /// Checks are made in a fixed order and the first child found decides the fill; with none of them
 /// present the result is null.
 /// </summary>
-private static FillStyle ReadFill(XmlNode node) {
+private static OptionsBase ReadFill(XmlNode node) {
     XmlNode child=null;
     child=node.SelectSingleNode(ResourceStrings.GetString(-1833374320),XmlValueParser.NamespaceManager);
             if (child!=null) {return new EmptyFillStyle();}
@@ -174,68 +174,68 @@ private static FillStyle ReadFill(XmlNode node) {
 }
 private static LayoutHints ReadLayoutHints(XmlNode node) {
     LayoutHints hints=new LayoutHints();
-    hints.weight=XmlValueParser.ClampMinZero(AttributeReader.dya((XmlNode)node.Attributes[ResourceStrings.GetString(-1833375147)]).GetValueOrDefault(0))*(1.00/12700.00);
+    hints.weight=XmlValueParser.ClampMinZero(XmlHelpers.ReadDouble((XmlNode)node.Attributes[ResourceStrings.GetString(-1833375147)]).GetValueOrDefault(0))*(1.00/12700.00);
                 hints.enabled=XmlValueParser.ParseBool((XmlNode)node.Attributes[ResourceStrings.GetString(-1833375137)],true);
     return hints;
 }
 private static HeaderSet ReadHeaderSet(XmlNode node) {
-    return new HeaderSet() {fjd=XmlValueParser.ParseDirection(AttributeReader.dyd(node.Attributes[ResourceStrings.GetString(-1833375160)]),default(AlignmentKind))};
+    return new HeaderSet() {fjd=XmlValueParser.ParseDirection(XmlHelpers.ReadText(node.Attributes[ResourceStrings.GetString(-1833375160)]),default(AlignmentKind))};
 }
 private static EndnoteSet ReadEndnoteSet(XmlNode node) {
     EndnoteSet endnotes=new EndnoteSet();
-    endnotes.din=XmlValueParser.ClampMinZero(AttributeReader.dya((XmlNode)node.Attributes[ResourceStrings.GetString(-1833375147)]).GetValueOrDefault(0))*(1.00/12700.00);
+    endnotes.din=XmlValueParser.ClampMinZero(XmlHelpers.ReadDouble((XmlNode)node.Attributes[ResourceStrings.GetString(-1833375147)]).GetValueOrDefault(0))*(1.00/12700.00);
     return endnotes;
 }
 private static LineMetrics ReadLineMetrics(XmlNode node) {
     // Distances use 12700 per point; angle-like values are clamped by ClampMax and then divided by
     // 60000 to give degrees.
-    return new LineMetrics() {ascent=XmlValueParser.ClampMinZero(AttributeReader.dya((XmlNode)node.Attributes[ResourceStrings.GetString(-1833375116)]).GetValueOrDefault(0))*(1.00/12700.00),descent=XmlValueParser.ClampMax(AttributeReader.dya((XmlNode)node.Attributes[ResourceStrings.GetString(-1833400161)]).GetValueOrDefault(0))*(1.00/60000.00),leading=XmlValueParser.ClampMinZero(AttributeReader.dya((XmlNode)node.Attributes[ResourceStrings.GetString(-1833375134)]).GetValueOrDefault(0))*(1.00/12700.00)};
+    return new LineMetrics() {ascent=XmlValueParser.ClampMinZero(XmlHelpers.ReadDouble((XmlNode)node.Attributes[ResourceStrings.GetString(-1833375116)]).GetValueOrDefault(0))*(1.00/12700.00),descent=XmlValueParser.ClampMax(XmlHelpers.ReadDouble((XmlNode)node.Attributes[ResourceStrings.GetString(-1833400161)]).GetValueOrDefault(0))*(1.00/60000.00),leading=XmlValueParser.ClampMinZero(XmlHelpers.ReadDouble((XmlNode)node.Attributes[ResourceStrings.GetString(-1833375134)]).GetValueOrDefault(0))*(1.00/12700.00)};
 }
 private static GradientFillStyle ReadGradientFill(XmlNode node) {
     GradientFillStyle fill=new GradientFillStyle();
-    fill.bti=XmlValueParser.ParseAlignment(AttributeReader.dyd(node.Attributes[ResourceStrings.GetString(-1833374213)]),AnchorPosition.BottomRight);
-    fill.btj=XmlValueParser.ClampMinZero(AttributeReader.dya((XmlNode)node.Attributes[ResourceStrings.GetString(-1833375116)]).GetValueOrDefault(0))*(1.00/12700.00);
-    fill.btk=XmlValueParser.ClampMax(AttributeReader.dya((XmlNode)node.Attributes[ResourceStrings.GetString(-1833400161)]).GetValueOrDefault(0))*(1.00/60000.00);
-    fill.btl=XmlValueParser.ClampMinZero(AttributeReader.dya((XmlNode)node.Attributes[ResourceStrings.GetString(-1833375134)]).GetValueOrDefault(0))*(1.00/12700.00);
-    fill.btm=XmlValueParser.ClampMax(AttributeReader.dya((XmlNode)node.Attributes[ResourceStrings.GetString(-1833375121)]).GetValueOrDefault(0))*(1.00/60000.00);
-    fill.btn=XmlValueParser.ClampMax(AttributeReader.dya((XmlNode)node.Attributes[ResourceStrings.GetString(-1833375210)]).GetValueOrDefault(0))*(1.00/60000.00);
+    fill.bti=XmlValueParser.ParseAlignment(XmlHelpers.ReadText(node.Attributes[ResourceStrings.GetString(-1833374213)]),AnchorPosition.BottomRight);
+    fill.btj=XmlValueParser.ClampMinZero(XmlHelpers.ReadDouble((XmlNode)node.Attributes[ResourceStrings.GetString(-1833375116)]).GetValueOrDefault(0))*(1.00/12700.00);
+    fill.btk=XmlValueParser.ClampMax(XmlHelpers.ReadDouble((XmlNode)node.Attributes[ResourceStrings.GetString(-1833400161)]).GetValueOrDefault(0))*(1.00/60000.00);
+    fill.btl=XmlValueParser.ClampMinZero(XmlHelpers.ReadDouble((XmlNode)node.Attributes[ResourceStrings.GetString(-1833375134)]).GetValueOrDefault(0))*(1.00/12700.00);
+    fill.btm=XmlValueParser.ClampMax(XmlHelpers.ReadDouble((XmlNode)node.Attributes[ResourceStrings.GetString(-1833375121)]).GetValueOrDefault(0))*(1.00/60000.00);
+    fill.btn=XmlValueParser.ClampMax(XmlHelpers.ReadDouble((XmlNode)node.Attributes[ResourceStrings.GetString(-1833375210)]).GetValueOrDefault(0))*(1.00/60000.00);
     fill.bto=XmlValueParser.ParseBool((XmlNode)node.Attributes[ResourceStrings.GetString(-1833375231)],true);
     // When the attribute is absent these default to 100000, which scales to 1.0.
-    fill.btp=AttributeReader.dya((XmlNode)node.Attributes[ResourceStrings.GetString(-1833375182)]).GetValueOrDefault(100000)*0.00001;
-    fill.btq=AttributeReader.dya((XmlNode)node.Attributes[ResourceStrings.GetString(-1833375171)]).GetValueOrDefault(100000)*0.00001;
+    fill.btp=XmlHelpers.ReadDouble((XmlNode)node.Attributes[ResourceStrings.GetString(-1833375182)]).GetValueOrDefault(100000)*0.00001;
+    fill.btq=XmlHelpers.ReadDouble((XmlNode)node.Attributes[ResourceStrings.GetString(-1833375171)]).GetValueOrDefault(100000)*0.00001;
                 fill.btr=XmlValueParser.ParseColor(node.SelectSingleNode(ResourceStrings.GetString(-1833388856),XmlValueParser.NamespaceManager),Color.Black);
     return fill;
 }
 private static BlurEffect ReadBlurEffect(XmlNode node) {
     BlurEffect blur=new BlurEffect();
-    blur.fip=XmlValueParser.ClampMax(AttributeReader.dya((XmlNode)node.Attributes[ResourceStrings.GetString(-1833400161)]).GetValueOrDefault(0))*(1.00/60000.00);
-                blur.fiq=XmlValueParser.ClampMinZero(AttributeReader.dya((XmlNode)node.Attributes[ResourceStrings.GetString(-1833375134)]).GetValueOrDefault(0))*(1.00/12700.00);
-                blur.fir=AttributeReader.dyd(node.Attributes[ResourceStrings.GetString(-1833375196)]);
+    blur.fip=XmlValueParser.ClampMax(XmlHelpers.ReadDouble((XmlNode)node.Attributes[ResourceStrings.GetString(-1833400161)]).GetValueOrDefault(0))*(1.00/60000.00);
+                blur.fiq=XmlValueParser.ClampMinZero(XmlHelpers.ReadDouble((XmlNode)node.Attributes[ResourceStrings.GetString(-1833375134)]).GetValueOrDefault(0))*(1.00/12700.00);
+                blur.fir=XmlHelpers.ReadText(node.Attributes[ResourceStrings.GetString(-1833375196)]);
     return blur;
 }
 private static ShapeRenderState ReadShapeRenderState(XmlNode node) {
-    return new ShapeRenderState() {geometry=XmlValueParser.ParseAlignment(AttributeReader.dyd(node.Attributes[ResourceStrings.GetString(-1833374213)]),AnchorPosition.BottomRight),offsetX=XmlValueParser.ClampMinZero(AttributeReader.dya((XmlNode)node.Attributes[ResourceStrings.GetString(-1833375116)]).GetValueOrDefault(0))*(1.00/12700.00),offsetY=XmlValueParser.ClampMax(AttributeReader.dya((XmlNode)node.Attributes[ResourceStrings.GetString(-1833400161)]).GetValueOrDefault(0))*(1.00/60000.00),extentX=XmlValueParser.ClampMinZero(AttributeReader.dya((XmlNode)node.Attributes[ResourceStrings.GetString(-1833375134)]).GetValueOrDefault(0))*(1.00/12700.00),
-                extentY=AttributeReader.dya((XmlNode)node.Attributes[ResourceStrings.GetString(-1833375023)]).GetValueOrDefault(0)*0.00001,
-                insetLeft=XmlValueParser.ClampPercent(AttributeReader.dya((XmlNode)node.Attributes[ResourceStrings.GetString(-1833375014)]).GetValueOrDefault(100000))*0.00001,
-                insetTop=XmlValueParser.ClampMax(AttributeReader.dya((XmlNode)node.Attributes[ResourceStrings.GetString(-1833375031)]).GetValueOrDefault(5400000))*(1.00/60000.00),
-                insetRight=XmlValueParser.ClampMax(AttributeReader.dya((XmlNode)node.Attributes[ResourceStrings.GetString(-1833375121)]).GetValueOrDefault(0))*(1.00/60000.00),
-                insetBottom=XmlValueParser.ClampMax(AttributeReader.dya((XmlNode)node.Attributes[ResourceStrings.GetString(-1833375210)]).GetValueOrDefault(0))*(1.00/60000.00),
+    return new ShapeRenderState() {geometry=XmlValueParser.ParseAlignment(XmlHelpers.ReadText(node.Attributes[ResourceStrings.GetString(-1833374213)]),AnchorPosition.BottomRight),offsetX=XmlValueParser.ClampMinZero(XmlHelpers.ReadDouble((XmlNode)node.Attributes[ResourceStrings.GetString(-1833375116)]).GetValueOrDefault(0))*(1.00/12700.00),offsetY=XmlValueParser.ClampMax(XmlHelpers.ReadDouble((XmlNode)node.Attributes[ResourceStrings.GetString(-1833400161)]).GetValueOrDefault(0))*(1.00/60000.00),extentX=XmlValueParser.ClampMinZero(XmlHelpers.ReadDouble((XmlNode)node.Attributes[ResourceStrings.GetString(-1833375134)]).GetValueOrDefault(0))*(1.00/12700.00),
+                extentY=XmlHelpers.ReadDouble((XmlNode)node.Attributes[ResourceStrings.GetString(-1833375023)]).GetValueOrDefault(0)*0.00001,
+                insetLeft=XmlValueParser.ClampPercent(XmlHelpers.ReadDouble((XmlNode)node.Attributes[ResourceStrings.GetString(-1833375014)]).GetValueOrDefault(100000))*0.00001,
+                insetTop=XmlValueParser.ClampMax(XmlHelpers.ReadDouble((XmlNode)node.Attributes[ResourceStrings.GetString(-1833375031)]).GetValueOrDefault(5400000))*(1.00/60000.00),
+                insetRight=XmlValueParser.ClampMax(XmlHelpers.ReadDouble((XmlNode)node.Attributes[ResourceStrings.GetString(-1833375121)]).GetValueOrDefault(0))*(1.00/60000.00),
+                insetBottom=XmlValueParser.ClampMax(XmlHelpers.ReadDouble((XmlNode)node.Attributes[ResourceStrings.GetString(-1833375210)]).GetValueOrDefault(0))*(1.00/60000.00),
                 isFlipped=XmlValueParser.ParseBool((XmlNode)node.Attributes[ResourceStrings.GetString(-1833375231)],true),
-                shadowOffsetX=AttributeReader.dya((XmlNode)node.Attributes[ResourceStrings.GetString(-1833374985)]).GetValueOrDefault(100000)*0.00001,
-                shadowOffsetY=XmlValueParser.ClampPercent(AttributeReader.dya((XmlNode)node.Attributes[ResourceStrings.GetString(-1833375007)]).GetValueOrDefault(0))*0.00001,
-                shadowBlur=AttributeReader.dya((XmlNode)node.Attributes[ResourceStrings.GetString(-1833375182)]).GetValueOrDefault(100000)*0.00001,
-                opacity=AttributeReader.dya((XmlNode)node.Attributes[ResourceStrings.GetString(-1833375171)]).GetValueOrDefault(100000)*0.00001,
+                shadowOffsetX=XmlHelpers.ReadDouble((XmlNode)node.Attributes[ResourceStrings.GetString(-1833374985)]).GetValueOrDefault(100000)*0.00001,
+                shadowOffsetY=XmlValueParser.ClampPercent(XmlHelpers.ReadDouble((XmlNode)node.Attributes[ResourceStrings.GetString(-1833375007)]).GetValueOrDefault(0))*0.00001,
+                shadowBlur=XmlHelpers.ReadDouble((XmlNode)node.Attributes[ResourceStrings.GetString(-1833375182)]).GetValueOrDefault(100000)*0.00001,
+                opacity=XmlHelpers.ReadDouble((XmlNode)node.Attributes[ResourceStrings.GetString(-1833375171)]).GetValueOrDefault(100000)*0.00001,
                 tint=XmlValueParser.ParseColor(node.SelectSingleNode(ResourceStrings.GetString(-1833388856),XmlValueParser.NamespaceManager),Color.Black)};
 }
 private static InnerShadowEffect ReadInnerShadow(XmlNode node) {
     var shadow=new InnerShadowEffect();
-    shadow.eiq=XmlValueParser.ClampMinZero(AttributeReader.dya((XmlNode)node.Attributes[ResourceStrings.GetString(-1833375147)]).GetValueOrDefault(0))*(1.00/12700.00);
+    shadow.eiq=XmlValueParser.ClampMinZero(XmlHelpers.ReadDouble((XmlNode)node.Attributes[ResourceStrings.GetString(-1833375147)]).GetValueOrDefault(0))*(1.00/12700.00);
     return shadow;
 }
 private static OffsetBase ReadOffset(XmlNode node) {
     var offset=new OffsetBase();
-    offset.OffsetX=AttributeReader.dya((XmlNode)node.Attributes[ResourceStrings.GetString(-1833374995)]).GetValueOrDefault(100000)*0.00001;
-                offset.OffsetY=AttributeReader.dya((XmlNode)node.Attributes[ResourceStrings.GetString(-1833375080)]).GetValueOrDefault(100000)*0.00001;
+    offset.OffsetX=XmlHelpers.ReadDouble((XmlNode)node.Attributes[ResourceStrings.GetString(-1833374995)]).GetValueOrDefault(100000)*0.00001;
+                offset.OffsetY=XmlHelpers.ReadDouble((XmlNode)node.Attributes[ResourceStrings.GetString(-1833375080)]).GetValueOrDefault(100000)*0.00001;
     // A negative OffsetY is replaced by 1.
     if (offset.OffsetY<0) {offset.OffsetY=1;}
     return offset;

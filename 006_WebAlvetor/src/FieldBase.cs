@@ -13,13 +13,13 @@ internal class FieldBase : FieldNode
     }
 
     // Factory method that returns an object of this type if a markup entity can be parsed on the stream.
-    public static FieldBase Create(TextCursor cursor)
+    public static FieldBase Create(SourceCursor cursor)
     {
-        int num = cursor.GetPosition();
+        int num = cursor.Position();
         FieldNode node;
         // Parsers are tried in this order and the first that succeeds wins, so input several could
         // read goes to the earliest one.
-        if ((node = SimpleRecord.TryRead(cursor)) == null && (node = FieldCode2.TryParse(cursor)) == null && (node = TypedRecord.TryRead(cursor)) == null && (node = ClauseParser.TryParseClause(cursor)) == null && (node = NoteParser.TryParse(cursor)) == null && (node = ReferenceNode.Parse(cursor)) == null && (node = TagCommand.Parse(cursor)) == null && (node = FormulaField.Parse(cursor)) == null && (node = StyleParser.TryParse(cursor)) == null && (node = BookmarkParser.TryParse(cursor)) == null && (node = ChoiceSelector.TryReadSelector(cursor)) == null && (node = FunctionReference.Create(cursor)) == null)
+        if ((node = SimpleRecord.TryRead(cursor)) == null && (node = FieldCode2.TryParse(cursor)) == null && (node = TypedRecord.TryRead(cursor)) == null && (node = ClauseParser.TryParseClause(cursor)) == null && (node = NoteParser.TryParse(cursor)) == null && (node = ReferenceNode.Parse(cursor)) == null && (node = PathCommand.Parse(cursor)) == null && (node = PathOperation.Parse(cursor)) == null && (node = StyleParser.TryParse(cursor)) == null && (node = BookmarkParser.TryParse(cursor)) == null && (node = ChoiceSelector.TryReadSelector(cursor)) == null && (node = FunctionReference.Create(cursor)) == null)
         {
             // Rewinds only when every parser has failed.
             cursor.SetPosition(num);

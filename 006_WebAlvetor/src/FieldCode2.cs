@@ -4,9 +4,9 @@ internal sealed class FieldCode2 : FieldBase
     {
     }
 
-    public static FieldCode2 TryParse(TextCursor cursor)
+    public static FieldCode2 TryParse(SourceCursor cursor)
     {
-        int start = cursor.GetPosition();
+        int start = cursor.Position();
         string name = FieldNode.MatchKeyword(cursor, new string[]
         {
             ResourceStrings.GetString(-1833392245), ResourceStrings.GetString(-1833392199), ResourceStrings.GetString(-1833392213),
@@ -51,7 +51,7 @@ internal sealed class FieldCode2 : FieldBase
         {
             return field;
         }
-        cursor.PushCheckpoint(ResourceStrings.GetString(-1833392899) + field.GetValue().ToUpperInvariant() + ResourceStrings.GetString(-1833393002) + detail);
+        cursor.PushContext(ResourceStrings.GetString(-1833392899) + field.GetValue().ToUpperInvariant() + ResourceStrings.GetString(-1833393002) + detail);
         cursor.SetPosition(start);
         return null;
     }
@@ -61,12 +61,12 @@ internal sealed class FieldCode2 : FieldBase
         string name = GetValue().ToUpperInvariant();
         if (name == ResourceStrings.GetString(-1833392199))
         {
-            return context.Evaluator.EvaluateSimple(context);
+            return context.styleSheet.EvaluateSimple(context);
         }
         if (name == ResourceStrings.GetString(-1833393062))
         {
-            return context.Evaluator.EvaluateWithArguments(context, GetChildren());
+            return context.styleSheet.EvaluateWithArguments(context, GetChildren());
         }
-        return context.Evaluator.EvaluateDefault(context);
+        return context.styleSheet.EvaluateDefault(context);
     }
 }

@@ -134,7 +134,7 @@ internal sealed class FieldResolver
 		// Each formula gets a fresh FieldState. A formula that does not parse gives an automatic
 		// value.
 		var context = new EvalContext(this, state, frame, new FieldState());
-		var cursor = new TextCursor(code);
+		var cursor = new SourceCursor(code);
 		var formula = Formula.dui(cursor);
 		if (formula == null) {
 			return StyleValue.CreateAuto();
@@ -253,7 +253,7 @@ internal sealed class FieldResolver
 		context.reflowState.sectionState.cqt = true;
 		// Each frame gets at most one callback. A second call only logs a warning.
 		if (context.reflowState.sectionState.cqx.ContainsKey(context.frame)) {
-			Assertions.LogWarning(ResourceStrings.GetString(-1833393669));
+			Assert.LogOnce(ResourceStrings.GetString(-1833393669));
 			return StyleValue.CreateAuto();
 		}
 		context.reflowState.sectionState.cqx.Add(context.frame, delegate(ReflowState state) {
@@ -471,7 +471,7 @@ internal sealed class FieldResolver
 			// or comment alone attaches nothing.
 			if (flag)
 			{
-				result.StyleStore.SetTypedValue<ElementStyle>(StyleProperty.Hyperlink, style);
+				result.StyleStore.SetTypedValue<ElementStyle>(PropertyKey.Hyperlink, style);
 			}
 		}
 		return result;
@@ -767,12 +767,12 @@ internal sealed class FieldResolver
 	public StyleValue EvaluateShading(EvalContext context)
 	{
 		// A missing setting counts as false, so form data is shaded by default.
-		var noShading = context.frame.StyleStore.GetNullableBoolean(StyleProperty.DoNotShadeFormData).GetValueOrDefault();
+		var noShading = context.frame.StyleStore.GetNullableBoolean(PropertyKey.DoNotShadeFormData).GetValueOrDefault();
 		var result = StyleValue.CreateAuto();
 		if (!noShading)
 		{
 			result.StyleStore = new CascadingStyleStore();
-			result.StyleStore.SetTypedValue<System.Drawing.Color>(StyleProperty.HighlightColor, System.Drawing.Color.Silver);
+			result.StyleStore.SetTypedValue<System.Drawing.Color>(PropertyKey.HighlightColor, System.Drawing.Color.Silver);
 		}
 		return result;
 	}

@@ -7,20 +7,20 @@ using WebAlvetor.WordGlue4.Rendering;
 /// </summary>
 internal sealed class FontCache {
 public FontCache() {}
-private static Dictionary<string,CachedFont> fonts=new Dictionary<string,CachedFont>();
+private static Dictionary<string,GlyphMetrics> fonts=new Dictionary<string,GlyphMetrics>();
 private static DateTime nextPurge=DateTime.Now;
-public static CachedFont GetFont(Font font) {
+public static GlyphMetrics GetFont(Font font) {
     var drawingFont=font.hfh();
     return FontCache.GetFont(drawingFont.Name,drawingFont.Italic,drawingFont.Bold,font.hfn());
 }
 /// <summary>
 /// When fontKey is non-null the lookup uses only that key and ignores the styled name.
 /// </summary>
-public static CachedFont GetFont(string name,bool italic,bool bold,string fontKey) {
+public static GlyphMetrics GetFont(string name,bool italic,bool bold,string fontKey) {
     FontCache.PurgeExpired();
     var styledName=name+(bold?ResourceStrings.GetString(-1833372061):string.Empty)+(italic?ResourceStrings.GetString(-1833372050):string.Empty);
     var actualName=string.Empty;
-    var font=default(CachedFont);
+    var font=default(GlyphMetrics);
     lock (fonts) {
         if (fontKey!=null) {
             fonts.TryGetValue(fontKey,out font);
@@ -31,7 +31,7 @@ public static CachedFont GetFont(string name,bool italic,bool bold,string fontKe
     if (font==null) {
         // Font creation runs outside the lock, so two threads can each create the same font; the
         // one stored last takes the slot.
-        font=CachedFont.dxb(name,italic,bold,fontKey);
+        font=GlyphMetrics.dxb(name,italic,bold,fontKey);
     }
     if (font!=null) {
         lock (fonts) {

@@ -8,7 +8,7 @@ using WebAlvetor.WordGlue4.Rendering;
 /// four families.
 /// </summary>
 internal sealed class FontCache2 : IDisposable {
-    public FallbackFontSource FallbackFonts;
+    public PrivateFontManager FallbackFonts;
 
     private Dictionary<FontKey, CacheEntry> m_fonts = new Dictionary<FontKey, CacheEntry>(new KeyComparer());
 
@@ -92,7 +92,7 @@ internal sealed class FontCache2 : IDisposable {
         }
         try {
             Font type;
-            type = FallbackFonts != null ? FallbackFonts.SubstituteFont(name, size, style) : null;
+            type = FallbackFonts != null ? FallbackFonts.CreateFont(name, size, style) : null;
 
             if (type != null) {
                 retVal = type;

@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
 using WebAlvetor.WordGlue4.Layout;
-using AttributeAction = Delegates.AttributeAction<ConverterBase, ParseState, System.Collections.Generic.Dictionary<string, string>>;
+using AttributeAction = SeqHelpers.Callback3<ConverterBase, ParseState, System.Collections.Generic.Dictionary<string, string>>;
 using CacheEntry = Cache<ConverterBase>.CacheEntry;
-using NodeAction = Delegates.NodeAction<ConverterBase, ParseState>;
+using NodeAction = SeqHelpers.Callback2<ConverterBase, ParseState>;
 using RuleOutcome = Cache<ConverterBase>.RuleOutcome;
 using RuleResult = Cache<ConverterBase>.RuleResult;
 
@@ -84,7 +84,7 @@ internal static partial class FrameDirectives
     /// Creates and pushes a frame on entry. On exit the frame is popped, and if the predicate is
     /// false it is also detached from its parent, so the node leaves no frame behind.
     /// </summary>
-    public static CacheEntry AddFrameWith<T>(Delegates.NodeFactory<T, ConverterBase, ParseState> create, Delegates.NodeFactory<bool, ConverterBase, ParseState> predicate) where T : Frame
+    public static CacheEntry AddFrameWith<T>(SeqHelpers.PairFunc<T, ConverterBase, ParseState> create, SeqHelpers.PairFunc<bool, ConverterBase, ParseState> predicate) where T : Frame
     {
         FrameFactory<T> factory = new FrameFactory<T>();
         factory.Create = create;
@@ -96,7 +96,7 @@ internal static partial class FrameDirectives
     /// Pushes the created frame on entry. On exit the action runs while that frame is still
     /// current, and only then is the frame popped.
     /// </summary>
-    public static CacheEntry AddFrameWithAttributes<T>(Delegates.AttributeFactory<T, ConverterBase, ParseState, Dictionary<string, string>> create, AttributeAction action) where T : Frame
+    public static CacheEntry AddFrameWithAttributes<T>(SeqHelpers.Combiner3<T, ConverterBase, ParseState, Dictionary<string, string>> create, AttributeAction action) where T : Frame
     {
         FrameWithAttributesFactory<T> factory = new FrameWithAttributesFactory<T>();
         factory.Create = create;
@@ -111,8 +111,8 @@ internal static partial class FrameDirectives
     public static CacheEntry AddNewFrame<T>() where T : Frame, new()
     {
         return AddFrameWith<T>(
-            FrameFactoryCache<T>.CachedCreator ??= new Delegates.NodeFactory<T, ConverterBase, ParseState>(FrameFactoryCache<T>.Instance.Create),
-            FrameFactoryCache<T>.CachedPredicate ??= new Delegates.NodeFactory<bool, ConverterBase, ParseState>(FrameFactoryCache<T>.Instance.AlwaysTrue));
+            FrameFactoryCache<T>.CachedCreator ??= new SeqHelpers.PairFunc<T, ConverterBase, ParseState>(FrameFactoryCache<T>.Instance.Create),
+            FrameFactoryCache<T>.CachedPredicate ??= new SeqHelpers.PairFunc<bool, ConverterBase, ParseState>(FrameFactoryCache<T>.Instance.AlwaysTrue));
     }
 
     public static CacheEntry CreateBlock()
@@ -141,7 +141,7 @@ internal static partial class FrameDirectives
         return new CacheEntry(deferred.Defer);
     }
 
-    public static CacheEntry ApplyRule(StyleProperty property)
+    public static CacheEntry ApplyRule(PropertyKey property)
     {
         KeyHolder holder = new KeyHolder();
         holder.Key = property;
@@ -153,26 +153,26 @@ internal static partial class FrameDirectives
     /// reaches only children added inside this node. The push and pop must stay paired for nested
     /// nodes.
     /// </summary>
-    public static CacheEntry ApplyToNewChildren(StyleProperty property)
+    public static CacheEntry ApplyToNewChildren(PropertyKey property)
     {
         ChildStyleApplier applier = new ChildStyleApplier();
         applier.Style = property;
         return HandleWithFallback(
-            new AttributeAction((converter, state, attributes) => converter.dyw.Push(converter.dzv().Children.Count)),
+            new AttributeAction((converter, state, attributes) => converter.IndexStack.Push(converter.CurrentFrame().Children.Count)),
             new AttributeAction(applier.ApplyToChildren));
     }
 
-    public static CacheEntry ApplyLengthStyle(StyleProperty property)
+    public static CacheEntry ApplyLengthStyle(PropertyKey property)
     {
         return ApplyLengthFull(property, null, true);
     }
 
-    public static CacheEntry ApplyLengthRangeStyle(StyleProperty property, StyleProperty secondProperty)
+    public static CacheEntry ApplyLengthRangeStyle(PropertyKey property, PropertyKey secondProperty)
     {
         return ApplyLengthFull(property, secondProperty, true);
     }
 
-    public static CacheEntry ApplyLengthFlagged(StyleProperty property, bool relative)
+    public static CacheEntry ApplyLengthFlagged(PropertyKey property, bool relative)
     {
         return ApplyLengthFull(property, null, relative);
     }
@@ -181,7 +181,7 @@ internal static partial class FrameDirectives
     /// SecondKey may be null, in which case the absolute branch of the setter writes nothing.
     /// Relative controls whether the second percentage unit and the absolute unit are accepted.
     /// </summary>
-    public static CacheEntry ApplyLengthFull(StyleProperty property, StyleProperty? secondProperty, bool relative)
+    public static CacheEntry ApplyLengthFull(PropertyKey property, PropertyKey? secondProperty, bool relative)
     {
         LengthStyleSetter setter = new LengthStyleSetter();
         setter.Key = property;
@@ -201,17 +201,17 @@ internal static partial class FrameDirectives
         return new CacheEntry(rule.Evaluate);
     }
 
-    public static CacheEntry ApplyColorStyle(StyleProperty property)
+    public static CacheEntry ApplyColorStyle(PropertyKey property)
     {
         return new CacheEntry(new StyleBuilder().AddColor(ResourceStrings.GetString(-1833375516), property).ApplyAndHalt);
     }
 
-    public static CacheEntry ApplyIntStyle(StyleProperty property)
+    public static CacheEntry ApplyIntStyle(PropertyKey property)
     {
-        return new CacheEntry(new StyleBuilder().AddIntWith(ResourceStrings.GetString(-1833375516), property, ActionCache.IntParser ??= new Delegates.Projection<int?, string>(ActionCache.Instance.ParseInt)).ApplyAndHalt);
+        return new CacheEntry(new StyleBuilder().AddIntWith(ResourceStrings.GetString(-1833375516), property, ActionCache.IntParser ??= new SeqHelpers.Projection<int?, string>(ActionCache.Instance.ParseInt)).ApplyAndHalt);
     }
 
-    public static CacheEntry ApplyDoubleStyle(StyleProperty property, double factor)
+    public static CacheEntry ApplyDoubleStyle(PropertyKey property, double factor)
     {
         return new CacheEntry(new StyleBuilder().AddScaled(ResourceStrings.GetString(-1833375516), property, factor).ApplyAndHalt);
     }
@@ -219,17 +219,17 @@ internal static partial class FrameDirectives
     /// <summary>
     /// Fixed factor of 0.05, so an attribute value of 240 is stored as 12.
     /// </summary>
-    public static CacheEntry ApplyDefaultDoubleStyle(StyleProperty property)
+    public static CacheEntry ApplyDefaultDoubleStyle(PropertyKey property)
     {
         return ApplyDoubleStyle(property, 0.05);
     }
 
-    public static CacheEntry ApplyBoolStyle(StyleProperty property)
+    public static CacheEntry ApplyBoolStyle(PropertyKey property)
     {
         return new CacheEntry(new StyleBuilder().eti(ResourceStrings.GetString(-1833375516), property).ApplyAndHalt);
     }
 
-    public static CacheEntry ApplyEnumStyle<T>(StyleProperty property, T value) where T : Enum
+    public static CacheEntry ApplyEnumStyle<T>(PropertyKey property, T value) where T : Enum
     {
         EnumFlagSetter<T> setter = new EnumFlagSetter<T>();
         setter.Key = property;
@@ -261,7 +261,7 @@ internal static partial class FrameDirectives
         {
             // Read now, while the reader is still on the element. The lambda captures this
             // dictionary because the reader will have moved on by the time the action runs.
-            Dictionary<string, string> attributes = AttributeReader.dxz(state.Reader);
+            Dictionary<string, string> attributes = XmlHelpers.ReadAttributes(state.Reader);
             return new RuleResult(RuleOutcome.Terminate, new NodeAction((innerConverter, innerState) => Action(innerConverter, innerState, attributes)));
         }
     }
@@ -275,7 +275,7 @@ internal static partial class FrameDirectives
         {
             AttributeClosure closure = new AttributeClosure();
             closure.Parent = this;
-            closure.Attributes = AttributeReader.dxz(state.Reader);
+            closure.Attributes = XmlHelpers.ReadAttributes(state.Reader);
             PreAction(converter, state, closure.Attributes);
             return new RuleResult(RuleOutcome.Continue, new NodeAction(closure.Invoke));
         }
@@ -283,13 +283,13 @@ internal static partial class FrameDirectives
 
     private sealed partial class KeyHolder
     {
-        public StyleProperty Key;
+        public PropertyKey Key;
     }
 
     private sealed class FrameFactory<T> where T : Frame
     {
-        public Delegates.NodeFactory<T, ConverterBase, ParseState> Create;
-        public Delegates.NodeFactory<bool, ConverterBase, ParseState> Predicate;
+        public SeqHelpers.PairFunc<T, ConverterBase, ParseState> Create;
+        public SeqHelpers.PairFunc<bool, ConverterBase, ParseState> Predicate;
 
         /// <summary>
         /// Stamps the line number, the identity tag and the base URI before the frame is registered
@@ -299,10 +299,10 @@ internal static partial class FrameDirectives
         {
             T frame = Create(converter, state);
             frame.LineNumber = state.Reader.LineNumber;
-            frame.SetIdentityTag(converter.eab());
-            frame.BaseUri = converter.dyy.OriginalString;
-            converter.dzc.Add(frame, state.Reader.Name);
-            converter.dzx(frame);
+            frame.SetIdentityTag(converter.GetSourceUri());
+            frame.BaseUri = converter.BaseUri.OriginalString;
+            converter.FrameNames.Add(frame, state.Reader.Name);
+            converter.PushFrame(frame);
         }
 
         /// <summary>
@@ -313,12 +313,12 @@ internal static partial class FrameDirectives
         {
             if (Predicate(converter, state))
             {
-                converter.dzw();
+                converter.PopFrame();
                 return;
             }
-            T frame = (T)converter.dzv();
-            converter.dzw();
-            converter.dzv().RemoveLastChild(frame);
+            T frame = (T)converter.CurrentFrame();
+            converter.PopFrame();
+            converter.CurrentFrame().RemoveLastChild(frame);
         }
     }
 
@@ -339,14 +339,14 @@ internal static partial class FrameDirectives
 
     private sealed class FrameWithAttributesFactory<T> where T : Frame
     {
-        public Delegates.AttributeFactory<T, ConverterBase, ParseState, Dictionary<string, string>> Create;
+        public SeqHelpers.Combiner3<T, ConverterBase, ParseState, Dictionary<string, string>> Create;
         public AttributeAction Action;
 
         internal void CreateAndAdd(ConverterBase converter, ParseState state, Dictionary<string, string> attributes)
         {
             T frame = Create(converter, state, attributes);
-            converter.dzc.Add(frame, state.Reader.Name);
-            converter.dzx(frame);
+            converter.FrameNames.Add(frame, state.Reader.Name);
+            converter.PushFrame(frame);
         }
 
         /// <summary>
@@ -355,14 +355,14 @@ internal static partial class FrameDirectives
         internal void RunAndPop(ConverterBase converter, ParseState state, Dictionary<string, string> attributes)
         {
             Action(converter, state, attributes);
-            converter.dzw();
+            converter.PopFrame();
         }
     }
 
     private sealed class ActionCache
     {
         public static AttributeAction DefaultAction;
-        public static Delegates.Projection<int?, string> IntParser;
+        public static SeqHelpers.Projection<int?, string> IntParser;
         public static readonly ActionCache Instance = new ActionCache();
 
         internal void DoNothing(ConverterBase converter, ParseState state, Dictionary<string, string> attributes)
@@ -381,7 +381,7 @@ internal static partial class FrameDirectives
         /// Keyed by attribute name, and Add throws on a duplicate name, so each attribute can map
         /// to only one setter per builder.
         /// </summary>
-        private readonly Dictionary<string, Delegates.NodeAction<Frame, string>> setters = new Dictionary<string, Delegates.NodeAction<Frame, string>>();
+        private readonly Dictionary<string, SeqHelpers.Callback2<Frame, string>> setters = new Dictionary<string, SeqHelpers.Callback2<Frame, string>>();
 
         /// <summary>
         /// Has no effect. It exists only to constrain the type argument.
@@ -392,125 +392,125 @@ internal static partial class FrameDirectives
 
         public StyleBuilder AddAttribute(string attributeName, string key)
         {
-            setters.Add(attributeName, new Delegates.NodeAction<Frame, string>((frame, value) => ((NamedFrame)frame).values[key] = value));
+            setters.Add(attributeName, new SeqHelpers.Callback2<Frame, string>((frame, value) => ((MetaFrame)frame).Attributes[key] = value));
             return this;
         }
 
-        public StyleBuilder AddConverted<T>(string attributeName, StyleProperty property, Delegates.Projection<T, string> converter)
+        public StyleBuilder AddConverted<T>(string attributeName, PropertyKey property, SeqHelpers.Projection<T, string> converter)
         {
             ConvertedStyleSetter<T> setter = new ConvertedStyleSetter<T>();
             setter.Converter = converter;
             setter.Key = property;
-            setters.Add(attributeName, new Delegates.NodeAction<Frame, string>(setter.Apply));
+            setters.Add(attributeName, new SeqHelpers.Callback2<Frame, string>(setter.Apply));
             return this;
         }
 
-        public StyleBuilder AddDouble(string attributeName, StyleProperty property, Delegates.Projection<double?, string> parser)
+        public StyleBuilder AddDouble(string attributeName, PropertyKey property, SeqHelpers.Projection<double?, string> parser)
         {
             DoubleStyleSetter setter = new DoubleStyleSetter();
             setter.Parser = parser;
             setter.Key = property;
-            setters.Add(attributeName, new Delegates.NodeAction<Frame, string>(setter.Apply));
+            setters.Add(attributeName, new SeqHelpers.Callback2<Frame, string>(setter.Apply));
             return this;
         }
 
-        public StyleBuilder AddLiteralStyle(string attributeName, StyleProperty property, double factor)
+        public StyleBuilder AddLiteralStyle(string attributeName, PropertyKey property, double factor)
         {
             ScaledStyleSetter setter = new ScaledStyleSetter();
             setter.Key = property;
             setter.Factor = factor;
-            setters.Add(attributeName, new Delegates.NodeAction<Frame, string>(setter.Apply));
+            setters.Add(attributeName, new SeqHelpers.Callback2<Frame, string>(setter.Apply));
             return this;
         }
 
-        public StyleBuilder AddInt(string attributeName, StyleProperty property)
+        public StyleBuilder AddInt(string attributeName, PropertyKey property)
         {
             // Built lazily and shared across all builders through a static field.
-            Delegates.Projection<int?, string> parser = ParserRegistry.IntParser;
+            SeqHelpers.Projection<int?, string> parser = ParserRegistry.IntParser;
             if (parser == null)
             {
-                parser = new Delegates.Projection<int?, string>(AttributeReader.dyb);
+                parser = new SeqHelpers.Projection<int?, string>(XmlHelpers.ParseInt);
                 ParserRegistry.IntParser = parser;
             }
             return AddIntWith(attributeName, property, parser);
         }
 
-        public StyleBuilder AddIntWith(string attributeName, StyleProperty property, Delegates.Projection<int?, string> parser)
+        public StyleBuilder AddIntWith(string attributeName, PropertyKey property, SeqHelpers.Projection<int?, string> parser)
         {
             IntStyleSetter setter = new IntStyleSetter();
             setter.Parser = parser;
             setter.Key = property;
-            setters.Add(attributeName, new Delegates.NodeAction<Frame, string>(setter.Apply));
+            setters.Add(attributeName, new SeqHelpers.Callback2<Frame, string>(setter.Apply));
             return this;
         }
 
-        public StyleBuilder AddNullable<T>(string attributeName, StyleProperty property, Delegates.Projection<T?, string> converter) where T : struct
+        public StyleBuilder AddNullable<T>(string attributeName, PropertyKey property, SeqHelpers.Projection<T?, string> converter) where T : struct
         {
             NullableStyleSetter<T> setter = new NullableStyleSetter<T>();
             setter.Converter = converter;
             setter.Key = property;
-            setters.Add(attributeName, new Delegates.NodeAction<Frame, string>(setter.Apply));
+            setters.Add(attributeName, new SeqHelpers.Callback2<Frame, string>(setter.Apply));
             return this;
         }
 
-        public StyleBuilder AddEnum<T>(string attributeName, StyleProperty property, T value) where T : Enum
+        public StyleBuilder AddEnum<T>(string attributeName, PropertyKey property, T value) where T : Enum
         {
             EnumStyleSetter<T> setter = new EnumStyleSetter<T>();
             setter.Key = property;
             setter.Value = value;
-            setters.Add(attributeName, new Delegates.NodeAction<Frame, string>(setter.Apply));
+            setters.Add(attributeName, new SeqHelpers.Callback2<Frame, string>(setter.Apply));
             return this;
         }
 
-        public StyleBuilder AddColor(string attributeName, StyleProperty property)
+        public StyleBuilder AddColor(string attributeName, PropertyKey property)
         {
-            Delegates.Projection<System.Drawing.Color, string> parser = ParserRegistry.ColorParser;
+            SeqHelpers.Projection<System.Drawing.Color, string> parser = ParserRegistry.ColorParser;
             if (parser == null)
             {
-                parser = new Delegates.Projection<System.Drawing.Color, string>(RenderingConverter.ParseColor);
+                parser = new SeqHelpers.Projection<System.Drawing.Color, string>(ColorConversion.ParseColor);
                 ParserRegistry.ColorParser = parser;
             }
             return AddConverted<System.Drawing.Color>(attributeName, property, parser);
         }
 
-        public StyleBuilder AddDefaultScaled(string attributeName, StyleProperty property)
+        public StyleBuilder AddDefaultScaled(string attributeName, PropertyKey property)
         {
             return AddScaled(attributeName, property, 0.05);
         }
 
-        public StyleBuilder AddScaled(string attributeName, StyleProperty property, double factor)
+        public StyleBuilder AddScaled(string attributeName, PropertyKey property, double factor)
         {
             ScaledParser parser = new ScaledParser();
             parser.Factor = factor;
-            return AddDouble(attributeName, property, new Delegates.Projection<double?, string>(parser.ParseScaled));
+            return AddDouble(attributeName, property, new SeqHelpers.Projection<double?, string>(parser.ParseScaled));
         }
 
-        public StyleBuilder AddScaledLength(string attributeName, StyleProperty property, double factor)
+        public StyleBuilder AddScaledLength(string attributeName, PropertyKey property, double factor)
         {
             LengthScaler scaler = new LengthScaler();
             scaler.Factor = factor;
-            return AddDouble(attributeName, property, new Delegates.Projection<double?, string>(scaler.ParseLength));
+            return AddDouble(attributeName, property, new SeqHelpers.Projection<double?, string>(scaler.ParseLength));
         }
 
-        public StyleBuilder AddBoolFlag(string attributeName, StyleProperty property, bool invert)
+        public StyleBuilder AddBoolFlag(string attributeName, PropertyKey property, bool invert)
         {
             BoolStyleSetter setter = new BoolStyleSetter();
             setter.Key = property;
             setter.Invert = invert;
-            setters.Add(attributeName, new Delegates.NodeAction<Frame, string>(setter.Apply));
+            setters.Add(attributeName, new SeqHelpers.Callback2<Frame, string>(setter.Apply));
             return this;
         }
 
         public RuleResult ApplyFrom(ConverterBase converter, ParseState state)
         {
-            Dictionary<string, string> attributes = AttributeReader.dxz(state.Reader);
-            ApplyTo(converter.dzv(), attributes);
+            Dictionary<string, string> attributes = XmlHelpers.ReadAttributes(state.Reader);
+            ApplyTo(converter.CurrentFrame(), attributes);
             return new RuleResult(RuleOutcome.Continue);
         }
 
         public RuleResult ApplyAndHalt(ConverterBase converter, ParseState state)
         {
-            ApplyTo(converter.dzv(), AttributeReader.dxz(state.Reader));
+            ApplyTo(converter.CurrentFrame(), XmlHelpers.ReadAttributes(state.Reader));
             return new RuleResult(RuleOutcome.Terminate);
         }
 
@@ -520,7 +520,7 @@ internal static partial class FrameDirectives
         /// </summary>
         public void ApplyTo(Frame frame, Dictionary<string, string> attributes)
         {
-            foreach (KeyValuePair<string, Delegates.NodeAction<Frame, string>> setter in setters)
+            foreach (KeyValuePair<string, SeqHelpers.Callback2<Frame, string>> setter in setters)
             {
                 if (attributes.TryGetValue(setter.Key, out string value))
                 {
@@ -531,7 +531,7 @@ internal static partial class FrameDirectives
 
         internal sealed class ScaledStyleSetter
         {
-            public StyleProperty Key;
+            public PropertyKey Key;
             public double Factor;
 
             /// <summary>
@@ -542,49 +542,49 @@ internal static partial class FrameDirectives
             {
                 if (value == ResourceStrings.GetString(-1833352323) || value == ResourceStrings.GetString(-1833334002))
                 {
-                    frame.StyleStore.gbo(Key, Factor);
+                    frame.StyleStore.SetTypedValue(Key, Factor);
                 }
             }
         }
 
         internal sealed class ConvertedStyleSetter<T>
         {
-            public Delegates.Projection<T, string> Converter;
-            public StyleProperty Key;
+            public SeqHelpers.Projection<T, string> Converter;
+            public PropertyKey Key;
 
             internal void Apply(Frame frame, string value)
             {
                 T converted = Converter(value);
-                frame.StyleStore.gbo<T>(Key, converted);
+                frame.StyleStore.SetTypedValue<T>(Key, converted);
             }
         }
 
         internal sealed class NullableStyleSetter<T> where T : struct
         {
-            public Delegates.Projection<T?, string> Converter;
-            public StyleProperty Key;
+            public SeqHelpers.Projection<T?, string> Converter;
+            public PropertyKey Key;
 
             internal void Apply(Frame frame, string value)
             {
                 T? converted = Converter(value);
                 if (converted.HasValue)
                 {
-                    frame.StyleStore.gbo<T>(Key, converted.Value);
+                    frame.StyleStore.SetTypedValue<T>(Key, converted.Value);
                 }
             }
         }
 
         internal sealed class BoolStyleSetter
         {
-            public StyleProperty Key;
+            public PropertyKey Key;
             public bool Invert;
 
             internal void Apply(Frame frame, string value)
             {
                 // A value that cannot be parsed counts as false, so with Invert set it stores
                 // true.
-                bool flag = AttributeReader.dyf(value).GetValueOrDefault(false);
-                frame.StyleStore.gbo(Key, flag ^ Invert);
+                bool flag = XmlHelpers.ParseBool(value).GetValueOrDefault(false);
+                frame.StyleStore.SetTypedValue(Key, flag ^ Invert);
             }
         }
 
@@ -613,30 +613,30 @@ internal static partial class FrameDirectives
 
         internal sealed class IntStyleSetter
         {
-            public Delegates.Projection<int?, string> Parser;
-            public StyleProperty Key;
+            public SeqHelpers.Projection<int?, string> Parser;
+            public PropertyKey Key;
 
             internal void Apply(Frame frame, string value)
             {
                 int? parsed = Parser(value);
                 if (parsed.HasValue)
                 {
-                    frame.StyleStore.gbo(Key, parsed.Value);
+                    frame.StyleStore.SetTypedValue(Key, parsed.Value);
                 }
             }
         }
 
         internal sealed class DoubleStyleSetter
         {
-            public Delegates.Projection<double?, string> Parser;
-            public StyleProperty Key;
+            public SeqHelpers.Projection<double?, string> Parser;
+            public PropertyKey Key;
 
             internal void Apply(Frame frame, string value)
             {
                 double? parsed = Parser(value);
                 if (parsed.HasValue)
                 {
-                    frame.StyleStore.gbo(Key, parsed.Value);
+                    frame.StyleStore.SetTypedValue(Key, parsed.Value);
                 }
             }
         }
@@ -658,7 +658,7 @@ internal static partial class FrameDirectives
 
         internal sealed class EnumStyleSetter<T> where T : Enum
         {
-            public StyleProperty Key;
+            public PropertyKey Key;
             public T Value;
 
             internal void Apply(Frame frame, string value)
@@ -667,23 +667,23 @@ internal static partial class FrameDirectives
                 // three-argument overload with false.
                 if (XmlValueParser.ParseBool(value, true))
                 {
-                    frame.StyleStore.gbv<T>(Key, Value);
+                    frame.StyleStore.SetFlag<T>(Key, Value);
                     return;
                 }
-                frame.StyleStore.gbv<T>(Key, Value, false);
+                frame.StyleStore.SetFlag<T>(Key, Value, false);
             }
         }
 
         internal static class ParserCache<T> where T : struct, IConvertible
         {
-            public static Delegates.Projection<T, string> Parser;
+            public static SeqHelpers.Projection<T, string> Parser;
         }
 
         internal static class ParserRegistry
         {
-            public static Delegates.Projection<int?, string> IntParser;
-            public static Delegates.Projection<string, string> StringParser;
-            public static Delegates.Projection<System.Drawing.Color, string> ColorParser;
+            public static SeqHelpers.Projection<int?, string> IntParser;
+            public static SeqHelpers.Projection<string, string> StringParser;
+            public static SeqHelpers.Projection<System.Drawing.Color, string> ColorParser;
         }
 
         internal sealed class TextHolder
@@ -694,8 +694,8 @@ internal static partial class FrameDirectives
 
     private sealed class FrameFactoryCache<T> where T : Frame, new()
     {
-        public static Delegates.NodeFactory<T, ConverterBase, ParseState> CachedCreator;
-        public static Delegates.NodeFactory<bool, ConverterBase, ParseState> CachedPredicate;
+        public static SeqHelpers.PairFunc<T, ConverterBase, ParseState> CachedCreator;
+        public static SeqHelpers.PairFunc<bool, ConverterBase, ParseState> CachedPredicate;
         public static readonly FrameFactoryCache<T> Instance = new FrameFactoryCache<T>();
 
         internal T Create(ConverterBase converter, ParseState state)
@@ -715,51 +715,51 @@ internal static partial class FrameDirectives
 
         internal RuleResult Run(ConverterBase converter, ParseState state)
         {
-            Action(converter, state, AttributeReader.dxz(state.Reader));
+            Action(converter, state, XmlHelpers.ReadAttributes(state.Reader));
             return new RuleResult(RuleOutcome.Continue);
         }
     }
 
     private sealed class ChildStyleApplier
     {
-        public StyleProperty Style;
+        public PropertyKey Style;
 
         internal void ApplyToChildren(ConverterBase converter, ParseState state, Dictionary<string, string> attributes)
         {
             ElementStyle style = new ElementStyle();
-            style.cop(NamedFrame.GetValue(attributes, ResourceStrings.GetString(-1833400424)));
-            style.cor(NamedFrame.GetValue(attributes, ResourceStrings.GetString(-1833429820)));
-            style.cot(NamedFrame.GetValue(attributes, ResourceStrings.GetString(-1833429771)));
-            style.cox(NamedFrame.GetValue(attributes, ResourceStrings.GetString(-1833429783)));
-            style.coz(NamedFrame.GetValue(attributes, ResourceStrings.GetString(-1833429864)));
-            if (!string.IsNullOrEmpty(style.coo()))
+            style.SetName(MetaFrame.GetValue(attributes, ResourceStrings.GetString(-1833400424)));
+            style.SetValue(MetaFrame.GetValue(attributes, ResourceStrings.GetString(-1833429820)));
+            style.SetContentType(MetaFrame.GetValue(attributes, ResourceStrings.GetString(-1833429771)));
+            style.SetLabel(MetaFrame.GetValue(attributes, ResourceStrings.GetString(-1833429783)));
+            style.SetComment(MetaFrame.GetValue(attributes, ResourceStrings.GetString(-1833429864)));
+            if (!string.IsNullOrEmpty(style.GetName()))
             {
-                ContentPackage.ResourceLocator locator = converter.dzu(style.coo());
+                Lookup.LookupResult locator = converter.ResolveResource(style.GetName());
                 if (locator != null)
                 {
-                    style.cpb(locator.clc);
+                    style.SetLocation(locator.ResolveUri());
                 }
             }
             // Skips the children that existed before the node started, so only the newer ones get
             // the style. This relies on the child count pushed on entry.
-            int skip = converter.dyw.Pop();
-            LinkedListNode<Frame> node = converter.dzv().Children.First;
+            int skip = converter.IndexStack.Pop();
+            LinkedListNode<Frame> node = converter.CurrentFrame().Children.First;
             for (int i = 0; i < skip; i++)
             {
                 node = node.Next;
             }
             for (; node != null; node = node.Next)
             {
-                node.Value.StyleStore.gbo<ElementStyle>(Style, style);
+                node.Value.StyleStore.SetTypedValue<ElementStyle>(Style, style);
             }
         }
     }
 
     private sealed class LengthStyleSetter
     {
-        public StyleProperty Key;
+        public PropertyKey Key;
         public bool Relative;
-        public StyleProperty? SecondKey;
+        public PropertyKey? SecondKey;
 
         internal void Apply(ConverterBase converter, ParseState state, Dictionary<string, string> attributes)
         {
@@ -780,13 +780,13 @@ internal static partial class FrameDirectives
                 double? percent = XmlValueParser.ParsePercent(value);
                 if (percent.HasValue)
                 {
-                    converter.dzv().StyleStore.gbo(Key, percent.Value);
+                    converter.CurrentFrame().StyleStore.SetTypedValue(Key, percent.Value);
                 }
             }
             else if (unit == ResourceStrings.GetString(-1833341560))
             {
                 // This unit always stores zero, whatever the value attribute holds.
-                converter.dzv().StyleStore.gbo(Key, 0d);
+                converter.CurrentFrame().StyleStore.SetTypedValue(Key, 0d);
             }
             else if (unit == ResourceStrings.GetString(-1833429880) && Relative)
             {
@@ -795,7 +795,7 @@ internal static partial class FrameDirectives
                 // property and a parsed value exist.
                 if (SecondKey.HasValue && points.HasValue)
                 {
-                    converter.dzv().StyleStore.gbo(SecondKey.Value, points.Value);
+                    converter.CurrentFrame().StyleStore.SetTypedValue(SecondKey.Value, points.Value);
                 }
             }
         }
@@ -814,7 +814,7 @@ internal static partial class FrameDirectives
 
     private sealed class EnumFlagSetter<T> where T : Enum
     {
-        public StyleProperty Key;
+        public PropertyKey Key;
         public T Value;
 
         internal void Apply(ConverterBase converter, ParseState state, Dictionary<string, string> attributes)
@@ -825,7 +825,7 @@ internal static partial class FrameDirectives
             {
                 enabled = false;
             }
-            converter.dzv().StyleStore.gbv<T>(Key, Value, enabled);
+            converter.CurrentFrame().StyleStore.SetFlag<T>(Key, Value, enabled);
         }
     }
 
@@ -837,11 +837,11 @@ internal static partial class FrameDirectives
         {
             // The frame keeps every attribute of the element in its values, which is where
             // AddAttribute setters write as well.
-            NamedFrame frame = new NamedFrame(state.Reader.Name);
+            MetaFrame frame = new MetaFrame(state.Reader.Name);
             frame.LineNumber = state.Reader.LineNumber;
-            frame.SetIdentityTag(converter.eab());
-            frame.values = AttributeReader.dxz(state.Reader);
-            converter.dzx(frame);
+            frame.SetIdentityTag(converter.GetSourceUri());
+            frame.Attributes = XmlHelpers.ReadAttributes(state.Reader);
+            converter.PushFrame(frame);
             return new RuleResult(RuleOutcome.Continue, new NodeAction(Finish));
         }
 
@@ -852,7 +852,7 @@ internal static partial class FrameDirectives
         internal void Finish(ConverterBase converter, ParseState state)
         {
             Action?.Invoke(converter, state);
-            converter.dzw();
+            converter.PopFrame();
         }
     }
 }

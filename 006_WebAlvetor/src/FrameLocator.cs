@@ -38,10 +38,10 @@ internal static partial class FrameLocator
 
         foreach (Frame f in EnumeratePrevious(prevFrameNode.Previous))
         {
-            if (HasPaginationFlag(f, PaginationFlags.PageBreakBefore))
+            if (HasPaginationFlag(f, ParagraphKeepFlags.PageBreakBefore))
                 return Unwrap(f);
 
-            if (!HasPaginationFlag(f, PaginationFlags.KeepWithNext))
+            if (!HasPaginationFlag(f, ParagraphKeepFlags.KeepWithNext))
                 return Unwrap(cormf);
 
             cormf = f;

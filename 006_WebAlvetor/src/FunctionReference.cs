@@ -5,8 +5,8 @@ internal sealed class FunctionReference : FieldBase {
 	private FunctionReference(string name) : base(name) {}
 
 	//--- Methods ---
-	public static FunctionReference Create(TextCursor cursor) {
-		int position = cursor.GetPosition();
+	public static FunctionReference Create(SourceCursor cursor) {
+		int position = cursor.Position();
 		string name = FieldNode.ReadLetters(cursor);
 		if (name == null) {
 			cursor.SetPosition(position);
@@ -21,14 +21,14 @@ internal sealed class FunctionReference : FieldBase {
 	public override StyleValue Invoke(EvalContext context) {
 		string name = GetValue().ToUpperInvariant();
 		if (name == ResourceStrings.GetString(-1833378306)) {
-			return context.crg.ahl.but(context);
+			return context.styleSheet.ahl.but(context);
 		}
 		if (name == ResourceStrings.GetString(-1833378337)) {
-			return context.crg.ahl.bus(context);
+			return context.styleSheet.ahl.bus(context);
 		}
 		if (name == ResourceStrings.GetString(-1833378324)) {
-			return context.crg.ahl.buu(context);
+			return context.styleSheet.ahl.buu(context);
 		}
-		return context.crg.ahz(GetValue());
+		return context.styleSheet.EmptyResultFor(GetValue());
 	}
 }

@@ -11,7 +11,7 @@ sealed class GenericPartContent : ImageSource
 {
 	private readonly Uri location;
 
-	public GenericPartContent(ContentPackage.ResourceLocator locator)
+	public GenericPartContent(Lookup.LookupResult locator)
 	{
 		location = locator.ResolveUri();
 	}

@@ -7,7 +7,7 @@ using System.IO;
 abstract class ImageSource
 {
 	public ShapeTransformSettings Document;
-	public PartAssembler Theme;
+	public SectionLayoutBuilder Theme;
 	public BorderInfo Options;
 	public LayerInfo Metrics;
 

@@ -81,7 +81,7 @@ internal sealed class LabelLayout : DrawingNode {
 		// one layout gave them different sizes.
 		double b = this.Items.Min(c => c.GetSystemFont().Size);
 		var systemFont = new System.Drawing.Font(this.Items[0].GetSystemFont().FontFamily, (float)b, this.Items[0].GetSystemFont().Style);
-		var scaledFont = new Font(systemFont.Name, b, systemFont.Style);
+		var scaledFont = new Font(systemFont.Name, b, (FontStyle)systemFont.Style);
 		var lineHeight = ChartRenderer.ToPixels((double)systemFont.Size);
 		for(var i = 0; i < this.Items.Count; i++) {
 			// Places the marker one marker size to the left of the label's left edge. The vertical
@@ -238,7 +238,7 @@ internal sealed class LabelLayout : DrawingNode {
 			r[j] = new Cell(this.TextGraphics, ChartRenderer.ToPixelRect(area), this.Markers[j], this.markerSize, this.Labels[j], f, this.Brushes[j]);
 			e += k;
 		}
-		var measureFont = new System.Drawing.Font(f.Name, (float)f.Size, f.Style);
+		var measureFont = new System.Drawing.Font(f.Name, (float)f.Size, (System.Drawing.FontStyle)f.Style);
 		// Measure the max text width to get the align left coordinate
 		var h = 0.0;
 		foreach(var cell in r) {

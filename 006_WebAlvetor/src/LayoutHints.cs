@@ -6,7 +6,7 @@ using WebAlvetor.WordGlue4.Rendering;
 /// <summary>
 /// Carries a weight and an enabled flag on top of the base metrics.
 /// </summary>
-internal sealed class LayoutHints : MetricsBase
+internal sealed class LayoutHints : PlaceholderShape
 {
 	public double weight;
 

@@ -8,7 +8,7 @@ internal sealed class LayoutState
     public bool IsFirstLine;
     public Rect Bounds;
     public int? MaxLines;
-    public FrameStyle FrameStyle;
+    public DocumentGridType FrameStyle;
     public double OffsetX;
     public double OffsetY;
     public bool AllowBreak = true;

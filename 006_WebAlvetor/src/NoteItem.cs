@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Linq;
 using WebAlvetor.WordGlue4;
 using WebAlvetor.WordGlue4.Rendering;
+using Bitmap = System.Drawing.Bitmap;
 
 internal sealed class NoteItem : DrawingNode
 {

@@ -141,7 +141,7 @@ sealed class PageLayout
 
 		internal Boolean IsFigureOrImage(DrawingNode node)
 		{
-			return node.GetType() == typeof(AxisScale) || node.GetType() == typeof(ChartItem);
+			return node.GetType() == typeof(AxisScale) || node.GetType() == typeof(ChartAxisLayout);
 		}
 	}
 
@@ -252,7 +252,7 @@ sealed class PageLayout
 
 	private Boolean IsNotAxis(DrawingNode node)
 	{
-		return node.GetType() != typeof(AxisScale) && node.GetType() != typeof(ChartItem) ? true : false;
+		return node.GetType() != typeof(AxisScale) && node.GetType() != typeof(ChartAxisLayout) ? true : false;
 	}
 
 	private Double LayoutTop()
@@ -467,7 +467,7 @@ sealed class PageLayout
 		{
 			return ResourceStrings.GetString(-1833399655);
 		}
-		if ((object)type == typeof(AxisScale) || (object)type == typeof(ChartItem))
+		if ((object)type == typeof(AxisScale) || (object)type == typeof(ChartAxisLayout))
 		{
 			// Any axis mode other than Left, Bottom or Top is keyed as the fourth side.
 			switch (node.GetMode())

@@ -8,9 +8,9 @@ internal sealed class ParsedDocument : FieldNode
 	/// Takes the first match of field, block or client data, tried in that order. If none match,
 	/// the cursor is rewound and null returned.
 	/// </summary>
-	public static ParsedDocument Parse(TextCursor a)
+	public static ParsedDocument Parse(SourceCursor a)
 	{
-		int pos = a.GetPosition();
+		int pos = a.Position();
 		ParsedDocument document = new ParsedDocument();
 		if (document.AddChild(FieldMatcher.TryCreateField(a)))
 		{

@@ -3,12 +3,12 @@ sealed class Prober : FieldNode
     private Prober()
     {
     }
-    public static Prober TryParse(TextCursor a)
+    public static Prober TryParse(SourceCursor a)
     {
-        int b = a.GetPosition();
+        int b = a.Position();
         Prober d = new Prober();
         // Both parts must parse in order; otherwise the cursor is rewound for other alternatives.
-        if (d.AddChild(Scanner.Parse(a)) && d.AddChild(Locator.Parse(a)))
+        if (d.AddChild(Scanner.Parse(a)) && d.AddChild(NamedStringRecord.FromSource(a)))
         {
             return d;
         }

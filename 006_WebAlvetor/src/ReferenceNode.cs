@@ -9,9 +9,9 @@ sealed class ReferenceNode : FieldBase
 	{
 	}
 
-	public static ReferenceNode Parse(TextCursor rs)
+	public static ReferenceNode Parse(SourceCursor rs)
 	{
-		int startpos = rs.GetPosition();
+		int startpos = rs.Position();
 		// SIND, STRINGEQUAL, EXACT and BOPERAND stand alone. The other keywords need an
 		// alternative operand after them.
 		string n = FieldNode.bao(rs, new string[] { "SIND", ResourceStrings.GetString(-1833393987), "STRINGEQUAL", ResourceStrings.GetString(-1833394001), "EXACT", "BOPERAND", ResourceStrings.GetString(-1833393846) });
@@ -26,7 +26,7 @@ sealed class ReferenceNode : FieldBase
 			if (sub.AddChild(AlternativeMatcher.Parse(rs))) return sub;
 			// The message is recorded before the cursor is restored, and null then lets other
 			// parsers try.
-			rs.PushCheckpoint("Evaluate expression " + sub.GetValue().ToUpperInvariant() + " is not allowed. Please find correct instructions in the documentation. ");
+			rs.PushContext("Evaluate expression " + sub.GetValue().ToUpperInvariant() + " is not allowed. Please find correct instructions in the documentation. ");
 			rs.SetPosition(startpos);
 			return null;
 		}
@@ -39,6 +39,6 @@ sealed class ReferenceNode : FieldBase
 		{
 			return a.styleSheet.aih(a);
 		}
-		return a.styleSheet.ahz(a);
+		return a.styleSheet.EmptyResult(a);
 	}
 }

@@ -6,7 +6,7 @@ using WebAlvetor.WordGlue4.Layout;
 using WebAlvetor.WordGlue4.Rendering;
 
 internal sealed class RenderContext : IDisposable {
-	public FrameLayer LayerMode;
+	public WrapLayer LayerMode;
 
 	public int NestingLevel = 1;
 

@@ -12,16 +12,16 @@ sealed class SectorReader : CompoundDocument2
 	public SectorReader(string path)
 	{
 		// Opens the file read-only. FileMode.Open throws if the file does not exist.
-		byb = new FileStream(path, FileMode.Open, FileAccess.Read);
+		BaseStream = new FileStream(path, FileMode.Open, FileAccess.Read);
 	}
 	public SectorReader(Stream st)
 	{
-		byb = st;
+		BaseStream = st;
 	}
 	[System.Runtime.CompilerServices.SpecialName]
-	internal override ulong StreamLength()
+	internal override ulong GetStreamLength()
 	{
-		return (ulong)byb.Length;
+		return (ulong)BaseStream.Length;
 	}
 	/// <summary>
 	/// Only forward moves are allowed. Negative offsets throw.
@@ -32,11 +32,11 @@ sealed class SectorReader : CompoundDocument2
 		{
 			throw new ArgumentOutOfRangeException("Offset is smaller than zero!");
 		}
-		return this.byb.Seek(offset, SeekOrigin.Current);
+		return this.BaseStream.Seek(offset, SeekOrigin.Current);
 	}
 	internal long SeekSector(long sectorNumber)//seekSector
 	{
-		if (byc == null)
+		if (Context == null)
 		{
 			throw new BelnoNo.b2xtranslator.StructuredStorage.Common.FileHandlerNotCorrectlyInitializedException();
 		}
@@ -44,29 +44,29 @@ sealed class SectorReader : CompoundDocument2
 		{
 			throw new ArgumentOutOfRangeException("Sector offset is smaller than zero!");
 		}
-		return this.byb.Seek((sectorNumber << byc.cnk()) + 512, SeekOrigin.Begin);
+		return this.BaseStream.Seek((sectorNumber << Context.GetSectorShift()) + 512, SeekOrigin.Begin);
 	}
 	internal long SeekSectorOffset(long sectorNumber, long offset)//seekSector
 	{
-		if (byc == null)
+		if (Context == null)
 		{
 			throw new BelnoNo.b2xtranslator.StructuredStorage.Common.FileHandlerNotCorrectlyInitializedException();
 		}
 		// The offset must stay inside one sector, from 0 up to the sector size minus one.
-		if (offset < 0 || offset >= byc.cnm())
+		if (offset < 0 || offset >= Context.GetSectorSize())
 		{
 			throw new ArgumentOutOfRangeException("Offset is either smaller than zero or exceeds sector size");
 		}
 		// Sector -1 stands for the header: the offset is taken from the start of the file.
 		if (sectorNumber == -1)
 		{
-			return this.byb.Seek(offset, SeekOrigin.Begin);
+			return this.BaseStream.Seek(offset, SeekOrigin.Begin);
 		}
-		return this.byb.Seek((sectorNumber << byc.cnk()) + 512 + offset, SeekOrigin.Begin);
+		return this.BaseStream.Seek((sectorNumber << Context.GetSectorShift()) + 512 + offset, SeekOrigin.Begin);
 	}
 	internal byte ReadByteStrict()//readByte
 	{
-		var read = byb.ReadByte();
+		var read = BaseStream.ReadByte();
 		if (read == -1)
 		{
 			throw new BelnoNo.b2xtranslator.StructuredStorage.Common.ReadBytesAmountMismatchException();
@@ -82,7 +82,7 @@ sealed class SectorReader : CompoundDocument2
 	/// </summary>
 	internal void ReadExact(byte[] buffer, int offset, int count)//readBytes
 	{
-		if (byb.Read(buffer, offset, count) != count)
+		if (BaseStream.Read(buffer, offset, count) != count)
 		{
 			throw new BelnoNo.b2xtranslator.StructuredStorage.Common.ReadBytesAmountMismatchException();
 		}
@@ -92,14 +92,14 @@ sealed class SectorReader : CompoundDocument2
 	/// </summary>
 	internal int ReadByteOrMinusOne()
 	{
-		return byb.ReadByte();
+		return BaseStream.ReadByte();
 	}
 	/// <summary>
 	/// May return fewer bytes than requested. The caller must check the count.
 	/// </summary>
 	internal int ReadBytes(byte[] buffer, int offset, int count)
 	{
-		return byb.Read(buffer, offset, count);
+		return BaseStream.Read(buffer, offset, count);
 	}
 	/// <summary>
 	/// Moves the stream position, so later sequential reads continue after the buffer.
@@ -110,8 +110,8 @@ sealed class SectorReader : CompoundDocument2
 		{
 			throw new ArgumentOutOfRangeException("Offset is smaller than zero!");
 		}
-		byb.Seek(offset, SeekOrigin.Begin);
-		var read = byb.Read(buffer, 0, buffer.Length);
+		BaseStream.Seek(offset, SeekOrigin.Begin);
+		var read = BaseStream.Read(buffer, 0, buffer.Length);
 		if (read != buffer.Length)
 		{
 			throw new BelnoNo.b2xtranslator.StructuredStorage.Common.ReadBytesAmountMismatchException();
@@ -119,41 +119,41 @@ sealed class SectorReader : CompoundDocument2
 	}
 	internal UInt16 ReadUInt16()//readUInt16
 	{
-		if (this.byd == null)
+		if (this.Options == null)
 		{
 			throw new BelnoNo.b2xtranslator.StructuredStorage.Common.FileHandlerNotCorrectlyInitializedException();
 		}
 		byte[] uintbuffer = new byte[2];
 		this.ReadExact(uintbuffer);
-		return this.byd.brb(uintbuffer);
+		return this.Options.ToUInt16(uintbuffer);
 	}
 	internal UInt32 ReadUInt32()//uint32
 	{
-		if (byd == null)
+		if (Options == null)
 		{
 			throw new BelnoNo.b2xtranslator.StructuredStorage.Common.FileHandlerNotCorrectlyInitializedException();
 		}
 		byte[] uintbuffer = new byte[4];
 		this.ReadExact(uintbuffer);
-		var result = this.byd.bra(uintbuffer);
+		var result = this.Options.ToUInt32(uintbuffer);
 		return result;
 	}
 	internal UInt64 ReadUInt64()//uint64
 	{
-		if (this.byd == null)
+		if (this.Options == null)
 		{
 			throw new BelnoNo.b2xtranslator.StructuredStorage.Common.FileHandlerNotCorrectlyInitializedException();
 		}
 		byte[] uintbuffer = new byte[8];
 		this.ReadExact(uintbuffer);
-		return this.byd.bqz(uintbuffer);
+		return this.Options.ToUInt64(uintbuffer);
 	}
 	/// <summary>
 	/// Reads at an absolute offset and leaves the position just past the value.
 	/// </summary>
 	internal UInt16 ReadUInt16At(Int64 aninteger)//readUInt16
 	{
-		if (this.byd == null)
+		if (this.Options == null)
 		{
 			throw new BelnoNo.b2xtranslator.StructuredStorage.Common.FileHandlerNotCorrectlyInitializedException();
 		}
@@ -163,11 +163,11 @@ sealed class SectorReader : CompoundDocument2
 		}
 		byte[] uintbuffer = new byte[2];
 		this.ReadAt(uintbuffer, aninteger);
-		return this.byd.brb(uintbuffer);
+		return this.Options.ToUInt16(uintbuffer);
 	}
 	internal UInt32 ReadUInt32At(Int64 aninteger)//readtUInt32
 	{
-		if (this.byd == null)
+		if (this.Options == null)
 		{
 			throw new BelnoNo.b2xtranslator.StructuredStorage.Common.FileHandlerNotCorrectlyInitializedException();
 		}
@@ -177,11 +177,11 @@ sealed class SectorReader : CompoundDocument2
 		}
 		byte[] uintbuffer = new byte[4];
 		this.ReadAt(uintbuffer, aninteger);
-		return this.byd.bra(uintbuffer);
+		return this.Options.ToUInt32(uintbuffer);
 	}
 	internal UInt64 ReadUInt64At(Int64 aninteger)//readUint64
 	{
-		if (this.byd == null)
+		if (this.Options == null)
 		{
 			throw new BelnoNo.b2xtranslator.StructuredStorage.Common.FileHandlerNotCorrectlyInitializedException();
 		}
@@ -191,14 +191,14 @@ sealed class SectorReader : CompoundDocument2
 		}
 		byte[] uintbuffer = new byte[8];
 		this.ReadAt(uintbuffer, aninteger);
-		return this.byd.bqz(uintbuffer);
+		return this.Options.ToUInt64(uintbuffer);
 	}
 	/// <summary>
-	/// charcount is a byte count. Conversion to text is left to byd.
+	/// charcount is a byte count. Conversion to text is left to Options.
 	/// </summary>
 	internal String ReadString(int charcount)//readString
 	{
-		if (this.byd == null)
+		if (this.Options == null)
 		{
 			throw new BelnoNo.b2xtranslator.StructuredStorage.Common.FileHandlerNotCorrectlyInitializedException();
 		}
@@ -208,6 +208,6 @@ sealed class SectorReader : CompoundDocument2
 		}
 		byte[] buffer = new byte[charcount];
 		this.ReadExact(buffer);
-		return this.byd.brd(buffer);
+		return this.Options.ToUnicodeString(buffer);
 	}
 }

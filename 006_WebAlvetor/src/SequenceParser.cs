@@ -3,9 +3,9 @@ using WebAlvetor.WordGlue4.Core;
 sealed class SequenceParser : FieldNode
 {
     SequenceParser(FieldNode child) { GetChildren().Add(child); }
-    public static new SequenceParser Parse(TextCursor cursor)
+    public static new SequenceParser Parse(SourceCursor cursor)
     {
-        int cursorPosition = cursor.GetPosition();
+        int cursorPosition = cursor.Position();
         cursor.SetPosition(cursorPosition);
         ProbeMatcher probe = ProbeMatcher.TryCreateProbe(cursor);
         if (probe != null) { return new SequenceParser(probe); }

@@ -43,9 +43,9 @@ internal static class SettingsRegistry
         // its own Add.
         map.Add(ResourceStrings.GetString(-1833429958), ResourceStrings.GetString(-1833429928), FrameDirectives.CreateBlock());
         map.Add(ResourceStrings.GetString(-1833429958), ResourceStrings.GetString(-1833429970), FrameDirectives.CreateBlock());
-        // The result combines BaseTable.DefaultEntries with these entries, in the array order
+        // The result combines BaseTable.CommonRules with these entries, in the array order
         // given.
-        return new PairKeyedMap<string, Cache<ConverterBase>.CacheEntry>(new PairKeyedMap<string, Cache<ConverterBase>.CacheEntry>[] { BaseTable.DefaultEntries, map });
+        return new PairKeyedMap<string, Cache<ConverterBase>.CacheEntry>(new PairKeyedMap<string, Cache<ConverterBase>.CacheEntry>[] { BaseTable.CommonRules, map });
     }
 
     private static class LazyHolder

@@ -13,20 +13,20 @@ internal static partial class ShapeConverter
 	/// Properties copied from the box onto a positioned image so the image keeps the box's flow and
 	/// anchoring while its other style stays its own.
 	/// </summary>
-	private static HashSet<StyleProperty> positionProperties = new HashSet<StyleProperty> (new StyleProperty[] { StyleProperty.Flow, StyleProperty.RelativePositionAnchorH, StyleProperty.RelativePositionAnchorV, StyleProperty.RelativePositionOffsetH, StyleProperty.RelativePositionOffsetV, StyleProperty.AnchorAlignmentH, StyleProperty.AnchorAlignmentV });
+	private static HashSet<PropertyKey> positionProperties = new HashSet<PropertyKey> (new PropertyKey[] { PropertyKey.Flow, PropertyKey.RelativePositionAnchorH, PropertyKey.RelativePositionAnchorV, PropertyKey.RelativePositionOffsetH, PropertyKey.RelativePositionOffsetV, PropertyKey.AnchorAlignmentH, PropertyKey.AnchorAlignmentV });
 
 	public static Cache<ConverterBase>.CacheEntry GetStringCache ()
 	{
 		// The delegate is built once and kept in a static field, so every call after the first
 		// hands the same instance to the directive.
-		return FrameDirectives.InvokeWithAttributes (ShapeCallbacks.StringMapCache ?? (ShapeCallbacks.StringMapCache = new Delegates.AttributeAction<ConverterBase, ParseState, Dictionary<string, string>> (ShapeCallbacks.Instance.HandleAttributes)));
+		return FrameDirectives.InvokeWithAttributes (ShapeCallbacks.StringMapCache ?? (ShapeCallbacks.StringMapCache = new SeqHelpers.Callback3<ConverterBase, ParseState, Dictionary<string, string>> (ShapeCallbacks.Instance.HandleAttributes)));
 	}
 
 	public static Cache<ConverterBase>.CacheEntry GetFrameCallback ()
 	{
 		// Same one-time caching as above, so repeated calls share one delegate for frame
 		// conversion.
-		return FrameDirectives.CreateBlockWith (ShapeCallbacks.FrameCallbackCache ?? (ShapeCallbacks.FrameCallbackCache = new Delegates.NodeAction<ConverterBase, ParseState> (ShapeCallbacks.Instance.ConvertFrame)));
+		return FrameDirectives.CreateBlockWith (ShapeCallbacks.FrameCallbackCache ?? (ShapeCallbacks.FrameCallbackCache = new SeqHelpers.Callback2<ConverterBase, ParseState> (ShapeCallbacks.Instance.ConvertFrame)));
 	}
 
 	/// <summary>
@@ -38,22 +38,22 @@ internal static partial class ShapeConverter
 		bool found = false;
 		foreach (Frame child in container.Children)
 		{
-			if (!(child is DrawingFrame) && !(child is NamedFrame))
+			if (!(child is DrawingFrame) && !(child is MetaFrame))
 			{
 				found = true;
 				// The inset is split evenly over the four sides, so an inset of 8 gives 4 of
 				// padding on each edge. Zero or negative leaves padding untouched.
 				if (inset > 0d)
 				{
-					child.StyleStore.Set (StyleProperty.PaddingLeft, inset / 2d);
-					child.StyleStore.Set (StyleProperty.PaddingRight, inset / 2d);
-					child.StyleStore.Set (StyleProperty.PaddingTop, inset / 2d);
-					child.StyleStore.Set (StyleProperty.PaddingBottom, inset / 2d);
+					child.StyleStore.Set (PropertyKey.PaddingLeft, inset / 2d);
+					child.StyleStore.Set (PropertyKey.PaddingRight, inset / 2d);
+					child.StyleStore.Set (PropertyKey.PaddingTop, inset / 2d);
+					child.StyleStore.Set (PropertyKey.PaddingBottom, inset / 2d);
 				}
-				child.StyleStore.Set<FrameLayer> (StyleProperty.Layer, FrameLayer.Text);
-				int? zOrder = box.StyleStore.GetInt (StyleProperty.ZOrder);
+				child.StyleStore.Set<WrapLayer> (PropertyKey.Layer, WrapLayer.Text);
+				int? zOrder = box.StyleStore.GetInt (PropertyKey.ZOrder);
 				if (zOrder.HasValue)
-					child.StyleStore.Set (StyleProperty.ZOrder, zOrder.Value);
+					child.StyleStore.Set (PropertyKey.ZOrder, zOrder.Value);
 			}
 		}
 		return found;
@@ -64,7 +64,7 @@ internal static partial class ShapeConverter
 	/// drawing's bounds. Returns false when the element kind is not drawn here and only a summary
 	/// is recorded.
 	/// </summary>
-	private static bool DrawShape (BoxFrame box, NamedFrame element, DrawingFrame drawing, Tuple<bool, bool> flip, double rotation, string pathData, LineCap startCap, LineCap endCap, Transform transform, Pen pen, Brush brush, FillSettings fill, ImageSource image, double arcSize, ShapeFormulas formulas)
+	private static bool DrawShape (BoxFrame box, MetaFrame element, DrawingFrame drawing, Tuple<bool, bool> flip, double rotation, string pathData, LineCap startCap, LineCap endCap, Transform transform, Pen pen, Brush brush, FillSettings fill, ImageSource image, double arcSize, FormulaEvaluator formulas)
 	{
 		bool drawn = true;
 		drawing.drawingContent = new DeferredRenderingContext ();
@@ -73,14 +73,14 @@ internal static partial class ShapeConverter
 		{
 			if (pathData != null)
 			{
-				pathData = formulas.Resolve (pathData);
+				pathData = formulas.Expand (pathData);
 				// A path with no 'n' or 'N' command is parsed once for both stroke and fill.
 				// Otherwise separate stroke and fill paths are parsed, each only when its pen or
 				// brush exists.
 				bool combined = pathData == null || pathData.IndexOf ('n') == -1 && pathData.IndexOf ('N') == -1;
-				GraphicsPath path = combined ? ValueParser.ParsePath (pathData, true, true) : null;
-				GraphicsPath strokePath = !combined && pen != null ? ValueParser.ParsePath (pathData, true, false) : null;
-				GraphicsPath fillPath = !combined && brush != null ? ValueParser.ParsePath (pathData, false, true) : null;
+				GraphicsPath path = combined ? CssValueParser.ParsePath (pathData, true, true) : null;
+				GraphicsPath strokePath = !combined && pen != null ? CssValueParser.ParsePath (pathData, true, false) : null;
+				GraphicsPath fillPath = !combined && brush != null ? CssValueParser.ParsePath (pathData, false, true) : null;
 				// AdjustPath returns at once on null, so the paths that were not parsed pass
 				// through harmlessly.
 				AdjustPath (path, drawing.Bounds, transform, flip, rotation);
@@ -112,7 +112,7 @@ internal static partial class ShapeConverter
 		{
 			// The plain rectangle call is used only without flip and when rotation is NaN or near
 			// zero. Any other case needs a path that can be rotated and flipped.
-			if (!flip.Item1 && !flip.Item2 && (double.IsNaN (rotation) || FloatUtil.AreEqual (rotation / 180d, 0d)))
+			if (!flip.Item1 && !flip.Item2 && (double.IsNaN (rotation) || AngleMath.AreNearlyEqual (rotation / 180d, 0d)))
 			{
 				// Subtracting the position gives the same size at the origin, the drawing's local
 				// space.
@@ -145,7 +145,7 @@ internal static partial class ShapeConverter
 		}
 		else if (element.Name == ResourceStrings.GetString (-1833376401))
 		{
-			if (!flip.Item1 && !flip.Item2 && (double.IsNaN (rotation) || FloatUtil.AreEqual (rotation / 180d, 0d)))
+			if (!flip.Item1 && !flip.Item2 && (double.IsNaN (rotation) || AngleMath.AreNearlyEqual (rotation / 180d, 0d)))
 			{
 				Rect bounds = drawing.Bounds - drawing.Bounds.Position;
 				if (image != null)
@@ -166,8 +166,8 @@ internal static partial class ShapeConverter
 		{
 			if (pen != null)
 			{
-				Point from = ValueParser.ParsePoint (element.GetValue (ResourceStrings.GetString (-1833396624)));
-				Point to = ValueParser.ParsePoint (element.GetValue (ResourceStrings.GetString (-1833396611)));
+				Point from = CssValueParser.ParsePoint (element.GetAttribute (ResourceStrings.GetString (-1833396624)));
+				Point to = CssValueParser.ParsePoint (element.GetAttribute (ResourceStrings.GetString (-1833396611)));
 				// With no bounds yet, the box is built from the two end points and then grown by
 				// half the pen width on each side so the stroke is not clipped.
 				if (box.Bounds.IsEmpty)
@@ -200,10 +200,10 @@ internal static partial class ShapeConverter
 			drawing.SetExtraSummary (element.Name);
 			drawn = false;
 		}
-		drawing.StyleStore.Set<FrameLayer> (StyleProperty.Layer, FrameLayer.Text);
-		int? zOrder = box.StyleStore.GetInt (StyleProperty.ZOrder);
+		drawing.StyleStore.Set<WrapLayer> (PropertyKey.Layer, WrapLayer.Text);
+		int? zOrder = box.StyleStore.GetInt (PropertyKey.ZOrder);
 		if (zOrder.HasValue)
-			drawing.StyleStore.Set (StyleProperty.ZOrder, zOrder.Value);
+			drawing.StyleStore.Set (PropertyKey.ZOrder, zOrder.Value);
 		// Stored relative to the box, so the content stays in place when the box moves.
 		drawing.contentOffset = drawing.Bounds.Position + -box.Bounds.Position;
 		return drawn;
@@ -213,77 +213,77 @@ internal static partial class ShapeConverter
 	/// Loads the image and sizes the drawing from the box unless it has its own frame width or
 	/// height. It also adds any crop and offset effects and always returns true.
 	/// </summary>
-	private static bool SetupImage (BoxFrame box, DrawingFrame drawing, NamedFrame element, bool positioned, ConverterBase converter)
+	private static bool SetupImage (BoxFrame box, DrawingFrame drawing, MetaFrame element, bool positioned, ConverterBase converter)
 	{
 		box.SetState (BoxFrame.BoxState.Normal);
 		drawing.imageSource = LoadImage (element, converter);
-		if (!drawing.StyleStore.GetDouble (StyleProperty.FrameWidth).HasValue)
+		if (!drawing.StyleStore.GetDouble (PropertyKey.FrameWidth).HasValue)
 			drawing.Bounds.Width = box.Bounds.Width;
-		if (!drawing.StyleStore.GetDouble (StyleProperty.FrameHeight).HasValue)
+		if (!drawing.StyleStore.GetDouble (PropertyKey.FrameHeight).HasValue)
 			drawing.Bounds.Height = box.Bounds.Height;
 		drawing.contentSize = drawing.Bounds.Size;
 		if (positioned)
 		{
 			// Positioned images are anchored to their parent frame by their offset from the box's
 			// top-left.
-			drawing.StyleStore.Set (StyleProperty.RelativePositionOffsetH, drawing.Bounds.X - box.Bounds.X);
-			drawing.StyleStore.Set (StyleProperty.RelativePositionOffsetV, drawing.Bounds.Y - box.Bounds.Y);
-			drawing.StyleStore.Set<AnchorKind> (StyleProperty.RelativePositionAnchorH, AnchorKind.ParentFrame);
-			drawing.StyleStore.Set<AnchorKind> (StyleProperty.RelativePositionAnchorV, AnchorKind.ParentFrame);
+			drawing.StyleStore.Set (PropertyKey.RelativePositionOffsetH, drawing.Bounds.X - box.Bounds.X);
+			drawing.StyleStore.Set (PropertyKey.RelativePositionOffsetV, drawing.Bounds.Y - box.Bounds.Y);
+			drawing.StyleStore.Set<PositionReference> (PropertyKey.RelativePositionAnchorH, PositionReference.ParentFrame);
+			drawing.StyleStore.Set<PositionReference> (PropertyKey.RelativePositionAnchorV, PositionReference.ParentFrame);
 		}
-		double left = ValueParser.ParseNumber (element.GetValue (ResourceStrings.GetString (-1833396057)), 0d);
-		double top = ValueParser.ParseNumber (element.GetValue (ResourceStrings.GetString (-1833395900)), 0d);
-		double right = ValueParser.ParseNumber (element.GetValue (ResourceStrings.GetString (-1833395884)), 0d);
-		double bottom = ValueParser.ParseNumber (element.GetValue (ResourceStrings.GetString (-1833396084)), 0d);
+		double left = CssValueParser.ParseDouble (element.GetAttribute (ResourceStrings.GetString (-1833396057)), 0d);
+		double top = CssValueParser.ParseDouble (element.GetAttribute (ResourceStrings.GetString (-1833395900)), 0d);
+		double right = CssValueParser.ParseDouble (element.GetAttribute (ResourceStrings.GetString (-1833395884)), 0d);
+		double bottom = CssValueParser.ParseDouble (element.GetAttribute (ResourceStrings.GetString (-1833396084)), 0d);
 		// A shadow effect is added only when at least one of the four values is nonzero. Missing
 		// values count as 0.
 		if (Math.Abs (left) > double.Epsilon || Math.Abs (top) > double.Epsilon || Math.Abs (right) > double.Epsilon || Math.Abs (bottom) > double.Epsilon)
 			drawing.shapes.Items.Add (ShadowEffect.Create (left, top, right, bottom));
-		double shift = ValueParser.ParseNumber (element.GetValue (ResourceStrings.GetString (-1833377136)), 0d);
-		double factor = ValueParser.ParseNumber (element.GetValue (ResourceStrings.GetString (-1833377149)), 1d);
+		double shift = CssValueParser.ParseDouble (element.GetAttribute (ResourceStrings.GetString (-1833377136)), 0d);
+		double factor = CssValueParser.ParseDouble (element.GetAttribute (ResourceStrings.GetString (-1833377149)), 1d);
 		// Defaults are 0 for the shift and 1 for the factor, so the effect is added only when
 		// either one differs from those.
-		if (!FloatUtil.AreEqual (shift, 0d) || !FloatUtil.AreEqual (factor, 1d))
+		if (!AngleMath.AreNearlyEqual (shift, 0d) || !AngleMath.AreNearlyEqual (factor, 1d))
 			drawing.shapes.Items.Add (new ShapeOffset (shift, factor));
 		if (drawing.imageSource != null)
 			drawing.StyleStore.Inherit (box.StyleStore, !positioned, positioned ? positionProperties : null);
 		return true;
 	}
 
-	private static ImageSource LoadImage (NamedFrame element, ConverterBase converter)
+	private static ImageSource LoadImage (MetaFrame element, ConverterBase converter)
 	{
 		ImageSource image = null;
-		string id = element.GetValue (ResourceStrings.GetString (-1833400424));
+		string id = element.GetAttribute (ResourceStrings.GetString (-1833400424));
 		if (id != null)
 		{
-			ContentPackage.ResourceLocator locator;
-			if ((locator = converter.FindResource (id)) != null)
+			Lookup.LookupResult locator;
+			if ((locator = converter.ResolveResource (id)) != null)
 			{
 				// Absolute URIs are loaded directly. Relative ones are resolved inside the source
 				// package.
 				if (locator.GetUri ().IsAbsoluteUri)
 					image = ContentFactory.CreateFromUri (locator.GetUri ());
 				else
-					image = ContentFactory.CreateForPart (converter.Context.Source.Package, locator);
+					image = ContentFactory.CreateForPart (converter.Context.Source.store, locator);
 			}
 		}
 		return image;
 	}
 
-	private static void ApplySignature (BoxFrame box, DrawingFrame drawing, NamedFrame element, ConverterBase converter)
+	private static void ApplySignature (BoxFrame box, DrawingFrame drawing, MetaFrame element, ConverterBase converter)
 	{
-		string id = ValueParser.ParseString (element.GetValue (ResourceStrings.GetString (-1833349759)));
+		string id = CssValueParser.Unquote (element.GetAttribute (ResourceStrings.GetString (-1833349759)));
 		if (id != null)
-			drawing.StyleStore.Set<string> (StyleProperty.SignatureID, id);
+			drawing.StyleStore.Set<string> (PropertyKey.SignatureID, id);
 	}
 
 	/// <summary>
 	/// Renders the element's text as a filled outline scaled to fill the box. Empty or whitespace
 	/// text draws nothing and returns false.
 	/// </summary>
-	private static bool DrawTextPath (BoxFrame box, DrawingFrame drawing, NamedFrame element, Pen pen, Brush brush)
+	private static bool DrawTextPath (BoxFrame box, DrawingFrame drawing, MetaFrame element, Pen pen, Brush brush)
 	{
-		string text = element.GetValue (ResourceStrings.GetString (-1833396232));
+		string text = element.GetAttribute (ResourceStrings.GetString (-1833396232));
 		if (string.IsNullOrWhiteSpace (text))
 			return false;
 		box.StyleStore.BasedOn = StyleDefaults.DefaultStyle;
@@ -294,11 +294,11 @@ internal static partial class ShapeConverter
 		drawing.contentSize = drawing.Bounds.Size;
 		drawing.StyleStore.Inherit (box.StyleStore);
 		Font font = StyleDefaults.GetFont (new FontCache2 (), drawing.GetStyleLink (), drawing.StyleStore);
-		float size = (float)RenderingConverter.ToPixels (font.Size);
+		float size = (float)ColorConversion.ToGdiLength (font.Size);
 		using (System.Drawing.Drawing2D.GraphicsPath outline = new System.Drawing.Drawing2D.GraphicsPath ())
 		{
 			outline.AddString (text, font.ToDrawingFont ().FontFamily, (int)font.ToDrawingFont ().Style, size, default (System.Drawing.PointF), new System.Drawing.StringFormat ());
-			GraphicsPath path = RenderingConverter.FromDrawingPath (outline);
+			GraphicsPath path = ColorConversion.FromGdiPath (outline);
 			// Passing the pen width widens the bounds so a stroked outline still fits inside the
 			// box after scaling.
 			Rect bounds = path.GetBounds (pen != null ? pen.Width : 0d);
@@ -308,18 +308,18 @@ internal static partial class ShapeConverter
 		return true;
 	}
 
-	private static void ApplyShadow (BoxFrame box, DrawingFrame drawing, NamedFrame element)
+	private static void ApplyShadow (BoxFrame box, DrawingFrame drawing, MetaFrame element)
 	{
-		bool on = ValueParser.ParseBool (element.GetValue (ResourceStrings.GetString (-1833397002)), true);
+		bool on = CssValueParser.ParseBool (element.GetAttribute (ResourceStrings.GetString (-1833397002)), true);
 		// The shadow is on by default, with full opacity, a 2,2 offset and no second offset. The
 		// type is lower-cased for comparison.
-		string type = ValueParser.ParseString (element.GetValue (ResourceStrings.GetString (-1833350954)), ResourceStrings.GetString (-1833341505)).ToLowerInvariant ();
-		byte alpha = (byte)Math.Round (ValueParser.ParseFraction (element.GetValue (ResourceStrings.GetString (-1833396430)), 1d) * 255d);
-		System.Drawing.Color color = ValueParser.ParseColor (element.GetValue (ResourceStrings.GetString (-1833349311)), System.Drawing.Color.FromArgb (alpha, 128, 128, 128));
-		Size offset = ValueParser.ParseSize (element.GetValue (ResourceStrings.GetString (-1833397202)), drawing.Bounds.Size, new Size (2d, 2d));
-		System.Drawing.Color secondColor = ValueParser.ParseColor (element.GetValue (ResourceStrings.GetString (-1833396399)), System.Drawing.Color.FromArgb (alpha, 203, 203, 203));
-		Size secondOffset = ValueParser.ParseSize (element.GetValue (ResourceStrings.GetString (-1833397027)), drawing.Bounds.Size, new Size (0d, 0d));
-		double[] matrix = ValueParser.ParseList (element.GetValue (ResourceStrings.GetString (-1833377112)), ResourceStrings.GetString (-1833376937), 0d, 0);
+		string type = CssValueParser.Unquote (element.GetAttribute (ResourceStrings.GetString (-1833350954)), ResourceStrings.GetString (-1833341505)).ToLowerInvariant ();
+		byte alpha = (byte)Math.Round (CssValueParser.ParseLength (element.GetAttribute (ResourceStrings.GetString (-1833396430)), 1d) * 255d);
+		System.Drawing.Color color = CssValueParser.ParseColor (element.GetAttribute (ResourceStrings.GetString (-1833349311)), System.Drawing.Color.FromArgb (alpha, 128, 128, 128));
+		Size offset = CssValueParser.ParseSize (element.GetAttribute (ResourceStrings.GetString (-1833397202)), drawing.Bounds.Size, new Size (2d, 2d));
+		System.Drawing.Color secondColor = CssValueParser.ParseColor (element.GetAttribute (ResourceStrings.GetString (-1833396399)), System.Drawing.Color.FromArgb (alpha, 203, 203, 203));
+		Size secondOffset = CssValueParser.ParseSize (element.GetAttribute (ResourceStrings.GetString (-1833397027)), drawing.Bounds.Size, new Size (0d, 0d));
+		double[] matrix = CssValueParser.SplitDoubles (element.GetAttribute (ResourceStrings.GetString (-1833377112)), ResourceStrings.GetString (-1833376937), 0d, 0);
 		// Nothing is drawn when the shadow is off, fully transparent, or when both offsets are
 		// zero.
 		if (!on || alpha == 0 || offset.IsZero && secondOffset.IsZero)
@@ -332,7 +332,7 @@ internal static partial class ShapeConverter
 		GraphicsPath outline = recorder.GetPath ();
 		if (matrix != null && matrix.Length == 6)
 		{
-			if (!(element.GetValue (ResourceStrings.GetString (-1833397202)) ?? string.Empty).ToLowerInvariant ().Contains (ResourceStrings.GetString (-1833397209)))
+			if (!(element.GetAttribute (ResourceStrings.GetString (-1833397202)) ?? string.Empty).ToLowerInvariant ().Contains (ResourceStrings.GetString (-1833397209)))
 			{
 				double width = drawing.Bounds.Width;
 				double height = drawing.Bounds.Height;
@@ -368,7 +368,7 @@ internal static partial class ShapeConverter
 	{
 		GraphicsPath copy = new GraphicsPath (outline);
 		copy.Translate (new Point (offset.Width, offset.Height));
-		drawing.drawingContent.DrawPath (new Brush (RenderingConverter.FromDrawingColor (color)), null, copy);
+		drawing.drawingContent.DrawPath (new Brush (ColorConversion.FromGdiColor (color)), null, copy);
 	}
 
 	/// <summary>
@@ -380,7 +380,7 @@ internal static partial class ShapeConverter
 		if (path == null)
 			return;
 		// Rotations that are whole turns, or NaN, are skipped.
-		if (!double.IsNaN (rotation) && !FloatUtil.AreEqual (rotation / 360d, 0d))
+		if (!double.IsNaN (rotation) && !AngleMath.AreNearlyEqual (rotation / 360d, 0d))
 		{
 			Rect pathBounds = path.GetBounds (0d);
 			Point center = new Point (pathBounds.Left + pathBounds.Width / 2d, pathBounds.Top + pathBounds.Height / 2d);
@@ -397,20 +397,20 @@ internal static partial class ShapeConverter
 	/// <summary>
 	/// The element's own value wins. The template's is used only when the element has none.
 	/// </summary>
-	private static string GetInheritedValue (NamedFrame template, NamedFrame element, string name)
+	private static string GetInheritedValue (MetaFrame template, MetaFrame element, string name)
 	{
-		string value = element != null ? element.GetValue (name) : null;
+		string value = element != null ? element.GetAttribute (name) : null;
 		if (value == null && template != null)
-			return template.GetValue (name);
+			return template.GetAttribute (name);
 		return value;
 	}
 
-	private static NamedFrame FindChild (NamedFrame template, NamedFrame element, string name)
+	private static MetaFrame FindChild (MetaFrame template, MetaFrame element, string name)
 	{
-		NamedFrame found = NamedFrame.FindFrame (element, name);
+		MetaFrame found = MetaFrame.FindChild (element, name);
 		if (found != null)
 			return found;
-		return NamedFrame.FindFrame (template, name);
+		return MetaFrame.FindChild (template, name);
 	}
 
 	private static Point FlipPoint (Point point, Size size, Tuple<bool, bool> flip)
@@ -424,24 +424,24 @@ internal static partial class ShapeConverter
 
 	private sealed partial class ShapeCallbacks
 	{
-		public static Delegates.Projection<double, string> LengthCache;
-		public static Delegates.AttributeAction<ConverterBase, ParseState, Dictionary<string, string>> StringMapCache;
-		public static Delegates.NodeAction<ConverterBase, ParseState> FrameCallbackCache;
+		public static SeqHelpers.Projection<double, string> LengthCache;
+		public static SeqHelpers.Callback3<ConverterBase, ParseState, Dictionary<string, string>> StringMapCache;
+		public static SeqHelpers.Callback2<ConverterBase, ParseState> FrameCallbackCache;
 		public static readonly ShapeCallbacks Instance = new ShapeCallbacks ();
 
 		internal double ParseDouble (string text)
 		{
-			return ValueParser.ParseDouble (text);
+			return CssValueParser.ParseLength (text);
 		}
 
 		internal void ConvertFrame (ConverterBase converter, ParseState state)
 		{
-			NamedFrame element = (NamedFrame)converter.GetCurrentFrame ();
+			MetaFrame element = (MetaFrame)converter.CurrentFrame ();
 			BoxFrame box = new BoxFrame ();
 			box.SetState (BoxFrame.BoxState.Shape);
 			box.StyleStore.IsGenerated = true;
 			// The shape is replaced in the tree by a generated box that takes the element's style.
-			converter.Frames.Add (box, ResourceStrings.GetString (-1833376423));
+			converter.FrameNames.Add (box, ResourceStrings.GetString (-1833376423));
 			box.StyleStore.CopyFrom (element.StyleStore);
 			element.Parent.InsertChildAfterFrame (element, box);
 			element.Parent.RemoveChild (element);
@@ -457,10 +457,10 @@ internal static partial class ShapeConverter
 			// offset.
 			if (FrameUtil.IsFloating (FrameUtil.GetPositioning (box)))
 			{
-				if (!box.StyleStore.IsSet (StyleProperty.AnchorAlignmentH))
-					box.StyleStore.Set (StyleProperty.RelativePositionOffsetH, box.Bounds.X);
-				if (!box.StyleStore.IsSet (StyleProperty.AnchorAlignmentV))
-					box.StyleStore.Set (StyleProperty.RelativePositionOffsetV, box.Bounds.Y);
+				if (!box.StyleStore.IsSet (PropertyKey.AnchorAlignmentH))
+					box.StyleStore.Set (PropertyKey.RelativePositionOffsetH, box.Bounds.X);
+				if (!box.StyleStore.IsSet (PropertyKey.AnchorAlignmentV))
+					box.StyleStore.Set (PropertyKey.RelativePositionOffsetV, box.Bounds.Y);
 			}
 		}
 	}

@@ -32,9 +32,9 @@ internal sealed class ShapeOffset : NodeVisitorBase
         {
             return;
         }
-        bool brightnessIsOne = FloatUtil.ApproxEquals(Brightness, 1d);
-        bool contrastIsOne = FloatUtil.ApproxEquals(Contrast, 1d);
-        bool gammaIsOne = FloatUtil.ApproxEquals(Gamma, 1d);
+        bool brightnessIsOne = AngleMath.AreNearlyEqual(Brightness, 1d);
+        bool contrastIsOne = AngleMath.AreNearlyEqual(Contrast, 1d);
+        bool gammaIsOne = AngleMath.AreNearlyEqual(Gamma, 1d);
         // When all three are neutral the bitmap is left untouched and no redraw happens.
         if (brightnessIsOne && contrastIsOne && gammaIsOne)
         {
@@ -75,7 +75,7 @@ internal sealed class ShapeOffset : NodeVisitorBase
 
         ImageAttributes atrImage = new ImageAttributes();
         atrImage.SetColorMatrix(new ColorMatrix(ptsArray), ColorMatrixFlag.Default, ColorAdjustType.Bitmap);
-        if (!FloatUtil.ApproxEquals(gamma_f, 1d))
+        if (!AngleMath.AreNearlyEqual(gamma_f, 1d))
             atrImage.SetGamma(gamma_f, ColorAdjustType.Bitmap);
 
         // Draw a copy of the image back onto the image with the adjustments applied.

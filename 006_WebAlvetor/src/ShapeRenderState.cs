@@ -3,7 +3,7 @@ using WebAlvetor.WordGlue4.Rendering;
 /// <summary>
 /// Holds the placement, insets, flip, shadow, opacity and tint of a shape while it is drawn.
 /// </summary>
-internal sealed class ShapeRenderState : MetricsBase {
+internal sealed class ShapeRenderState : PlaceholderShape {
     public AnchorPosition geometry;
     public double offsetX;
     public double offsetY;

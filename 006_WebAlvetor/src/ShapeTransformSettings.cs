@@ -34,7 +34,7 @@ internal sealed class ShapeTransformSettings
 		{
 			double centerX = (rect.Left + rect.Right) / 2.0;
 			double centerY = (rect.Top + rect.Bottom) / 2.0;
-			result.hir(Rotation, new Point(centerX, centerY));
+			result.RotateAbout(Rotation, new Point(centerX, centerY));
 		}
 		return result;
 	}

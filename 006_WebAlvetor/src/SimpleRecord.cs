@@ -7,9 +7,9 @@ internal sealed class SimpleRecord : FieldBase
     /// <summary>
     /// Unlike the typed record reader, this one rewinds the cursor on a miss.
     /// </summary>
-    public static SimpleRecord TryRead(TextCursor src)
+    public static SimpleRecord TryRead(SourceCursor src)
     {
-        var initPos = src.GetPosition();
+        var initPos = src.Position();
         var xml = FieldNode.bao(src, new[]
         {
             ResourceStrings.GetString(-1833391729),
@@ -35,13 +35,13 @@ internal sealed class SimpleRecord : FieldBase
     {
         string command = GetValue().ToUpperInvariant();
         if (command == ResourceStrings.GetString(-1833391729))
-            return ctx.crg.aio(ctx);
+            return ctx.styleSheet.EvaluateCreatedDate(ctx);
         if (command == ResourceStrings.GetString(-1833391682))
-            return ctx.crg.aiq(ctx);
+            return ctx.styleSheet.EvaluateDateString(ctx);
         if (command == ResourceStrings.GetString(-1833392568))
-            return ctx.crg.ain(ctx);
+            return ctx.styleSheet.EvaluateModifiedDate(ctx);
         if (command == ResourceStrings.GetString(-1833392519))
-            return ctx.crg.aip(ctx);
-        return ctx.crg.ahz(ctx);
+            return ctx.styleSheet.EvaluateCurrentDate(ctx);
+        return ctx.styleSheet.EmptyResult(ctx);
     }
 }

@@ -8,9 +8,9 @@ using WebAlvetor.WordGlue4;
 
 internal sealed class SpecialPartContent : ImageSource
 {
-    private readonly ContentPackage.ResourceLocator _part;
+    private readonly Lookup.LookupResult _part;
     private string _new_path;
-    public SpecialPartContent(ContentPackage.ResourceLocator part)
+    public SpecialPartContent(Lookup.LookupResult part)
     {
         _part = part;
     }
@@ -30,7 +30,7 @@ internal sealed class SpecialPartContent : ImageSource
         Stream istr = null;
         using (Stream sstr = new GenericPartContent(_part).OpenStream(ref_state, options))
         {
-            istr = StreamHelper.ToMemoryStream(sstr);
+            istr = StreamUtil.ToMemoryStream(sstr);
         }
 
         KeyedItem<string> replacement_decoder = new KeyedItem<string>(name, istr);
@@ -112,17 +112,17 @@ internal sealed class SpecialPartContent : ImageSource
         try
         {
             long pos = istr.Position;
-            bool isTIF = StreamHelper.FindBytes(istr, new byte[] { 0x4D, 0x4D, 0x00, 0x2A });
+            bool isTIF = StreamUtil.SeekSequence(istr, new byte[] { 0x4D, 0x4D, 0x00, 0x2A });
             if (!isTIF)
             {
                 istr.Position = pos;
-                isTIF = StreamHelper.FindBytes(istr, new byte[] { 0x49, 0x49, 0x2A, 0x00 });
+                isTIF = StreamUtil.SeekSequence(istr, new byte[] { 0x49, 0x49, 0x2A, 0x00 });
             }
 
             if (!isTIF) return false;
 
             MemoryStream mstr = new MemoryStream();
-            StreamHelper.CopyStream(istr, mstr);
+            StreamUtil.CopyStream(istr, mstr);
             using (Image img = Image.FromStream(mstr))
             {
                 img.Save(ostr, ImageFormat.Png);

@@ -2,13 +2,13 @@ using System;
 using System.IO;
 
 internal sealed class StreamBlockWriter {
-	private Allocator allocator;
+	private SequentialIdAllocator allocator;
 	private Stream stream;
 	private ushort blockSize;
 	private BinaryStreamWriter writer;
 	private uint blockCount;
 	private uint currentId = uint.MaxValue;
-	internal StreamBlockWriter(Stream partialStream, Allocator alloc, ushort size, BinaryStreamWriter block) {
+	internal StreamBlockWriter(Stream partialStream, SequentialIdAllocator alloc, ushort size, BinaryStreamWriter block) {
 		this.stream = partialStream;
 		this.allocator = alloc;
 		this.blockSize = size;
@@ -30,7 +30,7 @@ internal sealed class StreamBlockWriter {
 	}
 	internal void WriteBlocks() {
 		// Reserves every block before writing any data.
-		this.currentId = this.allocator.Allocate(this.GetBlockCount());
+		this.currentId = this.allocator.AllocateRange(this.GetBlockCount());
 		var a = new BinaryReader(this.stream);
 		// Rewinds so the whole stream is copied, whatever its position was before.
 		a.BaseStream.Seek(0, SeekOrigin.Begin);

@@ -5,9 +5,9 @@ internal sealed class StringToken : FieldNode
     /// <summary>
     /// Returns null with the cursor restored when no quoted text can be read.
     /// </summary>
-    public static StringToken TryReadFrom(TextCursor cursor)
+    public static StringToken TryReadFrom(SourceCursor cursor)
     {
-        int num = cursor.GetPosition();
+        int num = cursor.Position();
         string value = FieldNode.ReadQuoted(cursor);
         if (value == null)
         {

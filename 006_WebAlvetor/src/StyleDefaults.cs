@@ -16,67 +16,67 @@ internal static partial class StyleDefaults
 	/// </summary>
 	public static CascadingStyleStore CreateDefaultStyle() {
 		CascadingStyleStore a = new CascadingStyleStore(null, null, false) {valueType = typeof(CascadingStyleStore)};
-		a.SetTypedValue(StyleProperty.SpaceBefore, 0d);
-		a.SetTypedValue(StyleProperty.SpaceAfter, 0d);
-		a.SetTypedValue<LineSpacingRule>(StyleProperty.LineSpacingRule, LineSpacingRule.Multiply);
-		a.SetTypedValue(StyleProperty.LineSpacing, 1d);
-		a.SetTypedValue<Justification>(StyleProperty.ParagraphJustification, Justification.Left);
+		a.SetTypedValue(PropertyKey.SpaceBefore, 0d);
+		a.SetTypedValue(PropertyKey.SpaceAfter, 0d);
+		a.SetTypedValue<LineSpacingRule>(PropertyKey.LineSpacingRule, LineSpacingRule.Multiply);
+		a.SetTypedValue(PropertyKey.LineSpacing, 1d);
+		a.SetTypedValue<ParagraphJustification>(PropertyKey.ParagraphJustification, ParagraphJustification.Left);
 		// All four script font families get the same default face.
-		a.SetTypedValue<string>(StyleProperty.FontFamilyAscii, ResourceStrings.GetString(-1833384699));
-		a.SetTypedValue<string>(StyleProperty.FontFamilyHighAnsi, ResourceStrings.GetString(-1833384699));
-		a.SetTypedValue<string>(StyleProperty.FontFamilyComplexScript, ResourceStrings.GetString(-1833384699));
-		a.SetTypedValue<string>(StyleProperty.FontFamilyEastAsia, ResourceStrings.GetString(-1833384699));
-		a.SetTypedValue(StyleProperty.FontSize, 10d);
-		a.SetTypedValue(StyleProperty.ColumnCount, 1);
-		a.SetTypedValue(StyleProperty.ColumnSpace, 36d);
+		a.SetTypedValue<string>(PropertyKey.FontFamilyAscii, ResourceStrings.GetString(-1833384699));
+		a.SetTypedValue<string>(PropertyKey.FontFamilyHighAnsi, ResourceStrings.GetString(-1833384699));
+		a.SetTypedValue<string>(PropertyKey.FontFamilyComplexScript, ResourceStrings.GetString(-1833384699));
+		a.SetTypedValue<string>(PropertyKey.FontFamilyEastAsia, ResourceStrings.GetString(-1833384699));
+		a.SetTypedValue(PropertyKey.FontSize, 10d);
+		a.SetTypedValue(PropertyKey.ColumnCount, 1);
+		a.SetTypedValue(PropertyKey.ColumnSpace, 36d);
 		// An empty colour leaves the text colour to be worked out elsewhere rather than fixed
 		// here.
-		a.SetTypedValue<System.Drawing.Color>(StyleProperty.FontColor, System.Drawing.Color.Empty);
-		a.SetTypedValue<System.Drawing.Color>(StyleProperty.PageBackgroundColor, System.Drawing.Color.White);
-		a.SetTypedValue<VerticalPosition>(StyleProperty.TextVerticalPosition, VerticalPosition.Normal);
-		a.SetTypedValue(StyleProperty.ParagraphIndentationLeft, 0d);
-		a.SetTypedValue(StyleProperty.ParagraphIndentationRight, 0d);
-		a.SetTypedValue(StyleProperty.CharacterSpacing, 0d);
-		a.SetTypedValue(StyleProperty.CharacterScale, 1d);
-		a.SetTypedValue(StyleProperty.ZOrder, 0);
-		a.SetTypedValue<TabStopList>(StyleProperty.Tabs, new TabStopList());
-		a.SetTypedValue(StyleProperty.DefaultTabWidth, 36d);
-		a.SetFlag<PaginationFlags>(StyleProperty.ParagraphPagination, PaginationFlags.WidowControl);
-		a.SetTypedValue<FrameFlow>(StyleProperty.Flow, FrameFlow.Inline);
-		a.SetTypedValue<FrameLayer>(StyleProperty.Layer, FrameLayer.Text);
-		a.SetTypedValue<WebAlvetor.WordGlue4.Size>(StyleProperty.PageSize, new WebAlvetor.WordGlue4.Size(595.0, 842.0));
-		a.SetTypedValue<WebAlvetor.WordGlue4.Inset>(StyleProperty.PageMargin, new WebAlvetor.WordGlue4.Inset(72.0, 72.0, 72.0, 72.0));
-		a.SetTypedValue(StyleProperty.MarginBottom, 0d);
-		a.SetTypedValue(StyleProperty.MarginTop, 0d);
-		a.SetTypedValue(StyleProperty.MarginLeft, 0d);
-		a.SetTypedValue(StyleProperty.MarginRight, 0d);
-		a.SetTypedValue(StyleProperty.HeaderSpacing, 36d);
-		a.SetTypedValue(StyleProperty.FooterSpacing, 36d);
-		a.SetTypedValue<SectionBreak>(StyleProperty.SectionType, SectionBreak.NextPage);
-		a.SetTypedValue(StyleProperty.TableCellPaddingLeft, 0d);
-		a.SetTypedValue(StyleProperty.TableCellPaddingTop, 0d);
-		a.SetTypedValue(StyleProperty.TableCellPaddingRight, 0d);
-		a.SetTypedValue(StyleProperty.TableCellPaddingBottom, 0d);
-		a.SetTypedValue<CellMerge>(StyleProperty.TableCellVerticalMerge, CellMerge.None);
-		a.SetTypedValue<RowHeightRule>(StyleProperty.TableRowHeightRule, RowHeightRule.AtLeast);
-		a.SetTypedValue(StyleProperty.TableCellGridSpan, 1);
+		a.SetTypedValue<System.Drawing.Color>(PropertyKey.FontColor, System.Drawing.Color.Empty);
+		a.SetTypedValue<System.Drawing.Color>(PropertyKey.PageBackgroundColor, System.Drawing.Color.White);
+		a.SetTypedValue<ScriptPosition>(PropertyKey.TextVerticalPosition, ScriptPosition.Normal);
+		a.SetTypedValue(PropertyKey.ParagraphIndentationLeft, 0d);
+		a.SetTypedValue(PropertyKey.ParagraphIndentationRight, 0d);
+		a.SetTypedValue(PropertyKey.CharacterSpacing, 0d);
+		a.SetTypedValue(PropertyKey.CharacterScale, 1d);
+		a.SetTypedValue(PropertyKey.ZOrder, 0);
+		a.SetTypedValue<TabStopList>(PropertyKey.Tabs, new TabStopList());
+		a.SetTypedValue(PropertyKey.DefaultTabWidth, 36d);
+		a.SetFlag<ParagraphKeepFlags>(PropertyKey.ParagraphPagination, ParagraphKeepFlags.WidowControl);
+		a.SetTypedValue<ShapePositioning>(PropertyKey.Flow, ShapePositioning.Inline);
+		a.SetTypedValue<WrapLayer>(PropertyKey.Layer, WrapLayer.Text);
+		a.SetTypedValue<WebAlvetor.WordGlue4.Size>(PropertyKey.PageSize, new WebAlvetor.WordGlue4.Size(595.0, 842.0));
+		a.SetTypedValue<WebAlvetor.WordGlue4.Inset>(PropertyKey.PageMargin, new WebAlvetor.WordGlue4.Inset(72.0, 72.0, 72.0, 72.0));
+		a.SetTypedValue(PropertyKey.MarginBottom, 0d);
+		a.SetTypedValue(PropertyKey.MarginTop, 0d);
+		a.SetTypedValue(PropertyKey.MarginLeft, 0d);
+		a.SetTypedValue(PropertyKey.MarginRight, 0d);
+		a.SetTypedValue(PropertyKey.HeaderSpacing, 36d);
+		a.SetTypedValue(PropertyKey.FooterSpacing, 36d);
+		a.SetTypedValue<SectionBreakType>(PropertyKey.SectionType, SectionBreakType.NextPage);
+		a.SetTypedValue(PropertyKey.TableCellPaddingLeft, 0d);
+		a.SetTypedValue(PropertyKey.TableCellPaddingTop, 0d);
+		a.SetTypedValue(PropertyKey.TableCellPaddingRight, 0d);
+		a.SetTypedValue(PropertyKey.TableCellPaddingBottom, 0d);
+		a.SetTypedValue<NumberingContinuation>(PropertyKey.TableCellVerticalMerge, NumberingContinuation.None);
+		a.SetTypedValue<LineHeightRule>(PropertyKey.TableRowHeightRule, LineHeightRule.AtLeast);
+		a.SetTypedValue(PropertyKey.TableCellGridSpan, 1);
 		// Outline level 9 is used as the default value.
-		a.SetTypedValue(StyleProperty.OutlineLevel, 9);
-		a.SetTypedValue<Frame>(StyleProperty.FootnoteSeparator, Frame.DummyContainer2);
-		a.SetTypedValue<Frame>(StyleProperty.FootnoteContinuationSeparator, Frame.DummyContainer2);
-		a.SetTypedValue<Frame>(StyleProperty.FootnoteContinuationNotice, Frame.DummyContainer2);
-		a.SetTypedValue<SuffixKind>(StyleProperty.NumberingLevelSuffix, SuffixKind.Tab);
-		a.SetTypedValue(StyleProperty.TextOffsetFromBaseline, 0d);
-		a.SetTypedValue<NumberFormat>(StyleProperty.FootnoteNumberFormat, NumberFormat.Decimal);
-		a.SetTypedValue<RestartStrategy>(StyleProperty.FootnoteRestartStrategy, RestartStrategy.Continuous);
-		a.SetTypedValue<FrameStyle>(StyleProperty.DocumentGrid, FrameStyle.None);
-		a.SetTypedValue(StyleProperty.LinePitch, 18d);
-		a.SetTypedValue<NumberFormat>(StyleProperty.PageNumberFormat, NumberFormat.Decimal);
+		a.SetTypedValue(PropertyKey.OutlineLevel, 9);
+		a.SetTypedValue<Frame>(PropertyKey.FootnoteSeparator, Frame.DummyContainer2);
+		a.SetTypedValue<Frame>(PropertyKey.FootnoteContinuationSeparator, Frame.DummyContainer2);
+		a.SetTypedValue<Frame>(PropertyKey.FootnoteContinuationNotice, Frame.DummyContainer2);
+		a.SetTypedValue<WhitespaceKind>(PropertyKey.NumberingLevelSuffix, WhitespaceKind.Tab);
+		a.SetTypedValue(PropertyKey.TextOffsetFromBaseline, 0d);
+		a.SetTypedValue<NumberFormat>(PropertyKey.FootnoteNumberFormat, NumberFormat.Decimal);
+		a.SetTypedValue<PageNumberRestart>(PropertyKey.FootnoteRestartStrategy, PageNumberRestart.Continuous);
+		a.SetTypedValue<DocumentGridType>(PropertyKey.DocumentGrid, DocumentGridType.None);
+		a.SetTypedValue(PropertyKey.LinePitch, 18d);
+		a.SetTypedValue<NumberFormat>(PropertyKey.PageNumberFormat, NumberFormat.Decimal);
 		return a;
 	}
 
 	public static double GetCharacterScale(CascadingStyleStore a) {
-		double b = a.GetDoubleValue(StyleProperty.CharacterScale, 1d);
+		double b = a.GetDoubleValue(PropertyKey.CharacterScale, 1d);
 		// Scales outside 0.01 to 6.0 fall back to 1, so a value of 0 or 10 lays out at normal
 		// width.
 		if (b >= 0.01 && b <= 6.0) {
@@ -86,7 +86,7 @@ internal static partial class StyleDefaults
 		}
 	}
 
-	public static FontCache2.FontKey CreateFontSpec(TextStyleCache a, CascadingStyleStore b) {
+	public static FontCache2.FontKey CreateFontSpec(StyleReader a, CascadingStyleStore b) {
 		FontStyle c = FontStyle.Regular;
 		if (a.IsItalic()) {
 			c |= FontStyle.Italic;
@@ -99,10 +99,10 @@ internal static partial class StyleDefaults
 		// Superscript and subscript text uses 0.65 of the size, so a 10 pt run gets a scale factor
 		// of 0.65 while the size stays 10 pt.
 		switch (a.fdl()) {
-		case VerticalPosition.Superscript:
+		case ScriptPosition.Superscript:
 			f = 0.65;
 			break;
-		case VerticalPosition.Subscript:
+		case ScriptPosition.Subscript:
 			f = 0.65;
 			break;
 		default:
@@ -123,18 +123,18 @@ internal static partial class StyleDefaults
 		}
 	}
 
-	public static Font GetFont(FontCache2 a, TextStyleCache b, CascadingStyleStore c) {
+	public static Font GetFont(FontCache2 a, StyleReader b, CascadingStyleStore c) {
 		return a.GetFontForKey(StyleDefaults.CreateFontSpec(b, c));
 	}
 
-	public static Font GetUnscaledFont(FontCache2 a, TextStyleCache b, CascadingStyleStore c) {
+	public static Font GetUnscaledFont(FontCache2 a, StyleReader b, CascadingStyleStore c) {
 		FontCache2.FontKey e = StyleDefaults.CreateFontSpec(b, c);
 		// Forcing scale to 1 gives the full-size font even for superscript or subscript text.
 		e.scale = 1f;
 		return a.GetFontForKey(e);
 	}
 
-	public static FontMetrics GetFontFace(FontCache2 a, TextStyleCache b, CascadingStyleStore c) {
+	public static FontMetrics GetFontFace(FontCache2 a, StyleReader b, CascadingStyleStore c) {
 		return a.GetTextMetricsForKey(StyleDefaults.CreateFontSpec(b, c));
 	}
 
@@ -149,23 +149,23 @@ internal static partial class StyleDefaults
 		return b;
 	}
 
-	public static TextRun CreateTextRun(Frame a, FontCache2 b, TextStyleCache c, CascadingStyleStore e, double f) {
-		Brush l = new Brush(RenderingConverter.FromDrawingColor(StyleDefaults.cxo(a, c, e)));
+	public static TextRun CreateTextRun(Frame a, FontCache2 b, StyleReader c, CascadingStyleStore e, double f) {
+		Brush l = new Brush(ColorConversion.FromGdiColor(StyleDefaults.cxo(a, c, e)));
 		Font g = StyleDefaults.GetFont(b, c, e);
 		// The extra spacing f is added to the style's own character spacing, which is 0 when
 		// unset.
-		double h = e.GetDoubleValue(StyleProperty.CharacterSpacing, 0d) + f;
+		double h = e.GetDoubleValue(PropertyKey.CharacterSpacing, 0d) + f;
 		double i = StyleDefaults.GetCharacterScale(e);
 		return new TextRun(l, g, h, i);
 	}
 
 	static StyleDefaults() {
 		DefaultStyle = CreateDefaultStyle();
-		foreach (StyleProperty a in Enum.GetValues(typeof(StyleProperty))) {
+		foreach (PropertyKey a in Enum.GetValues(typeof(PropertyKey))) {
 			switch (a) {
-			case StyleProperty.None:
+			case PropertyKey.None:
 				break;
-			case StyleProperty.Max:
+			case PropertyKey.Max:
 				break;
 			default:
 				// Records on each property's descriptor whether the default style sets it locally;

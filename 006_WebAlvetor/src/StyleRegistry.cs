@@ -6,7 +6,7 @@ using ArrayOfint = int[];
 sealed class StyleRegistry
 {
 	public readonly Dictionary<string, CascadingStyleStore> stylesByName = new Dictionary<string, CascadingStyleStore>();
-	public readonly Dictionary<df, string> styleNamesByKey = new Dictionary<df, string>();
+	public readonly Dictionary<StyleBase, string> styleNamesByKey = new Dictionary<StyleBase, string>();
 	public StyleRegistry()
 	{
 	}
@@ -14,7 +14,7 @@ sealed class StyleRegistry
 	/// Two lookups: key to name, then name to store. A key whose name has no registered store
 	/// yields null, just like an unknown key.
 	/// </summary>
-	public CascadingStyleStore FindStyle(df dr)
+	public CascadingStyleStore FindStyle(StyleBase dr)
 	{
 		string cssid;
 		if (!styleNamesByKey.TryGetValue(dr, out cssid))

@@ -19,9 +19,9 @@ sealed class SwitchParser : FieldNode
 	/// The first child is used only when it is a SwitchParser. Otherwise the cursor is restored and
 	/// null is returned.
 	/// </summary>
-	public static SwitchParser Parse(TextCursor a)
+	public static SwitchParser Parse(SourceCursor a)
 	{
-		int startpos = a.GetPosition();
+		int startpos = a.Position();
 		js parsed = js.byu(a);
 		SwitchParser result = (parsed != null && parsed.GetChildren().Count > 0) ? parsed.GetChildren()[0] as SwitchParser : null;
 		if (result != null)
@@ -37,12 +37,12 @@ sealed class SwitchParser : FieldNode
 		// Operands are evaluated left first. If the left one fails, the right one is never
 		// evaluated.
 		StyleValue left = GetChildren()[0].Evaluate(a);
-		if (left.Kind != ResultCode.Ok)
+		if (left.Kind != ResultCode.Value)
 		{
 			return StyleValue.CreateEmpty(a, ResourceStrings.GetString(-1833391916));
 		}
 		StyleValue right = GetChildren()[1].Evaluate(a);
-		if (right.Kind != ResultCode.Ok)
+		if (right.Kind != ResultCode.Value)
 		{
 			return StyleValue.CreateEmpty(a, ResourceStrings.GetString(-1833391896));
 		}
@@ -111,6 +111,6 @@ sealed class SwitchParser : FieldNode
 			}
 		}
 		// Operators matching none of the above fall through to this call.
-		return a.styleSheet.ahz(a);
+		return a.styleSheet.EmptyResult(a);
 	}
 }

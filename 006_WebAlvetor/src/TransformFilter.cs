@@ -4,6 +4,8 @@ using WebAlvetor.WordGlue4;
 using WebAlvetor.WordGlue4.Rendering;
 using System.Drawing;
 using System.Drawing.Imaging;
+using PixelFormat = System.Drawing.Imaging.PixelFormat;
+using Bitmap = System.Drawing.Bitmap;
 
 internal sealed class TransformFilter : NodeVisitorBase
 {
@@ -39,7 +41,7 @@ internal sealed class TransformFilter : NodeVisitorBase
         {
             return;
         }
-        global::WebAlvetor.WordGlue4.Rect r = shapeM.hin(shape.GetBounds());
+        global::WebAlvetor.WordGlue4.Rect r = shapeM.TransformBounds(shape.GetBounds());
         shape.SetBounds(r);
         if (context.dlk() != null)
         {
@@ -53,14 +55,14 @@ internal sealed class TransformFilter : NodeVisitorBase
         {                
             Rect baseimageb = new Rect(0d, 0d, shape.GetImage().Width, shape.GetImage().Height);
             Transform M2 = settings.CreateTransform(baseimageb);                
-            Rect r2 = M2.hin(baseimageb);
+            Rect r2 = M2.TransformBounds(baseimageb);
             // Moves the transformed image box to the origin so the new bitmap holds all of it. For
             // example, a box rotated to x = -10 is shifted by +10.
             M2.Translate(-r2.X, -r2.Y);
             Bitmap bi = new Bitmap((int)Math.Round(r2.Width), (int)Math.Round(r2.Height), PixelFormat.Format32bppArgb);
             using (Graphics g = Graphics.FromImage(bi))
             {
-                g.Transform = RenderingConverter.ToDrawingMatrix(M2, 1D);
+                g.Transform = ColorConversion.ToGdiMatrix(M2, 1D);
                 g.DrawImage(shape.GetImage(), new RectangleF(0f, 0f, shape.GetImage().Width, shape.GetImage().Height));
                 // The new bitmap replaces the source image, which is disposed here. No caller may
                 // use the old image afterwards.

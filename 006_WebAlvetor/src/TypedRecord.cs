@@ -7,9 +7,9 @@ internal sealed class TypedRecord : FieldBase
     /// <summary>
     /// Returns null without moving the cursor back when no keyword matches.
     /// </summary>
-    public static TypedRecord TryRead(TextCursor source)
+    public static TypedRecord TryRead(SourceCursor source)
     {
-        var initPos = source.GetPosition();
+        var initPos = source.Position();
         var xml = FieldNode.bao(source, new[]
         {
             ResourceStrings.GetString(-1833392974),
@@ -34,17 +34,17 @@ internal sealed class TypedRecord : FieldBase
     {
         string command = GetValue().ToUpperInvariant();
         if (command == ResourceStrings.GetString(-1833392974))
-            return ctx.crg.ais(ctx);
+            return ctx.styleSheet.EvaluateFilePath(ctx);
         if (command == ResourceStrings.GetString(-1833392989))
-            return ctx.crg.air(ctx);
+            return ctx.styleSheet.EvaluateFileSize(ctx);
         if (command == ResourceStrings.GetString(-1833392460))
-            return ctx.crg.aib(ctx, GetValue(), string.Empty);
+            return ctx.styleSheet.EvaluateReference(ctx, GetValue(), string.Empty);
         if (command == ResourceStrings.GetString(-1833392816))
-            return ctx.crg.aib(ctx, GetValue(), string.Empty);
+            return ctx.styleSheet.EvaluateReference(ctx, GetValue(), string.Empty);
         if (command == ResourceStrings.GetString(-1833392831))
-            return ctx.crg.aib(ctx, GetValue(), string.Empty);
+            return ctx.styleSheet.EvaluateReference(ctx, GetValue(), string.Empty);
         if (command == ResourceStrings.GetString(-1833392818))
-            return ctx.crg.aib(ctx, GetValue(), string.Empty);
-        return ctx.crg.ahz(ctx);
+            return ctx.styleSheet.EvaluateReference(ctx, GetValue(), string.Empty);
+        return ctx.styleSheet.EmptyResult(ctx);
     }
 }

@@ -45,7 +45,7 @@ internal sealed class UriResourceLoader : ImageSource
         using (response)
         {
             MemoryStream buffer = new MemoryStream();
-            StreamHelper.CopyStream(response, buffer);
+            StreamUtil.CopyStream(response, buffer);
             document.ResourceCache.Add(key, buffer.ToArray());
             return buffer;
         }

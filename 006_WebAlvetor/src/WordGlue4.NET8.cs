@@ -27,9 +27,9 @@ internal sealed class ProbeMatcher : FieldNode
 	/// of the same kind (Probe, Locate or Scan), tried in that order. The first kind that fully
 	/// matches wins.
 	/// </summary>
-	public static ProbeMatcher TryCreateProbe(TextCursor a)
+	public static ProbeMatcher TryCreateProbe(SourceCursor a)
 	{
-		int num = a.GetPosition();
+		int num = a.Position();
 		a.SetPosition(num);
 		ProbeMatcher matcher = new ProbeMatcher();
 		// Each of the three alternatives is tried from the same start position, and the cursor is
@@ -45,7 +45,7 @@ internal sealed class ProbeMatcher : FieldNode
 		{
 			a.SetPosition(num);
 			ProbeMatcher matcher2 = new ProbeMatcher();
-			bool flag2 = matcher2.AddChild(Locator.Locate(a)) && FieldNode.MatchLiteral(a, ResourceStrings.GetString(-1833350867)) && matcher2.AddChild(Locator.Locate(a));
+			bool flag2 = matcher2.AddChild(NamedStringRecord.FromSource(a)) && FieldNode.MatchLiteral(a, ResourceStrings.GetString(-1833350867)) && matcher2.AddChild(NamedStringRecord.FromSource(a));
 			if (flag2)
 			{
 				result = matcher2;
@@ -192,7 +192,7 @@ internal sealed class PackagePartLoader
 			{
 				// The check depends on PeekString reading ahead and leaving the stream positioned
 				// so the whole content can still be read afterwards.
-				bool flag3 = !StreamHelper.PeekString(a, 16).StartsWith(ResourceStrings.GetString(-1833386007), StringComparison.InvariantCultureIgnoreCase);
+				bool flag3 = !StreamUtil.PeekString(a, 16).StartsWith(ResourceStrings.GetString(-1833386007), StringComparison.InvariantCultureIgnoreCase);
 				if (flag3)
 				{
 					result = a;
@@ -257,9 +257,9 @@ internal sealed class FieldMatcher : FieldNode
 	{
 	}
 
-	public static FieldMatcher TryCreateField(TextCursor a)
+	public static FieldMatcher TryCreateField(SourceCursor a)
 	{
-		int num = a.GetPosition();
+		int num = a.Position();
 		FieldMatcher matcher = new FieldMatcher();
 		// A field must start with this literal. If the literal is absent, the cursor is rewound
 		// and null is returned without recording anything.
@@ -273,7 +273,7 @@ internal sealed class FieldMatcher : FieldNode
 			}
 			// The literal matched but the body did not. A checkpoint is recorded before rewinding,
 			// so that failure stays visible after the position is restored.
-			a.PushCheckpoint(ResourceStrings.GetString(-1833391620));
+			a.PushContext(ResourceStrings.GetString(-1833391620));
 		}
 		a.SetPosition(num);
 		return null;
@@ -625,7 +625,7 @@ internal sealed class FrameObstacles
 
     private static class SpatialIndexHolder
     {
-        public static Delegates.Projection<Rect, Frame> SpatialIndex;
+        public static SeqHelpers.Projection<Rect, Frame> SpatialIndex;
     }
 }
 
@@ -911,7 +911,7 @@ internal static class ContentFactory
 	/// The content type is looked up at the part's path resolved against its base. Two specific
 	/// types get SpecialPartContent, and every other type gets the generic wrapper.
 	/// </summary>
-	public static ImageSource CreateForPart(ContentPackage a, ContentPackage.ResourceLocator b)
+	public static ImageSource CreateForPart(Lookup a, Lookup.LookupResult b)
 	{
 		string b2 = a.GetContentType(DigitConverter.ResolveUri(b.Base, b.Path));
 		bool flag = b2 == ResourceStrings.GetString(-1833355416) || b2 == ResourceStrings.GetString(-1833355645);
@@ -933,7 +933,7 @@ internal static class ContentFactory
 	}
 }
 
-internal sealed class OffsetBase : MetricsBase
+internal sealed class OffsetBase : PlaceholderShape
 {
 	public OffsetBase()
 	{

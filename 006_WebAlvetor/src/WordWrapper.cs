@@ -118,12 +118,12 @@ internal sealed class WordWrapper {
 			state.result.width = available;
 		}
 		if (state.result.width > available) {
-			Delegates.tg backtrack = new Delegates.tg(state.Backtrack);
+			SeqHelpers.Callback backtrack = new SeqHelpers.Callback(state.Backtrack);
 			// When the width overflows: ideographic text may break between any two characters, so
 			// only the last one is taken back. Otherwise the line goes back to the last break
 			// point. If there is none, the last character is taken back only when a break is
 			// forced, and the line is left empty otherwise.
-			if (CharClassifier.ang(state.previousChar) == CharClass.Ideographic) {
+			if (CharacterClasses.ang(state.previousChar) == CharacterClass.EastAsia) {
 				backtrack();
 			} else if (state.result.containsBreak) {
 				position = lastBreakPosition;
@@ -142,7 +142,7 @@ internal sealed class WordWrapper {
 		// Trailing characters matched by bzs are consumed and counted in the width. They are
 		// attached to the last run, or to an empty run when there is none.
 		while (!IsAtEnd()) {
-			if (!PathTokenizer.bzs(text[position])) {
+			if (!TextHelpers.IsWhitespaceChar(text[position])) {
 				break;
 			}
 			state.run.Extend();

@@ -16,7 +16,7 @@ internal static class XmlValueParser
 
 	public static bool ParseBool(XmlNode node, bool defaultValue)
 	{
-		return ParseBool(AttributeReader.dyd(node), defaultValue);
+		return ParseBool(XmlHelpers.ReadText(node), defaultValue);
 	}
 
 	/// <summary>
@@ -39,17 +39,17 @@ internal static class XmlValueParser
 
 	public static short? ParseShort(string value)
 	{
-		return AttributeReader.dye(value);
+		return XmlHelpers.ParseShort(value);
 	}
 
 	public static int? ParseInt(string value)
 	{
-		return AttributeReader.dyb(value);
+		return XmlHelpers.ParseInt(value);
 	}
 
 	public static double? ParseDouble(string value)
 	{
-		return AttributeReader.dya(value);
+		return XmlHelpers.ParseDouble(value);
 	}
 
 	public static double? ParseDouble(short value)
@@ -223,7 +223,7 @@ internal static class XmlValueParser
 	public static double? ParsePoints(string value)
 	{
 		double result = 0.0;
-		if (value.EndsWith(ResourceStrings.GetString(-1833396370)) && AttributeReader.dya(value.Substring(0, value.Length - 1), out result))
+		if (value.EndsWith(ResourceStrings.GetString(-1833396370)) && XmlHelpers.TryParseDouble(value.Substring(0, value.Length - 1), out result))
 		{
 			return result;
 		}
@@ -267,7 +267,7 @@ internal static class XmlValueParser
 		{
 			return defaultValue;
 		}
-		string text = AttributeReader.dyd(node.Attributes[ResourceStrings.GetString(-1833349299)]);
+		string text = XmlHelpers.ReadText(node.Attributes[ResourceStrings.GetString(-1833349299)]);
 		if (text == null)
 		{
 			return defaultValue;

@@ -367,7 +367,7 @@ internal sealed class FontSubsetter {
 /// <summary>
 /// Line metrics: ascent, descent and leading.
 /// </summary>
-internal sealed class LineMetrics : MetricsBase {
+internal sealed class LineMetrics : PlaceholderShape {
     public double ascent;
     public double descent;
     public double leading;
@@ -429,7 +429,7 @@ internal sealed class ReflectedElement {
     public void Arrange(double a, double b, double c, double e) { arrangeMethod.Invoke(target, new object[] { a, b, c, e }); }
 }
 
-internal sealed class DefaultLayoutItem : FillStyle {
+internal sealed class DefaultLayoutItem : OptionsBase {
 }
 
 internal static class GeometryUtil {

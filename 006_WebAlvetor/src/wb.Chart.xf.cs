@@ -21,7 +21,7 @@ internal sealed class ChartPainter
     private List<List<double>> secondaryValues;
     private Dictionary<string, string> options;
     private AxisScale valueAxis;
-    private ChartItem categoryAxis;
+    private ChartAxisLayout categoryAxis;
     private AxisScale horizontalAxis;
     private ChartDataReader dataSource;
     private Rect plotArea;
@@ -109,12 +109,12 @@ internal sealed class ChartPainter
         this.valueAxis = value;
     }
 
-    public ChartItem GetCategoryAxis()
+    public ChartAxisLayout GetCategoryAxis()
     {
         return this.categoryAxis;
     }
 
-    public void SetCategoryAxis(ChartItem value)
+    public void SetCategoryAxis(ChartAxisLayout value)
     {
         this.categoryAxis = value;
     }
@@ -346,7 +346,7 @@ internal sealed class ChartPainter
         Rect area = GetPlotArea();
         Point origin = new Point(area.X, area.Y + area.Height);
         List<Point> points = new List<Point>();
-        Point[] categories = this.GetCategoryAxis().bvq().ToArray();
+        Point[] categories = this.GetCategoryAxis().GetAnchorPoints().ToArray();
         List<Dictionary<string, string>> markers = this.GetDataSource().ReadSeriesValues(this.GetOptions()[ResourceStrings.GetString(-1833400203)]);
 
         // A stacked chart with a single series, the other subtype, or a missing subtype is all
@@ -545,7 +545,7 @@ internal sealed class ChartPainter
     /// </summary>
     private void DrawColumnChart(IRenderingContext context, List<List<double>> values)
     {
-        double slotWidth = this.GetPlotArea().Width / this.GetCategoryAxis().bvq().Count;
+        double slotWidth = this.GetPlotArea().Width / this.GetCategoryAxis().GetAnchorPoints().Count;
         double gap = slotWidth * 0.03f;
         this.GetDataSource().ReadNumericSeries();
         string subtype = this.GetDataSource().ReadChartSubtype();
@@ -581,7 +581,7 @@ internal sealed class ChartPainter
 
         List<List<double>> padded = new List<List<double>>();
         List<Dictionary<int, double>> numericSeries = this.GetDataSource().ReadNumericSeries();
-        Point[] categories = this.GetCategoryAxis().bvq().ToArray();
+        Point[] categories = this.GetCategoryAxis().GetAnchorPoints().ToArray();
         for (int series = 0; series < values.Count; series++)
         {
             // More values than categories: zero values are removed to try to bring the count back
@@ -872,7 +872,7 @@ internal sealed class ChartPainter
         }
 
         Point origin = new Point(GetPlotArea().Left, GetPlotArea().Bottom);
-        Point[] categories = GetCategoryAxis().bvq().ToArray();
+        Point[] categories = GetCategoryAxis().GetAnchorPoints().ToArray();
         if (subtype == ResourceStrings.GetString(-1833400299))
         {
             double minValue = GetValueAxis().MinValue();
@@ -2009,7 +2009,7 @@ internal sealed class ChartPainter
                 corner = ChartRenderer.ToPixelPoint(GetPlotArea().X, GetPlotArea().Bottom);
             }
 
-            Point[] categories = GetCategoryAxis().bvq().ToArray();
+            Point[] categories = GetCategoryAxis().GetAnchorPoints().ToArray();
             path.AddEntry(GraphicsPath.EntryType.Move, corner);
             for (int index = 0; index < categories.Length && index < values[series].Count; index++)
             {

@@ -457,17 +457,17 @@ internal static class EnumNameMap
         Register<BorderSides>(StringDecoder.bjh(-1905975509), BorderSides.Left);
         Register<BorderSides>(StringDecoder.bjh(-1905975431), BorderSides.Right);
         Register<BorderSides>(StringDecoder.bjh(-1906014612), BorderSides.All);
-        Register<MergeKind>(StringDecoder.bjh(-1906014602), MergeKind.Paragraph);
-        Register<MergeKind>(StringDecoder.bjh(-1906014650), MergeKind.Character);
-        Register<MergeKind>(StringDecoder.bjh(-1905988369), MergeKind.Line);
-        Register<MergeKind>(StringDecoder.bjh(-1905972887), MergeKind.Page);
-        Register<MergeKind>(StringDecoder.bjh(-1906014634), MergeKind.Page);
+        Register<PositionReference>(StringDecoder.bjh(-1906014602), PositionReference.Paragraph);
+        Register<PositionReference>(StringDecoder.bjh(-1906014650), PositionReference.Character);
+        Register<PositionReference>(StringDecoder.bjh(-1905988369), PositionReference.Line);
+        Register<PositionReference>(StringDecoder.bjh(-1905972887), PositionReference.Page);
+        Register<PositionReference>(StringDecoder.bjh(-1906014634), PositionReference.Page);
         // An empty-string entry gives the fallback value that GetEnumValue returns for unknown or
         // null keywords. Types registered without one have no such fallback.
-        Register<VerticalPosition>(string.Empty, VerticalPosition.Normal);
-        Register<VerticalPosition>(StringDecoder.bjh(-1906014559), VerticalPosition.Normal);
-        Register<VerticalPosition>(StringDecoder.bjh(-1906014544), VerticalPosition.Subscript);
-        Register<VerticalPosition>(StringDecoder.bjh(-1906014592), VerticalPosition.Superscript);
+        Register<ScriptPosition>(string.Empty, ScriptPosition.Normal);
+        Register<ScriptPosition>(StringDecoder.bjh(-1906014559), ScriptPosition.Normal);
+        Register<ScriptPosition>(StringDecoder.bjh(-1906014544), ScriptPosition.Subscript);
+        Register<ScriptPosition>(StringDecoder.bjh(-1906014592), ScriptPosition.Superscript);
         Register<ParagraphJustification>(string.Empty, ParagraphJustification.Left);
         Register<ParagraphJustification>(StringDecoder.bjh(-1905975509), ParagraphJustification.Left);
         Register<ParagraphJustification>(StringDecoder.bjh(-1905991164), ParagraphJustification.Center);
@@ -542,10 +542,10 @@ internal static class EnumNameMap
         Register<UnderlineStyle>(StringDecoder.bjh(-1906016199), UnderlineStyle.WavyHeavy);
         Register<UnderlineStyle>(StringDecoder.bjh(-1906016247), UnderlineStyle.WavyDouble);
         Register<UnderlineStyle>(StringDecoder.bjh(-1905982666), UnderlineStyle.None);
-        Register<VerticalAlign2>(string.Empty, VerticalAlign2.Top);
-        Register<VerticalAlign2>(StringDecoder.bjh(-1905975333), VerticalAlign2.Top);
-        Register<VerticalAlign2>(StringDecoder.bjh(-1905991164), VerticalAlign2.Center);
-        Register<VerticalAlign2>(StringDecoder.bjh(-1905975771), VerticalAlign2.Bottom);
+        Register<VerticalAlignment>(string.Empty, VerticalAlignment.Top);
+        Register<VerticalAlignment>(StringDecoder.bjh(-1905975333), VerticalAlignment.Top);
+        Register<VerticalAlignment>(StringDecoder.bjh(-1905991164), VerticalAlignment.Center);
+        Register<VerticalAlignment>(StringDecoder.bjh(-1905975771), VerticalAlignment.Bottom);
         Register<PositionReference>(StringDecoder.bjh(-1905971132), PositionReference.Paragraph);
         Register<PositionReference>(StringDecoder.bjh(-1906014650), PositionReference.Character);
         Register<PositionReference>(StringDecoder.bjh(-1905970065), PositionReference.Column);
@@ -563,10 +563,10 @@ internal static class EnumNameMap
         Register<PositionReference>(StringDecoder.bjh(-1906016020), PositionReference.BottomMarginArea);
         Register<PositionReference>(StringDecoder.bjh(-1906016001), PositionReference.InnerMarginArea);
         Register<PositionReference>(StringDecoder.bjh(-1906016046), PositionReference.OuterMarginArea);
-        Register<TextAlignment>(string.Empty, TextAlignment.Left);
-        Register<TextAlignment>(StringDecoder.bjh(-1905975509), TextAlignment.Left);
-        Register<TextAlignment>(StringDecoder.bjh(-1905991164), TextAlignment.Center);
-        Register<TextAlignment>(StringDecoder.bjh(-1905975431), TextAlignment.Right);
+        Register<HorizontalAlign>(string.Empty, HorizontalAlign.Left);
+        Register<HorizontalAlign>(StringDecoder.bjh(-1905975509), HorizontalAlign.Left);
+        Register<HorizontalAlign>(StringDecoder.bjh(-1905991164), HorizontalAlign.Center);
+        Register<HorizontalAlign>(StringDecoder.bjh(-1905975431), HorizontalAlign.Right);
         Register<NumberingContinuation>(StringDecoder.bjh(-1905987645), NumberingContinuation.Continue);
         Register<NumberingContinuation>(StringDecoder.bjh(-1905987630), NumberingContinuation.Restart);
         Register<LineSpacingRule>(string.Empty, LineSpacingRule.Multiply);
@@ -630,13 +630,13 @@ internal static class EnumNameMap
         Register<FloatKind>(StringDecoder.bjh(-1906015269), FloatKind.Left);
         Register<FloatKind>(StringDecoder.bjh(-1906015701), FloatKind.Right);
         Register<FloatKind>(StringDecoder.bjh(-1906015737), FloatKind.Center);
-        Register<WrapMode>(string.Empty, WrapMode.Around);
-        Register<WrapMode>(StringDecoder.bjh(-1906015648), WrapMode.Around);
-        Register<WrapMode>(StringDecoder.bjh(-1905977189), WrapMode.Auto);
-        Register<WrapMode>(StringDecoder.bjh(-1905982666), WrapMode.None);
-        Register<WrapMode>(StringDecoder.bjh(-1906015635), WrapMode.NotBeside);
-        Register<WrapMode>(StringDecoder.bjh(-1905990349), WrapMode.Through);
-        Register<WrapMode>(StringDecoder.bjh(-1905991251), WrapMode.Tight);
+        Register<TextWrapping>(string.Empty, TextWrapping.Around);
+        Register<TextWrapping>(StringDecoder.bjh(-1906015648), TextWrapping.Around);
+        Register<TextWrapping>(StringDecoder.bjh(-1905977189), TextWrapping.Auto);
+        Register<TextWrapping>(StringDecoder.bjh(-1905982666), TextWrapping.None);
+        Register<TextWrapping>(StringDecoder.bjh(-1906015635), TextWrapping.NotBeside);
+        Register<TextWrapping>(StringDecoder.bjh(-1905990349), TextWrapping.Through);
+        Register<TextWrapping>(StringDecoder.bjh(-1905991251), TextWrapping.Tight);
         Register<ProtectionType>(string.Empty, ProtectionType.None);
         Register<ProtectionType>(StringDecoder.bjh(-1905962947), ProtectionType.Comments);
         Register<ProtectionType>(StringDecoder.bjh(-1906015619), ProtectionType.Forms);
@@ -686,7 +686,7 @@ internal static class EnumNameMap
         }
         if (!suppressWarning)
         {
-            Diagnostics2.but(string.Format(StringDecoder.bjh(-1906015571), cssValue, typeof(T)));
+            WebAlvetor.WordGlue4.Utilities.ErrorLog.Warning(string.Format(StringDecoder.bjh(-1906015571), cssValue, typeof(T)));
         }
         return (T)(object)dictionary[string.Empty];
     }
@@ -702,7 +702,7 @@ internal static class EnumNameMap
         {
             return true;
         }
-        Diagnostics2.but(string.Format(StringDecoder.bjh(-1906015505), cssValue, typeof(T)));
+        WebAlvetor.WordGlue4.Utilities.ErrorLog.Warning(string.Format(StringDecoder.bjh(-1906015505), cssValue, typeof(T)));
         return false;
     }
 

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using WebAlvetor.WordGlue4.Layout;
 
-using rp = WebAlvetor.WordGlue4.Utilities.ReferenceParser;
+using rp = StringTable;
 
 using Frame = WebAlvetor.WordGlue4.Layout.Frame; 
 using System.Linq;
@@ -33,10 +33,10 @@ namespace WebAlvetor.WordGlue4 {
 		
 		public int PagesLoaded {
 			get {
-				DocumentFrame docFrame = doc.flow_frame; 
+				DocumentFrame docFrame = doc.documentFrame; 
 				if (docFrame == null)
 					return 0; 
-				return docFrame.get_page_count();
+				return docFrame.GetPageCount();
 			}
 		}
 		
@@ -44,7 +44,7 @@ namespace WebAlvetor.WordGlue4 {
 			get {
 				Layout.ReflowState state = get_reflow_state();
 				if(state != null)
-					return state.total_reflow_count; 
+					return state.footnoteCount; 
 				else
 					return 0; 
 			}
@@ -57,11 +57,11 @@ namespace WebAlvetor.WordGlue4 {
 		/// </summary>
 		public Dictionary<System.Type, int> ReflowCounts {
 			get {
-				DocumentFrame docFrame = doc.flow_frame; 
+				DocumentFrame docFrame = doc.documentFrame; 
 				if (docFrame == null)
 					return null;
 				
-				return docFrame.ReflowState.reflow_counts;
+				return docFrame.ReflowState.typeCounts;
 				
 			}
 		}
@@ -71,11 +71,32 @@ namespace WebAlvetor.WordGlue4 {
 		/// </summary>
 		public int FrameCount {
 			get {
-				DocumentFrame docFrame = doc.flow_frame; 
+				DocumentFrame docFrame = doc.documentFrame; 
 				if(docFrame == null)
 					return 0; 
 
-				return docFrame.SelfAndAllDescendentFrames().Count();
+				return FrameTreeHelpers.CountDescendantsOfType<Frame>(docFrame) + 1;
+			}
+		}
+		
+		/// <summary>
+		/// The 1-based number of the page holding the reflow state's CurrentFrame, the frame the
+		/// reflow is on or last went through; 0 while that frame is on no page.
+		/// </summary>
+		public int CurrentPage {
+			get {
+				Layout.ReflowState state = get_reflow_state();
+				Frame frame = state == null ? null : state.CurrentFrame;
+				while (frame != null && !(frame is PageFrame))
+					frame = frame.Parent;
+				if (frame == null)
+					return 0;
+				int page = 1;
+				for (LinkedListNode<Frame> node = doc.documentFrame.Children.First; node != null; node = node.Next, page++) {
+					if (node.Value == frame)
+						return page;
+				}
+				return 0;
 			}
 		}
 		
@@ -110,17 +131,17 @@ namespace WebAlvetor.WordGlue4 {
 			
 			doc.Status.Activity = Activity.Aborting;
 
-            DocumentFrame docFrame = doc.flow_frame;
+            DocumentFrame docFrame = doc.documentFrame;
             if (docFrame != null) {
 				// Records the reflow count at which the abort was asked for, not a flag, so the
 				// reflow code can compare against the running total.
-				docFrame.ReflowState.abort_request = docFrame.ReflowState.total_reflow_count;
+				docFrame.ReflowState.SetLevelOverride(docFrame.ReflowState.footnoteCount);
 			}
         }
 			
 		
 		Layout.ReflowState get_reflow_state() {
-			DocumentFrame docFrame = doc.flow_frame; 
+			DocumentFrame docFrame = doc.documentFrame; 
 			if(docFrame == null)
 				return null; 
 			

@@ -452,8 +452,8 @@ public class Doc : IDisposable
 			}
 			firstPage = (lastPage = page.Value);
 		}
-		PdfDocumentWriter writer = new PdfDocumentWriter(stream);
-		SvgDrawingContext context = new SvgDrawingContext(writer);
+		SourceDocument writer = new SourceDocument(stream);
+		GlueRenderingContext context = new GlueRenderingContext(writer);
 		writer.WriteHeader();
 		for (int i = firstPage; i <= lastPage; i++)
 		{
@@ -698,7 +698,7 @@ public class Doc : IDisposable
 	{
 		if (DocumentFrame != null && DocumentFrame.ReflowState == null)
 		{
-			Status.Activity = Activity.Reflowing;
+			Status.Activity = Activity.Reflow;
 			DocumentFrame.ReflowDocument();
 			Status.Activity = Activity.None;
 		}
@@ -751,7 +751,7 @@ public class Doc : IDisposable
 			SaveSvg(stream, page);
 			break;
 		default:
-			throw new InvalidIndexException();
+			throw new InvalidStateException();
 		}
 	}
 
@@ -767,17 +767,17 @@ public class Doc : IDisposable
 		}
 		switch (loader.GetFormat())
 		{
-		case DocumentLoader.DocumentFormat.Docx:
+		case DocumentLoader.DocumentFormat.OpenXml:
 		{
 			byte[] array = File.ReadAllBytes(loader.GetPath());
 			stream.Write(array, 0, array.Length);
 			break;
 		}
-		case DocumentLoader.DocumentFormat.Doc:
+		case DocumentLoader.DocumentFormat.Binary:
 			using (TempFile tempFile = new TempFile())
 			{
-				DocumentConverter.eoa(loader.GetTimestamp()).eof(loader.GetPath(), tempFile.dtw());
-				byte[] array2 = File.ReadAllBytes(tempFile.dtw());
+				WordDocumentLoader.Create(loader.GetTimestamp()).ConvertFile(loader.GetPath(), tempFile.Path());
+				byte[] array2 = File.ReadAllBytes(tempFile.Path());
 				stream.Write(array2, 0, array2.Length);
 			}
 			break;

@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.Serialization;
 
-using rp = WebAlvetor.WordGlue4.Utilities.ReferenceParser;
+using rp = StringTable;
 
 namespace WebAlvetor.WordGlue4.Utilities
 {

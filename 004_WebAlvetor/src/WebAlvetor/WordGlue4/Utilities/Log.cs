@@ -2,7 +2,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Text;
 
-using rp = WebAlvetor.WordGlue4.Utilities.ReferenceParser;
+using rp = StringTable;
 
 namespace WebAlvetor.WordGlue4.Utilities
 {

@@ -20,7 +20,9 @@ namespace WebAlvetor.WordGlue4.Rendering {
             None,
             Placeholder,
             RelativeFiles,
-            Embedded
+            Embedded,
+            // Image elements link to the files the bitmaps were loaded from; nothing is copied.
+            HrefToOriginal
 
         }
 
@@ -54,7 +56,7 @@ namespace WebAlvetor.WordGlue4.Rendering {
 
         public SvgRenderingContext(Size size, ImageHandling imageHandling, double scale) {
 
-            header.AppendLine(String.Format("<svg xmlns = \"http://www.w3.org/2000/svg\" width=\"{0:0.##}\" height=\"{1:0.##}\" viewBox=\"0 0 {0:0.##} {1:0.##}\">", size.Width * scale, size.Height * scale));
+            header.AppendLine(String.Format("<svg xmlns = \"http://www.w3.org/2000/svg\" xmlns:xlink=\"http://www.w3.org/1999/xlink\" width=\"{0:0.##}\" height=\"{1:0.##}\" viewBox=\"0 0 {0:0.##} {1:0.##}\">", size.Width * scale, size.Height * scale));
             // All drawing goes inside this scaled group, so body coordinates stay in unscaled page
             // units; the footer closes it.
             body.AppendLine(String.Format("<g transform=\"scale({0}, {0})\">", scale));
@@ -135,6 +137,11 @@ namespace WebAlvetor.WordGlue4.Rendering {
                 var FileName = GetImageID(pair.Key);
                 var bytes = pair.Value.Item1;
                 var size = pair.Value.Item2;
+
+                if (imageMode == ImageHandling.HrefToOriginal) {
+                    xml.AppendLine($"<image width=\"{size.Width}\" height=\"{size.Height}\" id=\"{FileName}\" preserveAspectRatio=\"xMinYMin meet\" xlink:href=\"{pair.Key.AbsoluteUri}\" />");
+                    continue;
+                }
 
                 xml.AppendLine($"<image width=\"{size.Width}\" height=\"{size.Height}\" id=\"{FileName}\" preserveAspectRatio=\"xMinYMin meet\">");
 
@@ -272,7 +279,7 @@ namespace WebAlvetor.WordGlue4.Rendering {
                 }
 
             }
-            else if (imageMode == ImageHandling.RelativeFiles || imageMode == ImageHandling.Embedded) {
+            else if (imageMode == ImageHandling.RelativeFiles || imageMode == ImageHandling.Embedded || imageMode == ImageHandling.HrefToOriginal) {
 
                 // Original bytes are reused only when the bitmap is unmodified and its extension
                 // has a known MIME type; otherwise it is re-encoded as PNG.
@@ -350,7 +357,7 @@ namespace WebAlvetor.WordGlue4.Rendering {
             }
             // Lines are clipped geometrically rather than with a clip path; if none of the line is
             // in the clip it is dropped.
-            if (clipStack.Count != 0 && !ClipGeometry.ClipLine(clipStack.Peek(), ref start, ref end)) {
+            if (clipStack.Count != 0 && !GeometryUtil.ClipSegmentToRect(clipStack.Peek(), ref start, ref end)) {
                 return;
             }
 

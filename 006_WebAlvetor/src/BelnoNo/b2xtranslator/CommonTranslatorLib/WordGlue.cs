@@ -30,13 +30,13 @@ internal static class BitmapConverter
     {
         color = Color.Empty;
         int pos = 0;
-        PathTokenizer.SkipWhitespace(text, ref pos);
-        if (PathTokenizer.ReadIdentifier(text, ref pos) != ResourceStrings.GetString(-1833420607))
+        TextHelpers.SkipWhitespace(text, ref pos);
+        if (TextHelpers.ReadWord(text, ref pos) != ResourceStrings.GetString(-1833420607))
             return false;
-        PathTokenizer.SkipWhitespace(text, ref pos);
-        if (!PathTokenizer.TryConsume(text, ResourceStrings.GetString(-1833384959), ref pos))
+        TextHelpers.SkipWhitespace(text, ref pos);
+        if (!TextHelpers.FindNextAfter(text, ResourceStrings.GetString(-1833384959), ref pos))
             return false;
-        text = PathTokenizer.ReadUntil(text, ref pos, ch => ch == ']');
+        text = TextHelpers.ReadToken(text, ref pos, ch => ch == ']');
         pos = 0;
         if (text == null)
             return false;
@@ -58,29 +58,29 @@ internal static class BitmapConverter
             return true;
 
         // otherwise expect four components
-        PathTokenizer.SkipWhile(text, ref pos, IsSeparator);
-        if (!PathTokenizer.TryConsume(text, ResourceStrings.GetString(-1833415202), ref pos))
+        TextHelpers.SkipWhile(text, ref pos, IsSeparator);
+        if (!TextHelpers.FindNextAfter(text, ResourceStrings.GetString(-1833415202), ref pos))
             return false;
-        PathTokenizer.SkipWhile(text, ref pos, IsSeparator);
-        int? alpha = PathTokenizer.ReadInt(text, ref pos);
+        TextHelpers.SkipWhile(text, ref pos, IsSeparator);
+        int? alpha = TextHelpers.ParseInt(text, ref pos);
         if (!alpha.HasValue)
             return false;
-        if (!PathTokenizer.TryConsume(text, ResourceStrings.GetString(-1833415223), ref pos))
+        if (!TextHelpers.FindNextAfter(text, ResourceStrings.GetString(-1833415223), ref pos))
             return false;
-        PathTokenizer.SkipWhile(text, ref pos, IsSeparator);
-        int? red = PathTokenizer.ReadInt(text, ref pos);
+        TextHelpers.SkipWhile(text, ref pos, IsSeparator);
+        int? red = TextHelpers.ParseInt(text, ref pos);
         if (!red.HasValue)
             return false;
-        if (!PathTokenizer.TryConsume(text, ResourceStrings.GetString(-1833415184), ref pos))
+        if (!TextHelpers.FindNextAfter(text, ResourceStrings.GetString(-1833415184), ref pos))
             return false;
-        PathTokenizer.SkipWhile(text, ref pos, IsSeparator);
-        int? green = PathTokenizer.ReadInt(text, ref pos);
+        TextHelpers.SkipWhile(text, ref pos, IsSeparator);
+        int? green = TextHelpers.ParseInt(text, ref pos);
         if (!green.HasValue)
             return false;
-        if (!PathTokenizer.TryConsume(text, ResourceStrings.GetString(-1833415173), ref pos))
+        if (!TextHelpers.FindNextAfter(text, ResourceStrings.GetString(-1833415173), ref pos))
             return false;
-        PathTokenizer.SkipWhile(text, ref pos, IsSeparator);
-        int? blue = PathTokenizer.ReadInt(text, ref pos);
+        TextHelpers.SkipWhile(text, ref pos, IsSeparator);
+        int? blue = TextHelpers.ParseInt(text, ref pos);
         if (!blue.HasValue)
             return false;
         color = Color.FromArgb(alpha.Value, red.Value, green.Value, blue.Value);
@@ -120,9 +120,9 @@ internal sealed class FieldParser : FieldNode
     {
     }
 
-    public static FieldParser Parse(TextCursor cursor)
+    public static FieldParser Parse(SourceCursor cursor)
     {
-        int start = cursor.GetPosition();
+        int start = cursor.Position();
         cursor.SetPosition(start);
         FieldParser sequence = new FieldParser();
         if (sequence.AddChild(SequenceParser.Parse(cursor)))
@@ -310,7 +310,7 @@ internal static partial class BitmapSourceConverter
 }
 #endif
 
-internal sealed class BlurEffect : MetricsBase
+internal sealed class BlurEffect : PlaceholderShape
 {
     public double Width;
     public double Height;
@@ -368,7 +368,7 @@ internal sealed class SectorChainReader : SectorChain
         return document.GetSectorSize();
     }
 
-    internal override long SeekSectorOffset(long sector, long offset)
+    internal override long MapPosition(long sector, long offset)
     {
         return reader.SeekSectorOffset(sector, offset);
     }
@@ -454,7 +454,7 @@ internal static class StringCase
     }
 }
 
-internal sealed class HeaderSet : MetricsBase
+internal sealed class HeaderSet : PlaceholderShape
 {
     public AlignmentKind Owner;
 
@@ -466,7 +466,7 @@ internal sealed class HeaderSet : MetricsBase
 internal sealed class SpacedTextItem
 {
     private double spacing;
-    public readonly CharClass Formatting;
+    public readonly CharacterClass Formatting;
     private int leadingPadding;
     private int trailingPadding;
     private string text;
@@ -737,11 +737,11 @@ internal sealed class PathRecorder : WebAlvetor.WordGlue4.Rendering.IRenderingCo
     public void DrawText(WebAlvetor.WordGlue4.Rendering.TextRun run, WebAlvetor.WordGlue4.Point position)
     {
         WebAlvetor.WordGlue4.Rendering.Font font = run.Font;
-        float emSize = (float)RenderingConverter.ToPixels(font.Size);
+        float emSize = (float)ColorConversion.ToGdiLength(font.Size);
         using (System.Drawing.Drawing2D.GraphicsPath textPath = new System.Drawing.Drawing2D.GraphicsPath())
         {
             textPath.AddString(run.Text, font.ToDrawingFont().FontFamily, (int)font.ToDrawingFont().Style, emSize, default(PointF), new StringFormat());
-            WebAlvetor.WordGlue4.Rendering.GraphicsPath converted = RenderingConverter.FromDrawingPath(textPath);
+            WebAlvetor.WordGlue4.Rendering.GraphicsPath converted = ColorConversion.FromGdiPath(textPath);
             GetPath().AddPath(converted);
         }
     }

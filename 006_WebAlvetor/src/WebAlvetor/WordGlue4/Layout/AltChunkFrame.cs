@@ -67,7 +67,7 @@ namespace WebAlvetor.WordGlue4.Layout
 		/// </summary>
 		private protected override void RenderSelf(IRenderingContext context, RenderContext renderContext)
 		{
-			PackagePartLoader dhw = renderContext.Source.dhw;
+			PackageReader dhw = renderContext.Source.dhw;
 			try
 			{
 				renderContext.Source.dhw = document.DocumentFrame.GetSourceDocument().dhw;
@@ -79,7 +79,7 @@ namespace WebAlvetor.WordGlue4.Layout
 			}
 		}
 
-		private protected override ReflowResult __nd9aada940f9716c8bb13286a(ReflowState state, LinkedListNode<Frame> node)
+		private protected override LayoutAction __nd9aada940f9716c8bb13286a(ReflowState state, LinkedListNode<Frame> node)
 		{
 			AltChunkFrame frame = (AltChunkFrame)NewSelf();
 			return ReflowInsertBefore(frame, node);

@@ -31,18 +31,18 @@ namespace WebAlvetor.WordGlue4.Layout
 		/// <summary>
 		/// Places the bookmark at the cursor. A repeated name replaces the earlier entry.
 		/// </summary>
-		internal override ReflowResult ReflowSelf(ReflowState state)
+		internal override LayoutAction ReflowSelf(ReflowState state)
 		{
 			Bounds.X = state.Cursor.X;
 			Bounds.Y = state.Cursor.Y;
 			state.sectionState.cqq[name] = this;
-			return ReflowResult.dkz(this);
+			return LayoutAction.CreateNone(this);
 		}
 
 		/// <summary>
 		/// A bookmark is never split across a break; reaching here throws.
 		/// </summary>
-		private protected override ReflowResult __nd9aada940f9716c8bb13286a(ReflowState state, LinkedListNode<Frame> node)
+		private protected override LayoutAction __nd9aada940f9716c8bb13286a(ReflowState state, LinkedListNode<Frame> node)
 		{
 			throw new Exception(ResourceStrings.GetString(-1833384095));
 		}

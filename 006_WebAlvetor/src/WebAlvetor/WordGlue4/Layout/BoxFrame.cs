@@ -35,18 +35,18 @@ namespace WebAlvetor.WordGlue4.Layout
 		/// A pending break is consumed by the first box that sees it. Otherwise the state chooses:
 		/// Intermediate, Continued (which inserts a copy before the node) or Terminator.
 		/// </summary>
-		private protected override ReflowResult __nd9aada940f9716c8bb13286a(ReflowState reflowState, LinkedListNode<Frame> node)
+		private protected override LayoutAction __nd9aada940f9716c8bb13286a(ReflowState reflowState, LinkedListNode<Frame> node)
 		{
 			if (reflowState.hasPendingBreak)
 			{
 				reflowState.hasPendingBreak = false;
-				return ReflowResult.dld(this);
+				return LayoutAction.CreateDescend(this);
 			}
 			return state switch
 			{
-				BoxState.Intermediate => ReflowResult.dla(this), 
+				BoxState.Intermediate => LayoutAction.CreateHalt(this), 
 				BoxState.Continued => ReflowInsertBefore(NewSelf(), node), 
-				BoxState.Terminator => ReflowResult.dkz(this), 
+				BoxState.Terminator => LayoutAction.CreateNone(this), 
 				_ => throw new ArgumentException(), 
 			};
 		}

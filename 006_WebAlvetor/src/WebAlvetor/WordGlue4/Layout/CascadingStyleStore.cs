@@ -18,7 +18,7 @@ namespace WebAlvetor.WordGlue4.Layout;
 public sealed class CascadingStyleStore
 {
 	/// <summary>
-	/// Indexed by the numeric value of StyleProperty. Properties that were never registered leave a
+	/// Indexed by the numeric value of PropertyKey. Properties that were never registered leave a
 	/// null slot, so GetDescriptor can return null for them.
 	/// </summary>
 	private static readonly List<ValueDescriptor> descriptors;
@@ -46,7 +46,7 @@ public sealed class CascadingStyleStore
 	/// <summary>
 	/// Null unless StartTimers has been called. StopTimers sets it back to null.
 	/// </summary>
-	internal static StyleTimers<StyleProperty> timers;
+	internal static StyleTimers<PropertyKey> timers;
 
 	/// <summary>
 	/// Each registration gives the value type, and optionally the owner frame type. A property with
@@ -55,173 +55,173 @@ public sealed class CascadingStyleStore
 	static CascadingStyleStore()
 	{
 		descriptors = new List<ValueDescriptor>();
-		Register(typeof(List<Frame>), StyleProperty.FieldNesting);
-		Register(typeof(int), StyleProperty.FieldVisible);
-		Register(typeof(TextRunFrame), StyleProperty.PilcrowFrame);
-		Register(typeof(LineSpacingRule), typeof(DocumentFrame), StyleProperty.LineSpacingRule);
-		Register(typeof(double), typeof(DocumentFrame), StyleProperty.LineSpacing);
-		Register(typeof(double), typeof(DocumentFrame), StyleProperty.SpaceBefore);
-		Register(typeof(double), typeof(DocumentFrame), StyleProperty.SpaceAfter);
-		Register(typeof(double), typeof(DocumentFrame), StyleProperty.FontSize);
-		Register(typeof(string), typeof(DocumentFrame), StyleProperty.FontFamilyAscii);
-		Register(typeof(string), typeof(DocumentFrame), StyleProperty.FontFamilyHighAnsi);
-		Register(typeof(List<string>), typeof(DocumentFrame), StyleProperty.AltFontFamiliesAscii);
-		Register(typeof(List<string>), typeof(DocumentFrame), StyleProperty.AltFontFamiliesHighAnsi);
-		Register(typeof(Color), typeof(DocumentFrame), StyleProperty.FontColor);
-		Register(typeof(Color), typeof(DocumentFrame), StyleProperty.FontUnderlineColor);
-		Register(typeof(UnderlineStyle), typeof(DocumentFrame), StyleProperty.FontUnderlineStyle);
-		Register(typeof(WebAlvetor.WordGlue4.Rendering.FontStyle), typeof(DocumentFrame), StyleProperty.FontStyle);
-		Register(typeof(string), typeof(DocumentFrame), StyleProperty.FontFamilyComplexScript);
-		Register(typeof(string), typeof(DocumentFrame), StyleProperty.FontFamilyEastAsia);
-		Register(typeof(List<string>), typeof(DocumentFrame), StyleProperty.AltFontFamiliesComplexScript);
-		Register(typeof(List<string>), typeof(DocumentFrame), StyleProperty.AltFontFamiliesEastAsia);
-		Register(typeof(string), StyleProperty.Language);
-		Register(typeof(TextVerticalPosition), typeof(DocumentFrame), StyleProperty.TextVerticalPosition);
-		Register(typeof(TextCapitalization), typeof(DocumentFrame), StyleProperty.TextCapitalization);
-		Register(typeof(TextDirection), StyleProperty.TextDirection);
-		Register(typeof(ParagraphJustification), typeof(DocumentFrame), StyleProperty.ParagraphJustification);
-		Register(typeof(int), typeof(DocumentFrame), StyleProperty.AutospacingBefore);
-		Register(typeof(int), typeof(DocumentFrame), StyleProperty.AutospacingAfter);
-		Register(typeof(Size), typeof(DocumentFrame), StyleProperty.PageSize);
-		Register(typeof(Inset), typeof(DocumentFrame), StyleProperty.PageMargin);
-		Register(typeof(int), StyleProperty.ColumnCount);
-		Register(typeof(double), StyleProperty.ColumnSpace);
-		Register(typeof(List<ColumnInfo>), StyleProperty.ColumnInfos);
-		Register(typeof(double), StyleProperty.TextOffsetFromBaseline);
-		Register(typeof(Color), StyleProperty.BackgroundColor);
-		Register(typeof(Color), typeof(DocumentFrame), StyleProperty.PageBackgroundColor);
-		Register(typeof(Color), StyleProperty.HighlightColor);
-		Register(typeof(ParagraphPagination), StyleProperty.ParagraphPagination);
-		Register(typeof(TabList), typeof(DocumentFrame), StyleProperty.Tabs);
-		Register(typeof(TabList), typeof(DocumentFrame), StyleProperty.BarTabs);
-		Register(typeof(double), StyleProperty.DefaultTabWidth);
-		Register(typeof(double), StyleProperty.HeaderSpacing);
-		Register(typeof(double), StyleProperty.FooterSpacing);
-		Register(typeof(double), StyleProperty.TableIndentationLeft);
-		Register(typeof(double), StyleProperty.ParagraphIndentationLeft);
-		Register(typeof(double), StyleProperty.ParagraphIndentationRight);
-		Register(typeof(double), typeof(DocumentFrame), StyleProperty.ParagraphIndentationFirstLine);
-		Register(typeof(double), typeof(DocumentFrame), StyleProperty.ParagraphIndentationHanging);
-		Register(typeof(double), StyleProperty.ParagraphIndentationStart);
-		Register(typeof(double), StyleProperty.ParagraphIndentationEnd);
-		Register(typeof(ParagraphAttributes), StyleProperty.ParagraphAttrs);
-		Register(typeof(TextRunAttributes), StyleProperty.TextRunAttrs);
-		Register(typeof(HorizontalAlignment), StyleProperty.HorizontalAlignment);
-		Register(typeof(BorderSpec), StyleProperty.ParagraphBorderTop);
-		Register(typeof(BorderSpec), StyleProperty.ParagraphBorderBottom);
-		Register(typeof(BorderSpec), StyleProperty.ParagraphBorderLeft);
-		Register(typeof(BorderSpec), StyleProperty.ParagraphBorderRight);
-		Register(typeof(BorderSpec), StyleProperty.PageBorderTop);
-		Register(typeof(BorderSpec), StyleProperty.PageBorderBottom);
-		Register(typeof(BorderSpec), StyleProperty.PageBorderLeft);
-		Register(typeof(BorderSpec), StyleProperty.PageBorderRight);
-		Register(typeof(BorderSpec), StyleProperty.TableBorderTop);
-		Register(typeof(BorderSpec), StyleProperty.TableBorderBottom);
-		Register(typeof(BorderSpec), StyleProperty.TableBorderLeft);
-		Register(typeof(BorderSpec), StyleProperty.TableBorderRight);
-		Register(typeof(BorderSpec), StyleProperty.TableBorderInsideH);
-		Register(typeof(BorderSpec), StyleProperty.TableBorderInsideV);
-		Register(typeof(BorderSpec), StyleProperty.TableCellBorderTop);
-		Register(typeof(BorderSpec), StyleProperty.TableCellBorderBottom);
-		Register(typeof(BorderSpec), StyleProperty.TableCellBorderLeft);
-		Register(typeof(BorderSpec), StyleProperty.TableCellBorderRight);
-		Register(typeof(VerticalAlignment), typeof(TableFrame), StyleProperty.TableCellVerticalAlignment);
-		Register(typeof(double), typeof(TableFrame), StyleProperty.TableCellWidth);
-		Register(typeof(double), StyleProperty.TableCellWidthPercent);
-		Register(typeof(double), typeof(TableFrame), StyleProperty.TableCellPaddingTop);
-		Register(typeof(double), typeof(TableFrame), StyleProperty.TableCellPaddingBottom);
-		Register(typeof(double), typeof(TableFrame), StyleProperty.TableCellPaddingLeft);
-		Register(typeof(double), typeof(TableFrame), StyleProperty.TableCellPaddingRight);
-		Register(typeof(Color), typeof(TableFrame), StyleProperty.TableCellBackgroundColor);
-		Register(typeof(int), StyleProperty.TableCellGridSpan);
-		Register(typeof(List<double>), StyleProperty.TableGridColumns);
-		Register(typeof(CascadingStyleStore), StyleProperty.TableFirstRowStyleStore);
-		Register(typeof(CascadingStyleStore), StyleProperty.TableLastRowStyleStore);
-		Register(typeof(CascadingStyleStore), StyleProperty.TableOddRowStyleStore);
-		Register(typeof(CascadingStyleStore), StyleProperty.TableEvenRowStyleStore);
-		Register(typeof(CascadingStyleStore), typeof(TableFrame), StyleProperty.TableFirstColStyleStore);
-		Register(typeof(CascadingStyleStore), typeof(TableFrame), StyleProperty.TableLastColStyleStore);
-		Register(typeof(CascadingStyleStore), typeof(TableFrame), StyleProperty.TableOddColStyleStore);
-		Register(typeof(CascadingStyleStore), typeof(TableFrame), StyleProperty.TableEvenColStyleStore);
-		Register(typeof(CascadingStyleStore), typeof(TableFrame), StyleProperty.TableTopLeftCellStyleStore);
-		Register(typeof(CascadingStyleStore), typeof(TableFrame), StyleProperty.TableTopRightCellStyleStore);
-		Register(typeof(CascadingStyleStore), typeof(TableFrame), StyleProperty.TableBottomLeftCellStyleStore);
-		Register(typeof(CascadingStyleStore), typeof(TableFrame), StyleProperty.TableBottomRightCellStyleStore);
-		Register(typeof(int), StyleProperty.TableApplyFirstRowStyle);
-		Register(typeof(int), StyleProperty.TableApplyLastRowStyle);
-		Register(typeof(int), StyleProperty.TableApplyOddEvenRowStyle);
-		Register(typeof(int), typeof(TableFrame), StyleProperty.TableApplyFirstColStyle);
-		Register(typeof(int), typeof(TableFrame), StyleProperty.TableApplyLastColStyle);
-		Register(typeof(int), typeof(TableFrame), StyleProperty.TableApplyOddEvenColStyle);
-		Register(typeof(FlowMode), StyleProperty.Flow);
-		Register(typeof(double), StyleProperty.FrameX);
-		Register(typeof(double), StyleProperty.FrameY);
-		Register(typeof(double), StyleProperty.FrameWidth);
-		Register(typeof(double), StyleProperty.FrameHeight);
-		Register(typeof(RelativePositionAnchor), StyleProperty.RelativePositionAnchorH);
-		Register(typeof(RelativePositionAnchor), StyleProperty.RelativePositionAnchorV);
-		Register(typeof(double), StyleProperty.RelativePositionOffsetH);
-		Register(typeof(double), StyleProperty.RelativePositionOffsetV);
-		Register(typeof(HorizontalAlignment), StyleProperty.AnchorAlignmentH);
-		Register(typeof(VerticalAlignment), StyleProperty.AnchorAlignmentV);
-		Register(typeof(WrapMode), StyleProperty.Wrap);
-		Register(typeof(double), StyleProperty.MarginLeft);
-		Register(typeof(double), StyleProperty.MarginRight);
-		Register(typeof(double), StyleProperty.MarginTop);
-		Register(typeof(double), StyleProperty.MarginBottom);
-		Register(typeof(double), StyleProperty.PaddingLeft);
-		Register(typeof(double), StyleProperty.PaddingRight);
-		Register(typeof(double), StyleProperty.PaddingTop);
-		Register(typeof(double), StyleProperty.PaddingBottom);
-		Register(typeof(FrameLayer), StyleProperty.Layer);
-		Register(typeof(int), StyleProperty.ZOrder);
-		Register(typeof(BorderSpec), StyleProperty.TextBoxBorder);
-		Register(typeof(Frame), StyleProperty.HeaderDefault);
-		Register(typeof(Frame), StyleProperty.HeaderFirstPage);
-		Register(typeof(Frame), StyleProperty.HeaderEvenPage);
-		Register(typeof(Frame), StyleProperty.FooterDefault);
-		Register(typeof(Frame), StyleProperty.FooterFirstPage);
-		Register(typeof(Frame), StyleProperty.FooterEvenPage);
-		Register(typeof(HeaderFooterFlags), StyleProperty.HeaderFooterFlags);
-		Register(typeof(TableRowReflowControl), StyleProperty.TableRowReflowControl);
-		Register(typeof(double), StyleProperty.TableRowHeight);
-		Register(typeof(TableRowHeightRule), StyleProperty.TableRowHeightRule);
-		Register(typeof(int), StyleProperty.TableRowGridBefore);
-		Register(typeof(int), StyleProperty.TableRowGridAfter);
-		Register(typeof(double), typeof(DocumentFrame), StyleProperty.TableCellSpacing);
-		Register(typeof(int), StyleProperty.OutlineLevel);
-		Register(typeof(int), StyleProperty.NumberingInstanceId);
-		Register(typeof(int), StyleProperty.NumberingLevel);
-		Register(typeof(TableCellVerticalMerge), StyleProperty.TableCellVerticalMerge);
-		Register(typeof(HorizontalAlignment), StyleProperty.TableXSpec);
-		Register(typeof(VerticalAlignment), StyleProperty.TableYSpec);
-		Register(typeof(double), StyleProperty.HorizontalRuleLineWidth);
-		Register(typeof(double), StyleProperty.HorizontalRuleYOffsetPercent);
-		Register(typeof(Frame), typeof(DocumentFrame), StyleProperty.FootnoteSeparator);
-		Register(typeof(Frame), typeof(DocumentFrame), StyleProperty.FootnoteContinuationSeparator);
-		Register(typeof(Frame), typeof(DocumentFrame), StyleProperty.FootnoteContinuationNotice);
-		Register(typeof(int), StyleProperty.SectionStartingPageNumber);
-		Register(typeof(NumberingLevelSuffix), StyleProperty.NumberingLevelSuffix);
-		Register(typeof(ParagraphJustification), StyleProperty.NumberingJustification);
-		Register(typeof(FootnoteRestartStrategy), typeof(DocumentFrame), StyleProperty.FootnoteRestartStrategy);
-		Register(typeof(NumberFormat), typeof(DocumentFrame), StyleProperty.FootnoteNumberFormat);
-		Register(typeof(BoxAttributes), StyleProperty.BoxAttrs);
-		Register(typeof(DocumentGrid), StyleProperty.DocumentGrid);
-		Register(typeof(double), StyleProperty.LinePitch);
-		Register(typeof(int), StyleProperty.SnapToGrid);
-		Register(typeof(double), StyleProperty.CharacterSpacing);
-		Register(typeof(double), StyleProperty.CharacterScale);
-		Register(typeof(SectionType), StyleProperty.SectionType);
-		Register(typeof(NumberFormat), typeof(SectionFrame), StyleProperty.PageNumberFormat);
-		Register(typeof(VerticalAlignment), StyleProperty.TextBoxAlignmentV);
-		Register(typeof(int), typeof(BoxFrame), StyleProperty.AllowInCell);
-		Register(typeof(int), typeof(DocumentFrame), StyleProperty.CompatibilityMode);
-		Register(typeof(int), typeof(DocumentFrame), StyleProperty.DoNotFlipMirrorIndents);
-		Register(typeof(Hyperlink), StyleProperty.Hyperlink);
-		Register(typeof(DocumentProtection), typeof(DocumentFrame), StyleProperty.DocumentProtection);
-		Register(typeof(int), typeof(DocumentFrame), StyleProperty.DoNotShadeFormData);
-		Register(typeof(int), StyleProperty.StructuredDocumentTag);
-		Register(typeof(string), StyleProperty.SignatureID);
+		Register(typeof(List<Frame>), PropertyKey.FieldNesting);
+		Register(typeof(int), PropertyKey.FieldVisible);
+		Register(typeof(TextRunFrame), PropertyKey.PilcrowFrame);
+		Register(typeof(LineSpacingRule), typeof(DocumentFrame), PropertyKey.LineSpacingRule);
+		Register(typeof(double), typeof(DocumentFrame), PropertyKey.LineSpacing);
+		Register(typeof(double), typeof(DocumentFrame), PropertyKey.SpaceBefore);
+		Register(typeof(double), typeof(DocumentFrame), PropertyKey.SpaceAfter);
+		Register(typeof(double), typeof(DocumentFrame), PropertyKey.FontSize);
+		Register(typeof(string), typeof(DocumentFrame), PropertyKey.FontFamilyAscii);
+		Register(typeof(string), typeof(DocumentFrame), PropertyKey.FontFamilyHighAnsi);
+		Register(typeof(List<string>), typeof(DocumentFrame), PropertyKey.AltFontFamiliesAscii);
+		Register(typeof(List<string>), typeof(DocumentFrame), PropertyKey.AltFontFamiliesHighAnsi);
+		Register(typeof(Color), typeof(DocumentFrame), PropertyKey.FontColor);
+		Register(typeof(Color), typeof(DocumentFrame), PropertyKey.FontUnderlineColor);
+		Register(typeof(UnderlineStyle), typeof(DocumentFrame), PropertyKey.FontUnderlineStyle);
+		Register(typeof(WebAlvetor.WordGlue4.Rendering.FontStyle), typeof(DocumentFrame), PropertyKey.FontStyle);
+		Register(typeof(string), typeof(DocumentFrame), PropertyKey.FontFamilyComplexScript);
+		Register(typeof(string), typeof(DocumentFrame), PropertyKey.FontFamilyEastAsia);
+		Register(typeof(List<string>), typeof(DocumentFrame), PropertyKey.AltFontFamiliesComplexScript);
+		Register(typeof(List<string>), typeof(DocumentFrame), PropertyKey.AltFontFamiliesEastAsia);
+		Register(typeof(string), PropertyKey.Language);
+		Register(typeof(ScriptPosition), typeof(DocumentFrame), PropertyKey.TextVerticalPosition);
+		Register(typeof(FontCaps), typeof(DocumentFrame), PropertyKey.TextCapitalization);
+		Register(typeof(BorderPattern), PropertyKey.TextDirection);
+		Register(typeof(ParagraphJustification), typeof(DocumentFrame), PropertyKey.ParagraphJustification);
+		Register(typeof(int), typeof(DocumentFrame), PropertyKey.AutospacingBefore);
+		Register(typeof(int), typeof(DocumentFrame), PropertyKey.AutospacingAfter);
+		Register(typeof(Size), typeof(DocumentFrame), PropertyKey.PageSize);
+		Register(typeof(Inset), typeof(DocumentFrame), PropertyKey.PageMargin);
+		Register(typeof(int), PropertyKey.ColumnCount);
+		Register(typeof(double), PropertyKey.ColumnSpace);
+		Register(typeof(List<ColumnInfo>), PropertyKey.ColumnInfos);
+		Register(typeof(double), PropertyKey.TextOffsetFromBaseline);
+		Register(typeof(Color), PropertyKey.BackgroundColor);
+		Register(typeof(Color), typeof(DocumentFrame), PropertyKey.PageBackgroundColor);
+		Register(typeof(Color), PropertyKey.HighlightColor);
+		Register(typeof(ParagraphKeepFlags), PropertyKey.ParagraphPagination);
+		Register(typeof(TabStopList), typeof(DocumentFrame), PropertyKey.Tabs);
+		Register(typeof(TabStopList), typeof(DocumentFrame), PropertyKey.BarTabs);
+		Register(typeof(double), PropertyKey.DefaultTabWidth);
+		Register(typeof(double), PropertyKey.HeaderSpacing);
+		Register(typeof(double), PropertyKey.FooterSpacing);
+		Register(typeof(double), PropertyKey.TableIndentationLeft);
+		Register(typeof(double), PropertyKey.ParagraphIndentationLeft);
+		Register(typeof(double), PropertyKey.ParagraphIndentationRight);
+		Register(typeof(double), typeof(DocumentFrame), PropertyKey.ParagraphIndentationFirstLine);
+		Register(typeof(double), typeof(DocumentFrame), PropertyKey.ParagraphIndentationHanging);
+		Register(typeof(double), PropertyKey.ParagraphIndentationStart);
+		Register(typeof(double), PropertyKey.ParagraphIndentationEnd);
+		Register(typeof(ParagraphFlags), PropertyKey.ParagraphAttrs);
+		Register(typeof(EmptyFlags), PropertyKey.TextRunAttrs);
+		Register(typeof(HorizontalAlign), PropertyKey.HorizontalAlignment);
+		Register(typeof(BorderSpec), PropertyKey.ParagraphBorderTop);
+		Register(typeof(BorderSpec), PropertyKey.ParagraphBorderBottom);
+		Register(typeof(BorderSpec), PropertyKey.ParagraphBorderLeft);
+		Register(typeof(BorderSpec), PropertyKey.ParagraphBorderRight);
+		Register(typeof(BorderSpec), PropertyKey.PageBorderTop);
+		Register(typeof(BorderSpec), PropertyKey.PageBorderBottom);
+		Register(typeof(BorderSpec), PropertyKey.PageBorderLeft);
+		Register(typeof(BorderSpec), PropertyKey.PageBorderRight);
+		Register(typeof(BorderSpec), PropertyKey.TableBorderTop);
+		Register(typeof(BorderSpec), PropertyKey.TableBorderBottom);
+		Register(typeof(BorderSpec), PropertyKey.TableBorderLeft);
+		Register(typeof(BorderSpec), PropertyKey.TableBorderRight);
+		Register(typeof(BorderSpec), PropertyKey.TableBorderInsideH);
+		Register(typeof(BorderSpec), PropertyKey.TableBorderInsideV);
+		Register(typeof(BorderSpec), PropertyKey.TableCellBorderTop);
+		Register(typeof(BorderSpec), PropertyKey.TableCellBorderBottom);
+		Register(typeof(BorderSpec), PropertyKey.TableCellBorderLeft);
+		Register(typeof(BorderSpec), PropertyKey.TableCellBorderRight);
+		Register(typeof(VerticalAlignment), typeof(TableFrame), PropertyKey.TableCellVerticalAlignment);
+		Register(typeof(double), typeof(TableFrame), PropertyKey.TableCellWidth);
+		Register(typeof(double), PropertyKey.TableCellWidthPercent);
+		Register(typeof(double), typeof(TableFrame), PropertyKey.TableCellPaddingTop);
+		Register(typeof(double), typeof(TableFrame), PropertyKey.TableCellPaddingBottom);
+		Register(typeof(double), typeof(TableFrame), PropertyKey.TableCellPaddingLeft);
+		Register(typeof(double), typeof(TableFrame), PropertyKey.TableCellPaddingRight);
+		Register(typeof(Color), typeof(TableFrame), PropertyKey.TableCellBackgroundColor);
+		Register(typeof(int), PropertyKey.TableCellGridSpan);
+		Register(typeof(List<double>), PropertyKey.TableGridColumns);
+		Register(typeof(CascadingStyleStore), PropertyKey.TableFirstRowStyleStore);
+		Register(typeof(CascadingStyleStore), PropertyKey.TableLastRowStyleStore);
+		Register(typeof(CascadingStyleStore), PropertyKey.TableOddRowStyleStore);
+		Register(typeof(CascadingStyleStore), PropertyKey.TableEvenRowStyleStore);
+		Register(typeof(CascadingStyleStore), typeof(TableFrame), PropertyKey.TableFirstColStyleStore);
+		Register(typeof(CascadingStyleStore), typeof(TableFrame), PropertyKey.TableLastColStyleStore);
+		Register(typeof(CascadingStyleStore), typeof(TableFrame), PropertyKey.TableOddColStyleStore);
+		Register(typeof(CascadingStyleStore), typeof(TableFrame), PropertyKey.TableEvenColStyleStore);
+		Register(typeof(CascadingStyleStore), typeof(TableFrame), PropertyKey.TableTopLeftCellStyleStore);
+		Register(typeof(CascadingStyleStore), typeof(TableFrame), PropertyKey.TableTopRightCellStyleStore);
+		Register(typeof(CascadingStyleStore), typeof(TableFrame), PropertyKey.TableBottomLeftCellStyleStore);
+		Register(typeof(CascadingStyleStore), typeof(TableFrame), PropertyKey.TableBottomRightCellStyleStore);
+		Register(typeof(int), PropertyKey.TableApplyFirstRowStyle);
+		Register(typeof(int), PropertyKey.TableApplyLastRowStyle);
+		Register(typeof(int), PropertyKey.TableApplyOddEvenRowStyle);
+		Register(typeof(int), typeof(TableFrame), PropertyKey.TableApplyFirstColStyle);
+		Register(typeof(int), typeof(TableFrame), PropertyKey.TableApplyLastColStyle);
+		Register(typeof(int), typeof(TableFrame), PropertyKey.TableApplyOddEvenColStyle);
+		Register(typeof(ShapePositioning), PropertyKey.Flow);
+		Register(typeof(double), PropertyKey.FrameX);
+		Register(typeof(double), PropertyKey.FrameY);
+		Register(typeof(double), PropertyKey.FrameWidth);
+		Register(typeof(double), PropertyKey.FrameHeight);
+		Register(typeof(PositionReference), PropertyKey.RelativePositionAnchorH);
+		Register(typeof(PositionReference), PropertyKey.RelativePositionAnchorV);
+		Register(typeof(double), PropertyKey.RelativePositionOffsetH);
+		Register(typeof(double), PropertyKey.RelativePositionOffsetV);
+		Register(typeof(HorizontalAlign), PropertyKey.AnchorAlignmentH);
+		Register(typeof(VerticalAlignment), PropertyKey.AnchorAlignmentV);
+		Register(typeof(TextWrapping), PropertyKey.Wrap);
+		Register(typeof(double), PropertyKey.MarginLeft);
+		Register(typeof(double), PropertyKey.MarginRight);
+		Register(typeof(double), PropertyKey.MarginTop);
+		Register(typeof(double), PropertyKey.MarginBottom);
+		Register(typeof(double), PropertyKey.PaddingLeft);
+		Register(typeof(double), PropertyKey.PaddingRight);
+		Register(typeof(double), PropertyKey.PaddingTop);
+		Register(typeof(double), PropertyKey.PaddingBottom);
+		Register(typeof(WrapLayer), PropertyKey.Layer);
+		Register(typeof(int), PropertyKey.ZOrder);
+		Register(typeof(BorderSpec), PropertyKey.TextBoxBorder);
+		Register(typeof(Frame), PropertyKey.HeaderDefault);
+		Register(typeof(Frame), PropertyKey.HeaderFirstPage);
+		Register(typeof(Frame), PropertyKey.HeaderEvenPage);
+		Register(typeof(Frame), PropertyKey.FooterDefault);
+		Register(typeof(Frame), PropertyKey.FooterFirstPage);
+		Register(typeof(Frame), PropertyKey.FooterEvenPage);
+		Register(typeof(HeaderFooterOptions), PropertyKey.HeaderFooterFlags);
+		Register(typeof(RowOptions), PropertyKey.TableRowReflowControl);
+		Register(typeof(double), PropertyKey.TableRowHeight);
+		Register(typeof(LineHeightRule), PropertyKey.TableRowHeightRule);
+		Register(typeof(int), PropertyKey.TableRowGridBefore);
+		Register(typeof(int), PropertyKey.TableRowGridAfter);
+		Register(typeof(double), typeof(DocumentFrame), PropertyKey.TableCellSpacing);
+		Register(typeof(int), PropertyKey.OutlineLevel);
+		Register(typeof(int), PropertyKey.NumberingInstanceId);
+		Register(typeof(int), PropertyKey.NumberingLevel);
+		Register(typeof(NumberingContinuation), PropertyKey.TableCellVerticalMerge);
+		Register(typeof(HorizontalAlign), PropertyKey.TableXSpec);
+		Register(typeof(VerticalAlignment), PropertyKey.TableYSpec);
+		Register(typeof(double), PropertyKey.HorizontalRuleLineWidth);
+		Register(typeof(double), PropertyKey.HorizontalRuleYOffsetPercent);
+		Register(typeof(Frame), typeof(DocumentFrame), PropertyKey.FootnoteSeparator);
+		Register(typeof(Frame), typeof(DocumentFrame), PropertyKey.FootnoteContinuationSeparator);
+		Register(typeof(Frame), typeof(DocumentFrame), PropertyKey.FootnoteContinuationNotice);
+		Register(typeof(int), PropertyKey.SectionStartingPageNumber);
+		Register(typeof(WhitespaceKind), PropertyKey.NumberingLevelSuffix);
+		Register(typeof(ParagraphJustification), PropertyKey.NumberingJustification);
+		Register(typeof(PageNumberRestart), typeof(DocumentFrame), PropertyKey.FootnoteRestartStrategy);
+		Register(typeof(NumberFormat), typeof(DocumentFrame), PropertyKey.FootnoteNumberFormat);
+		Register(typeof(SizingFlags), PropertyKey.BoxAttrs);
+		Register(typeof(DocumentGridType), PropertyKey.DocumentGrid);
+		Register(typeof(double), PropertyKey.LinePitch);
+		Register(typeof(int), PropertyKey.SnapToGrid);
+		Register(typeof(double), PropertyKey.CharacterSpacing);
+		Register(typeof(double), PropertyKey.CharacterScale);
+		Register(typeof(SectionBreakType), PropertyKey.SectionType);
+		Register(typeof(NumberFormat), typeof(SectionFrame), PropertyKey.PageNumberFormat);
+		Register(typeof(VerticalAlignment), PropertyKey.TextBoxAlignmentV);
+		Register(typeof(int), typeof(BoxFrame), PropertyKey.AllowInCell);
+		Register(typeof(int), typeof(DocumentFrame), PropertyKey.CompatibilityMode);
+		Register(typeof(int), typeof(DocumentFrame), PropertyKey.DoNotFlipMirrorIndents);
+		Register(typeof(ElementStyle), PropertyKey.Hyperlink);
+		Register(typeof(ProtectionType), typeof(DocumentFrame), PropertyKey.DocumentProtection);
+		Register(typeof(int), typeof(DocumentFrame), PropertyKey.DoNotShadeFormData);
+		Register(typeof(int), PropertyKey.StructuredDocumentTag);
+		Register(typeof(string), PropertyKey.SignatureID);
 	}
 
 	public CascadingStyleStore()
@@ -262,7 +262,7 @@ public sealed class CascadingStyleStore
 	/// Pads the list with nulls so any enum value can be used as an index, whatever order
 	/// properties are registered in. Registering the same property twice keeps the last descriptor.
 	/// </summary>
-	private static void Register(Type type, StyleProperty property)
+	private static void Register(Type type, PropertyKey property)
 	{
 		while ((int)property >= descriptors.Count)
 		{
@@ -271,7 +271,7 @@ public sealed class CascadingStyleStore
 		descriptors[(int)property] = new ValueDescriptor(type);
 	}
 
-	private static void Register(Type type, Type ownerType, StyleProperty property)
+	private static void Register(Type type, Type ownerType, PropertyKey property)
 	{
 		while ((int)property >= descriptors.Count)
 		{
@@ -420,7 +420,7 @@ public sealed class CascadingStyleStore
 	/// <summary>
 	/// Looks at this store only, not BasedOn, Parent or inheritedFrom.
 	/// </summary>
-	internal bool HasLocalValue(StyleProperty property)
+	internal bool HasLocalValue(PropertyKey property)
 	{
 		if (values == null)
 		{
@@ -479,7 +479,7 @@ public sealed class CascadingStyleStore
 	/// Ints stored for enum properties are shown by their enum name. Plain int properties, and
 	/// properties with no descriptor, are shown as numbers.
 	/// </summary>
-	private static string FormatValue(StyleProperty property, int number)
+	private static string FormatValue(PropertyKey property, int number)
 	{
 		ValueDescriptor descriptor = GetDescriptor(property);
 		if (descriptor == null || descriptor.GetValueType() == typeof(int))
@@ -493,7 +493,7 @@ public sealed class CascadingStyleStore
 	/// Reads only this store's own value, so inherited values give null. Flag properties are
 	/// written as name and state pairs, and frames in a list are written by their ID.
 	/// </summary>
-	internal string GetValueString(StyleProperty property)
+	internal string GetValueString(PropertyKey property)
 	{
 		ValueDescriptor descriptor = GetDescriptor(property);
 		if (descriptor == null)
@@ -572,7 +572,7 @@ public sealed class CascadingStyleStore
 	/// Throws if the property has no descriptor, or if an enum name is unknown to Enum.Parse.
 	/// Failing numeric and colour parses return false and leave the stored value unchanged.
 	/// </summary>
-	internal bool TryParseValue(StyleProperty property, string text)
+	internal bool TryParseValue(PropertyKey property, string text)
 	{
 		if (text == null)
 		{
@@ -642,7 +642,7 @@ public sealed class CascadingStyleStore
 			if (type == typeof(Color))
 			{
 				Color color = Color.Empty;
-				if (ColorParser.TryParse(text, out color))
+				if (GraphicsUtil.TryParseColor(text, out color))
 				{
 					SetValue(property, color);
 					return true;
@@ -653,13 +653,13 @@ public sealed class CascadingStyleStore
 			{
 				string source = text.ToLowerInvariant().Trim();
 				int position = 0;
-				SizeParser.SkipSpaceAndPunct(source, ref position);
+				TextHelpers.SkipWhitespace(source, ref position);
 				bool firstIsHeight = SizeParser.MatchString(source, StringTable.GetString(-1833384916), ref position);
-				SizeParser.SkipWhile(source, ref position, (char c) => (char.IsWhiteSpace(c) || char.IsPunctuation(c)) && c != '-');
-				double? first = SizeParser.ParseDouble(source, ref position);
+				TextHelpers.SkipWhile(source, ref position, (char c) => (char.IsWhiteSpace(c) || char.IsPunctuation(c)) && c != '-');
+				double? first = TextHelpers.ParseDouble(source, ref position);
 				bool secondIsWidth = SizeParser.MatchString(source, StringTable.GetString(-1833384745), ref position);
-				SizeParser.SkipWhile(source, ref position, (char c) => (char.IsWhiteSpace(c) || char.IsPunctuation(c)) && c != '-');
-				double? second = SizeParser.ParseDouble(source, ref position);
+				TextHelpers.SkipWhile(source, ref position, (char c) => (char.IsWhiteSpace(c) || char.IsPunctuation(c)) && c != '-');
+				double? second = TextHelpers.ParseDouble(source, ref position);
 				// Both numbers are required. A single number gives false, not a square.
 				if (!first.HasValue || !second.HasValue)
 				{
@@ -733,12 +733,12 @@ public sealed class CascadingStyleStore
 				stringBuilder.Append((!string.IsNullOrEmpty(store.StyleName)) ? store.StyleName : StringTable.GetString(-1833384760));
 				stringBuilder.Append(StringTable.GetString(-1833384718));
 				stringBuilder.AppendLine();
-				foreach (StyleProperty property in Enum.GetValues(typeof(StyleProperty)))
+				foreach (PropertyKey property in Enum.GetValues(typeof(PropertyKey)))
 				{
 					switch (property)
 					{
-					case StyleProperty.None:
-					case StyleProperty.Max:
+					case PropertyKey.None:
+					case PropertyKey.Max:
 						break;
 					default:
 					{
@@ -822,7 +822,7 @@ public sealed class CascadingStyleStore
 	/// properties are then cleared, and ClearValue makes a private copy before the first removal.
 	/// With overwrite false, only slots that are empty here are filled.
 	/// </summary>
-	internal void Merge(CascadingStyleStore other, bool overwrite, HashSet<StyleProperty> excluded)
+	internal void Merge(CascadingStyleStore other, bool overwrite, HashSet<PropertyKey> excluded)
 	{
 		if (other == null)
 		{
@@ -839,7 +839,7 @@ public sealed class CascadingStyleStore
 			other.valuesShared = true;
 			if (excluded != null)
 			{
-				foreach (StyleProperty item in excluded)
+				foreach (PropertyKey item in excluded)
 				{
 					ClearValue(item);
 				}
@@ -849,7 +849,7 @@ public sealed class CascadingStyleStore
 		EnsureWritable();
 		for (int i = 0; i < other.values.GetLength(); i++)
 		{
-			if (excluded != null && excluded.Contains((StyleProperty)i))
+			if (excluded != null && excluded.Contains((PropertyKey)i))
 			{
 				continue;
 			}
@@ -867,7 +867,7 @@ public sealed class CascadingStyleStore
 	/// <summary>
 	/// Returns false when nothing was stored here. In that case no copy of a shared array is made.
 	/// </summary>
-	internal bool ClearValue(StyleProperty property)
+	internal bool ClearValue(PropertyKey property)
 	{
 		if (values == null || values[(int)property] == null)
 		{
@@ -878,7 +878,7 @@ public sealed class CascadingStyleStore
 		return true;
 	}
 
-	internal bool TransferValue(StyleProperty property, CascadingStyleStore source)
+	internal bool TransferValue(PropertyKey property, CascadingStyleStore source)
 	{
 		if (source.values != null && values != null)
 		{
@@ -897,7 +897,7 @@ public sealed class CascadingStyleStore
 	/// Setting null on a store with no values is a no-op, so no 168-slot array is allocated just to
 	/// hold nothing.
 	/// </summary>
-	internal void SetValue(StyleProperty property, object value)
+	internal void SetValue(PropertyKey property, object value)
 	{
 		if (values == null && value == null)
 		{
@@ -907,12 +907,12 @@ public sealed class CascadingStyleStore
 		values[(int)property] = value;
 	}
 
-	internal void SetTypedValue(StyleProperty property, double value)
+	internal void SetTypedValue(PropertyKey property, double value)
 	{
 		SetValue(property, value);
 	}
 
-	internal void SetTypedValue(StyleProperty property, int value)
+	internal void SetTypedValue(PropertyKey property, int value)
 	{
 		SetValue(property, value);
 	}
@@ -920,17 +920,17 @@ public sealed class CascadingStyleStore
 	/// <summary>
 	/// Booleans are stored as 1 or 0, and readers treat any non-zero int as true.
 	/// </summary>
-	internal void SetTypedValue(StyleProperty property, bool value)
+	internal void SetTypedValue(PropertyKey property, bool value)
 	{
 		SetTypedValue(property, value ? 1 : 0);
 	}
 
-	internal void SetTypedValue(StyleProperty property, short value)
+	internal void SetTypedValue(PropertyKey property, short value)
 	{
 		SetTypedValue(property, (int)value);
 	}
 
-	internal void SetTypedValue(StyleProperty property, double? value)
+	internal void SetTypedValue(PropertyKey property, double? value)
 	{
 		if (value.HasValue)
 		{
@@ -938,7 +938,7 @@ public sealed class CascadingStyleStore
 		}
 	}
 
-	internal void SetTypedValue(StyleProperty property, int? value)
+	internal void SetTypedValue(PropertyKey property, int? value)
 	{
 		if (value.HasValue)
 		{
@@ -949,7 +949,7 @@ public sealed class CascadingStyleStore
 	/// <summary>
 	/// A null value leaves the current setting in place. It does not clear it.
 	/// </summary>
-	internal void SetTypedValue<T>(StyleProperty property, T? value) where T : struct, IConvertible
+	internal void SetTypedValue<T>(PropertyKey property, T? value) where T : struct, IConvertible
 	{
 		if (value.HasValue)
 		{
@@ -961,7 +961,7 @@ public sealed class CascadingStyleStore
 	/// Enum values are stored as int, because every enum reader goes through TryGetInt and unboxes
 	/// to int.
 	/// </summary>
-	internal void SetTypedValue<T>(StyleProperty property, T value)
+	internal void SetTypedValue<T>(PropertyKey property, T value)
 	{
 		if (typeof(T).IsEnum)
 		{
@@ -971,7 +971,7 @@ public sealed class CascadingStyleStore
 		SetValue(property, value);
 	}
 
-	internal void SetIntValue(StyleProperty property, int value)
+	internal void SetIntValue(PropertyKey property, int value)
 	{
 		SetValue(property, Convert.ToInt32(value));
 	}
@@ -981,7 +981,7 @@ public sealed class CascadingStyleStore
 	/// stops at the first store that cannot inherit this property. inheritedFrom is not consulted
 	/// here. Enums are refused because they are stored as int and cannot be unboxed as T.
 	/// </summary>
-	internal IEnumerable<T> EnumerateValues<T>(StyleProperty property)
+	internal IEnumerable<T> EnumerateValues<T>(PropertyKey property)
 	{
 		if (typeof(T).IsEnum)
 		{
@@ -1008,7 +1008,7 @@ public sealed class CascadingStyleStore
 	/// For value types, a missing property throws KeyNotFoundException. For reference types, it
 	/// returns null.
 	/// </summary>
-	internal T GetValue<T>(StyleProperty property)
+	internal T GetValue<T>(PropertyKey property)
 	{
 		if (typeof(T).IsEnum)
 		{
@@ -1030,7 +1030,7 @@ public sealed class CascadingStyleStore
 		throw new KeyNotFoundException();
 	}
 
-	internal T GetValue<T>(StyleProperty property, T defaultValue)
+	internal T GetValue<T>(PropertyKey property, T defaultValue)
 	{
 		if (typeof(T).IsEnum)
 		{
@@ -1052,7 +1052,7 @@ public sealed class CascadingStyleStore
 	/// inherited is true when the value came from any store other than this one, including a
 	/// BasedOn style. When nothing is found it is false.
 	/// </summary>
-	internal T GetValue<T>(StyleProperty property, out bool inherited) where T : class
+	internal T GetValue<T>(PropertyKey property, out bool inherited) where T : class
 	{
 		object value = null;
 		CascadingStyleStore owner;
@@ -1070,7 +1070,7 @@ public sealed class CascadingStyleStore
 		throw new KeyNotFoundException();
 	}
 
-	internal bool ResolveFlag<T>(StyleProperty property, T flag) where T : Enum
+	internal bool ResolveFlag<T>(PropertyKey property, T flag) where T : Enum
 	{
 		return ResolveFlagCore(property, flag);
 	}
@@ -1081,7 +1081,7 @@ public sealed class CascadingStyleStore
 	/// container of each kind counts. The three results are combined with XOR, so setting a flag at
 	/// two levels cancels out. Example: true, true and false give false.
 	/// </summary>
-	internal bool IsFlagSet<T>(StyleProperty property, T flag) where T : Enum
+	internal bool IsFlagSet<T>(PropertyKey property, T flag) where T : Enum
 	{
 		if (values != null && values[(int)property] != null)
 		{
@@ -1151,7 +1151,7 @@ public sealed class CascadingStyleStore
 	/// frame type. So reaching a store of the owner type stops the climb, for example DocumentFrame
 	/// for font properties. blocksInherit cuts off all properties.
 	/// </summary>
-	private bool CanInheritFromParent(StyleProperty property)
+	private bool CanInheritFromParent(PropertyKey property)
 	{
 		if (Parent == null)
 		{
@@ -1169,12 +1169,12 @@ public sealed class CascadingStyleStore
 		return descriptor.GetOwnerType() != valueType;
 	}
 
-	internal void SetFlag<T>(StyleProperty property, T flag) where T : Enum
+	internal void SetFlag<T>(PropertyKey property, T flag) where T : Enum
 	{
 		SetFlag(property, flag, value: true);
 	}
 
-	internal void SetFlag<T>(StyleProperty property, T flag, bool value) where T : Enum
+	internal void SetFlag<T>(PropertyKey property, T flag, bool value) where T : Enum
 	{
 		SetFlagCore(property, flag, value);
 	}
@@ -1184,7 +1184,7 @@ public sealed class CascadingStyleStore
 	/// other stores. FlagSet is copied out, changed and written back, which suggests it is a value
 	/// type.
 	/// </summary>
-	internal void ClearFlag<T>(StyleProperty property, T flag) where T : Enum
+	internal void ClearFlag<T>(PropertyKey property, T flag) where T : Enum
 	{
 		if (values == null || values[(int)property] == null)
 		{
@@ -1200,7 +1200,7 @@ public sealed class CascadingStyleStore
 		values[(int)property] = flagSet;
 	}
 
-	private void SetFlags(StyleProperty property, Type enumType, int mask)
+	private void SetFlags(PropertyKey property, Type enumType, int mask)
 	{
 		EnsureWritable();
 		// EnsureWritable runs before the read, so the slot exists even on a store that had no
@@ -1210,7 +1210,7 @@ public sealed class CascadingStyleStore
 		values[(int)property] = flagSet;
 	}
 
-	private void SetFlagCore<T>(StyleProperty property, T flag, bool value) where T : Enum
+	private void SetFlagCore<T>(PropertyKey property, T flag, bool value) where T : Enum
 	{
 		EnsureWritable();
 		FlagSet flagSet = ((values[(int)property] == null) ? default(FlagSet) : ((FlagSet)values[(int)property]));
@@ -1218,30 +1218,30 @@ public sealed class CascadingStyleStore
 		values[(int)property] = flagSet;
 	}
 
-	internal bool HasBooleanValue(StyleProperty property)
+	internal bool HasBooleanValue(PropertyKey property)
 	{
 		return HasIntValue(property);
 	}
 
-	internal bool HasAnyValue(StyleProperty property)
+	internal bool HasAnyValue(PropertyKey property)
 	{
 		object value = null;
 		return TryGetObject(property, ref value);
 	}
 
-	internal bool HasDoubleValue(StyleProperty property)
+	internal bool HasDoubleValue(PropertyKey property)
 	{
 		double value = 0.0;
 		return TryGetDouble(property, ref value);
 	}
 
-	internal bool HasIntValue(StyleProperty property)
+	internal bool HasIntValue(PropertyKey property)
 	{
 		int value = 0;
 		return TryGetInt(property, ref value);
 	}
 
-	internal bool GetBooleanValue(StyleProperty property)
+	internal bool GetBooleanValue(PropertyKey property)
 	{
 		int value = 0;
 		if (TryGetInt(property, ref value))
@@ -1251,7 +1251,7 @@ public sealed class CascadingStyleStore
 		throw new KeyNotFoundException();
 	}
 
-	internal int GetIntValue(StyleProperty property)
+	internal int GetIntValue(PropertyKey property)
 	{
 		int value = 0;
 		if (TryGetInt(property, ref value))
@@ -1261,7 +1261,7 @@ public sealed class CascadingStyleStore
 		throw new KeyNotFoundException();
 	}
 
-	internal int GetIntValue(StyleProperty property, int defaultValue)
+	internal int GetIntValue(PropertyKey property, int defaultValue)
 	{
 		int value = 0;
 		if (TryGetInt(property, ref value))
@@ -1271,7 +1271,7 @@ public sealed class CascadingStyleStore
 		return defaultValue;
 	}
 
-	internal double GetDoubleValue(StyleProperty property)
+	internal double GetDoubleValue(PropertyKey property)
 	{
 		double value = 0.0;
 		if (TryGetDouble(property, ref value))
@@ -1281,7 +1281,7 @@ public sealed class CascadingStyleStore
 		throw new KeyNotFoundException();
 	}
 
-	internal double GetDoubleValue(StyleProperty property, double defaultValue)
+	internal double GetDoubleValue(PropertyKey property, double defaultValue)
 	{
 		double value = 0.0;
 		if (TryGetDouble(property, ref value))
@@ -1291,7 +1291,7 @@ public sealed class CascadingStyleStore
 		return defaultValue;
 	}
 
-	internal bool TryGetBoolean(StyleProperty property, ref bool result)
+	internal bool TryGetBoolean(PropertyKey property, ref bool result)
 	{
 		int value = 0;
 		if (TryGetInt(property, ref value))
@@ -1302,7 +1302,7 @@ public sealed class CascadingStyleStore
 		return false;
 	}
 
-	internal bool? GetNullableBoolean(StyleProperty property)
+	internal bool? GetNullableBoolean(PropertyKey property)
 	{
 		int value = 0;
 		if (TryGetInt(property, ref value))
@@ -1316,7 +1316,7 @@ public sealed class CascadingStyleStore
 	/// Sets stopInheritance only for this call, so the lookup sees this store's own value and
 	/// nothing else, not even BasedOn. The previous setting is restored afterwards.
 	/// </summary>
-	internal int? GetNullableIntLocal(StyleProperty property)
+	internal int? GetNullableIntLocal(PropertyKey property)
 	{
 		bool previous = stopInheritance;
 		stopInheritance = true;
@@ -1329,7 +1329,7 @@ public sealed class CascadingStyleStore
 	/// The stored object is unboxed to int, so a property whose slot holds another type throws
 	/// InvalidCastException here.
 	/// </summary>
-	internal bool TryGetInt(StyleProperty property, ref int result)
+	internal bool TryGetInt(PropertyKey property, ref int result)
 	{
 		CascadingStyleStore owner = null;
 		if (TryResolve(property, out object value, ref owner, 0))
@@ -1340,7 +1340,7 @@ public sealed class CascadingStyleStore
 		return false;
 	}
 
-	internal int? GetNullableInt(StyleProperty property)
+	internal int? GetNullableInt(PropertyKey property)
 	{
 		int value = 0;
 		if (TryGetInt(property, ref value))
@@ -1350,7 +1350,7 @@ public sealed class CascadingStyleStore
 		return null;
 	}
 
-	internal bool TryGetDouble(StyleProperty property, ref double result)
+	internal bool TryGetDouble(PropertyKey property, ref double result)
 	{
 		CascadingStyleStore owner = null;
 		if (TryResolve(property, out object value, ref owner, 0.0))
@@ -1361,7 +1361,7 @@ public sealed class CascadingStyleStore
 		return false;
 	}
 
-	internal double? GetNullableDouble(StyleProperty property)
+	internal double? GetNullableDouble(PropertyKey property)
 	{
 		double value = 0.0;
 		if (TryGetDouble(property, ref value))
@@ -1371,7 +1371,7 @@ public sealed class CascadingStyleStore
 		return null;
 	}
 
-	internal bool TryGetValue<T>(StyleProperty property, ref T result)
+	internal bool TryGetValue<T>(PropertyKey property, ref T result)
 	{
 		if (typeof(T).IsEnum)
 		{
@@ -1392,7 +1392,7 @@ public sealed class CascadingStyleStore
 		return false;
 	}
 
-	internal T? GetNullableValue<T>(StyleProperty property) where T : struct
+	internal T? GetNullableValue<T>(PropertyKey property) where T : struct
 	{
 		if (typeof(T).IsEnum)
 		{
@@ -1414,7 +1414,7 @@ public sealed class CascadingStyleStore
 		return null;
 	}
 
-	private bool TryGetEnum<T>(StyleProperty property, ref T result)
+	private bool TryGetEnum<T>(PropertyKey property, ref T result)
 	{
 		int value = 0;
 		if (TryGetInt(property, ref value))
@@ -1425,13 +1425,13 @@ public sealed class CascadingStyleStore
 		return false;
 	}
 
-	private bool TryGetObject(StyleProperty property, ref object result)
+	private bool TryGetObject(PropertyKey property, ref object result)
 	{
 		CascadingStyleStore owner;
 		return TryGetObject(property, ref result, out owner);
 	}
 
-	private bool TryGetObject(StyleProperty property, ref object result, out CascadingStyleStore owner)
+	private bool TryGetObject(PropertyKey property, ref object result, out CascadingStyleStore owner)
 	{
 		owner = null;
 		if (TryResolve<object>(property, out object value, ref owner, null))
@@ -1445,7 +1445,7 @@ public sealed class CascadingStyleStore
 	/// <summary>
 	/// Throws if the property's numeric value is beyond the highest registered property.
 	/// </summary>
-	internal static ValueDescriptor GetDescriptor(StyleProperty property)
+	internal static ValueDescriptor GetDescriptor(PropertyKey property)
 	{
 		return descriptors[(int)property];
 	}
@@ -1473,7 +1473,7 @@ public sealed class CascadingStyleStore
 
 	public static void StartTimers()
 	{
-		timers = new StyleTimers<StyleProperty>();
+		timers = new StyleTimers<PropertyKey>();
 	}
 
 	/// <summary>
@@ -1494,7 +1494,7 @@ public sealed class CascadingStyleStore
 	/// The nearest explicit flag state wins, searching this store and its BasedOn chain, then
 	/// Parent or the inheritedFrom source. When no state is found anywhere, the result is false.
 	/// </summary>
-	private bool ResolveFlagCore<T>(StyleProperty property, T flag) where T : Enum
+	private bool ResolveFlagCore<T>(PropertyKey property, T flag) where T : Enum
 	{
 		for (CascadingStyleStore store = this; store != null; store = store.BasedOn)
 		{
@@ -1524,7 +1524,7 @@ public sealed class CascadingStyleStore
 	/// Order: this store's own value, then its BasedOn chain, then the Parent if the property may
 	/// inherit, else the inheritedFrom source. On success, owner is the store that held the value.
 	/// </summary>
-	private bool TryResolve<T>(StyleProperty property, out object value, ref CascadingStyleStore owner, T defaultValue)
+	private bool TryResolve<T>(PropertyKey property, out object value, ref CascadingStyleStore owner, T defaultValue)
 	{
 		owner = this;
 		while (owner != null)

@@ -11,7 +11,7 @@ namespace WebAlvetor.WordGlue4.Layout
 		{
 		}
 
-		internal override ReflowResult ReflowSelf(ReflowState state)
+		internal override LayoutAction ReflowSelf(ReflowState state)
 		{
 			Bounds.X = state.Cursor.X;
 			Bounds.Y = state.Cursor.Y;
@@ -26,7 +26,7 @@ namespace WebAlvetor.WordGlue4.Layout
 			this.PseudoAdopt(dummyContainer);
 			dummyContainer.StyleStore.Parent = this.StyleStore;
 			ReflowManager.ReflowResult strategy = state.pageMetrics.reflowManager.Begin(state, this, dummyContainer);
-			ReflowResult result = null;
+			LayoutAction result = null;
 			state.pending.startCursor = state.Cursor;
 			switch (strategy)
 			{
@@ -48,7 +48,7 @@ namespace WebAlvetor.WordGlue4.Layout
 				    break;
 				}
 				default: {
-				    result = ReflowResult.ReflowAgain(this);
+				    result = LayoutAction.CreateHalt(this);
 				    break;
 				}
 			}
@@ -99,15 +99,15 @@ namespace WebAlvetor.WordGlue4.Layout
 			}
 		}
 
-		private protected override ReflowResult ReflowChildFrame(ReflowState state, LinkedListNode<Frame> child)
+		private protected override LayoutAction ReflowChildFrame(ReflowState state, LinkedListNode<Frame> child)
 		{
 			BreakContext semantics = state.continuation;
 			// A column break is consumed here; a page break stays in state.continuation for an
 			// outer frame to act on.
-			if (state.continuation.Kind == FrameKind.Column) {
+			if (state.continuation.Kind == LayoutScope.Column) {
 				state.continuation = BreakContext.None();
 			}
-			if (semantics.Kind == FrameKind.Column || semantics.Kind == FrameKind.Page) {
+			if (semantics.Kind == LayoutScope.Column || semantics.Kind == LayoutScope.Page) {
 				return ReflowInsertBefore(NewSelf(), child);
 			} else {
 			    Frame split = FrameLocator.FindNearestPageBreak(child);

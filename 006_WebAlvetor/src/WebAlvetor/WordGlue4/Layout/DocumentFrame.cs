@@ -44,19 +44,19 @@ namespace WebAlvetor.WordGlue4.Layout
 		internal void Initialize(DocumentSource2 source, ConverterBase converter, Options options)
 		{
 			SetSourceDocument(source);
-			baseState = new ReflowState(converter.layoutContext, converter.source, converter.fieldResolver, options);
+			baseState = new ReflowState(converter.Context, converter.source, converter.fieldResolver, options);
 			baseState.listNumbering.definitions = converter.numberingDefinitions;
 			// Cleared first so a second call does not keep properties from an earlier source;
 			// later merges run over the earlier ones in the order core, custom, extended.
 			source.documentProperties.Clear();
 			if (converter.coreProperties != null) {
-				DictionaryMerger.Merge(source.documentProperties, converter.coreProperties);
+				CollectionExtensions.Merge(source.documentProperties, converter.coreProperties);
 			}
 			if (converter.customProperties != null) {
-				DictionaryMerger.Merge(source.documentProperties, converter.customProperties);
+				CollectionExtensions.Merge(source.documentProperties, converter.customProperties);
 			}
 			if (converter.extendedProperties != null) {
-				DictionaryMerger.Merge(source.documentProperties, converter.extendedProperties);
+				CollectionExtensions.Merge(source.documentProperties, converter.extendedProperties);
 			}
 			string page_count = null;
 			if (converter.extendedProperties != null) {
@@ -90,7 +90,7 @@ namespace WebAlvetor.WordGlue4.Layout
 			return state;
 		}
 
-		internal ReflowResult ReflowDocument()
+		internal LayoutAction ReflowDocument()
 		{
 			// Each reflow starts from a fresh state built from baseState, so the document can be
 			// reflowed again without earlier values remaining.
@@ -100,7 +100,7 @@ namespace WebAlvetor.WordGlue4.Layout
 			}
 			this.ReflowState.SetLevelOverride(this.ReflowState.options.ReflowStopAt);
 			this.ReflowState.tableCache.BeginDocument();
-			ReflowResult result = Reflow(this.ReflowState);
+			LayoutAction result = Reflow(this.ReflowState);
 			// Pages are finalized before fields, and both before the table cache is closed.
 			FinalizePages();
 			FinalizeFields();
@@ -109,14 +109,14 @@ namespace WebAlvetor.WordGlue4.Layout
 			return result;
 		}
 
-		internal override ReflowResult ReflowSelf(ReflowState state)
+		internal override LayoutAction ReflowSelf(ReflowState state)
 		{
 			return ReflowChildren(state);
 		}
 
-		private protected override ReflowResult ReflowChildFrame(ReflowState state, LinkedListNode<Frame> child)
+		private protected override LayoutAction ReflowChildFrame(ReflowState state, LinkedListNode<Frame> child)
 		{
-			return ReflowResult.ReflowAgain(this);
+			return LayoutAction.CreateHalt(this);
 		}
 
 		public PageFrame GetPage(int pageNumber)

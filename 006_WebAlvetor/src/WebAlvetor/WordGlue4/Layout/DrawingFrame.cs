@@ -43,7 +43,7 @@ namespace WebAlvetor.WordGlue4.Layout
 			set { hidden = value; }
 		}
 
-		private protected override ReflowResult ReflowChildFrame(ReflowState state, LinkedListNode<Frame> child)
+		private protected override LayoutAction ReflowChildFrame(ReflowState state, LinkedListNode<Frame> child)
 		{
 			throw new InvalidOperationException();
 		}
@@ -72,7 +72,7 @@ namespace WebAlvetor.WordGlue4.Layout
 				imageSource.NonVisualProperties.ApplyTo(shapes);
 			}
 			if (imageSource.Effects != null) {
-				imageSource.Effects.AppendParts(shapes, PartAssembler.PlacementKind.Default);
+				imageSource.Effects.AppendParts(shapes, SectionLayoutBuilder.PlacementKind.Default);
 			}
 			// Runs the same filter chain on an empty image of the content size to find how far
 			// effects reach past it, without loading the bitmap.
@@ -165,13 +165,13 @@ namespace WebAlvetor.WordGlue4.Layout
 					// locked on it.
 					lock (drawingContent)
 					{
-						bool fit_to_text = Parent.StyleStore.HasFlag<BoxAttributes>(StyleProperty.BoxAttrs, BoxAttributes.FitToText);
+						bool fit_to_text = Parent.StyleStore.HasFlag<SizingFlags>(PropertyKey.BoxAttrs, SizingFlags.FitToText);
 						if (Parent is BoxFrame && fit_to_text)
 						{
 							BorderSpec border_area_box = BorderRendering.CreateFrameBox(Parent);
 							border_area_box = BorderRendering.ApplyPaddingForBorders(border_area_box, Parent.StyleStore);
 							double pad = 0d;
-							Parent.StyleStore.GetValue<double>(StyleProperty.PaddingTop, ref pad);
+							Parent.StyleStore.GetValue<double>(PropertyKey.PaddingTop, ref pad);
 							// The box is made taller by twice the top padding, so for a padding of
 							// 5 the height grows by 10.
 							border_area_box.Box = new Rect(border_area_box.Box.X, border_area_box.Box.Y,
@@ -231,12 +231,12 @@ namespace WebAlvetor.WordGlue4.Layout
 			}
 			// Each early null return means no signature is drawn: the option is off, or the ID,
 			// relationship, part, node or text is missing.
-			string rId = StyleStore.GetString(StyleProperty.SignatureID);
+			string rId = StyleStore.GetString(PropertyKey.SignatureID);
 			if (rId == null) {
 				return null;
 			}
-			ContentPackage opc = settings.Source.Document.LayoutParts;
-			ContentPackage.ResourceLocator docRel = opc.GetRelationshipByName(ResourceStrings.GetString(-1833385189));
+			Lookup opc = settings.Source.Document.LayoutParts;
+			Lookup.LookupResult docRel = opc.GetRelationshipByName(ResourceStrings.GetString(-1833385189));
 			if (docRel == null) {
 				return null;
 			}

@@ -24,7 +24,7 @@ namespace WebAlvetor.WordGlue4.Layout
     CascadingStyleStore styleStore;
 
     [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-    TextStyleCache styleLink;
+    StyleReader styleLink;
 
     [DebuggerBrowsable(DebuggerBrowsableState.Never)]
     Frame forwardContinuation;
@@ -54,9 +54,9 @@ namespace WebAlvetor.WordGlue4.Layout
 
     protected abstract Frame NewSelf();
 
-    internal abstract ReflowResult ReflowSelf(ReflowState state);
+    internal abstract LayoutAction ReflowSelf(ReflowState state);
 
-    private protected abstract ReflowResult HandleChildReflow(ReflowState state, LinkedListNode<Frame> node);
+    private protected abstract LayoutAction HandleChildReflow(ReflowState state, LinkedListNode<Frame> node);
 
     private LinkedList<Frame> children = new LinkedList<Frame>();
 
@@ -75,10 +75,10 @@ namespace WebAlvetor.WordGlue4.Layout
     /// A null store or cache means this frame gets new ones of its own. Passing existing ones makes
     /// this frame share them with another frame.
     /// </summary>
-    private protected Frame(bool assignId, CascadingStyleStore store, TextStyleCache cache)
+    private protected Frame(bool assignId, CascadingStyleStore store, StyleReader cache)
     {
       this.styleStore = store == null ? new CascadingStyleStore(this) : store;
-      this.styleLink = cache == null ? new TextStyleCache(this) : cache;
+      this.styleLink = cache == null ? new StyleReader(this) : cache;
       if (assignId)
       {
         // Ids start at 0 because Increment returns the new value and one is subtracted. TrackAll
@@ -104,7 +104,7 @@ namespace WebAlvetor.WordGlue4.Layout
 
     public System.IO.Stream GetOriginalXml(DocumentFrame doc)
     {
-      PackagePartLoader loader = doc.ReflowState.layoutContext.dhw;
+      PackageReader loader = doc.ReflowState.layoutContext.dhw;
       Frame frame = this;
       while (frame != null && string.IsNullOrEmpty(frame.BaseUri)) frame = frame.Parent;
       return loader.OpenRelativeStream(frame.BaseUri);
@@ -155,7 +155,7 @@ namespace WebAlvetor.WordGlue4.Layout
         // Each of the six kinds is visited when it is present.
         if (child is SectionFrame)
         {
-          foreach (StyleProperty property in new StyleProperty[] { StyleProperty.HeaderDefault, StyleProperty.HeaderFirstPage, StyleProperty.HeaderEvenPage, StyleProperty.FooterDefault, StyleProperty.FooterFirstPage, StyleProperty.FooterEvenPage })
+          foreach (PropertyKey property in new PropertyKey[] { PropertyKey.HeaderDefault, PropertyKey.HeaderFirstPage, PropertyKey.HeaderEvenPage, PropertyKey.FooterDefault, PropertyKey.FooterFirstPage, PropertyKey.FooterEvenPage })
           {
             Frame headerFooter = null;
             if (((SectionFrame)child).StyleStore.TryGetValue(property, ref headerFooter))
@@ -371,13 +371,13 @@ namespace WebAlvetor.WordGlue4.Layout
         this.styleStore = value;
         // A new store invalidates the cached text styles, so a fresh cache bound to this frame
         // replaces the old one.
-        this.styleLink = new TextStyleCache(this);
+        this.styleLink = new StyleReader(this);
       }
     }
 
-    internal TextStyleCache GetStyleLink() => this.styleLink;
+    internal StyleReader GetStyleLink() => this.styleLink;
 
-    internal void SetStyleLink(TextStyleCache value) => this.styleLink = value;
+    internal void SetStyleLink(StyleReader value) => this.styleLink = value;
 
     /// <summary>
     /// Utility method for implementations. Adds a frame to the end of Children.
@@ -450,7 +450,7 @@ namespace WebAlvetor.WordGlue4.Layout
         label = "Table row";
       else if (this is TabFrame)
         label = "tab";
-      else if (this is ContinuationFrame)
+      else if (this is OneShotFrame)
         label = "LINE";
       else if (this is NullFrame)
       {
@@ -510,27 +510,27 @@ namespace WebAlvetor.WordGlue4.Layout
       return sb.ToString();
     }
 
-    private protected ReflowResult InsertReflow(Frame frame, LinkedListNode<Frame> node)
+    private protected LayoutAction InsertReflow(Frame frame, LinkedListNode<Frame> node)
     {
-      // The frame takes a copy of this frame's style store but shares the same TextStyleCache
+      // The frame takes a copy of this frame's style store but shares the same StyleReader
       // instance rather than a copy.
       FrameUtil.czs(node, frame);
       frame.StyleStore.CopyFrom(this.StyleStore);
       frame.SetStyleLink(this.GetStyleLink());
-      return ReflowResult.dlb(this, this.Parent.InsertChildAfter(this.GetSiblingNode(), frame));
+      return LayoutAction.CreateInsert(this, this.Parent.InsertChildAfter(this.GetSiblingNode(), frame));
     }
 
-    private protected ReflowResult RemoveReflow()
+    private protected LayoutAction RemoveReflow()
     {
       // The result is built before removal because removing this frame detaches its sibling node,
       // and Next can no longer be followed after that.
-      ReflowResult r = this.GetSiblingNode().Next != null ? ReflowResult.dlc(this, this.GetSiblingNode().Next) : ReflowResult.dkz(this);
+      LayoutAction r = this.GetSiblingNode().Next != null ? LayoutAction.CreateContinue(this, this.GetSiblingNode().Next) : LayoutAction.CreateNone(this);
       if (this.Parent != null)
         this.Parent.RemoveChild(this);
       return r;
     }
 
-    private protected ReflowResult ReflowInsertBefore(Frame frame, LinkedListNode<Frame> node)
+    private protected LayoutAction ReflowInsertBefore(Frame frame, LinkedListNode<Frame> node)
     {
       // Without a forward continuation, the frame is inserted as a new continuation of this one.
       // Otherwise the node's content is handed to the existing continuation through FrameUtil.czr,
@@ -541,7 +541,7 @@ namespace WebAlvetor.WordGlue4.Layout
       if (Options.TrackFrameReflows)
         this.ResetReflowCounts(node);
       FrameUtil.czr(node, this.GetForwardContinuation());
-      return ReflowResult.dkz(this);
+      return LayoutAction.CreateNone(this);
     }
 
     /// <summary>
@@ -549,11 +549,11 @@ namespace WebAlvetor.WordGlue4.Layout
     /// forward continuation, A-&gt;C becoming A-&gt;frame-&gt;C. InsertReflow requires this frame
     /// to have a parent, because the new frame becomes its next sibling.
     /// </summary>
-    private protected ReflowResult ReflowInsertAsContinuation(Frame frame, LinkedListNode<Frame> node)
+    private protected LayoutAction ReflowInsertAsContinuation(Frame frame, LinkedListNode<Frame> node)
     {
       if (Options.TrackFrameReflows)
         this.ResetReflowCounts(node);
-      ReflowResult result = this.InsertReflow(frame, node);
+      LayoutAction result = this.InsertReflow(frame, node);
       if (this.GetForwardContinuation() != null)
       {
         frame.SetForwardContinuation(this.GetForwardContinuation());
@@ -573,12 +573,12 @@ namespace WebAlvetor.WordGlue4.Layout
       }
     }
 
-    private protected ReflowResult ReflowChildren(ReflowState state)
+    private protected LayoutAction ReflowChildren(ReflowState state)
     {
       return ReflowChildrenWhere(state, null);
     }
 
-    private protected ReflowResult ReflowChildrenWhere(ReflowState state, Predicate<Frame> filter)
+    private protected LayoutAction ReflowChildrenWhere(ReflowState state, Predicate<Frame> filter)
     {
       state.layoutContext.dih();
 
@@ -594,11 +594,11 @@ namespace WebAlvetor.WordGlue4.Layout
         {
           if ((count--) <= 0)
           {
-            if (state.options.ReflowErrorAction != default(ReflowErrorAction))
+            if (state.options.ReflowErrorAction != default(ErrorAction))
               throw new Exception("batshit crazy reflow count. this is a bug.");
             else if (Logs.Warning != null)
               Logs.Warning.hji($"{ResourceStrings.GetString(-1833369776)}{state.footnoteCount}{ResourceStrings.GetString(-1833369739)}");
-            return ReflowResult.dkz(this);
+            return LayoutAction.CreateNone(this);
           }
         }
 
@@ -612,68 +612,68 @@ namespace WebAlvetor.WordGlue4.Layout
         // while state.pending.afs is zero. Otherwise it shares the caller's state, so its changes
         // to that state are seen by later siblings.
         bool isolate = FrameUtil.dab(node.Value) && state.pending.afs == 0;
-        ReflowResult childResult = node.Value.Reflow(isolate ? ReflowState.CloneChain(state) : state);
+        LayoutAction childResult = node.Value.Reflow(isolate ? ReflowState.CloneChain(state) : state);
 
         if (isolate && FrameUtil.daa(node.Value))
           state.flags.asm(node.Value);
 
-        switch (childResult.dkv)
+        switch (childResult.Kind)
         {
           // When a child returns code 3, the loop resumes at the node the child hands back instead
           // of moving to the next sibling. That node may be earlier or later in the list.
-          case (gx)3: // Medialized (common continuation path)
-            node = childResult.dkw;
+          case (ActionKind)3: // Medialized (common continuation path)
+            node = childResult.Node;
             continue;
-          case (gx)2: // Split
-            ReflowResult splitResult = this.HandleChildReflow(state, node);
-            switch (splitResult.dkv)
+          case (ActionKind)2: // Split
+            LayoutAction splitResult = this.HandleChildReflow(state, node);
+            switch (splitResult.Kind)
             {
-              case (gx)4: // Fatal
+              case (ActionKind)4: // Fatal
                 return splitResult;
               // The node is not advanced here, so the same node is reflowed again. If
               // HandleChildReflow moved that node's frame to another parent, this frame stops with
               // its own result and leaves the rest to the new parent.
-              case (gx)0: // Remove
+              case (ActionKind)0: // Remove
                 // ‼ This may cause a lot of inefficient reflow passes if the parent frame is processing the
                 // remove again.  "not df.Parent.Children.Contains(df)".  To address, these may need to be
                 // truncated off at the point of call, which would cause a complete failure if we exceeded
                 // the minimum display width.
                 if (!(node.Value.Parent == this))
-                  return ReflowResult.dkz(this);
+                  return LayoutAction.CreateNone(this);
 
                 continue;
-              case (gx)1: // Backup
+              case (ActionKind)1: // Backup
                 return splitResult;
-              case (gx)2: // Invalidate
+              case (ActionKind)2: // Invalidate
                 return splitResult;
             }
             break;
-          case (gx)1: // Backup
+          case (ActionKind)1: // Backup
             // For code 1, HandleChildReflow gets the node named by the child's result, not the
             // node that was just reflowed.
-            ReflowResult backupResult = this.HandleChildReflow(state, childResult.dkw);
+            LayoutAction backupResult = this.HandleChildReflow(state, childResult.Node);
 
-            switch (backupResult.dkv)
+            switch (backupResult.Kind)
             {
-              case (gx)0: // Remove (continue with current node)
+              case (ActionKind)0: // Remove (continue with current node)
                 break;
-              case (gx)1: // Backup
+              case (ActionKind)1: // Backup
                 return backupResult;
-              case (gx)2: // Invalidate
+              case (ActionKind)2: // Invalidate
                 return backupResult;
               // Code 4 from the handler ends this loop as if every child were done, and the normal
               // result below is returned.
-              case (gx)4: // Backup is actually reflow completion request
+              case (ActionKind)4: // Backup is actually reflow completion request
                 node = null;
                 continue;
             }
             break;
-          case (gx)0: // Continue
+          case (ActionKind)0: // Continue
             break;
         }
         node = node.Next;
       }
-      return ReflowResult.dkz(this);
+      return LayoutAction.CreateNone(this);
     }
 
     static void UnlinkAndRemove(Frame frame)
@@ -695,7 +695,7 @@ namespace WebAlvetor.WordGlue4.Layout
     /// <summary>
     /// How the frame reflows into available space
     /// </summary>
-    internal ReflowResult Reflow(ReflowState state)
+    internal LayoutAction Reflow(ReflowState state)
     {
       // footnoteCount is incremented on every frame reflow and serves as the running pass count.
       // The level override limit and the BreakAtTimeFrame window are both measured against it.
@@ -707,10 +707,10 @@ namespace WebAlvetor.WordGlue4.Layout
       // on and no snapshot exists yet.
       if (state.GetLevelOverride() is int limit && state.footnoteCount > limit)
       {
-        ReflowResult.dle(ResourceStrings.GetString(-1833369625), null);
+        LayoutAction.LogMessage(ResourceStrings.GetString(-1833369625), null);
         if (state.options.TrackReflowState && state.Current == null)
           state.Current = ReflowState.CloneChain(state);
-        return ReflowResult.dkz(this);
+        return LayoutAction.CreateNone(this);
       }
 
 
@@ -748,7 +748,7 @@ namespace WebAlvetor.WordGlue4.Layout
       if (Options.TrackFrameReflows)
         this.ReflowCount++;
       
-      ReflowResult result = this.ReflowSelf(state);
+      LayoutAction result = this.ReflowSelf(state);
 
       // canBreak only ever turns from true to false here, never the other way. It is cleared by an
       // attached frame that meets FrameUtil.czt but not FrameUtil.cyg.
@@ -765,8 +765,8 @@ namespace WebAlvetor.WordGlue4.Layout
         {
           LinkedListNode<Frame> next = this.GetSiblingNode().Next;
           UnlinkAndRemove(this);
-          if (result.dkv == (gx)0)
-            return ReflowResult.dlc(this, next);
+          if (result.Kind == (ActionKind)0)
+            return LayoutAction.CreateContinue(this, next);
         }
       
       return result;

@@ -20,7 +20,7 @@ namespace WebAlvetor.WordGlue4.Layout
             return result;
         }
 
-        internal override ReflowResult ReflowSelf(ReflowState state)
+        internal override LayoutAction ReflowSelf(ReflowState state)
         {
             Bounds.X = state.Cursor.X;
             Bounds.Y = state.Cursor.Y;
@@ -29,10 +29,10 @@ namespace WebAlvetor.WordGlue4.Layout
             // forever.
             if (state.Constraint.Right - Bounds.Left < Bounds.Width && state.Cursor.X > state.Constraint.Left)
             {
-                return ReflowResult.Retry(this);
+                return LayoutAction.CreateDescend(this);
             }
             state.Cursor.X = Bounds.Right;
-            return ReflowResult.Success(this);
+            return LayoutAction.CreateNone(this);
         }
 
         [SpecialName]
@@ -46,9 +46,9 @@ namespace WebAlvetor.WordGlue4.Layout
             // The rule is drawn at a style-given fraction of the frame height, e.g. height 12 and
             // offset 0.5 puts the line 6 below the top.
             double
-                y = Bounds.Top + (Bounds.Height * StyleStore.GetDoubleValue(StyleProperty.HorizontalRuleYOffsetPercent));
+                y = Bounds.Top + (Bounds.Height * StyleStore.GetDoubleValue(PropertyKey.HorizontalRuleYOffsetPercent));
             Pen
-                black = new Pen(Color.Black, StyleStore.GetDoubleValue(StyleProperty.HorizontalRuleLineWidth));
+                black = new Pen(Color.Black, StyleStore.GetDoubleValue(PropertyKey.HorizontalRuleLineWidth));
             context.DrawLine(
                 black,
                 new Point(Bounds.Left, y),
@@ -59,7 +59,7 @@ namespace WebAlvetor.WordGlue4.Layout
         /// <summary>
         /// A horizontal rule never splits across lines or pages, so reaching this path throws.
         /// </summary>
-        private protected override ReflowResult __nd9aada940f9716c8bb13286a(ReflowState state, LinkedListNode<Frame> node)
+        private protected override LayoutAction __nd9aada940f9716c8bb13286a(ReflowState state, LinkedListNode<Frame> node)
         {
             throw new Exception(ResourceStrings.GetString(-1833384095));
         }

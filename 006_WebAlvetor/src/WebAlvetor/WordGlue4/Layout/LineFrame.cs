@@ -89,7 +89,7 @@ namespace WebAlvetor.WordGlue4.Layout
             foreach (TextRunFrame textRunFrame in state.pending.TextRuns)
             {
                 double
-                    offsetFromBaseline = textRunFrame.StyleStore.GetDoubleValue(StyleProperty.TextOffsetFromBaseline);
+                    offsetFromBaseline = textRunFrame.StyleStore.GetDoubleValue(PropertyKey.TextOffsetFromBaseline);
                 textRunFrame.Bounds.Y -= offsetFromBaseline;
                 change = Math.Max(change, -offsetFromBaseline);
             }
@@ -174,7 +174,7 @@ namespace WebAlvetor.WordGlue4.Layout
                 if (actualStrokeSize > 0 && strokeNumber % 2 == 0)
                 {
                     Pen
-                        pen = new Pen(RenderingConverter.FromDrawingColor(color), actualStrokeSize);
+                        pen = new Pen(ColorConversion.FromGdiColor(color), actualStrokeSize);
                     pen.DashCap = rule.GetDashCap() ?? DashCap.Flat;
                     if (rule.GetDashPattern() != null)
                     {

@@ -38,18 +38,18 @@ namespace WebAlvetor.WordGlue4.Layout
             return kind == NullFrameKind.FlowBreak;
         }
 
-        internal override ReflowResult ReflowSelf(ReflowState state)
+        internal override LayoutAction ReflowSelf(ReflowState state)
         {
             // Dummy containers and field-code end marks stay in the tree; every other kind removes
             // itself during reflow.
             if (this.kind == NullFrameKind.DummyContainer || this.kind == NullFrameKind.FieldCodeEndMark)
             {
-                return ReflowResult.Success(this);
+                return LayoutAction.CreateNone(this);
             }
             return RemoveReflow();
         }
 
-        private protected override ReflowResult __nd9aada940f9716c8bb13286a(ReflowState state, LinkedListNode<Frame> node)
+        private protected override LayoutAction __nd9aada940f9716c8bb13286a(ReflowState state, LinkedListNode<Frame> node)
         {
             throw new Exception(ResourceStrings.GetString(-1833384095));
         }

@@ -17,11 +17,11 @@ namespace WebAlvetor.WordGlue4.Layout
         public PageFrame() { }
         internal double GetHeaderSpacing()
         {
-            return GetSectionFrame().StyleStore.GetDoubleValue(StyleProperty.HeaderSpacing);
+            return GetSectionFrame().StyleStore.GetDoubleValue(PropertyKey.HeaderSpacing);
         }
         internal double GetFooterSpacing()
         {
-            return GetSectionFrame().StyleStore.GetDoubleValue(StyleProperty.FooterSpacing);
+            return GetSectionFrame().StyleStore.GetDoubleValue(PropertyKey.FooterSpacing);
         }
 
         /// <summary>
@@ -41,7 +41,7 @@ namespace WebAlvetor.WordGlue4.Layout
             state.startCursorY = state.Cursor.Y;
 
             int
-                compatibilityMode = StyleStore.GetNullableInt(StyleProperty.CompatibilityMode) ?? default;
+                compatibilityMode = StyleStore.GetNullableInt(PropertyKey.CompatibilityMode) ?? default;
             // Documents with compatibility mode below 15, or with none set, which defaults to 0,
             // are laid out with the bypass flag set. The flag is cleared again after the reflow.
             state.flags.SetBypassed(compatibilityMode < 15);
@@ -122,7 +122,7 @@ namespace WebAlvetor.WordGlue4.Layout
                 {
                     // Field nesting is cleared along the whole continuation chain so fields in the
                     // copy start without an outer field.
-                    node.Value.StyleStore.SetTypedValue<Frame>(StyleProperty.FieldNesting, null);
+                    node.Value.StyleStore.SetTypedValue<Frame>(PropertyKey.FieldNesting, null);
                 }
                 source.AfterChildlessRetrieval();
                 PseudoAdopt(source);
@@ -145,11 +145,11 @@ namespace WebAlvetor.WordGlue4.Layout
             SectionFrame
                 section = GetSectionFrame();
             // Headers and footers are only read from a section that has no forward continuation.
-            Assertions.Check(section.GetForwardContinuation() == null, ResourceStrings.GetString(-1833370343), 139, ResourceStrings.GetString(-1833370326));
+            Assert.LogWithLocation(section.GetForwardContinuation() == null, ResourceStrings.GetString(-1833370343), 139, ResourceStrings.GetString(-1833370326));
             CascadingStyleStore
                 sectionsArray = section.StyleStore;
-            sectionsArray.TryGetInt(StyleProperty.SectionStartingPageNumber, ref state.sectionState.startPageNumber);
-            foreach (StyleProperty field in new StyleProperty[] { StyleProperty.HeaderDefault, StyleProperty.HeaderFirstPage, StyleProperty.HeaderEvenPage, StyleProperty.FooterDefault, StyleProperty.FooterFirstPage, StyleProperty.FooterEvenPage })
+            sectionsArray.TryGetInt(PropertyKey.SectionStartingPageNumber, ref state.sectionState.startPageNumber);
+            foreach (PropertyKey field in new PropertyKey[] { PropertyKey.HeaderDefault, PropertyKey.HeaderFirstPage, PropertyKey.HeaderEvenPage, PropertyKey.FooterDefault, PropertyKey.FooterFirstPage, PropertyKey.FooterEvenPage })
             {
                 Frame
                     frame = null;
@@ -222,20 +222,20 @@ namespace WebAlvetor.WordGlue4.Layout
 
             Pen
                 pen = new Pen(Color.Black, 0.25);
-            context.DrawLine(pen, left, Delegates.Offset(left, new Point(-25, 0)));
-            context.DrawLine(pen, left, Delegates.Offset(left, new Point(0, -25)));
+            context.DrawLine(pen, left, SeqHelpers.AddPoints(left, new Point(-25, 0)));
+            context.DrawLine(pen, left, SeqHelpers.AddPoints(left, new Point(0, -25)));
             Point
-                topRight = Delegates.Offset(topLeft, new Point(margins.Width, 0));
-            context.DrawLine(pen, topRight, Delegates.Offset(topRight, new Point(0, -25)));
-            context.DrawLine(pen, topRight, Delegates.Offset(topRight, new Point(25, 0)));
+                topRight = SeqHelpers.AddPoints(topLeft, new Point(margins.Width, 0));
+            context.DrawLine(pen, topRight, SeqHelpers.AddPoints(topRight, new Point(0, -25)));
+            context.DrawLine(pen, topRight, SeqHelpers.AddPoints(topRight, new Point(25, 0)));
             Point
-                bottomLeft = Delegates.Offset(topLeft, new Point(0, margins.Height));
-            context.DrawLine(pen, bottomLeft, Delegates.Offset(bottomLeft, new Point(0, 25)));
-            context.DrawLine(pen, bottomLeft, Delegates.Offset(bottomLeft, new Point(-25, 0)));
+                bottomLeft = SeqHelpers.AddPoints(topLeft, new Point(0, margins.Height));
+            context.DrawLine(pen, bottomLeft, SeqHelpers.AddPoints(bottomLeft, new Point(0, 25)));
+            context.DrawLine(pen, bottomLeft, SeqHelpers.AddPoints(bottomLeft, new Point(-25, 0)));
             Point
-                bottomRight = Delegates.Offset(topLeft, new Point(margins.Width, margins.Height));
-            context.DrawLine(pen, bottomRight, Delegates.Offset(bottomRight, new Point(0, 25)));
-            context.DrawLine(pen, bottomRight, Delegates.Offset(bottomRight, new Point(25, 0)));
+                bottomRight = SeqHelpers.AddPoints(topLeft, new Point(margins.Width, margins.Height));
+            context.DrawLine(pen, bottomRight, SeqHelpers.AddPoints(bottomRight, new Point(0, 25)));
+            context.DrawLine(pen, bottomRight, SeqHelpers.AddPoints(bottomRight, new Point(25, 0)));
         }
 
         /// <summary>

@@ -28,13 +28,13 @@ namespace WebAlvetor.WordGlue4.Layout
         private List<LayoutState2>? GetNumberingLevels(DocumentModel document)
         {
             int?
-                numberingInstanceId = StyleStore.GetNullableInt(StyleProperty.NumberingInstanceId);
+                numberingInstanceId = StyleStore.GetNullableInt(PropertyKey.NumberingInstanceId);
             if (numberingInstanceId == null || numberingInstanceId == 0)
             {
                 return null;
             }
             int?
-                numberingLevelPrediction = StyleStore.GetNullableInt(StyleProperty.NumberingLevel);
+                numberingLevelPrediction = StyleStore.GetNullableInt(PropertyKey.NumberingLevel);
             int
                 level = numberingLevelPrediction ?? default;
             while (level >= 0)
@@ -76,7 +76,7 @@ namespace WebAlvetor.WordGlue4.Layout
         private bool ContextualAndEqualStyle(ParagraphFrame? other)
         {
             return other != null
-                && StyleStore.ResolveFlag<ParagraphAttr>(StyleProperty.ParagraphAttrs, ParagraphAttr.ContextualSpacing)
+                && StyleStore.ResolveFlag<ParagraphFlags>(PropertyKey.ParagraphAttrs, ParagraphFlags.ContextualSpacing)
                 && other.StyleStore.GetEffectiveStyleName() == StyleStore.GetEffectiveStyleName();
         }
 
@@ -89,25 +89,25 @@ namespace WebAlvetor.WordGlue4.Layout
         {
             bool
                 autospacingBefore = false;
-            StyleStore.TryGetBoolean(StyleProperty.AutospacingBefore, ref autospacingBefore);
+            StyleStore.TryGetBoolean(PropertyKey.AutospacingBefore, ref autospacingBefore);
             if (autospacingBefore)
             {
                 return this.GetAutospacingValue(true, state);
             }
-            return StyleStore.GetDoubleValue(StyleProperty.SpaceBefore);
+            return StyleStore.GetDoubleValue(PropertyKey.SpaceBefore);
         }
 
         internal double GetIndentLeft(int mirrorable)
         {
-            StyleProperty
-                fieldPotentialMirrored = StyleProperty.ParagraphIndentationLeft;
+            PropertyKey
+                fieldPotentialMirrored = PropertyKey.ParagraphIndentationLeft;
             // With mirrored indents on and flipping not disabled, odd mirrorable values swap left
             // and right indents, e.g. 3 takes the right indent.
-            if (mirrorable % 2 == 1 && StyleStore.ResolveFlag<ParagraphAttr>(StyleProperty.ParagraphAttrs, ParagraphAttr.MirrorIndents))
+            if (mirrorable % 2 == 1 && StyleStore.ResolveFlag<ParagraphFlags>(PropertyKey.ParagraphAttrs, ParagraphFlags.MirrorIndents))
             {
-                if ((StyleStore.GetNullableInt(StyleProperty.DoNotFlipMirrorIndents) ?? 0) == 0)
+                if ((StyleStore.GetNullableInt(PropertyKey.DoNotFlipMirrorIndents) ?? 0) == 0)
                 {
-                    fieldPotentialMirrored = StyleProperty.ParagraphIndentationRight;
+                    fieldPotentialMirrored = PropertyKey.ParagraphIndentationRight;
                 }
             }
             return StyleStore.GetDoubleValue(fieldPotentialMirrored);
@@ -115,13 +115,13 @@ namespace WebAlvetor.WordGlue4.Layout
 
         internal double GetIndentRight(int mirrorable)
         {
-            StyleProperty
-                fieldPotentialMirrored = StyleProperty.ParagraphIndentationRight;
-            if (mirrorable % 2 == 1 && StyleStore.ResolveFlag<ParagraphAttr>(StyleProperty.ParagraphAttrs, ParagraphAttr.MirrorIndents))
+            PropertyKey
+                fieldPotentialMirrored = PropertyKey.ParagraphIndentationRight;
+            if (mirrorable % 2 == 1 && StyleStore.ResolveFlag<ParagraphFlags>(PropertyKey.ParagraphAttrs, ParagraphFlags.MirrorIndents))
             {
-                if ((StyleStore.GetNullableInt(StyleProperty.DoNotFlipMirrorIndents) ?? 0) == 0)
+                if ((StyleStore.GetNullableInt(PropertyKey.DoNotFlipMirrorIndents) ?? 0) == 0)
                 {
-                    fieldPotentialMirrored = StyleProperty.ParagraphIndentationLeft;
+                    fieldPotentialMirrored = PropertyKey.ParagraphIndentationLeft;
                 }
             }
             return StyleStore.GetDoubleValue(fieldPotentialMirrored);
@@ -135,7 +135,7 @@ namespace WebAlvetor.WordGlue4.Layout
         public CascadingStyleStore? NumberingInfoParagraphStyle { get; set; }
         public CascadingStyleStore? NumberingInfoRunStyle { get; set; }
 
-        private protected override ReflowResult __nd9aada940f9716c8bb13286a(ReflowState state, LinkedListNode<Frame> node)
+        private protected override LayoutAction __nd9aada940f9716c8bb13286a(ReflowState state, LinkedListNode<Frame> node)
         {
             state.Cursor.X = Bounds.X;
             ParagraphFrame nextFrame = (ParagraphFrame)NewSelf();
@@ -149,7 +149,7 @@ namespace WebAlvetor.WordGlue4.Layout
                 if (ShouldAddSpaceBefore(state) && this.ParagraphMarkIsVisible())
                 {
                     Frame
-                        longBreak = ContinuationFrame.FlowBreakParagraph(subState => { subState.Cursor.Y += GetSpaceBefore(subState); return ReflowResult.Success(this); });
+                        longBreak = OneShotFrame.Create(subState => { subState.Cursor.Y += GetSpaceBefore(subState); return LayoutAction.CreateNone(this); });
                     node = node.Value.Parent.InsertChildBefore(node, longBreak);
                 }
                 return InsertReflow(nextFrame, node);
@@ -157,13 +157,13 @@ namespace WebAlvetor.WordGlue4.Layout
             // The paragraph fits when the cursor is above the bottom minus the break tolerance.
             if (state.Cursor.Y < state.Constraint.Bottom - state.pageMetrics.Options.GetBreakTolerance())
             {
-                return ReflowResult.Success(this);
+                return LayoutAction.CreateNone(this);
             }
             // Keep-lines-together with no partner frame retries the whole paragraph instead of
             // splitting it.
-            if (StyleStore.ResolveFlag<PaginationFlags>(StyleProperty.ParagraphPagination, PaginationFlags.KeepLinesTogether) && !FrameUtil.ThereIsAnotherPartner(this))
+            if (StyleStore.ResolveFlag<ParagraphKeepFlags>(PropertyKey.ParagraphPagination, ParagraphKeepFlags.KeepLinesTogether) && !FrameUtil.ThereIsAnotherPartner(this))
             {
-                return ReflowResult.Retry(this);
+                return LayoutAction.CreateDescend(this);
             }
             return ReflowInsertBefore(nextFrame, node);
         }

@@ -48,8 +48,8 @@ namespace WebAlvetor.WordGlue4.Layout
             sectionState.Numbering.Document = listNumbering;
             listNumbering.Fonts.Repository = context.FontRepository;
             fieldResolver.Source = context.FieldSource;
-            fieldResolver.SetDateTime(options.FieldDateTime);
-            fieldResolver.SetSourceIdToObjectMap(sourceIdToObjectMap);
+            fieldResolver.SetCustomDate(options.FieldDateTime);
+            fieldResolver.SetTextRuns(sourceIdToObjectMap);
             layoutContext = context;
             this.source = documentSource;
             this.options = options;

@@ -21,7 +21,7 @@ public sealed partial class TextRunFrame : Frame {
 
   public TextRunFrame() { }
   internal TextRunFrame(string text) { AppendText(text); }
-  internal TextRunFrame(bool constructSummary, CascadingStyleStore styleStore, TextStyleCache styleLink) : base(constructSummary, styleStore, styleLink) { }
+  internal TextRunFrame(bool constructSummary, CascadingStyleStore styleStore, StyleReader styleLink) : base(constructSummary, styleStore, styleLink) { }
 
   internal static TextRunFrame CreatePlaceholder() { return new TextRunFrame(string.Empty) { _IsPseudoRun = true }; }
 
@@ -37,7 +37,7 @@ public sealed partial class TextRunFrame : Frame {
     RunSegment fromRun = from._Runs[0];
     if (myRun.GetKind() != RunKind.Normal) { return false; }
     // Styled runs such as page, column or line breaks never merge.
-    if (myRun.style.Kind != FrameKind.Zero) { return false; }
+    if (myRun.style.Kind != LayoutScope.Zero) { return false; }
     if (myRun.GetFieldCode() != null) { return false; }
     if (myRun.style.Kind != fromRun.style.Kind) { return false; }
     if (myRun.GetKind() != fromRun.GetKind()) { return false; }
@@ -52,16 +52,16 @@ public sealed partial class TextRunFrame : Frame {
   internal bool IsHidden() { return _Hidden; }
   internal void SetHidden(bool hidden) { _Hidden = hidden; }
   internal int GetRunCount() { return _Runs.Count; }
-  internal bool IsPageBreak() { return IsBreak(FrameKind.Page); }
-  internal bool IsColumnBreak() { return IsBreak(FrameKind.Column); }
-  private bool IsBreak(FrameKind type) {
+  internal bool IsPageBreak() { return IsBreak(LayoutScope.Page); }
+  internal bool IsColumnBreak() { return IsBreak(LayoutScope.Column); }
+  private bool IsBreak(LayoutScope type) {
     if (_Runs.Count != 1) { return false; }
     return _Runs[0].style.Kind == type;
   }
 
   internal bool IsWhitespaceOnly() {
     foreach (RunSegment r in _Runs) {
-      if (r.style.Kind == FrameKind.Line) { return false; }
+      if (r.style.Kind == LayoutScope.Line) { return false; }
       if (r.GetKind() == RunKind.FootnoteMark) { continue; }
       if (r.GetKind() != RunKind.Normal) { return false; }
       if (!string.IsNullOrEmpty(r.GetText())) { for (int i = 0; i < r.GetText().Length; i++) { if (r.GetText()[i] > ' ') { return false; } } }
@@ -71,7 +71,7 @@ public sealed partial class TextRunFrame : Frame {
 
   internal bool IsEmptyRun() {
     foreach (RunSegment r in _Runs) {
-      if (r.style.Kind != FrameKind.Zero) { return false; }
+      if (r.style.Kind != LayoutScope.Zero) { return false; }
       if (r.GetKind() != RunKind.Normal) { return false; }
       if (!string.IsNullOrEmpty(r.GetText())) { return false; }
     }
@@ -100,7 +100,7 @@ public sealed partial class TextRunFrame : Frame {
   /// The width of one space in this run's font, plus character spacing and any extra spacing.
   /// </summary>
   internal double MeasureWidth(FontCache2 fonts) {
-    return StyleDefaults.GetFontFace(fonts, GetStyleLink(), StyleStore).GetCharWidth(' ') + StyleStore.GetDoubleValue(StyleProperty.CharacterSpacing, 0.0) + GetExtraSpacing().GetValueOrDefault();
+    return StyleDefaults.GetFontFace(fonts, GetStyleLink(), StyleStore).GetCharWidth(' ') + StyleStore.GetDoubleValue(PropertyKey.CharacterSpacing, 0.0) + GetExtraSpacing().GetValueOrDefault();
   }
   internal string BuildSpacedText() {
     if (_LineInfo == null) { return string.Empty; }
@@ -159,7 +159,7 @@ public sealed partial class TextRunFrame : Frame {
     if (string.IsNullOrEmpty(textLeft) || string.IsNullOrEmpty(textRight)) { return true; }
     // Two runs can join when both touching characters are breaking spaces or both are not, so a
     // word is never glued to a space run. An empty side always joins.
-    return CharClassifier.IsBreakingSpace(textLeft[textLeft.Length - 1]) == CharClassifier.IsBreakingSpace(textRight[0]);
+    return CharacterClasses.IsBreakingSpace(textLeft[textLeft.Length - 1]) == CharacterClasses.IsBreakingSpace(textRight[0]);
   }
   /// <summary>
   /// Splits off a trailing tab as its own tab frame, or the text after the last space as a new run
@@ -236,7 +236,7 @@ public sealed partial class TextRunFrame : Frame {
     if (_Runs.Count == 0) { return true; }
     RunSegment first = _Runs[0];
     if (first.GetKind() == RunKind.Footnote) { return true; }
-    if (first.style.Kind != FrameKind.Zero || first.GetKind() != RunKind.Normal || string.IsNullOrEmpty(first.GetText())) { return false; }
+    if (first.style.Kind != LayoutScope.Zero || first.GetKind() != RunKind.Normal || string.IsNullOrEmpty(first.GetText())) { return false; }
     string text = first.GetText();
     return !LineBreakRules.IsBreakPoint('x', text[0]);
   }
@@ -244,7 +244,7 @@ public sealed partial class TextRunFrame : Frame {
     if (_Runs.Count == 0) { return true; }
     RunSegment last = _Runs[_Runs.Count - 1];
     if (last.GetKind() == RunKind.Tab) { return true; }
-    if (last.style.Kind != FrameKind.Zero || last.GetKind() != RunKind.Normal || last.GetText() == null) { return false; }
+    if (last.style.Kind != LayoutScope.Zero || last.GetKind() != RunKind.Normal || last.GetText() == null) { return false; }
     string text = last.GetText();
     return text.Length == 0 || !LineBreakRules.IsBreakPoint('x', text[text.Length - 1]);
   }
@@ -256,7 +256,7 @@ public sealed partial class TextRunFrame : Frame {
     for (int i = startIndex; i < _Runs.Count; i++) {
       RunSegment run = _Runs[i];
       if (run.GetKind() != RunKind.Normal ||
-          run.style.Mode != BreakMode.None) { break; }
+          run.style.Mode != BorderSides.None) { break; }
 
       if (run.GetText() != null &&
           run.GetText().Length > 0) { return run.GetText()[0]; }
@@ -272,7 +272,7 @@ public sealed partial class TextRunFrame : Frame {
     for (int i = startIndex; i >= 0; i--) {
       RunSegment run = _Runs[i];
       if (run.GetKind() != RunKind.Normal ||
-          run.style.Mode != BreakMode.None) { break; }
+          run.style.Mode != BorderSides.None) { break; }
 
       if (run.GetText() != null &&
           run.GetText().Length > 0) { return run.GetText()[run.GetText().Length - 1]; }
@@ -295,7 +295,7 @@ public sealed partial class TextRunFrame : Frame {
   public string Text {
     get {
       // A single styled run such as a break is shown by its style instead of its text.
-      if (_Runs.Count == 1 && _Runs[0].style.Kind > FrameKind.Zero) { return ResourceStrings.GetString(-1833372110) + _Runs[0].style.ToString() + ResourceStrings.GetString(-1833391851); }
+      if (_Runs.Count == 1 && _Runs[0].style.Kind > LayoutScope.Zero) { return ResourceStrings.GetString(-1833372110) + _Runs[0].style.ToString() + ResourceStrings.GetString(-1833391851); }
       StringBuilder ret = new StringBuilder();
       foreach (RunSegment run in _Runs) {
         if (run.GetKind() == RunKind.FieldCode) {
@@ -319,10 +319,10 @@ public sealed partial class TextRunFrame : Frame {
       if (value == Text) { return; }
       _Runs.Clear();
       List<string> splits = new List<string> { value };
-      List<string> byTab = PathTokenizer.Split(splits, ResourceStrings.GetString(-1833369678));
-      List<string> byPilcrow = PathTokenizer.Split(byTab, ResourceStrings.GetString(-1833371950));
-      List<string> byFieldCode = PathTokenizer.Split(byPilcrow, ResourceStrings.GetString(-1833372128), ResourceStrings.GetString(-1833372117));
-      foreach (string def in PathTokenizer.Split(byFieldCode, ResourceStrings.GetString(-1833371966), ResourceStrings.GetString(-1833391851))) {
+      List<string> byTab = TextHelpers.SplitKeepingDelimiters(splits, ResourceStrings.GetString(-1833369678));
+      List<string> byPilcrow = TextHelpers.SplitKeepingDelimiters(byTab, ResourceStrings.GetString(-1833371950));
+      List<string> byFieldCode = TextHelpers.SplitKeepingDelimiters(byPilcrow, ResourceStrings.GetString(-1833372128), ResourceStrings.GetString(-1833372117));
+      foreach (string def in TextHelpers.SplitKeepingDelimiters(byFieldCode, ResourceStrings.GetString(-1833371966), ResourceStrings.GetString(-1833391851))) {
         if (def == ResourceStrings.GetString(-1833369678)) { AppendTab(); }
         else if (def == ResourceStrings.GetString(-1833371950)) { AppendPilcrow(); }
         else if (def.StartsWith(ResourceStrings.GetString(-1833372128))) { AppendFieldCode(def.Substring(2, def.Length - 4)); }
@@ -337,9 +337,9 @@ public sealed partial class TextRunFrame : Frame {
   /// Marks the new piece as hyphenated and places it right after this frame, so reflow sees a
   /// split.
   /// </summary>
-  private ReflowResult InsertContinuation(TextRunFrame continuation) {
+  private LayoutAction InsertContinuation(TextRunFrame continuation) {
     continuation._IsHyphenated = true;
-    return ReflowResult.Split(this, Parent.InsertChildAfter(GetSiblingNode(), continuation));
+    return LayoutAction.CreateInsert(this, Parent.InsertChildAfter(GetSiblingNode(), continuation));
   }
   private TabFrame NewTabFrame() {
     TabFrame ret = new TabFrame();
@@ -355,7 +355,7 @@ public sealed partial class TextRunFrame : Frame {
     ret.OriginalSelf = OriginalSelf != null ? OriginalSelf : this;
     return ret;
   }
-  private void AssertParentIsLine() { Assertions.Assert(Parent is LineFrame, ResourceStrings.GetString(-1833372005), 560, ResourceStrings.GetString(-1833371974)); }
+  private void AssertParentIsLine() { Assert.LogWithLocation(Parent is LineFrame, ResourceStrings.GetString(-1833372005), 560, ResourceStrings.GetString(-1833371974)); }
   private int GetIndexOfFirstNonRetractedTextRun() {
     if (_Runs.Count == 0) { return -1; }
     int i = 0;
@@ -365,15 +365,15 @@ public sealed partial class TextRunFrame : Frame {
     return -1;
   }
   internal bool IsPilcrowOnly() { return _Runs.Count == 1 && _Runs[0].GetKind() == RunKind.Pilcrow; }
-  internal FrameKind GetFrameKind() { return _Runs.Count != 1 ? FrameKind.Zero : _Runs[0].style.Kind; }
+  internal LayoutScope GetFrameKind() { return _Runs.Count != 1 ? LayoutScope.Zero : _Runs[0].style.Kind; }
   private bool IsFollowingTabBeyondConstraint(ReflowState rs) { if (GetFollowingTab() == null) { return false; } return GetFollowingTab().IsTabBeyondConstraint(rs); }
   private HorizontalRuleFrame NewFootnoteSeparator(ReflowState rs, RunKind separatorType) {
     HorizontalRuleFrame sep = new HorizontalRuleFrame();
     // The rule is one twelfth of the font size thick, for example 1 point at a 12 point font. The
     // 0.1 margin keeps it just inside the available width. A normal separator is capped at 145
     // points; a continuation separator spans the full width.
-    sep.StyleStore.SetTypedValue(StyleProperty.HorizontalRuleLineWidth, StyleStore.GetDoubleValue(StyleProperty.FontSize) / 12.0);
-    sep.StyleStore.SetTypedValue(StyleProperty.HorizontalRuleYOffsetPercent, 0.75);
+    sep.StyleStore.SetTypedValue(PropertyKey.HorizontalRuleLineWidth, StyleStore.GetDoubleValue(PropertyKey.FontSize) / 12.0);
+    sep.StyleStore.SetTypedValue(PropertyKey.HorizontalRuleYOffsetPercent, 0.75);
     FontMetrics2 metrics = CreateMetrics(rs.listNumbering.Fonts);
     sep.Bounds.Height = metrics.GetAscent();
     switch (separatorType) {
@@ -411,7 +411,7 @@ public sealed partial class TextRunFrame : Frame {
       int id = 0;
       int.TryParse(idStr, out id);
       TextRunFrame frame = null;
-      rs.fieldResolver.GetFramesById().TryGetValue((long)id, out frame);
+      rs.fieldResolver.GetTextRuns().TryGetValue((long)id, out frame);
       string replaceWith = string.Empty;
       string before = run.GetFieldCode().Substring(0, firstPosition);
       string after = run.GetFieldCode().Substring(lastPosition + referenceEnd.Length);
@@ -437,14 +437,14 @@ public sealed partial class TextRunFrame : Frame {
     }
     StyleValue ret = ApplyFieldCodeSubstitutions(rs, this, run);
     string formFeed = ResourceStrings.GetString(-1833399925);
-    // A replaced value holding the form-feed marker is rebuilt as text runs separated by
+    // A Value result holding the form-feed marker is rebuilt as text runs separated by
     // line-break runs. Empty pieces add no text run but still produce the line break between them,
     // so two consecutive markers give two breaks.
-    if (ret.Kind == ResultCode.Replaced && run.GetText().Contains(formFeed)) {
-      List<string> replacements = PathTokenizer.Split(run.GetText(), formFeed);
+    if (ret.Kind == ResultCode.Value && run.GetText().Contains(formFeed)) {
+      List<string> replacements = TextHelpers.SplitOn(run.GetText(), formFeed);
       _Runs.Clear();
       for (int i = 0; i < replacements.Count; i++) {
-        if (i > 0) { AppendStyled(new BreakContext(FrameKind.Line, BreakMode.None)); }
+        if (i > 0) { AppendStyled(new BreakContext(LayoutScope.Line, BorderSides.None)); }
         if (replacements[i].Length > 0) { AppendText(replacements[i]); }
       }
     }
@@ -452,26 +452,26 @@ public sealed partial class TextRunFrame : Frame {
   }
 
   /// <summary>
-  /// Only Replaced and Unchanged mark the id as resolved. Empty and Deferred clear the text and
-  /// remove the id from the resolved set, and Deferred also queues the frame for later layout at
+  /// Only Value and Auto results mark the id as resolved. Null and Text results clear the text and
+  /// remove the id from the resolved set, and a Text result also queues the frame for later layout at
   /// the current pending position.
   /// </summary>
   private static StyleValue ApplyFieldCodeSubstitutions(ReflowState rs, TextRunFrame frame, RunSegment run) {
-    StyleValue result = rs.fieldResolver.Evaluate(rs, frame, run.GetFieldCode());
+    StyleValue result = rs.fieldResolver.EvaluateFormula(rs, frame, run.GetFieldCode());
     bool resolved = false;
     switch (result.Kind) {
-      case ResultCode.Replaced:
+      case ResultCode.Value:
         run.SetText(result.Value);
         if (result.StyleStore != null) { frame.StyleStore.Merge(result.StyleStore); }
         resolved = true;
         break;
-      case ResultCode.Unchanged:
+      case ResultCode.Auto:
         resolved = true;
         break;
-      case ResultCode.Empty:
+      case ResultCode.Null:
         run.SetText(string.Empty);
         break;
-      case ResultCode.Deferred:
+      case ResultCode.Text:
         rs.sectionState.PendingLayouts.Add(new PendingLayout(frame.ID, frame.Parent, rs.pending.Position));
         run.SetText(string.Empty);
         break;
@@ -601,7 +601,7 @@ public sealed partial class TextRunFrame : Frame {
 
     public bool IsBlank() {
       if (GetKind() == RunKind.Pilcrow) { return true; }
-      return GetKind() == RunKind.Normal && style.Kind == FrameKind.Zero && PathTokenizer.IsBlank(GetText());
+      return GetKind() == RunKind.Normal && style.Kind == LayoutScope.Zero && TextHelpers.IsBlank(GetText());
     }
   }
 

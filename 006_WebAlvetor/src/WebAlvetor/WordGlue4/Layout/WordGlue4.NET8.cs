@@ -28,11 +28,11 @@ public sealed partial class SectionFrame : WebAlvetor.WordGlue4.Layout.Frame
       }
     internal WebAlvetor.WordGlue4.Layout.Frame GetHeaderFrame(WebAlvetor.WordGlue4.Layout.ReflowState state)
       {
-        return this.gpv(state, new StyleProperty[] { StyleProperty.HeaderDefault, StyleProperty.HeaderFirstPage, StyleProperty.HeaderEvenPage });
+        return this.gpv(state, new PropertyKey[] { PropertyKey.HeaderDefault, PropertyKey.HeaderFirstPage, PropertyKey.HeaderEvenPage });
       }
     internal WebAlvetor.WordGlue4.Layout.Frame GetFooterFrame(WebAlvetor.WordGlue4.Layout.ReflowState state)
       {
-        return this.gpv(state, new StyleProperty[] { StyleProperty.FooterDefault, StyleProperty.FooterFirstPage, StyleProperty.FooterEvenPage });
+        return this.gpv(state, new PropertyKey[] { PropertyKey.FooterDefault, PropertyKey.FooterFirstPage, PropertyKey.FooterEvenPage });
       }
     internal bool HasMultipleColumns()
       {
@@ -40,7 +40,7 @@ public sealed partial class SectionFrame : WebAlvetor.WordGlue4.Layout.Frame
       }
     private int GetColumnCount()
       {
-        return this.StyleStore.gce(StyleProperty.ColumnCount);
+        return this.StyleStore.gce(PropertyKey.ColumnCount);
       }
     private double GetColumnAdvance(int column)
       {
@@ -49,7 +49,7 @@ public sealed partial class SectionFrame : WebAlvetor.WordGlue4.Layout.Frame
           {
             // Without explicit column data, the advance is the column width plus the section's
             // column spacing.
-            return this.gqa(column) + this.StyleStore.gcf(StyleProperty.ColumnSpace);
+            return this.gqa(column) + this.StyleStore.gcf(PropertyKey.ColumnSpace);
           }
         return info.Value.X + info.Value.Y;
       }
@@ -104,9 +104,9 @@ public sealed partial class SectionFrame : WebAlvetor.WordGlue4.Layout.Frame
     /// A continuation section is started once columns run out or the pending break is a table row
     /// or a later kind. Otherwise the section stays and only moves into the next column.
     /// </summary>
-    private protected override ReflowResult __nd9aada940f9716c8bb13286a(WebAlvetor.WordGlue4.Layout.ReflowState state, System.Collections.Generic.LinkedListNode<WebAlvetor.WordGlue4.Layout.Frame> node)
+    private protected override LayoutAction __nd9aada940f9716c8bb13286a(WebAlvetor.WordGlue4.Layout.ReflowState state, System.Collections.Generic.LinkedListNode<WebAlvetor.WordGlue4.Layout.Frame> node)
       {
-        if (state.continuation.emk >= FrameKind.TableRow || this.currentColumn >= this.StyleStore.gce(StyleProperty.ColumnCount))
+        if (state.continuation.emk >= LayoutScope.TableRow || this.currentColumn >= this.StyleStore.gce(PropertyKey.ColumnCount))
           {
             return this.ReflowInsertBefore(this.CreateContinuation(), node);
           }
@@ -114,7 +114,7 @@ public sealed partial class SectionFrame : WebAlvetor.WordGlue4.Layout.Frame
           {
             this.AdvanceColumn(state, node.Value);
           }
-        return ReflowResult.dkz(this);
+        return LayoutAction.CreateNone(this);
       }
     protected override Frame NewSelf()
       {
@@ -200,7 +200,7 @@ public sealed partial class TabFrame : WebAlvetor.WordGlue4.Layout.Frame
     private WebAlvetor.WordGlue4.Layout.Frame FindContainer()
       {
         WebAlvetor.WordGlue4.Layout.Frame container = this;
-        FrameFlow flow;
+        ShapePositioning flow;
         do
           {
             container = FrameUtil.cyb(container, new System.Type[] { typeof(TableCellFrame), typeof(ColumnFrame), typeof(BoxFrame) });
@@ -235,7 +235,7 @@ public sealed partial class TabFrame : WebAlvetor.WordGlue4.Layout.Frame
             BorderRendering.DrawArrow(context, Bounds);
           }
       }
-    private protected override ReflowResult __nd9aada940f9716c8bb13286a(WebAlvetor.WordGlue4.Layout.ReflowState state, System.Collections.Generic.LinkedListNode<WebAlvetor.WordGlue4.Layout.Frame> node)
+    private protected override LayoutAction __nd9aada940f9716c8bb13286a(WebAlvetor.WordGlue4.Layout.ReflowState state, System.Collections.Generic.LinkedListNode<WebAlvetor.WordGlue4.Layout.Frame> node)
       {
         throw new System.Exception(ResourceStrings.GetString(-1833384095));
       }
@@ -275,7 +275,7 @@ public sealed partial class TableCellFrame : WebAlvetor.WordGlue4.Layout.Frame
       }
     internal Inset GetSpacingInset()
       {
-        double? spacing = this.StyleStore.gcj(StyleProperty.TableCellSpacing);
+        double? spacing = this.StyleStore.gcj(PropertyKey.TableCellSpacing);
         double left = 0d;
         double right = 0d;
         double top = 0d;
@@ -302,13 +302,13 @@ public sealed partial class TableCellFrame : WebAlvetor.WordGlue4.Layout.Frame
       }
     private Inset GetPadding()
       {
-        double left = this.StyleStore.gcf(StyleProperty.TableCellPaddingLeft);
-        double right = this.StyleStore.gcf(StyleProperty.TableCellPaddingRight);
-        double top = this.StyleStore.gcf(StyleProperty.TableCellPaddingTop);
-        double bottom = this.StyleStore.gcf(StyleProperty.TableCellPaddingBottom);
+        double left = this.StyleStore.gcf(PropertyKey.TableCellPaddingLeft);
+        double right = this.StyleStore.gcf(PropertyKey.TableCellPaddingRight);
+        double top = this.StyleStore.gcf(PropertyKey.TableCellPaddingTop);
+        double bottom = this.StyleStore.gcf(PropertyKey.TableCellPaddingBottom);
         return new Inset(left, right, top, bottom);
       }
-    internal override ReflowResult ReflowSelf(WebAlvetor.WordGlue4.Layout.ReflowState state)
+    internal override LayoutAction ReflowSelf(WebAlvetor.WordGlue4.Layout.ReflowState state)
       {
         // Trailing paragraphs for which gnc() holds are removed, one at a time from the end. The
         // loop stops when the one before the last is a paragraph, when the last is not a
@@ -322,13 +322,13 @@ public sealed partial class TableCellFrame : WebAlvetor.WordGlue4.Layout.Frame
               {
                 break;
               }
-            if (last.StyleStore.gcg(StyleProperty.StructuredDocumentTag).GetValueOrDefault(false))
+            if (last.StyleStore.gcg(PropertyKey.StructuredDocumentTag).GetValueOrDefault(false))
               {
                 break;
               }
             this.RemoveChild(last);
           }
-        double? spacing = this.StyleStore.gcj(StyleProperty.TableCellSpacing);
+        double? spacing = this.StyleStore.gcj(PropertyKey.TableCellSpacing);
         Rect savedConstraint = state.Constraint;
         Bounds.Width = this.cellWidth;
         Inset margin;
@@ -358,10 +358,10 @@ public sealed partial class TableCellFrame : WebAlvetor.WordGlue4.Layout.Frame
         // The content width may grow by up to half a unit into the right padding. With padding 3
         // it gains 0.5, and with padding 0.2 it gains 0.2. A negative padding shrinks it.
         state.Constraint.Width += System.Math.Min(padding.Right, 0.5);
-        ReflowResult result = ReflowResult.dkz(this);
+        LayoutAction result = LayoutAction.CreateNone(this);
         // A zero-width cell, or one that continues a vertical merge, is not laid out. It keeps a
         // default result, and its bounds are set only by the code above.
-        if (state.Constraint.Width > 0d && this.gsf() != CellMerge.Continue)
+        if (state.Constraint.Width > 0d && this.gsf() != NumberingContinuation.Continue)
           {
             Point start = state.Cursor;
             result = this.ReflowChildren(state);
@@ -381,11 +381,11 @@ public sealed partial class TableCellFrame : WebAlvetor.WordGlue4.Layout.Frame
                     // the cell.
                     switch (FrameUtil.czw(child))
                       {
-                        case FrameFlow.Absolute:
-                        case FrameFlow.AbsoluteY:
+                        case ShapePositioning.Absolute:
+                        case ShapePositioning.AbsoluteY:
                           hasAbsolute = true;
                           continue;
-                        case FrameFlow.AbsoluteX:
+                        case ShapePositioning.AbsoluteX:
                           break;
                         default:
                           continue;
@@ -409,9 +409,9 @@ public sealed partial class TableCellFrame : WebAlvetor.WordGlue4.Layout.Frame
                     Bounds.Y += topmost.Bounds.Y - start.Y;
                   }
                 double bottom = FrameUtil.czk(this.Children).Bounds.Bottom;
-                // The bottom is stretched to the cursor only when the reflow finished with a dkv
+                // The bottom is stretched to the cursor only when the reflow finished with a Kind
                 // of zero and this cell has no forward continuation.
-                if ((int) result.dkv == 0 && this.GetForwardContinuation() == null)
+                if ((int) result.Kind == 0 && this.GetForwardContinuation() == null)
                   {
                     bottom = System.Math.Max(bottom, state.Cursor.Y);
                   }
@@ -440,11 +440,11 @@ public sealed partial class TableCellFrame : WebAlvetor.WordGlue4.Layout.Frame
                 if (breakHere)
                   {
                     state.continuation = BreakContext.emn();
-                    result = ReflowResult.dld(this);
+                    result = LayoutAction.CreateDescend(this);
                   }
                 else
                   {
-                    Assertions.fif(ResourceStrings.GetString(-1833371534));
+                    Assert.LogOnce(ResourceStrings.GetString(-1833371534));
                   }
                 this.keepTogetherDepth = depth;
               }
@@ -461,7 +461,7 @@ public sealed partial class TableCellFrame : WebAlvetor.WordGlue4.Layout.Frame
         Bounds.Height += state.spaceAfter;
         state.spaceAfter = 0d;
       }
-    private protected override ReflowResult __nd9aada940f9716c8bb13286a(WebAlvetor.WordGlue4.Layout.ReflowState state, System.Collections.Generic.LinkedListNode<WebAlvetor.WordGlue4.Layout.Frame> node)
+    private protected override LayoutAction __nd9aada940f9716c8bb13286a(WebAlvetor.WordGlue4.Layout.ReflowState state, System.Collections.Generic.LinkedListNode<WebAlvetor.WordGlue4.Layout.Frame> node)
       {
         // The cmo flag is set only during the carried-cell pass. There, the new cell is cut loose
         // from the continuation chain behind it.
@@ -474,7 +474,7 @@ public sealed partial class TableCellFrame : WebAlvetor.WordGlue4.Layout.Frame
     internal void DrawSpannedBorders(WebAlvetor.WordGlue4.Rendering.IRenderingContext context, RenderContext renderContext)
       {
         // A grid span below 1 is treated as 1, so every cell draws at least its own border.
-        int span = System.Math.Max(this.StyleStore.gce(StyleProperty.TableCellGridSpan), 1);
+        int span = System.Math.Max(this.StyleStore.gce(PropertyKey.TableCellGridSpan), 1);
         // A row index outside the grid draws nothing, and throws only when OnMultipageError is
         // non-zero. Columns out of range are skipped the same way, one by one.
         if (this.rowIndex < 0 || this.rowIndex >= this.GetTable().CellGrid.Count)
@@ -516,11 +516,11 @@ public sealed partial class TableFrame : WebAlvetor.WordGlue4.Layout.Frame
     public TableFrame()
       {
       }
-    internal override WebAlvetor.WordGlue4.Layout.ReflowResult ReflowSelf(WebAlvetor.WordGlue4.Layout.ReflowState state)
+    internal override LayoutAction ReflowSelf(WebAlvetor.WordGlue4.Layout.ReflowState state)
       {
         Point cursor = state.Cursor;
         FrameObstacles obstacles = new FrameObstacles(state.flags);
-        ReflowResult result = this.gsy(state);
+        LayoutAction result = this.gsy(state);
         // When the table, placed normally, hits an obstacle, it is laid out a second time from the
         // first free vertical position. The horizontal cursor stays the same.
         if (!FrameUtil.dab(this) && obstacles.Intersects(Bounds))
@@ -531,7 +531,7 @@ public sealed partial class TableFrame : WebAlvetor.WordGlue4.Layout.Frame
           }
         return result;
       }
-    private WebAlvetor.WordGlue4.Layout.ReflowResult CreateCarryOverRow(WebAlvetor.WordGlue4.Layout.ReflowState state)
+    private LayoutAction CreateCarryOverRow(WebAlvetor.WordGlue4.Layout.ReflowState state)
       {
         WebAlvetor.WordGlue4.Layout.TableRowFrame row = new WebAlvetor.WordGlue4.Layout.TableRowFrame();
         for (int column = 0, count = this.gsw().gun(); column < count; column++)
@@ -557,7 +557,7 @@ public sealed partial class TableFrame : WebAlvetor.WordGlue4.Layout.Frame
         row.gfw();
         return row;
       }
-    private protected override ReflowResult __nd9aada940f9716c8bb13286a(WebAlvetor.WordGlue4.Layout.ReflowState state, System.Collections.Generic.LinkedListNode<WebAlvetor.WordGlue4.Layout.Frame> node)
+    private protected override LayoutAction __nd9aada940f9716c8bb13286a(WebAlvetor.WordGlue4.Layout.ReflowState state, System.Collections.Generic.LinkedListNode<WebAlvetor.WordGlue4.Layout.Frame> node)
       {
         WebAlvetor.WordGlue4.Layout.TableFrame continuation = (WebAlvetor.WordGlue4.Layout.TableFrame) this.NewSelf();
         // A repeated header row is copied into each continuation, unless the row being moved is
@@ -566,15 +566,15 @@ public sealed partial class TableFrame : WebAlvetor.WordGlue4.Layout.Frame
           {
             continuation.AppendChild(this.CreateRepeatedHeaderRow());
           }
-        ReflowResult result = this.ReflowInsertBefore(continuation, node);
+        LayoutAction result = this.ReflowInsertBefore(continuation, node);
         if (FrameUtil.dab(this))
           {
             // When the anchored table is split below its anchor, the continuation is re-anchored
             // to the column with zero vertical offset.
             if (FrameUtil.daj(this).Y > 0d && this.Children.Count > 0)
               {
-                result.dkw.Value.StyleStore.gbo<AnchorKind>(StyleProperty.RelativePositionAnchorV, AnchorKind.Column);
-                result.dkw.Value.StyleStore.gbo(StyleProperty.RelativePositionOffsetV, 0d);
+                result.Node.Value.StyleStore.gbo<PositionReference>(PropertyKey.RelativePositionAnchorV, PositionReference.Column);
+                result.Node.Value.StyleStore.gbo(PropertyKey.RelativePositionOffsetV, 0d);
               }
           }
         return result;
@@ -654,7 +654,7 @@ public sealed partial class TableFrame : WebAlvetor.WordGlue4.Layout.Frame
       }
     private void DrawCellSpacingBorders(WebAlvetor.WordGlue4.Rendering.IRenderingContext context, RenderContext renderContext)
       {
-        if (!this.StyleStore.gcj(StyleProperty.TableCellSpacing).HasValue)
+        if (!this.StyleStore.gcj(PropertyKey.TableCellSpacing).HasValue)
           {
             return;
           }
@@ -701,10 +701,10 @@ public sealed partial class TableRowFrame : WebAlvetor.WordGlue4.Layout.Frame
       {
         foreach (WebAlvetor.WordGlue4.Layout.TableCellFrame cell in cells)
           {
-            FrameUtil.dar(cell, StyleProperty.TableCellVerticalAlignment, 0d, 0d);
+            FrameUtil.dar(cell, PropertyKey.TableCellVerticalAlignment, 0d, 0d);
           }
       }
-    private ReflowResult CreateCarryOverRow(ReflowState state)
+    private LayoutAction CreateCarryOverRow(ReflowState state)
       {
         WebAlvetor.WordGlue4.Layout.TableRowFrame row = (TableRowFrame) this.NewSelf();
         // Each column of the new row takes, in order: a carried cell from the map, else the
@@ -811,7 +811,7 @@ public sealed partial class TableRowFrame : WebAlvetor.WordGlue4.Layout.Frame
       {
         // All cells are handed to the parent table, and the row is emptied, only when this
         // predicate over the children holds.
-        if (Delegates.ebr<WebAlvetor.WordGlue4.Layout.Frame>(frame => frame is WebAlvetor.WordGlue4.Layout.TableCellFrame && frame.Children.Count == 0, this.Children))
+        if (SeqHelpers.All<WebAlvetor.WordGlue4.Layout.Frame>(frame => frame is WebAlvetor.WordGlue4.Layout.TableCellFrame && frame.Children.Count == 0, this.Children))
           {
             foreach (WebAlvetor.WordGlue4.Layout.Frame cell in FrameUtil.cyc<WebAlvetor.WordGlue4.Layout.TableCellFrame>(this.Children))
               {
@@ -822,14 +822,14 @@ public sealed partial class TableRowFrame : WebAlvetor.WordGlue4.Layout.Frame
       }
     internal bool IsRepeatedHeader()
       {
-        return this.StyleStore.gbs<TableRowControl>(StyleProperty.TableRowReflowControl, TableRowControl.RepeatAsHeader);
+        return this.StyleStore.gbs<RowOptions>(PropertyKey.TableRowReflowControl, RowOptions.RepeatAsHeader);
       }
     private bool CantSplit()
       {
         // Rows marked to repeat as a header can never be split either.
-        return this.StyleStore.gbs<TableRowControl>(StyleProperty.TableRowReflowControl, TableRowControl.CantSplit) || this.StyleStore.gbs<TableRowControl>(StyleProperty.TableRowReflowControl, TableRowControl.RepeatAsHeader);
+        return this.StyleStore.gbs<RowOptions>(PropertyKey.TableRowReflowControl, RowOptions.CantSplit) || this.StyleStore.gbs<RowOptions>(PropertyKey.TableRowReflowControl, RowOptions.RepeatAsHeader);
       }
-    private protected override ReflowResult __nd9aada940f9716c8bb13286a(WebAlvetor.WordGlue4.Layout.ReflowState state, System.Collections.Generic.LinkedListNode<WebAlvetor.WordGlue4.Layout.Frame> node)
+    private protected override LayoutAction __nd9aada940f9716c8bb13286a(WebAlvetor.WordGlue4.Layout.ReflowState state, System.Collections.Generic.LinkedListNode<WebAlvetor.WordGlue4.Layout.Frame> node)
       {
         // A row that cannot split is carried over whole. When das holds, it is only marked and the
         // break proceeds inside it. Otherwise the whole row moves on.
@@ -842,19 +842,19 @@ public sealed partial class TableRowFrame : WebAlvetor.WordGlue4.Layout.Frame
             else
               {
                 state.continuation = BreakContext.emq();
-                return ReflowResult.dld(this);
+                return LayoutAction.CreateDescend(this);
               }
           }
         // A pending row-level break moves the entire row to the continuation.
-        if (state.continuation.emk == FrameKind.TableRow)
+        if (state.continuation.emk == LayoutScope.TableRow)
           {
             state.continuation = BreakContext.emm();
-            return ReflowResult.dld(this);
+            return LayoutAction.CreateDescend(this);
           }
         // A cell that restarts a vertical merge is kept in the map under the column of its
         // predecessor, so the next row can reuse it. Any other cell only marks the row as having
         // continued cells.
-        if (((WebAlvetor.WordGlue4.Layout.TableCellFrame) node.Value).gsf() == CellMerge.Restart)
+        if (((WebAlvetor.WordGlue4.Layout.TableCellFrame) node.Value).gsf() == NumberingContinuation.Restart)
           {
             int column = this.guu(node.Value.GetBackwardContinuation() as WebAlvetor.WordGlue4.Layout.TableCellFrame);
             state.tableCache.boh().cmm[column] = node.Value as WebAlvetor.WordGlue4.Layout.TableCellFrame;
@@ -864,7 +864,7 @@ public sealed partial class TableRowFrame : WebAlvetor.WordGlue4.Layout.Frame
             this.hasContinuedCells = true;
           }
         this.RemoveChild(node.Value);
-        return ReflowResult.dkz(this);
+        return LayoutAction.CreateNone(this);
       }
     private static bool IsMergeStart(TableRowFrame.abg flags)
       {

@@ -229,7 +229,7 @@ namespace WebAlvetor.WordGlue4.Rendering
         /// <param name="c">The color to use for stroke/fill in a PDF file.</param>
         private void UpdateBrush(Color c)
         {
-            doc.Color.Color = RenderingConverter.ToDrawingColor(c);
+            doc.Color.Color = ColorConversion.ToGdiColor(c);
             doc.Color.Alpha = c.A;
         }
 
@@ -248,7 +248,7 @@ namespace WebAlvetor.WordGlue4.Rendering
 
             if (pen.Dashed)
             {
-                PdfContentWriter dash = new PdfContentWriter((DashPatternOwner)null);
+                VectorPathWriter dash = new VectorPathWriter((StyleSheetBuilder)null);
                 dash.SetDashPattern(pen.DashPattern, 0f);
                 switch (pen.DashCap)
                 {
@@ -271,7 +271,7 @@ namespace WebAlvetor.WordGlue4.Rendering
             if (lastTransform == null) return;
 
             double canvasHeight = doc.MediaBox.Height;
-            System.Windows.Media.Matrix m = lastTransform.Matrix;
+            System.Windows.Media.Matrix m = lastTransform.ToWpfMatrix();
             // Flips the y axis about the page height and then applies the saved base matrix. With
             // an identity base and a page height of 792, a point at y=0 ends up at y=792, so
             // coordinates measured from the top are placed correctly.
@@ -402,9 +402,9 @@ namespace WebAlvetor.WordGlue4.Rendering
             {
                 // The path is rendered through a separate PDF writer on a page of the same size,
                 // and only the resulting content stream is copied into the Doc's own page.
-                PdfDocumentWriter writer = new PdfDocumentWriter(new MemoryStream());
+                SourceDocument writer = new SourceDocument(new MemoryStream());
                 writer.SetMetadata(new Dictionary<string, string>());
-                SvgDrawingContext renderer = new SvgDrawingContext(writer);
+                GlueRenderingContext renderer = new GlueRenderingContext(writer);
                 writer.WriteHeader();
                 writer.BeginPage(new Size(doc.MediaBox.Width, doc.MediaBox.Height));
                 renderer.DrawPath(brush, pen, path);
@@ -535,7 +535,7 @@ namespace WebAlvetor.WordGlue4.Rendering
                 
                 if (!gotGlyph || face == null) 
                 {
-                    Assertions.Log("Can't get typeface from font file");
+                    Assert.LogOnce("Can't get typeface from font file");
                     return false;
                 }
 
@@ -557,12 +557,12 @@ namespace WebAlvetor.WordGlue4.Rendering
                 Stream fontStream = face.GetFontStream();
     
                 //check the font format is a TrueType
-                byte[] fontpeek = StreamHelper.PeekBytes(fontStream, 4);
+                byte[] fontpeek = StreamUtil.PeekBytes(fontStream, 4);
                 Array.Reverse(fontpeek);
                 int test32bit = BitConverter.ToInt32(fontpeek, 0);
                 if(test32bit != 0x00010000 && test32bit != 0x4F54544F/* "OTTO" */) 
                 {
-                    Assertions.Log("Font format was not in a supported format");
+                    Assert.LogOnce("Font format was not in a supported format");
                     return false;
                 }
             
@@ -572,7 +572,7 @@ namespace WebAlvetor.WordGlue4.Rendering
 
                 emf.fontFile = new TempFile(ResourceStrings.GetString(-1833385575));
                 emf.tempFilePath = emf.fontFile.FilePath;
-                StreamHelper.SaveToFile(fontStream, emf.tempFilePath);
+                StreamUtil.SaveToFile(fontStream, emf.tempFilePath);
                 
                 if (objectSoup != null)
                     objectSoup.SetSerializedData(emf.fontFile.EndpointName, true);
@@ -582,7 +582,7 @@ namespace WebAlvetor.WordGlue4.Rendering
                 emf.fontHandle = doc.AddFont(emf.tempFilePath, "Identity-H", false, true, false);
                 if (emf.fontHandle == 0)
                 {
-                    Assertions.Log("Embedding of the font didn't work");
+                    Assert.LogOnce("Embedding of the font didn't work");
                     return false;
                 }
                 embeddedFonts[a.Font] = emf;
@@ -605,11 +605,11 @@ namespace WebAlvetor.WordGlue4.Rendering
         /// <returns>The text as a string ready for rendering.</returns>
         string RemapUnicode(TextRun a, string b)
         {
-            TypeBinding locator = TypeBinding.ForType(doc.GetDocumentType());
+            ReflectionBridge locator = ReflectionBridge.GetInstance(doc.GetDocumentType());
            
             // A weight of 700 asks for bold and 400 for regular. If a bold or italic variant
             // cannot be found, the regular face is tried next.
-            PageInfoReader font = locator.Resolve(a.Font.Name, a.Font.Bold ? 700 : 400, a.Font.Italic);
+            PropertyReader font = locator.Resolve(a.Font.Name, a.Font.Bold ? 700 : 400, a.Font.Italic);
             
             if (font == null)
             {
@@ -714,8 +714,8 @@ namespace WebAlvetor.WordGlue4.Rendering
             }
 
             // Make sure Doc has suggested bold and italic level
-            doc.Text.BoldSynthetic = a.Font.Bold && (font == null || font.GetCount() < 500);
-            doc.Text.ObliqueSynthetic = a.Font.Italic && (font == null || !font.GetFlag());
+            doc.Text.BoldSynthetic = a.Font.Bold && (font == null || font.GetInt() < 500);
+            doc.Text.ObliqueSynthetic = a.Font.Italic && (font == null || !font.GetBool());
 
             // Choose the font we are going to use to render.
             string name = font != null ? font.GetText() : a.Font.Name;
@@ -848,17 +848,22 @@ namespace WebAlvetor.WordGlue4.Rendering
             doc.SetInfo(doc.FrameRect(), "Path", "Clip.Q");
         }
 
+        public void FrameStart(WebAlvetor.WordGlue4.Layout.Frame frame)
+        {
+
+        }
+
         public void FrameEnd(WebAlvetor.WordGlue4.Layout.Frame frame)
         {
 
         }
 
         // Whether the font has a glyph for every character of the text
-        static bool TestCharacterSet(PageInfoReader f, string s)
+        static bool TestCharacterSet(PropertyReader f, string s)
         {
             if (f == null)
                 return false;
-            int[] cmap = f.GetValues();
+            int[] cmap = f.GetArray();
             foreach (char ch in s)
             {
                 // A character beyond the end of the cmap, or one whose cmap entry is negative,
@@ -870,11 +875,11 @@ namespace WebAlvetor.WordGlue4.Rendering
         }
 
         // Return the first named font that can represent a given string of text
-        static PageInfoReader EnsureCharacterSet(string[] fonts, string text, bool bold, bool italic, TypeBinding locator)
+        static PropertyReader EnsureCharacterSet(string[] fonts, string text, bool bold, bool italic, ReflectionBridge locator)
         {
             foreach (string fixedWidth in fonts)
             {
-                PageInfoReader newFont = locator.Resolve(fixedWidth, bold ? 700 : 400, italic);
+                PropertyReader newFont = locator.Resolve(fixedWidth, bold ? 700 : 400, italic);
                 if (TestCharacterSet(newFont, text))
                     return newFont;
             }
@@ -882,13 +887,13 @@ namespace WebAlvetor.WordGlue4.Rendering
         }
 
         // Return the first named font that can represent a given string of text
-        static PageInfoReader EnsureCharacterSet2(string[] fonts, string text, bool bold, bool italic, TypeBinding locator)
+        static PropertyReader EnsureCharacterSet2(string[] fonts, string text, bool bold, bool italic, ReflectionBridge locator)
         {
             foreach (string fixedWidth in fonts)
             {
                 // This matches EnsureCharacterSet except that it resolves through
                 // ResolveSecondary.
-                PageInfoReader newFont = locator.ResolveSecondary(fixedWidth, bold ? 700 : 400, italic);
+                PropertyReader newFont = locator.ResolveAlternate(fixedWidth, bold ? 700 : 400, italic);
                 if (TestCharacterSet(newFont, text))
                     return newFont;
             }

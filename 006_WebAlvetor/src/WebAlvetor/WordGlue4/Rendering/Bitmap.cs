@@ -202,7 +202,7 @@ namespace WebAlvetor.WordGlue4.Rendering
                 // The WPF source is converted lazily and the result is cached, so later reads
                 // return the same instance.
                 if (drawingBitmap == null && bitmapSource != null)
-                    drawingBitmap = BitmapConverter.ToDrawingBitmap(bitmapSource);
+                    drawingBitmap = BitmapConverter.ToBitmap(bitmapSource);
                 return drawingBitmap;
             }
             set
@@ -225,7 +225,7 @@ namespace WebAlvetor.WordGlue4.Rendering
             get
             {
                 if (bitmapSource == null && drawingBitmap != null)
-                    bitmapSource = BitmapSourceConverter.ToBitmapSource(drawingBitmap);
+                    bitmapSource = ImageConverter.ToBitmapSource(drawingBitmap);
                 return bitmapSource;
             }
             set
@@ -234,7 +234,7 @@ namespace WebAlvetor.WordGlue4.Rendering
                 this.bitmapSource = value;
                 this.drawingBitmap = null;
                 // Currently only returns a GDI+ representation.
-                this.drawingBitmap = BitmapConverter.ToDrawingBitmap(bitmapSource);
+                this.drawingBitmap = BitmapConverter.ToBitmap(bitmapSource);
                 Modified = true;
             }
         }

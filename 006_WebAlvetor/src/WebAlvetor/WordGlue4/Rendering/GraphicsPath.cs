@@ -170,7 +170,7 @@ namespace WebAlvetor.WordGlue4.Rendering
         {
             // A zero radius would make every arc below return without adding anything. It is drawn
             // as a plain rectangle instead.
-            if (FloatUtil.AreEqual(radius, 0d)) { AddRect(rect); return; }
+            if (AngleMath.AreNearlyEqual(radius, 0d)) { AddRect(rect); return; }
             // Only the first corner arc starts the figure with a Move. The later arcs use Line, so
             // the outline stays one connected figure. The order runs top-left, top-right,
             // bottom-right, bottom-left, and each corner's centre is inset by the radius on both
@@ -287,7 +287,7 @@ namespace WebAlvetor.WordGlue4.Rendering
         public void AddArc(double start, double end, double cx, double cy, double rx, double ry, double angle, EntryType? firstPointAction)
         {
             // A zero radius on either axis adds nothing at all, not even the first point.
-            if (FloatUtil.AreEqual(rx, 0d) || FloatUtil.AreEqual(ry, 0d)) { return; }
+            if (AngleMath.AreNearlyEqual(rx, 0d) || AngleMath.AreNearlyEqual(ry, 0d)) { return; }
             angle = angle * (Math.PI / 180.0);
             start = start * (Math.PI / 180.0);
             end = end * (Math.PI / 180.0);
@@ -299,11 +299,11 @@ namespace WebAlvetor.WordGlue4.Rendering
             // The sweep direction is taken from the raw angles before they are reduced. Otherwise
             // the wrap into one turn would lose it.
             bool clock = end > start;
-            start = FloatUtil.Reduce(Math.Atan2(Math.Sin(start) * xs, Math.Cos(start)));
-            end = FloatUtil.Reduce(Math.Atan2(Math.Sin(end) * xs, Math.Cos(end)));
+            start = AngleMath.NormalizeAngle(Math.Atan2(Math.Sin(start) * xs, Math.Cos(start)));
+            end = AngleMath.NormalizeAngle(Math.Atan2(Math.Sin(end) * xs, Math.Cos(end)));
             // Start and end that meet after reduction add nothing. A full 360 degree request
             // therefore draws nothing.
-            if (FloatUtil.AreEqual(start, end)) { return; }
+            if (AngleMath.AreNearlyEqual(start, end)) { return; }
             // This unwraps so the sweep follows the requested direction. For example, 270 to 360
             // reduces to an end of 0, which is then raised by 2 pi so the arc stays a 90 degree
             // sweep.
@@ -397,7 +397,7 @@ namespace WebAlvetor.WordGlue4.Rendering
             if (xform == null || xform.IsIdentity) { return; }
             // A transform that cannot be inverted empties the whole path, so nothing is drawn for
             // it.
-            if (!xform.IsInvertible()) { Entries.Clear(); }
+            if (!xform.HasInverse) { Entries.Clear(); }
             foreach (Entry e in Entries)
             {
                 if (e.Points == null) { continue; }
@@ -567,8 +567,8 @@ namespace WebAlvetor.WordGlue4.Rendering
                 {
                     // The size is converted to pixels for AddString. The text is laid out at the
                     // origin and then moved to d.
-                    gp.AddString(instr, f.FontFamily, (int)f.Style, (float)RenderingConverter.ToPixels(size), new System.Drawing.PointF(), new System.Drawing.StringFormat());
-                    GraphicsPath path = RenderingConverter.FromDrawingPath(gp);
+                    gp.AddString(instr, f.FontFamily, (int)f.Style, (float)ColorConversion.ToGdiLength(size), new System.Drawing.PointF(), new System.Drawing.StringFormat());
+                    GraphicsPath path = ColorConversion.FromGdiPath(gp);
                     path.Translate(d);
                     foreach (Entry e in path.Entries)
                     {
@@ -600,7 +600,7 @@ namespace WebAlvetor.WordGlue4.Rendering
             /// <summary>
             /// Creates a new entry with the given type and points.
             /// </summary>
-            internal Entry(EntryType t, Point[] p)
+            internal Entry(EntryType t, params Point[] p)
             {
                 // The point array is stored as given, not copied, so the caller's array stays
                 // linked to this entry.

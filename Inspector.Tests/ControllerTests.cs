@@ -1,0 +1,139 @@
+using System.Linq;
+using System.Windows.Forms;
+using Inspector.Properties;
+using Xunit;
+
+// The window tests share one display and the saved settings, so no two tests run at once.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Inspector.Tests
+{
+	/// <summary>
+	/// The Controller's own jobs, under Mono: there the WPF page window can't be created. These need
+	/// a display (xvfb-run). Each test starts from the default settings.
+	/// </summary>
+	public class ControllerTests
+	{
+		public ControllerTests()
+		{
+			Settings.Default.Reset();
+		}
+
+		private static ToolStripMenuItem Item(Form window, string text) => window.MainMenuStrip.Items.OfType<ToolStripMenuItem>().Single(i => i.Text == text);
+
+		private static TextBox Log(Controller c) => c.Controls.OfType<TextBox>().Single();
+
+		private static CheckBox Box(Form window, string text) => window.Controls.OfType<CheckBox>().Single(b => b.Text == text);
+
+		private static ViewOptions OpenOptions(Controller c)
+		{
+			Item(c, "Options...").PerformClick();
+			return c.ViewOptions;
+		}
+
+		[Fact]
+		public void Start_FillsOptionsFromTheSavedSettings()
+		{
+			Settings.Default.ShowFormattingSymbols = true;
+			Settings.Default.DebugClippingEnabled = false;
+			Settings.Default.DebugMarkTypes = "LineFrame; PageFrame";
+			using (var c = new Controller())
+			{
+				Assert.True(c.Options.DrawTabs);
+				Assert.False(c.Options.ClippingEnabled);
+				Assert.Equal(new[] { "LineFrame", "PageFrame" }, c.Options.DrawTypes.OrderBy(t => t));
+			}
+		}
+
+		[Fact]
+		public void Start_WithoutThePageWindow_SaysSoInTheLogAndStaysUsable()
+		{
+			using (var c = new Controller { RootDirectory = "." })
+			{
+				c.Show();
+
+				Assert.Contains("The page window could not be created.", Log(c).Text);
+				Assert.False(Item(c, "Open...").Enabled);
+				c.OnKeyDown(System.Windows.Input.Key.Left, false, false);
+				Assert.NotNull(OpenOptions(c));
+			}
+		}
+
+		[Fact]
+		public void OptionsWindow_AChangedOptionReachesOptionsAndTheSavedSettings()
+		{
+			using (var c = new Controller())
+			{
+				c.Show();
+				Box(OpenOptions(c), "Clipping Disabled").Checked = true;
+
+				Assert.False(c.Options.ClippingEnabled);
+				Settings.Default.Reload();
+				Assert.False(Settings.Default.DebugClippingEnabled);
+			}
+		}
+
+		[Fact]
+		public void OptionsWindow_OpensWithTheSavedBoxesChecked()
+		{
+			Settings.Default.KeepOnSamePage = true;
+			Settings.Default.DebugClippingOutlines = true;
+			Settings.Default.DrawSignatures = true;
+			using (var c = new Controller())
+			{
+				c.Show();
+				var options = OpenOptions(c);
+
+				Assert.True(Box(options, "Keep on Same Page").Checked);
+				Assert.True(Box(options, "Clipping Outlines").Checked);
+				Assert.True(Box(options, "Show Signatures").Checked);
+			}
+		}
+
+		[Fact]
+		public void OptionsWindow_OpensOnceAndAgainAfterItIsClosed()
+		{
+			using (var c = new Controller())
+			{
+				c.Show();
+				var first = OpenOptions(c);
+				Assert.Same(first, OpenOptions(c));
+
+				first.Close();
+				Assert.Null(c.ViewOptions);
+				Assert.NotSame(first, OpenOptions(c));
+			}
+		}
+
+		[Fact]
+		public void Find_SelectsTheNextMatchInTheLogAndWraps()
+		{
+			using (var c = new Controller())
+			{
+				c.Show();
+				c.WriteLine("one two one");
+				c.ShowFind();
+				c.MainMenuStrip.Items.OfType<ToolStripTextBox>().Single().Text = "ONE";
+
+				c.FindNext();
+				c.FindNext();
+				Assert.Equal(8, Log(c).SelectionStart);
+				c.FindNext();
+				Assert.Equal(0, Log(c).SelectionStart);
+				Assert.Equal(3, Log(c).SelectionLength);
+			}
+		}
+
+		[Fact]
+		public void Help_WritesThePageWindowKeysToTheLog()
+		{
+			using (var c = new Controller())
+			{
+				c.Show();
+				Item(c, "Help").PerformClick();
+
+				Assert.Contains("F7", Log(c).Text);
+			}
+		}
+	}
+}

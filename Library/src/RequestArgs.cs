@@ -1,0 +1,6 @@
+/// <summary>
+/// What an IBlockVisitor visits.
+/// </summary>
+internal sealed class RequestArgs
+{
+}

@@ -1,0 +1,8 @@
+namespace WebAlvetor.WordGlue4.Product
+{
+	internal enum InternalLicenseType
+	{
+		Trial,
+		Standard
+	}
+}
