@@ -111,15 +111,16 @@ namespace Inspector.Tests
 			using (var c = new Controller())
 			{
 				c.Show();
-				c.WriteLine("one two one");
+				c.WriteLine("qzq two qzq");
+				var first = Log(c).Text.IndexOf("qzq");
 				c.ShowFind();
-				c.MainMenuStrip.Items.OfType<ToolStripTextBox>().Single().Text = "ONE";
+				c.MainMenuStrip.Items.OfType<ToolStripTextBox>().Single().Text = "QZQ";
 
 				c.FindNext();
 				c.FindNext();
-				Assert.Equal(8, Log(c).SelectionStart);
+				Assert.Equal(first + 8, Log(c).SelectionStart);
 				c.FindNext();
-				Assert.Equal(0, Log(c).SelectionStart);
+				Assert.Equal(first, Log(c).SelectionStart);
 				Assert.Equal(3, Log(c).SelectionLength);
 			}
 		}

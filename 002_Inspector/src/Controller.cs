@@ -61,7 +61,7 @@ namespace Inspector
 		{
 			_log = new TextBox { Multiline = true, ReadOnly = true, WordWrap = false, ScrollBars = ScrollBars.Both, Dock = DockStyle.Fill, Font = new Font(FontFamily.GenericMonospace, 9f), HideSelection = false };
 			_open = new ToolStripMenuItem("Open...", null, (s, e) => OpenDocument()) { ShortcutKeys = Keys.Control | Keys.O };
-			_find = new ToolStripTextBox();
+			_find = new ToolStripTextBox { AutoSize = false, Width = 150 };
 			_find.KeyDown += (s, e) =>
 			{
 				if (e.KeyCode == Keys.Enter)
@@ -89,7 +89,7 @@ namespace Inspector
 			Controls.Add(status);
 			MainMenuStrip = menu;
 			Text = "Inspector";
-			ClientSize = new Size(640, 480);
+			ClientSize = new System.Drawing.Size(640, 480);
 			LoadOptions();
 		}
 
@@ -212,14 +212,14 @@ namespace Inspector
 		{
 			Activate();
 			WriteLine("Keys of the page window:");
-			WriteLine("  Ctrl+O  open a document           Ctrl+S  save as XPS, PDF, ABCpdf, SVG, PNG or DOCX");
-			WriteLine("  Ctrl+F  find in this log          Ctrl+F1  this help");
-			WriteLine("  H, L    previous, next document   J, K, PgDn, PgUp, wheel  next, previous page");
-			WriteLine("  F5      reload (Shift: full reflow)");
-			WriteLine("  F6, F7  reflow step back, forward (Shift: 10 steps)   F8  step forward and break");
-			WriteLine("  `       WPF or GDI drawing        Space  translucent page");
-			WriteLine("  Enter   add a marker              Shift+Enter  remove the last marker");
-			WriteLine("  W       open in its own program   X  follow the page in Word, on or off");
+			WriteLine("  Ctrl+O   open a document          Ctrl+S  save as XPS, PDF, ABCpdf, SVG, PNG or DOCX");
+			WriteLine("  Ctrl+F   find in this log         Ctrl+F1  this help");
+			WriteLine("  H, L     previous, next document  J, K, PgDn, PgUp, wheel  next, previous page");
+			WriteLine("  F5       reload (Shift: full reflow)");
+			WriteLine("  F6, F7   reflow step back, forward (Shift: 10 steps)   F8  step forward and break");
+			WriteLine("  `        WPF or GDI drawing       Space  translucent page");
+			WriteLine("  Enter    add a marker             Shift+Enter  remove the last marker");
+			WriteLine("  W        open in its own program  X  follow the page in Word, on or off");
 			WriteLine("  Shift+arrows  move the page window by 1; arrows and number pad keys  move it by " + kMoveStep);
 			WriteLine("  Number pad 5  centre the page window; 0  put it beside this window");
 			WriteLine("  Double-click  zoom in (Shift: out)   drag  move the page window   Esc  hide it");

@@ -13,6 +13,8 @@ using WebAlvetor.WordGlue4.Layout;
 using Point = System.Windows.Point;
 using Rect = System.Windows.Rect;
 using Size = System.Windows.Size;
+using Brush = System.Windows.Media.Brush;
+using Pen = System.Windows.Media.Pen;
 
 namespace Inspector
 {

@@ -177,9 +177,9 @@ internal sealed class ReflectionBridge
         public override int GetHashCode()
         {
             int hash = 13;
-            HashHelper.Combine(ref hash, Name == null ? 0 : Name.GetHashCode());
-            HashHelper.Combine(ref hash, Index.GetHashCode());
-            HashHelper.Combine(ref hash, IncludeHidden.GetHashCode());
+            DigitConverter.Combine(ref hash, Name == null ? 0 : Name.GetHashCode());
+            DigitConverter.Combine(ref hash, Index.GetHashCode());
+            DigitConverter.Combine(ref hash, IncludeHidden.GetHashCode());
             return hash;
         }
 

@@ -64,7 +64,7 @@ internal sealed partial class ResourceCache {
         }
 
         public Uri Resolve() {
-            return HashHelper.Combine(BaseUri, RelativeUri);
+            return DigitConverter.ResolveUri(BaseUri, RelativeUri);
         }
     }
     

@@ -543,14 +543,14 @@ internal static class SeqHelpers
     }
 
 	// simple iteration version of Zip.  Return the pairs of elements.
-	public static IEnumerable<HashHelper.da<T,U>> ZipPairs<T,U>(IEnumerable<T> a, IEnumerable<U> b)
+	public static IEnumerable<DigitConverter.IntPair<T,U>> ZipPairs<T,U>(IEnumerable<T> a, IEnumerable<U> b)
 	{
 		IEnumerator<T> ia = a.GetEnumerator();
 		IEnumerator<U> ib = b.GetEnumerator();
 		
 		while (ia.MoveNext()) {
 		if (! ib.MoveNext()) break;
-		yield return new HashHelper.da<T,U>(ia.Current, ib.Current);
+		yield return new DigitConverter.IntPair<T,U>(ia.Current, ib.Current);
 		}
 	}
 

@@ -52,7 +52,7 @@ internal sealed class UnderlineStyleConverter {
             case UnderlineStyle.None: break;
             // Unknown styles fall through with null arrays, the same result as None, after an
             // optional warning.
-            default: if (Logs.Warning != null) Logs.Warning.Write(string.Format("Unknown font style {0}; rendering as None", Style)); break;
+            default: if (Logs.Warning != null) Logs.Warning.AppendLine(string.Format("Unknown font style {0}; rendering as None", Style)); break;
         }
 
         return new DashStyleInfo(a, b, c, d, e, f);

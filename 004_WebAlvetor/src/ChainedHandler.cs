@@ -10,12 +10,12 @@ internal class ChainedHandler : Expression
         // Readers are tried in this fixed order and the first non-null result wins, so an earlier
         // reader takes precedence over a later one.
         if (instance == null) instance = GifProbe.CreateNv(xmlReader);
-        if (instance == null) instance = FieldCode2.Create5(xmlReader);
-        if (instance == null) instance = TypedRecord.TryCreate(xmlReader);
-        if (instance == null) instance = ClauseParser.Create3(xmlReader);
+        if (instance == null) instance = FieldCode2.TryParse(xmlReader);
+        if (instance == null) instance = TypedRecord.TryRead(xmlReader);
+        if (instance == null) instance = ClauseParser.TryParseClause(xmlReader);
         if (instance == null) instance = SchemeHandler.Create2(xmlReader);
         if (instance == null) instance = ReferenceNode.Parse(xmlReader);
-        if (instance == null) instance = PathCommand.Create4(xmlReader);
+        if (instance == null) instance = PathCommand.Parse(xmlReader);
         if (instance == null) instance = PathOperation.Parse(xmlReader);
         if (instance == null) instance = StyleParser.TryParse(xmlReader);
         if (instance == null) instance = BookmarkParser.TryParse(xmlReader);

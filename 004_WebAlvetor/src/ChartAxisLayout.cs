@@ -3,7 +3,7 @@ using System.Linq;
 
 /// <summary>
 /// Lays out one chart axis's category labels: Render computes label blocks and anchor points,
-/// Render draws them, and AdjustWidth/AdjustHeight estimate the space the axis needs.
+/// Draw draws them, and MeasureWidth/MeasureHeight estimate the space the axis needs.
 /// </summary>
 internal sealed class ChartAxisLayout : ChartAxisLabel
 {
@@ -136,7 +136,7 @@ internal sealed class ChartAxisLayout : ChartAxisLabel
             available = bounds.Height;
             if (GetAttributes().ContainsKey(StringTable.dtg(-1933026797)) && GetAttributes()[StringTable.dtg(-1933026797)].Length > 0)
             {
-                var titleSize = g.MeasureString(GetAttributes()[StringTable.dtg(-1933026797)], cur.btd());
+                var titleSize = g.MeasureString(GetAttributes()[StringTable.dtg(-1933026797)], cur.GetSystemFont());
                 // The title is capped at half the available height so the labels always keep at
                 // least half.
                 if (titleSize.Height > available / 2)
@@ -174,7 +174,7 @@ internal sealed class ChartAxisLayout : ChartAxisLabel
                 }
             }
 
-            cur.btc(new WebAlvetor.WordGlue4.Rect(0, 0, cur.btb().Width, rowHeight));
+            cur.SetBounds(new WebAlvetor.WordGlue4.Rect(0, 0, cur.GetBounds().Width, rowHeight));
             double labelY;
             // One of the two horizontal layouts anchors labels at the top edge, the other at the
             // bottom.
@@ -202,7 +202,7 @@ internal sealed class ChartAxisLayout : ChartAxisLabel
             double rotation;
             // This is the font size all labels would get unwrapped and unrotated in one slot.
             // Below 0.6 of the base size, a different arrangement is tried.
-            fitSize = (ChartRenderer.FitFontToLabels(new TextBlock(string.Empty, ChartRenderer.ToPixelRect(cur.btb()), GetBaseFont()), GetLabels(), g)).Size;
+            fitSize = (ChartRenderer.FitFontToLabels(new TextBlock(string.Empty, ChartRenderer.ToPixelRect(cur.GetBounds()), GetBaseFont()), GetLabels(), g)).Size;
             if (NeedsRotation(cur, GetLabels(), g) || fitSize < GetBaseFont().Size * 0.6)
             {
                 if (!ShouldSkipLabels(cur, GetLabels(), fitSize, g))
@@ -239,10 +239,10 @@ internal sealed class ChartAxisLayout : ChartAxisLabel
                             var rotated = RotateLabel(cur, angle, false);
                             // The rotated width is limited by the horizontal room a label may use
                             // at this angle, divided by the cosine of the angle.
-                            double maxWidth = ((GetBounds3().X * 0.95) + cur.btb().Width) / Math.Cos(Math.PI * angle / 180);
-                            if (rotated.btb().Width > maxWidth)
+                            double maxWidth = ((GetBounds3().X * 0.95) + cur.GetBounds().Width) / Math.Cos(Math.PI * angle / 180);
+                            if (rotated.GetBounds().Width > maxWidth)
                             {
-                                rotated.btc(new WebAlvetor.WordGlue4.Rect(0, 0, maxWidth, rotated.btb().Height));
+                                rotated.SetBounds(new WebAlvetor.WordGlue4.Rect(0, 0, maxWidth, rotated.GetBounds().Height));
                             }
 
                             double currentSize = (ChartRenderer.FitFontToLabels(rotated, GetLabels(), g)).Size;
@@ -284,7 +284,7 @@ internal sealed class ChartAxisLayout : ChartAxisLabel
                 cur = MeasureLabelArea(lines, GetBaseFont(), GetAttributes().ContainsKey(StringTable.dtg(-1933026797)));
             }
 
-            var sizing = new TextBlock(string.Empty, ChartRenderer.ToPixelRect(cur.btb()), GetBaseFont());
+            var sizing = new TextBlock(string.Empty, ChartRenderer.ToPixelRect(cur.GetBounds()), GetBaseFont());
             // An automatic value is not numeric, so only an explicit angle is parsed here.
             if (GetAttributes().ContainsKey(StringTable.dtg(-1932944974)) && (GetAttributes()[StringTable.dtg(-1932944974)] != (StringTable.dtg(-1933025771)) && GetAttributes()[StringTable.dtg(-1932944974)] != (StringTable.dtg(-1932945281))))
             {
@@ -308,8 +308,8 @@ internal sealed class ChartAxisLayout : ChartAxisLabel
                     // skipped. This keeps repeated neighbours from producing duplicate blocks.
                     if (lines.Count >= GetLabels().Count || (!(GetLabels()[index] == previous)))
                     {
-                        GetBlocks().Add(new TextBlock(GetLabels()[index], ChartRenderer.ToPixels(GetAnchorPoints()[index].X) - ChartRenderer.ToPixels(cur.btb().Width / 2), labelY, ChartRenderer.ToPixels(cur.btb().Width), ChartRenderer.ToPixels(cur.btb().Height), labelFont));
-                        GetBlocks().Last().btw(c);
+                        GetBlocks().Add(new TextBlock(GetLabels()[index], ChartRenderer.ToPixels(GetAnchorPoints()[index].X) - ChartRenderer.ToPixels(cur.GetBounds().Width / 2), labelY, ChartRenderer.ToPixels(cur.GetBounds().Width), ChartRenderer.ToPixels(cur.GetBounds().Height), labelFont));
+                        GetBlocks().Last().SetColor(c);
                         previous = GetLabels()[index];
                     }
                 }
@@ -324,14 +324,14 @@ internal sealed class ChartAxisLayout : ChartAxisLabel
             for (int index = 0; index <= GetLabels().Count - 1; index++)
             {
                 GetBlocks().Add(new TextBlock(GetLabels()[index], ChartRenderer.ToPixels(GetBounds3().X), ChartRenderer.ToPixels(GetBounds3().Bottom - ((index + 1) * GetBounds3().Height / GetLabels().Count)), ChartRenderer.ToPixels(GetBounds3().Width), ChartRenderer.ToPixels(GetBounds3().Height / GetLabels().Count), labelFont));
-                GetBlocks()[index].btw(c);
+                GetBlocks()[index].SetColor(c);
                 // The anchor is at the vertical centre of the label's strip, on the left edge.
                 GetAnchorPoints().Add(new WebAlvetor.WordGlue4.Point(GetBounds3().X, GetBounds3().Bottom + (GetBounds3().Height / GetLabels().Count / 2) - ((index + 1) * GetBounds3().Height / GetLabels().Count)));
             }
         }
     }
 
-    public override void Render(WebAlvetor.WordGlue4.Rendering.IRenderingContext rc)
+    public override void Draw(WebAlvetor.WordGlue4.Rendering.IRenderingContext rc)
     {
         // A 1x1 bitmap at 96 DPI gives a Graphics for text measurement only; nothing is drawn onto
         // it.
@@ -368,36 +368,36 @@ internal sealed class ChartAxisLayout : ChartAxisLabel
 
         if (!(GetTitleBlock() == null))
         {
-            GetTitleBlock().btu(WebAlvetor.WordGlue4.Rendering.FontStyle.Bold);
-            GetTitleBlock().btp(canvas);
-            GetTitleBlock().btl(rc, canvas, StringTable.dtg(-1932949899), StringTable.dtg(-1933028260));
+            GetTitleBlock().SetFontStyle(WebAlvetor.WordGlue4.Rendering.FontStyle.Bold);
+            GetTitleBlock().Layout(canvas);
+            GetTitleBlock().DrawAligned(rc, canvas, StringTable.dtg(-1932949899), StringTable.dtg(-1933028260));
         }
 
         BuildGroupBlocks(canvas);
         // Blocks[0] is read here and below, so Render must have produced at least one label
         // block.
-        DrawGroupBlocks(rc, canvas, GetGroupBounds(), GetBlocks()[0].btf());
+        DrawGroupBlocks(rc, canvas, GetGroupBounds(), GetBlocks()[0].GetFont());
         DrawTickMarks(rc);
-        var fit = new WebAlvetor.WordGlue4.Rendering.Font(GetBlocks()[0].btf().Name, GetBlocks()[0].btf().Size, GetBlocks()[0].btf().Style);
-        var probe = new TextBlock(string.Empty, 0, 0, GetBlocks()[0].btb().Width, GetBlocks()[0].btb().Height, fit);
+        var fit = new WebAlvetor.WordGlue4.Rendering.Font(GetBlocks()[0].GetFont().Name, GetBlocks()[0].GetFont().Size, GetBlocks()[0].GetFont().Style);
+        var probe = new TextBlock(string.Empty, 0, 0, GetBlocks()[0].GetBounds().Width, GetBlocks()[0].GetBounds().Height, fit);
         bool fits = NeedsRotation(probe, GetLabels(), canvas);
-        ShouldSkipLabels(probe, GetLabels(), GetBlocks()[0].btd().Size, canvas);
+        ShouldSkipLabels(probe, GetLabels(), GetBlocks()[0].GetSystemFont().Size, canvas);
         if (fits)
         {
             // When the labels fit, width and height are swapped to size the font for text turned
             // on its side.
-            probe = new TextBlock(string.Empty, 0, 0, GetBlocks()[0].btb().Height, GetBlocks()[0].btb().Width, fit);
+            probe = new TextBlock(string.Empty, 0, 0, GetBlocks()[0].GetBounds().Height, GetBlocks()[0].GetBounds().Width, fit);
             fit = ChartRenderer.FitFontToLabels(probe, GetLabels(), canvas);
         }
 
         var texts = new System.Collections.Generic.List<string>();
         foreach (var item in GetBlocks())
         {
-            texts.Add(item.bsz());
+            texts.Add(item.GetText());
         }
 
-        probe.bte(new System.Drawing.Font(fit.FontFamily.Name, (float)fit.Size));
-        probe.btg(GetBaseFont());
+        probe.SetSystemFont(new System.Drawing.Font(fit.FontFamily.Name, (float)fit.Size));
+        probe.SetFont(GetBaseFont());
         var rotatedFont = ChartRenderer.FitFontToLabels(probe, texts, canvas);
         // The font used for rotation is capped at the base size, just as in Render.
         if (rotatedFont.Size > GetBaseFont().Size)
@@ -412,41 +412,41 @@ internal sealed class ChartAxisLayout : ChartAxisLabel
         {
             if (rotation == 0)
             {
-                label.btp(canvas);
-                label.btl(rc, canvas, alignX, alignY);
+                label.Layout(canvas);
+                label.DrawAligned(rc, canvas, alignX, alignY);
             }
             else
             {
-                var block = new TextBlock(label.bsz(), new WebAlvetor.WordGlue4.Rect(label.btb().X, label.btb().Y, label.btb().Width, label.btb().Height), rotatedFont);
+                var block = new TextBlock(label.GetText(), new WebAlvetor.WordGlue4.Rect(label.GetBounds().X, label.GetBounds().Y, label.GetBounds().Width, label.GetBounds().Height), rotatedFont);
                 block = RotateLabel(block, rotation, false);
-                block.btg(ChartRenderer.FitFontToLabels(block, GetLabels(), canvas));
-                if (block.btf().Size > GetBaseFont().Size)
+                block.SetFont(ChartRenderer.FitFontToLabels(block, GetLabels(), canvas));
+                if (block.GetFont().Size > GetBaseFont().Size)
                 {
-                    block.btg(GetBaseFont());
+                    block.SetFont(GetBaseFont());
                 }
 
-                block.bte(new System.Drawing.Font(block.btf().Name, (float)block.btf().Size));
-                block.btc(new WebAlvetor.WordGlue4.Rect(block.btb().X, block.btb().Y, block.btb().Width, block.btb().Height));
+                block.SetSystemFont(new System.Drawing.Font(block.GetFont().Name, (float)block.GetFont().Size));
+                block.SetBounds(new WebAlvetor.WordGlue4.Rect(block.GetBounds().X, block.GetBounds().Y, block.GetBounds().Width, block.GetBounds().Height));
                 if (rotation < 0)
                 {
                     // When the rotated text would reach past the left edge (x < 0), the block is
                     // narrowed to 90% of the label's right coordinate.
-                    if (label.btb().Right - (block.btb().Width * Math.Cos(Math.PI * rotation / 180)) < 0)
+                    if (label.GetBounds().Right - (block.GetBounds().Width * Math.Cos(Math.PI * rotation / 180)) < 0)
                     {
-                        block.btc(new WebAlvetor.WordGlue4.Rect(block.btb().X, block.btb().Y, label.btb().Right * 0.9, block.btb().Height));
+                        block.SetBounds(new WebAlvetor.WordGlue4.Rect(block.GetBounds().X, block.GetBounds().Y, label.GetBounds().Right * 0.9, block.GetBounds().Height));
                     }
                 }
 
-                block.btp(canvas);
+                block.Layout(canvas);
                 double textWidth;
                 // Multi-line text uses its widest line as its length along the rotation direction.
-                if (block.btj() == null || block.btj().Count == 1)
+                if (block.GetLines() == null || block.GetLines().Count == 1)
                 {
-                    textWidth = canvas.MeasureString(block.bsz(), block.btd()).Width;
+                    textWidth = canvas.MeasureString(block.GetText(), block.GetSystemFont()).Width;
                 }
                 else
                 {
-                    textWidth = block.btj().Max((line) => canvas.MeasureString(line, block.btd()).Width);
+                    textWidth = block.GetLines().Max((line) => canvas.MeasureString(line, block.GetSystemFont()).Width);
                 }
 
                 textWidth = ChartRenderer.ToPixels(textWidth);
@@ -457,36 +457,36 @@ internal sealed class ChartAxisLayout : ChartAxisLabel
                 // top, so it reads upward into the slot.
                 if (rotation == 90 || rotation == -90)
                 {
-                    origin = new WebAlvetor.WordGlue4.Point(label.btb().X + (label.btb().Width / 2), label.btb().Y + textWidth);
+                    origin = new WebAlvetor.WordGlue4.Point(label.GetBounds().X + (label.GetBounds().Width / 2), label.GetBounds().Y + textWidth);
                 }
                 else if (rotation > 0)
                 {
                     // Text whose horizontal extent fits the slot is centred in it. Longer text is
                     // pinned so it ends at the slot's right edge.
-                    if ((cos * textWidth) <= label.btb().Width)
+                    if ((cos * textWidth) <= label.GetBounds().Width)
                     {
-                        origin = new WebAlvetor.WordGlue4.Point((label.btb().X + (label.btb().Width / 2)) - ((cos * textWidth) / 2), label.btb().Y + (sin * textWidth));
+                        origin = new WebAlvetor.WordGlue4.Point((label.GetBounds().X + (label.GetBounds().Width / 2)) - ((cos * textWidth) / 2), label.GetBounds().Y + (sin * textWidth));
                     }
                     else
                     {
-                        origin = new WebAlvetor.WordGlue4.Point(label.btb().Right - (cos * textWidth), label.btb().Y + (sin * textWidth));
+                        origin = new WebAlvetor.WordGlue4.Point(label.GetBounds().Right - (cos * textWidth), label.GetBounds().Y + (sin * textWidth));
                     }
                 }
                 else
                 {
                     // For negative angles, the origin stays on the top edge. Text that overflows
                     // starts at the slot's left edge.
-                    if ((cos * textWidth) <= label.btb().Width)
+                    if ((cos * textWidth) <= label.GetBounds().Width)
                     {
-                        origin = new WebAlvetor.WordGlue4.Point((label.btb().X + (label.btb().Width / 2)) - ((cos * textWidth) / 2), label.btb().Y);
+                        origin = new WebAlvetor.WordGlue4.Point((label.GetBounds().X + (label.GetBounds().Width / 2)) - ((cos * textWidth) / 2), label.GetBounds().Y);
                     }
                     else
                     {
-                        origin = new WebAlvetor.WordGlue4.Point(label.btb().Left, label.btb().Y);
+                        origin = new WebAlvetor.WordGlue4.Point(label.GetBounds().Left, label.GetBounds().Y);
                     }
                 }
 
-                block.btr(rc, canvas, rotation, origin, true);
+                block.DrawRotatedText(rc, canvas, rotation, origin, true);
             }
         }
     }
@@ -502,7 +502,7 @@ internal sealed class ChartAxisLayout : ChartAxisLabel
         // bounds, each of equal height.
         SetGroupBlocks(new System.Collections.Generic.List<TextBlock>());
         double rowHeight = GetGroupBounds().Height / GetGroups().Count;
-        double cellWidth = GetBlocks()[0].btb().Width;
+        double cellWidth = GetBlocks()[0].GetBounds().Width;
         var rowY = GetGroupBounds().Y;
         foreach (var group in GetGroups())
         {
@@ -524,13 +524,13 @@ internal sealed class ChartAxisLayout : ChartAxisLabel
                 int span = entries[i + 1].Value - entries[i].Value;
                 // The cell width is the span times one label cell. For example, positions 2 and 5
                 // give a width of 3 label cells, starting at label 2's block.
-                row.Add(new TextBlock(entries[i].Key, GetBlocks()[entries[i].Value].btb().X, rowY, span * cellWidth, rowHeight, GetBaseFont()));
+                row.Add(new TextBlock(entries[i].Key, GetBlocks()[entries[i].Value].GetBounds().X, rowY, span * cellWidth, rowHeight, GetBaseFont()));
                 minSpan = span < minSpan ? span : minSpan;
             }
 
             // The last entry extends to the right edge of the last label. This reads row's last
             // cell, so each group needs at least two entries.
-            row.Add(new TextBlock(entries[entries.Count - 1].Key, row[row.Count - 1].btb().Right, rowY, GetBlocks()[GetBlocks().Count - 1].btb().Right - row[row.Count - 1].btb().Right, rowHeight, GetBaseFont()));
+            row.Add(new TextBlock(entries[entries.Count - 1].Key, row[row.Count - 1].GetBounds().Right, rowY, GetBlocks()[GetBlocks().Count - 1].GetBounds().Right - row[row.Count - 1].GetBounds().Right, rowHeight, GetBaseFont()));
             GetGroupBlocks().AddRange(row);
             rowY += rowHeight;
         }
@@ -548,9 +548,9 @@ internal sealed class ChartAxisLayout : ChartAxisLabel
         var rowTops = new System.Collections.Generic.List<double>();
         foreach (var block in GetGroupBlocks())
         {
-            if (!rowTops.Contains(block.btb().Y))
+            if (!rowTops.Contains(block.GetBounds().Y))
             {
-                rowTops.Add(block.btb().Y);
+                rowTops.Add(block.GetBounds().Y);
             }
         }
 
@@ -561,40 +561,40 @@ internal sealed class ChartAxisLayout : ChartAxisLabel
         {
             // The first block of each new row gets a left separator running down from the outer
             // bottom edge.
-            if (block.btb().Y != lastTop)
+            if (block.GetBounds().Y != lastTop)
             {
                 row += 1;
-                var p1 = new WebAlvetor.WordGlue4.Point(block.btb().Left, ChartRenderer.ToPixels(GetOuterBounds().Bottom));
+                var p1 = new WebAlvetor.WordGlue4.Point(block.GetBounds().Left, ChartRenderer.ToPixels(GetOuterBounds().Bottom));
                 WebAlvetor.WordGlue4.Point p2;
                 if (row < rowTops.Count)
                 {
-                    p2 = new WebAlvetor.WordGlue4.Point(block.btb().Left, block.btb().Bottom);
+                    p2 = new WebAlvetor.WordGlue4.Point(block.GetBounds().Left, block.GetBounds().Bottom);
                 }
                 else
                 {
-                    p2 = new WebAlvetor.WordGlue4.Point(block.btb().Left, block.btb().Y + (block.btb().Height / 2));
+                    p2 = new WebAlvetor.WordGlue4.Point(block.GetBounds().Left, block.GetBounds().Y + (block.GetBounds().Height / 2));
                 }
 
                 rc.DrawLine(pen, p1, p2);
-                lastTop = block.btb().Y;
+                lastTop = block.GetBounds().Y;
             }
 
-            block.btg(font);
-            block.bte(new System.Drawing.Font(font.FontFamily.Name, (float)font.Size));
-            block.btp(g);
-            block.btl(rc, g, StringTable.dtg(-1932949899), StringTable.dtg(-1933028260));
-            var p3 = new WebAlvetor.WordGlue4.Point(block.btb().Right, block.btb().Top);
+            block.SetFont(font);
+            block.SetSystemFont(new System.Drawing.Font(font.FontFamily.Name, (float)font.Size));
+            block.Layout(g);
+            block.DrawAligned(rc, g, StringTable.dtg(-1932949899), StringTable.dtg(-1933028260));
+            var p3 = new WebAlvetor.WordGlue4.Point(block.GetBounds().Right, block.GetBounds().Top);
             double bottom;
             if (row < rowTops.Count)
             {
-                bottom = block.btb().Bottom;
+                bottom = block.GetBounds().Bottom;
             }
             else
             {
-                bottom = block.btb().Y + (block.btb().Height / 2);
+                bottom = block.GetBounds().Y + (block.GetBounds().Height / 2);
             }
 
-            var p4 = new WebAlvetor.WordGlue4.Point(block.btb().Right, bottom);
+            var p4 = new WebAlvetor.WordGlue4.Point(block.GetBounds().Right, bottom);
             rc.DrawLine(pen, p3, p4);
         }
     }
@@ -684,21 +684,21 @@ internal sealed class ChartAxisLayout : ChartAxisLabel
             // left divider when it starts inside the bounds.
             for (int index = 0; index <= GetBlocks().Count - 1; index++)
             {
-                var top = new WebAlvetor.WordGlue4.Point(GetBlocks()[index].btb().Right, GetBlocks()[index].btb().Top);
-                var bottom = new WebAlvetor.WordGlue4.Point(GetBlocks()[index].btb().Right, GetBlocks()[index].btb().Bottom);
+                var top = new WebAlvetor.WordGlue4.Point(GetBlocks()[index].GetBounds().Right, GetBlocks()[index].GetBounds().Top);
+                var bottom = new WebAlvetor.WordGlue4.Point(GetBlocks()[index].GetBounds().Right, GetBlocks()[index].GetBounds().Bottom);
                 rc.DrawLine(pen, top, bottom);
             }
 
-            if (GetBlocks()[0].btb().X >= ChartRenderer.ToPixels(GetBounds3().X))
+            if (GetBlocks()[0].GetBounds().X >= ChartRenderer.ToPixels(GetBounds3().X))
             {
-                var firstTop = new WebAlvetor.WordGlue4.Point(GetBlocks()[0].btb().Left, GetBlocks()[0].btb().Top);
-                var firstBottom = new WebAlvetor.WordGlue4.Point(GetBlocks()[0].btb().Left, GetBlocks()[0].btb().Bottom);
+                var firstTop = new WebAlvetor.WordGlue4.Point(GetBlocks()[0].GetBounds().Left, GetBlocks()[0].GetBounds().Top);
+                var firstBottom = new WebAlvetor.WordGlue4.Point(GetBlocks()[0].GetBounds().Left, GetBlocks()[0].GetBounds().Bottom);
                 rc.DrawLine(pen, firstTop, firstBottom);
             }
         }
     }
 
-    public override double AdjustHeight(double height)
+    public override double MeasureHeight(double height)
     {
         var image = new System.Drawing.Bitmap(1, 1);
         image.SetResolution(96, 96);
@@ -856,7 +856,7 @@ internal sealed class ChartAxisLayout : ChartAxisLabel
         return fitFont.Size;
     }
 
-    public override double AdjustWidth(double width)
+    public override double MeasureWidth(double width)
     {
         var image = new System.Drawing.Bitmap(1, 1);
         image.SetResolution(96, 96);

@@ -12,7 +12,7 @@ internal sealed class ConjunctionNode : Expression
     {
         int s0 = ctx.Position();
         ConjunctionNode node = new ConjunctionNode();
-        if (node.AddChild(ReferenceReader.Read(ctx)) && node.AddChild(SecondRule.Read(ctx)))
+        if (node.AddChild(ReferenceReader.Read(ctx)) && node.AddChild(NamedStringRecord.FromSource(ctx)))
         {
             return node;
         }

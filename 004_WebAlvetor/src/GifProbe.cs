@@ -14,7 +14,7 @@ internal sealed class GifProbe : ChainedHandler
     {
         int b = a.Position();
         string c = Expression.aku(a, new string[] { StringTable.dtg(-1932936567), StringTable.dtg(-1932936520), StringTable.dtg(-1932936531), StringTable.dtg(-1932937890), StringTable.dtg(-1932937906), StringTable.dtg(-1932937857) });
-        // No name matched: the cursor value from dho goes back to dhp and null means "not this
+        // No name matched: the cursor value from Position goes back to SetPosition and null means "not this
         // handler".
         if (c == null)
         {

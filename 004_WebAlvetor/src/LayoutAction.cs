@@ -83,7 +83,7 @@ internal sealed class LayoutAction
         {
             WriteLog(StringTable.dtg(-1932923029), a);
         }
-        return new LayoutAction(ActionKind.Descend, a.ggn());
+        return new LayoutAction(ActionKind.Descend, a.GetSiblingNode());
     }
 
     public static void LogMessage(string a, Frame b)

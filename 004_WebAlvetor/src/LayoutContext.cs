@@ -12,7 +12,7 @@ internal sealed class LayoutContext
 {
     public readonly Document Owner;
     public CascadingStyleStore Styles;
-    public FieldKind Resources;
+    public SectionKind Resources;
     public string Name;
     public string Source;
     public string FileUriPath;
@@ -27,7 +27,7 @@ internal sealed class LayoutContext
     private string language;
     private Frame pendingFrame;
     public readonly List<Frame> Frames = new List<Frame>();
-    public readonly Stack<ScopeState> StateStack = new Stack<ScopeState>();
+    public readonly Stack<WebAlvetor.WordGlue4.Rendering.ScopeMode> StateStack = new Stack<WebAlvetor.WordGlue4.Rendering.ScopeMode>();
     public readonly Stack<StringBuilder> TextBuilders = new Stack<StringBuilder>();
     public Dictionary<long, TextRunFrame?> TextRunFrames = [];
     public readonly Stack<TextRunFrame?> PendingTextRuns = [];
@@ -38,11 +38,11 @@ internal sealed class LayoutContext
     public readonly FontSettings Registry = new FontSettings();
     public readonly Dictionary<Frame, string> FrameNames = [];
     public readonly Dictionary<string, string> Attributes = [];
-    public readonly TextframeManager Pool = new TextframeManager();
+    public readonly StyleRegistry Pool = new StyleRegistry();
     public readonly Dictionary<string, List<string>> ClassNames = [];
     public readonly Dictionary<DigitConverter.IntPair<int, int>, ElementProperties> CellMap = [];
-    public readonly Dictionary<int, FootnoteEntry> ItemsById = [];
-    public readonly Dictionary<int, FootnoteEntry> ItemsByKey = [];
+    public readonly Dictionary<int, BoxContext> ItemsById = [];
+    public readonly Dictionary<int, BoxContext> ItemsByKey = [];
     public readonly BorderStyles Cache = new BorderStyles();
     public Dictionary<string, MetaFrame> Entries = [];
     public NullFramePool Metrics = new NullFramePool();

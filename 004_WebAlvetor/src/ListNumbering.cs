@@ -23,7 +23,7 @@ internal sealed partial class ListNumbering {
 
 
     private string FormatFlat(EvalContext context, string listId, int level) {
-        return NumberFormatting.ToDecimal(context, this.counters[listId][level]) + StringTable.Get(-1933014153);
+        return FieldFormatter.FormatNumberByLocale(context, this.counters[listId][level]) + StringTable.Get(-1933014153);
     }
     /// <summary>
     /// Builds a dotted label from level 0 up to the lower of the requested level and the list's
@@ -36,14 +36,14 @@ internal sealed partial class ListNumbering {
             if (levelCounters == null) { levelCounters = this.counters[listId]; }
             int count;
             if (!levelCounters.TryGetValue(current, out count)) { count = 0; }
-            builder.Append(NumberFormatting.ToDecimal(context, count));
+            builder.Append(FieldFormatter.FormatNumberByLocale(context, count));
             builder.Append('.');
         }
         // Level 9 gets its own counter appended after the loop, which also covers the case where
         // the loop stopped short of it.
         if (level == 9) {
             if (levelCounters == null) { levelCounters = this.counters[listId]; }
-            builder.Append(NumberFormatting.ToDecimal(context, levelCounters[level]));
+            builder.Append(FieldFormatter.FormatNumberByLocale(context, levelCounters[level]));
             builder.Append('.');
         }
         return builder.ToString();

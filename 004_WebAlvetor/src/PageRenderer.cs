@@ -21,7 +21,7 @@ internal sealed class PageRenderer
 
 	private string Name { get; set; }
 
-	private List<ContentItem> ContentItems { get; set; }
+	private List<ChartPainter> ContentItems { get; set; }
 
 	private List<ChartAxisLabel> Layouts { get; set; }
 
@@ -100,9 +100,9 @@ internal sealed class PageRenderer
 		// Each content item adds its colors to the shared set, which is passed by ref.
 		if (this.ContentItems.Count > 0)
 		{
-			foreach (ContentItem item in this.ContentItems)
+			foreach (ChartPainter item in this.ContentItems)
 			{
-				item.ckb(ref colors);
+				item.AssignSeriesBrushes(ref colors);
 			}
 		}
 		Dictionary<string, Color> backgrounds = this.Owner.ReadChartColors();
@@ -142,30 +142,30 @@ internal sealed class PageRenderer
 		// part of this layout.
 		this.Layout = new PageLayout(this.Owner, this.Items, this.Bounds, this.HasSize);
 		this.ContentBounds = this.Layout.ecf()[StringTable.dtg(-1932943664)];
-		foreach (ContentItem item in this.ContentItems)
+		foreach (ChartPainter item in this.ContentItems)
 		{
 			// Content items receive the content rectangle before series and axes draw, since
 			// DrawContent clips to the same ContentBounds.
-			item.cjs(this.ContentBounds);
-			item.cjq(this.Owner);
+			item.SetPlotArea(this.ContentBounds);
+			item.SetDataSource(this.Owner);
 		}
 		for (int i = 0; i < this.Items.Count; i++)
 		{
 			if (this.Items[i].GetType() == typeof(TextBlockElement))
 			{
-				this.Items[i].Arrange(this.Layout.ecf()[StringTable.dtg(-1933026797)]);
+				this.Items[i].Layout(this.Layout.ecf()[StringTable.dtg(-1933026797)]);
 			}
 			if (this.Items[i].GetType() == typeof(LabelLayout))
 			{
-				this.Items[i].Arrange(this.Layout.ecf()[StringTable.dtg(-1932943858)]);
+				this.Items[i].Layout(this.Layout.ecf()[StringTable.dtg(-1932943858)]);
 			}
 			if (this.Items[i].GetType() == typeof(ChartAxisLayout) || this.Items[i].GetType() == typeof(AxisScale))
 			{
 				ChartAxisLabel layout = (ChartAxisLabel)this.Items[i];
 				string kind = (this.Items[i].GetType() == typeof(ChartAxisLayout)) ? StringTable.dtg(-1932943629) : StringTable.dtg(-1932943679);
-				Color color = this.Owner.FindSeriesColor(kind, layout.GetOptions()[StringTable.dtg(-1932943643)]);
+				Color color = this.Owner.FindSeriesColor(kind, layout.GetAttributes()[StringTable.dtg(-1932943643)]);
 				Rect fill = this.GetFillRect((ChartAxisLabel)this.Items[i], this.Layout.ecf());
-				layout.DrawContent(this.MeasureGraphics, new Rect?(this.ContentBounds), fill, color);
+				layout.Render(this.MeasureGraphics, new Rect?(this.ContentBounds), fill, color);
 				// The element is written back to the list in place; the list is not reordered
 				// while the loop runs.
 				this.Items[i] = layout;
@@ -188,18 +188,18 @@ internal sealed class PageRenderer
 		{
 			if (item.GetType() == typeof(ChartAxisLayout) || item.GetType() == typeof(AxisScale))
 			{
-				item.Render(this.GetRenderContext());
+				item.Draw(this.GetRenderContext());
 			}
 		}
-		foreach (ContentItem item in this.ContentItems)
+		foreach (ChartPainter item in this.ContentItems)
 		{
-			item.ckc(this.GetRenderContext());
+			item.Render(this.GetRenderContext());
 		}
 		foreach (DrawingNode item in this.Items)
 		{
 			if (item.GetType() != typeof(ChartAxisLayout) && item.GetType() != typeof(AxisScale))
 			{
-				item.Render(this.GetRenderContext());
+				item.Draw(this.GetRenderContext());
 			}
 		}
 		this.DrawBorder();
@@ -210,7 +210,7 @@ internal sealed class PageRenderer
 	/// the series or axis it belongs to, and unlinked items then fall back to every series or axis
 	/// of a matching placement. The result holds series first, then axes.
 	/// </summary>
-	public List<ChartAxisLabel> BuildBoxItems(List<ContentItem> contentItems, List<Dictionary<string, string>> seriesOptions, List<Dictionary<string, string>> axisOptions)
+	public List<ChartAxisLabel> BuildBoxItems(List<ChartPainter> contentItems, List<Dictionary<string, string>> seriesOptions, List<Dictionary<string, string>> axisOptions)
 	{
 		List<ChartAxisLabel> result = new List<ChartAxisLabel>();
 		List<AxisScale> series = new List<AxisScale>();
@@ -229,7 +229,7 @@ internal sealed class PageRenderer
 		}
 		else
 		{
-			if (contentItems[0].cjb() == StringTable.dtg(-1932943719))
+			if (contentItems[0].GetChartType() == StringTable.dtg(-1932943719))
 			{
 				return new List<ChartAxisLabel>();
 			}
@@ -238,19 +238,19 @@ internal sealed class PageRenderer
 		{
 			string name = options[StringTable.dtg(-1932943643)];
 			List<List<double>> points = new List<List<double>>();
-			List<ContentItem> members = new List<ContentItem>();
-			foreach (ContentItem item in contentItems)
+			List<ChartPainter> members = new List<ChartPainter>();
+			foreach (ChartPainter item in contentItems)
 			{
-				item.cjq(this.Owner);
-				foreach (string key in item.cjh().Keys)
+				item.SetDataSource(this.Owner);
+				foreach (string key in item.GetOptions().Keys)
 				{
-					if (key.IndexOf(StringTable.dtg(-1932943643)) != -1 && item.cjh()[key] == name)
+					if (key.IndexOf(StringTable.dtg(-1932943643)) != -1 && item.GetOptions()[key] == name)
 					{
-						if (item.cjb() == StringTable.dtg(-1932943736) || item.cjb() == StringTable.dtg(-1932943707))
+						if (item.GetChartType() == StringTable.dtg(-1932943736) || item.GetChartType() == StringTable.dtg(-1932943707))
 						{
 							if (options[StringTable.dtg(-1933017578)] == StringTable.dtg(-1932949939) || options[StringTable.dtg(-1933017578)] == StringTable.dtg(-1933025633))
 							{
-								foreach (List<double> point in item.cjd())
+								foreach (List<double> point in item.GetValues())
 								{
 									points.Add(point);
 								}
@@ -259,11 +259,11 @@ internal sealed class PageRenderer
 							{
 								// Derived points are computed only when none exist or every stored
 								// point list is empty, then cached on the item.
-								if (item.cjf() == null || item.cjf().All((List<double> point) => point.Count == 0))
+								if (item.GetSecondaryValues() == null || item.GetSecondaryValues().All((List<double> point) => point.Count == 0))
 								{
-									item.cjg(ChartRenderer.BuildIndexLists(item.cjd()));
+									item.SetSecondaryValues(ChartRenderer.BuildIndexLists(item.GetValues()));
 								}
-								foreach (List<double> point in item.cjf())
+								foreach (List<double> point in item.GetSecondaryValues())
 								{
 									points.Add(point);
 								}
@@ -271,7 +271,7 @@ internal sealed class PageRenderer
 						}
 						else
 						{
-							points.AddRange(item.cku());
+							points.AddRange(item.GetExpandedValues());
 						}
 						members.Add(item);
 					}
@@ -286,53 +286,53 @@ internal sealed class PageRenderer
 			else
 			{
 				AxisScale seriesItem = new AxisScale(points, options, this.GetFonts()[StringTable.dtg(-1932943638)], this.Bounds);
-				foreach (ContentItem member in members)
+				foreach (ChartPainter member in members)
 				{
-					if (member.cjb() == StringTable.dtg(-1932943736) || member.cjb() == StringTable.dtg(-1932943707))
+					if (member.GetChartType() == StringTable.dtg(-1932943736) || member.GetChartType() == StringTable.dtg(-1932943707))
 					{
 						if (options[StringTable.dtg(-1933017578)] == StringTable.dtg(-1932949939) || options[StringTable.dtg(-1933017578)] == StringTable.dtg(-1933025633))
 						{
-							member.cjk(seriesItem);
+							member.SetValueAxis(seriesItem);
 						}
 						else
 						{
 							if (options[StringTable.dtg(-1933017578)] == StringTable.dtg(-1933026252) || options[StringTable.dtg(-1933017578)] == StringTable.dtg(-1933028260))
 							{
-								member.cjo(seriesItem);
+								member.SetHorizontalAxis(seriesItem);
 							}
 						}
 					}
 					else
 					{
-						member.cjk(seriesItem);
+						member.SetValueAxis(seriesItem);
 					}
 				}
 				series.Add(seriesItem);
 			}
 		}
-		foreach (ContentItem item in contentItems)
+		foreach (ChartPainter item in contentItems)
 		{
-			if (item.cjb() == StringTable.dtg(-1932943736) || item.cjb() == StringTable.dtg(-1932943707))
+			if (item.GetChartType() == StringTable.dtg(-1932943736) || item.GetChartType() == StringTable.dtg(-1932943707))
 			{
 				// These fallbacks link the item to every series of the matching placement, not
 				// just the first one.
-				if (item.cjj() == null)
+				if (item.GetValueAxis() == null)
 				{
 					foreach (AxisScale seriesItem in series)
 					{
 						if (seriesItem.GetDirection() == StringTable.dtg(-1932949939) || seriesItem.GetDirection() == StringTable.dtg(-1933025633))
 						{
-							item.cjk(seriesItem);
+							item.SetValueAxis(seriesItem);
 						}
 					}
 				}
-				if (item.cjn() == null)
+				if (item.GetHorizontalAxis() == null)
 				{
 					foreach (AxisScale seriesItem in series)
 					{
 						if (seriesItem.GetDirection() == StringTable.dtg(-1933026252) || seriesItem.GetDirection() == StringTable.dtg(-1933028260))
 						{
-							item.cjo(seriesItem);
+							item.SetHorizontalAxis(seriesItem);
 						}
 					}
 				}
@@ -350,12 +350,12 @@ internal sealed class PageRenderer
 		{
 			string name = options[StringTable.dtg(-1932943643)];
 			List<string> labels = new List<string>();
-			List<ContentItem> members = new List<ContentItem>();
+			List<ChartPainter> members = new List<ChartPainter>();
 			int index = 0;
 			// labelSets is indexed in step with contentItems, so it needs at least as many entries
 			// as there are items reached.
 			List<List<string>> labelSets = this.Owner.ReadFormattedCategories();
-			foreach (ContentItem item in contentItems)
+			foreach (ChartPainter item in contentItems)
 			{
 				List<string> itemLabels = labelSets[index];
 				if (itemLabels == null && labels.Count > 0)
@@ -373,9 +373,9 @@ internal sealed class PageRenderer
 					}
 					break;
 				}
-				foreach (string key in item.cjh().Keys)
+				foreach (string key in item.GetOptions().Keys)
 				{
-					if (item.cjh()[key] == name)
+					if (item.GetOptions()[key] == name)
 					{
 						members.Add(item);
 						// An item's labels are appended only when at least one of them is new, so
@@ -408,24 +408,24 @@ internal sealed class PageRenderer
 				{
 					axis = new ChartAxisLayout(this.Bounds, labels, options, this.GetFonts()[StringTable.dtg(-1932945076)], null);
 				}
-				foreach (ContentItem member in members)
+				foreach (ChartPainter member in members)
 				{
-					member.cjm(axis);
+					member.SetCategoryAxis(axis);
 				}
 				axes.Add(axis);
 			}
 		}
-		foreach (ContentItem item in contentItems)
+		foreach (ChartPainter item in contentItems)
 		{
-			if (item.cjl() == null)
+			if (item.GetCategoryAxis() == null)
 			{
-				if (item.cjb() == StringTable.dtg(-1932945029) && item.cjh()[StringTable.dtg(-1932945044)] == StringTable.dtg(-1933017481))
+				if (item.GetChartType() == StringTable.dtg(-1932945029) && item.GetOptions()[StringTable.dtg(-1932945044)] == StringTable.dtg(-1933017481))
 				{
 					foreach (ChartAxisLayout axis in axes)
 					{
-						if (axis.GetOptions()[StringTable.dtg(-1933017578)] == StringTable.dtg(-1932949939))
+						if (axis.GetAttributes()[StringTable.dtg(-1933017578)] == StringTable.dtg(-1932949939))
 						{
-							item.cjm(axis);
+							item.SetCategoryAxis(axis);
 						}
 					}
 				}
@@ -433,9 +433,9 @@ internal sealed class PageRenderer
 				{
 					foreach (ChartAxisLayout axis in axes)
 					{
-						if (axis.GetOptions()[StringTable.dtg(-1933017578)] == StringTable.dtg(-1933026252))
+						if (axis.GetAttributes()[StringTable.dtg(-1933017578)] == StringTable.dtg(-1933026252))
 						{
-							item.cjm(axis);
+							item.SetCategoryAxis(axis);
 						}
 					}
 				}
@@ -454,13 +454,13 @@ internal sealed class PageRenderer
 	private void DrawBackground()
 	{
 		Color baseColor;
-		if (this.ContentItems.Count == 0 || this.ContentItems[0].cjt() == null)
+		if (this.ContentItems.Count == 0 || this.ContentItems[0].GetSeriesBrushes() == null)
 		{
 			baseColor = Color.White;
 		}
 		else
 		{
-			baseColor = this.ContentItems[0].cjt()[0].Color;
+			baseColor = this.ContentItems[0].GetSeriesBrushes()[0].Color;
 		}
 		Color accent = this.Owner.ReadBackgroundColors()[StringTable.dtg(-1932945121)];
 		int scheme = this.Owner.ReadPaletteIndex();
@@ -490,7 +490,7 @@ internal sealed class PageRenderer
 
 	private Rect GetFillRect(ChartAxisLabel layout, Dictionary<string, Rect> rects)
 	{
-		switch (layout.GetAnchor())
+		switch (layout.GetMode())
 		{
 		case DrawingNode.ItemKind.Chart:
 			return rects[StringTable.dtg(-1932945109)];
@@ -520,11 +520,11 @@ internal sealed class PageRenderer
 		return this.Name;
 	}
 
-	private NoteItem CreateChart(List<DrawingNode> items, ContentItem first)
+	private NoteItem CreateChart(List<DrawingNode> items, ChartPainter first)
 	{
 		// Only the first chart-anchored axis supplies the category labels, each as a 30x30 block
 		// at size 9.
-		DrawingNode[] charts = items.Where((DrawingNode item) => item.GetAnchor() == DrawingNode.ItemKind.Chart && item.GetType() == typeof(ChartAxisLayout)).ToArray();
+		DrawingNode[] charts = items.Where((DrawingNode item) => item.GetMode() == DrawingNode.ItemKind.Chart && item.GetType() == typeof(ChartAxisLayout)).ToArray();
 		if (charts.Length == 0)
 		{
 			return null;
@@ -540,14 +540,14 @@ internal sealed class PageRenderer
 		{
 			return null;
 		}
-		List<List<double>> points = first.cjd();
+		List<List<double>> points = first.GetValues();
 		Dictionary<string, string> options = new Dictionary<string, string>();
 		return new NoteItem(this.Bounds, this.Owner, blocks, seriesNames, points, options, this.GetFonts()[StringTable.dtg(-1932943823)]);
 	}
 
 	private void ArrangeChartTables(List<DrawingNode> items)
 	{
-		DrawingNode[] tables = items.Where((DrawingNode item) => item.GetAnchor() == DrawingNode.ItemKind.Chart && item.GetType() == typeof(ChartAxisLayout)).ToArray();
+		DrawingNode[] tables = items.Where((DrawingNode item) => item.GetMode() == DrawingNode.ItemKind.Chart && item.GetType() == typeof(ChartAxisLayout)).ToArray();
 		if (tables.Length == 0)
 		{
 			return;

@@ -4,7 +4,7 @@ using System;
 /// A map whose mutators all throw NotSupportedException, so entries can only come from the base
 /// class; IsReadOnly always reports true.
 /// </summary>
-internal sealed class ReadOnlyMap<T0, T1> : MapBase<T0, T1>
+internal sealed class ReadOnlyMap<T0, T1> : ObservableDictionary<T0, T1>
 {
     public ReadOnlyMap()
     {
@@ -16,19 +16,19 @@ internal sealed class ReadOnlyMap<T0, T1> : MapBase<T0, T1>
             return true;
         }
     }
-    protected override void Add(T0 a, T1 b)
+    protected override void OnAdding(T0 a, T1 b)
     {
         throw CreateNotSupportedException();
     }
-    protected override void Remove(T0 a)
+    protected override void OnRemoving(T0 a)
     {
         throw CreateNotSupportedException();
     }
-    protected override void SetItem(T0 a, T1 b)
+    protected override void OnSetting(T0 a, T1 b)
     {
         throw CreateNotSupportedException();
     }
-    protected override void Clear()
+    protected override void OnClearing()
     {
         throw CreateNotSupportedException();
     }

@@ -41,9 +41,9 @@ internal static partial class RtfControlHandlers
                     var nextRun = currentRun.Next;
                     // Only an empty leftmost run absorbs a run; once it holds text, later runs
                     // become siblings under its parent instead.
-                    if (leftmostFrame.getTextCount() == 0)
+                    if (leftmostFrame.GetRunCount() == 0)
                     {
-                        leftmostFrame.Append(trf);
+                        leftmostFrame.AppendText(trf);
                         candidateNullFrame.Children.Remove(currentRun);
                     }
                     else
@@ -61,7 +61,7 @@ internal static partial class RtfControlHandlers
             // Empty runs with no children are dropped; everything else is reparented onto the
             // current frame.
             if (currentRun.Value is not TextRunFrame trf
-                || trf.getTextCount() != 0
+                || trf.GetRunCount() != 0
                 || trf.Children.Count > 0)
             {
                 state.CurrentFrame().addChildFrame(currentRun.Value);
@@ -87,16 +87,16 @@ internal static partial class RtfControlHandlers
         if (val == StringTable.Get(-1933028122))
         {
             var textRunFrame = CurrentOrNewRun(state);
-            if ((state.StateStack.Count > 0) && (state.StateStack.Peek() == ScopeState.Collecting))
+            if ((state.StateStack.Count > 0) && (state.StateStack.Peek() == WebAlvetor.WordGlue4.Rendering.ScopeMode.list))
             {
                 state.TextBuilders.Peek().Append($"{StringTable.Get(-1932925939)}{textRunFrame.ID}{StringTable.Get(-1932925896)}");
                 state.TextRunFrames[textRunFrame.ID] = textRunFrame;
             }
             // State, builder and pending run are pushed together; the separator and end branches
             // pop them in the same order.
-            state.StateStack.Push(ScopeState.Collecting);
+            state.StateStack.Push(WebAlvetor.WordGlue4.Rendering.ScopeMode.list);
             state.TextBuilders.Push(new StringBuilder());
-            textRunFrame.SetText(string.Empty);
+            textRunFrame.Text = string.Empty;
             PushNewRun(state);
         }
         else if (val == StringTable.Get(-1933027458))
@@ -108,7 +108,7 @@ internal static partial class RtfControlHandlers
                 PopAndApplyRun(state);
                 CurrentOrNewRun(state);
                 state.StateStack.Pop();
-                state.StateStack.Push(ScopeState.Passthrough);
+                state.StateStack.Push(WebAlvetor.WordGlue4.Rendering.ScopeMode.listItem);
             }
         }
         else if (val == StringTable.Get(-1933027473))
@@ -117,7 +117,7 @@ internal static partial class RtfControlHandlers
             {
                 // End marker: applies only if the separator never came, then wraps the pending run
                 // in a delegating frame beside the current one.
-                if (state.StateStack.Pop() == ScopeState.Collecting)
+                if (state.StateStack.Pop() == WebAlvetor.WordGlue4.Rendering.ScopeMode.list)
                 {
                     PopAndApplyRun(state);
                     CurrentOrNewRun(state);
@@ -165,7 +165,7 @@ internal static partial class RtfControlHandlers
     {
         // Breaks are kept outside any scope or in passthrough, and dropped while text is being
         // collected.
-        if (state.StateStack.Count <= 0 || state.StateStack.Peek() == ScopeState.Passthrough)
+        if (state.StateStack.Count <= 0 || state.StateStack.Peek() == WebAlvetor.WordGlue4.Rendering.ScopeMode.listItem)
         {
             ((TextRunFrame)state.CurrentFrame()).AppendBreak();
         }
@@ -176,7 +176,7 @@ internal static partial class RtfControlHandlers
         RunState runState = new RunState();
         // Captures the state on top of the stack before it is replaced, or null when the stack is
         // empty.
-        runState.SavedState = state.StateStack.Count > 0 ? state.StateStack.Peek() : (ScopeState?)null;
+        runState.SavedState = state.StateStack.Count > 0 ? state.StateStack.Peek() : (WebAlvetor.WordGlue4.Rendering.ScopeMode?)null;
         if (!PropertyReader.ParseAttributes(element.AttributeText).TryGetValue(StringTable.Get(-1932920905), out string text))
         {
             return new ElementProcessor<LayoutContext>.ProcessorResult(ElementProcessor<LayoutContext>.ProcessorStatus.Continue);
@@ -195,7 +195,7 @@ internal static partial class RtfControlHandlers
         {
             state.StateStack.Pop();
         }
-        state.StateStack.Push(ScopeState.Passthrough);
+        state.StateStack.Push(WebAlvetor.WordGlue4.Rendering.ScopeMode.listItem);
         return new ElementProcessor<LayoutContext>.ProcessorResult(
             ElementProcessor<LayoutContext>.ProcessorStatus.Continue,
             new Actions.ElementHandler<LayoutContext, ElementData>(runState.HandleEnd));
@@ -218,7 +218,7 @@ internal static partial class RtfControlHandlers
 
         TextRunFrame run = CurrentOrNewRun(state);
         run.StyleStore.SetValue<string>(PropertyKey.FontFamilyAscii, font);
-        run.Append(((char)charCode).ToString());
+        run.AppendText(((char)charCode).ToString());
         // Starts a fresh run after the symbol so its font does not leak into following text.
         CurrentOrNewRun(state);
     }
@@ -231,13 +231,13 @@ internal static partial class RtfControlHandlers
 
         if (state.StateStack.Count <= 0)
         {
-            currentFrame.Append(text);
+            currentFrame.AppendText(text);
         }
         else
         {
             switch (state.StateStack.Peek())
             {
-                case ScopeState.Collecting:
+                case WebAlvetor.WordGlue4.Rendering.ScopeMode.list:
                 {
                     if (state.Styles == null)
                     {
@@ -253,12 +253,12 @@ internal static partial class RtfControlHandlers
                     stringBuilder.Append(text);
                     break;
                 }
-                case ScopeState.Passthrough:
+                case WebAlvetor.WordGlue4.Rendering.ScopeMode.listItem:
                     {
                         // In passthrough, text is kept only while some run is pending.
                         if (state.PendingTextRuns.Count > 0)
                         {
-                            currentFrame.Append(text);
+                            currentFrame.AppendText(text);
                         }
                         break;
                     }
@@ -273,7 +273,7 @@ internal static partial class RtfControlHandlers
         frame.ApplyFont(state.GetFont());
 
         if (state.StateStack.Count <= 0 ||
-            state.StateStack.Peek() == ScopeState.Passthrough)
+            state.StateStack.Peek() == WebAlvetor.WordGlue4.Rendering.ScopeMode.listItem)
         {
             string text = tab.Text.ToString();
             int i = 0;
@@ -284,15 +284,15 @@ internal static partial class RtfControlHandlers
                 int tabLocation = text.IndexOf('\t', i);
                 if (tabLocation < 0)
                 {
-                    frame.Append(text.Substring(i));
+                    frame.AppendText(text.Substring(i));
                     break;
                 }
 
                 if (i < tabLocation)
                 {
-                    frame.Append(text.Substring(i, tabLocation - i));
+                    frame.AppendText(text.Substring(i, tabLocation - i));
                 }
-                frame.AppendBreak();
+                frame.AppendTab();
                 i = tabLocation + 1;
             }
         }

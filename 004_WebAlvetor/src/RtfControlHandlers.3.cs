@@ -16,7 +16,7 @@ internal static partial class RtfControlHandlers
         /// <summary>
         /// Scope state on top of the stack before the group began, or null if the stack was empty.
         /// </summary>
-        public ScopeState? SavedState;
+        public WebAlvetor.WordGlue4.Rendering.ScopeMode? SavedState;
     }
 
     [Serializable]

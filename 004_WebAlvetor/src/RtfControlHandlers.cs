@@ -10,7 +10,7 @@ internal static partial class RtfControlHandlers
     static private TextRunFrame CurrentOrNewRun(LayoutContext state)
     {
         TextRunFrame run = (TextRunFrame)state.CurrentFrame();
-        if (run.getTextCount() != 0)
+        if (run.GetRunCount() != 0)
         {
             run = new TextRunFrame();
             state.PopFrame();
@@ -31,7 +31,7 @@ internal static partial class RtfControlHandlers
         // builder for this scope is consumed here.
         TextRunFrame run = state.PendingTextRuns.Peek();
         StringBuilder sb = state.TextBuilders.Pop();
-        if (state.Resources == FieldKind.Boolean)
+        if (state.Resources == SectionKind.ComboBox)
         {
             bool? flag = PropertyReader.ReadBool(state.Source);
             if (!flag.HasValue)
@@ -42,7 +42,7 @@ internal static partial class RtfControlHandlers
             string newValue = flag.GetValueOrDefault(false) ? StringTable.Get(-1932920878) : StringTable.Get(-1932921029);
             sb = sb.Replace(StringTable.Get(-1938931 - 1932000000), newValue);
         }
-        else if (state.Resources == FieldKind.Index)
+        else if (state.Resources == SectionKind.DropDownList)
         {
             int? index = PropertyReader.ReadInt(state.Source);
 
@@ -71,10 +71,10 @@ internal static partial class RtfControlHandlers
 
             sb = sb.Replace(StringTable.Get(-1932938886), StringTable.Get(-1932920857) + modifiedString + StringTable.Get(-1933032685));
         }
-        run.SetText(sb.ToString());
+        run.Text = sb.ToString();
         if (state.Styles != null)
         {
-            run.StyleStore.copyPropertiesFrom(state.Styles);
+            run.StyleStore.CopyFrom(state.Styles);
         }
         // Styles are cleared so the next collecting scope captures its own first style.
         state.Styles = null;

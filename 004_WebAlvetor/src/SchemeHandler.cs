@@ -31,7 +31,7 @@ internal sealed class SchemeHandler : ChainedHandler
 			return null;
 		}
 		SchemeHandler handler = new SchemeHandler(name);
-		if (handler.akm() == StringTable.dtg(-1932936263) && handler.ald(ElementHandler.bec(cursor)))
+		if (handler.akm() == StringTable.dtg(-1932936263) && handler.ald(FormulaNode.Parse(cursor)))
 		{
 			return handler;
 		}
@@ -52,14 +52,14 @@ internal sealed class SchemeHandler : ChainedHandler
 	{
 		// The target state is saved and restored in finally, so evaluation leaves it unchanged
 		// even when it throws.
-		ReflowTarget saved = this.akq(context.selector);
+		FieldState saved = this.akq(context.selector);
 		try
 		{
 			// The name is compared upper-cased, so the element path runs only when the stored
 			// keyword matches in that form.
 			if (this.akm().ToUpperInvariant() == StringTable.dtg(-1932936263))
 			{
-				return ((ElementHandler)this.akk()[0]).__n656efab88524e9f8c2722452(context);
+				return ((FormulaNode)this.akk()[0]).Resolve(context);
 			}
 			return context.styleSheet.EmptyResult(context);
 		}

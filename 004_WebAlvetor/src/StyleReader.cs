@@ -83,7 +83,7 @@ internal sealed partial class StyleReader
 	{
 		if (this.textOnly == null)
 		{
-			this.textOnly = new bool?(this.GetWrapLayer() == WrapLayer.Text && vl.esz(this.GetText()));
+			this.textOnly = new bool?(this.GetWrapLayer() == WrapLayer.Text && FrameTreeHelpers.IsInlinePosition(this.GetText()));
 		}
 		return this.textOnly.Value;
 	}
@@ -92,7 +92,7 @@ internal sealed partial class StyleReader
 	{
 		if (this.hidden == null)
 		{
-			this.hidden = new bool?(this.GetStyleStore().gcd<FontStyle>(PropertyKey.FontStyle, FontStyle.Hidden));
+			this.hidden = new bool?(this.GetStyleStore().IsFlagSet<FontStyle>(PropertyKey.FontStyle, FontStyle.Hidden));
 		}
 		return this.hidden.Value;
 	}
@@ -101,7 +101,7 @@ internal sealed partial class StyleReader
 	{
 		if (this.italic == null)
 		{
-			this.italic = new bool?(this.GetStyleStore().gcd<FontStyle>(PropertyKey.FontStyle, FontStyle.Italic));
+			this.italic = new bool?(this.GetStyleStore().IsFlagSet<FontStyle>(PropertyKey.FontStyle, FontStyle.Italic));
 		}
 		return this.italic.Value;
 	}
@@ -110,7 +110,7 @@ internal sealed partial class StyleReader
 	{
 		if (this.bold == null)
 		{
-			this.bold = new bool?(this.GetStyleStore().gcd<FontStyle>(PropertyKey.FontStyle, FontStyle.Bold));
+			this.bold = new bool?(this.GetStyleStore().IsFlagSet<FontStyle>(PropertyKey.FontStyle, FontStyle.Bold));
 		}
 		return this.bold.Value;
 	}
@@ -119,7 +119,7 @@ internal sealed partial class StyleReader
 	{
 		if (this.caps == null)
 		{
-			this.caps = new bool?(this.GetStyleStore().gcd<FontStyle>(PropertyKey.FontStyle, FontStyle.Caps));
+			this.caps = new bool?(this.GetStyleStore().IsFlagSet<FontStyle>(PropertyKey.FontStyle, FontStyle.Caps));
 		}
 		return this.caps.Value;
 	}
@@ -128,7 +128,7 @@ internal sealed partial class StyleReader
 	{
 		if (this.smallCaps == null)
 		{
-			this.smallCaps = new bool?(this.GetStyleStore().gcd<FontStyle>(PropertyKey.FontStyle, FontStyle.SmallCaps));
+			this.smallCaps = new bool?(this.GetStyleStore().IsFlagSet<FontStyle>(PropertyKey.FontStyle, FontStyle.SmallCaps));
 		}
 		return this.smallCaps.Value;
 	}
@@ -138,7 +138,7 @@ internal sealed partial class StyleReader
 		if (this.fontSize == null)
 		{
 			// A font size of 10 is used when the store gives none.
-			this.fontSize = new double?(this.GetStyleStore().gcp(PropertyKey.FontSize, 10.0));
+			this.fontSize = new double?(this.GetStyleStore().GetDoubleValue(PropertyKey.FontSize, 10.0));
 		}
 		return this.fontSize.Value;
 	}

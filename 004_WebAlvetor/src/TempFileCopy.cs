@@ -14,10 +14,10 @@ internal sealed class TempFileCopy : IDisposable {
     }
 
     /// <summary>
-    /// Deletion goes through TryDelete, so a failed delete does not throw out of Dispose.
+    /// Deletion goes through TryDeleteFile, so a failed delete does not throw out of Dispose.
     /// </summary>
     public void Dispose() {
-        FileHelper.TryDelete(this.tempPath);
+        FileHelper.TryDeleteFile(this.tempPath);
     }
 
     public string GetTempCopyPath() {

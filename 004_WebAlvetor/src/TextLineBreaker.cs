@@ -76,7 +76,7 @@ internal sealed class TextLineBreaker {
         while (line.Width <= available && !this.IsAtEnd()) {
             char current = this.text[this.position];
             double width = widths[this.position];
-            if (BreakRules.CanBreakBetween(previousChar, current)) {
+            if (TextBoundaryRules.IsWordBreak(previousChar, current)) {
                 line.HasContent = true;
                 // A break point at the start of a run or just after a space only extends the
                 // current run.
@@ -97,7 +97,7 @@ internal sealed class TextLineBreaker {
                     textRun.SetTrailingSpaces(isSpace ? 1 : 0);
                 }
             }
-            else if (run.Length > 0 && BreakRules.CanSplitBetween(previousChar, current)) {
+            else if (run.Length > 0 && TextBoundaryRules.IsCharClassBoundary(previousChar, current)) {
                 line.Runs.Add(new TextRun(this.text, widths, run.Start, run.Length, runWidth));
                 run = new RunSpan(this.position);
                 run.Extend();
@@ -124,10 +124,10 @@ internal sealed class TextLineBreaker {
                 run.Shrink();
                 line.Runs.Add(new TextRun(this.text, widths, run.Start, run.Length, runWidth));
             };
-            // When too wide, the line steps back one character after a carriage return or under
+            // When too wide, the line steps back one character after an East Asian character or under
             // forceBreak, goes back to the last break point if there is one, and otherwise returns
             // empty with the position restored.
-            if (BreakClassifier.Classify(previousChar) == BreakKind.CarriageReturn) { rollback(); }
+            if (CharacterClasses.GetCharClass(previousChar) == CharacterClass.EastAsia) { rollback(); }
             else if (line.HasContent) {
                 this.position = breakPosition;
                 line.Width = breakWidth;

@@ -8,7 +8,7 @@ using System.IO;
 internal interface IPackageAccess
 {
     Stream OpenStream(Uri uri);
-    string ReadText(Uri uri);
+    string GetContentType(Uri uri);
     IEnumerable<Lookup.LookupResult> GetEntries();
     /// <summary>
     /// The overload taking a URI lists only entries under that location.

@@ -34,8 +34,8 @@ internal sealed class DirectoryTree
     }
     private void ReadDirectory(uint startSector)
     {
-        // A nonzero header value is passed straight to agw. Zero falls back to the stream length
-        // over eny, rounded up: 5000 bytes with eny 512 gives 10.
+        // A nonzero header value is passed straight to FollowChain. Zero falls back to the stream length
+        // over the sector size, rounded up: 5000 bytes with 512-byte sectors gives 10.
         if (header.GetReservedField() > 0u)
         {
             sectors = fat.FollowChain(startSector, (ulong)header.GetReservedField(), StringTable.dtg(-1933031935));
@@ -83,7 +83,7 @@ internal sealed class DirectoryTree
     }
     private void SeekToEntry(uint sid)
     {
-        // Directory entries are 128 bytes each. With eny = 512, sid 5 is byte 640: sector index 1,
+        // Directory entries are 128 bytes each. With 512-byte sectors, sid 5 is byte 640: sector index 1,
         // offset 128 within it.
         int sectorIndex = (int)(sid * 128u) / header.GetSectorSize();
         // A product above int.MaxValue turns negative after the cast and is rejected. An index
@@ -199,10 +199,10 @@ internal sealed class StreamDirectoryEntry : BaseDirectoryEntry
     internal override void __nedf6c75b8ebc8353f50408ca()
     {
         StreamBlockWriter sectorWriter = null;
-        // Streams of at least eoi bytes go through the boc writer with eny-size sectors, shorter
-        // ones through bod with eob-size sectors.
+        // Streams of at least the mini-stream cutoff go into sectors through the FAT, shorter ones
+        // into the root's mini stream through the mini FAT.
         sectorWriter = ((stream.Length >= (long)fsg().GetFat().GetMiniStreamCutoff()) ? new StreamBlockWriter(stream, fsg().GetMiniFat(), fsg().GetFat().GetSectorSize(), fsg().GetScratchStreamOne()) : new StreamBlockWriter(stream, fsg().GetDirectory(), fsg().GetFat().GetMiniSectorSize(), fsg().GetRootEntry().fsk()));
-        // Must run before dbr and dbs are read, since they report the start sector and size of
+        // Must run before GetCurrentId and GetLength are read, since they report the start sector and size of
         // what was written.
         sectorWriter.WriteBlocks();
         base.StartSector = sectorWriter.GetCurrentId();
@@ -424,7 +424,7 @@ internal sealed class FooterItem : DrawingNode
     /// With no blocks nothing is drawn. Otherwise each block is rebuilt from its own parts on every
     /// render before being measured and drawn.
     /// </summary>
-    public override void Render(IRenderingContext context)
+    public override void Draw(IRenderingContext context)
     {
         if (GetBlocks() == null)
         {
@@ -432,9 +432,9 @@ internal sealed class FooterItem : DrawingNode
         }
         for (int i = 0; i < GetBlocks().Count; i++)
         {
-            GetBlocks()[i] = new TextBlock(GetBlocks()[i].bsz(), ChartRenderer.ToPixelRect(GetBlocks()[i].btb()), GetBlocks()[i].btf());
-            GetBlocks()[i].btp(GetGraphics());
-            GetBlocks()[i].btl(context, GetGraphics(), StringTable.dtg(-1932949899), StringTable.dtg(-1933028260));
+            GetBlocks()[i] = new TextBlock(GetBlocks()[i].GetText(), ChartRenderer.ToPixelRect(GetBlocks()[i].GetBounds()), GetBlocks()[i].GetFont());
+            GetBlocks()[i].Layout(GetGraphics());
+            GetBlocks()[i].DrawAligned(context, GetGraphics(), StringTable.dtg(-1932949899), StringTable.dtg(-1933028260));
         }
     }
 }

@@ -44,7 +44,7 @@ internal static class Assert
 		if (count == limit)
 			message += "";
 		if (!IsEnabled() && WebAlvetor.WordGlue4.Logs.Warning != null)
-			WebAlvetor.WordGlue4.Logs.Warning.Write(message);
+			WebAlvetor.WordGlue4.Logs.Warning.AppendLine(message);
 	}
 
 	/// <summary>

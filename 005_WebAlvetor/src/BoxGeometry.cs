@@ -3,7 +3,7 @@
 /// </summary>
 sealed class BoxGeometry : OptionsBase
 {
-	public FrameAnchor2 Parent;
+	public AnchorPosition Parent;
 	public double Left;
 	public double Top;
 	public double Right;

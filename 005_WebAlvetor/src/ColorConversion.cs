@@ -526,7 +526,7 @@ if ( b.HasValue == false ) return Color.Transparent; return (Color)b;
 					// than reading past the end of the point array.
 					if ( f+2 >= pp.Length )
 					{
-						Assert.Warn( "Truncated Shape Path.");
+						Assert.LogOnce( "Truncated Shape Path.");
 						continue;
 					}
 					Point
@@ -613,7 +613,7 @@ if ( b.HasValue == false ) return Color.Transparent; return (Color)b;
 					else
 					{
 						if (Logs.Warning != null)
-							Logs.Warning.Write("Line without Move.");
+							Logs.Warning.AppendLine("Line without Move.");
 					}
 					break;
 				case Rendering.GraphicsPath.EntryType.Curve:
@@ -626,7 +626,7 @@ if ( b.HasValue == false ) return Color.Transparent; return (Color)b;
 					else
 					{
 						if (Logs.Warning != null)
-							Logs.Warning.Write("Curve without Move.");
+							Logs.Warning.AppendLine("Curve without Move.");
 					}
 					break;
 				case Rendering.GraphicsPath.EntryType.CloseSubpath:

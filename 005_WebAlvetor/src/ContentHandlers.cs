@@ -16,7 +16,7 @@ internal static partial class ContentHandlers
     private static TextRunFrame EnsureEmptyRun(ConverterBase a)
     {
         TextRunFrame frame1 = (TextRunFrame)a.CurrentFrame();
-        if (frame1.gwr() != 0)
+        if (frame1.GetRunCount() != 0)
         {
             frame1 = new TextRunFrame();
             a.PopFrame();
@@ -70,7 +70,7 @@ internal static partial class ContentHandlers
                 .Replace(StringTable.cin(301771210), StringTable.cin(301781818));
             builder1 = builder1.Replace(StringTable.cin(301788862), StringTable.cin(301771197) + text2 + StringTable.cin(301800633));
         }
-        frame1.gxj(builder1.ToString());
+        frame1.AppendFieldCode(builder1.ToString());
         // The style captured from the first text added in list mode is applied once and then
         // cleared, so it does not carry over to the next list.
         if (a.bzp != null)
@@ -111,9 +111,9 @@ internal static partial class ContentHandlers
                     // Next is read before any removal, because removing the node from Children
                     // would end the walk.
                     LinkedListNode<Frame> next = item.Next;
-                    if (frame1.gwr() == 0)
+                    if (frame1.GetRunCount() == 0)
                     {
-                        frame1.gxh(value);
+                        frame1.AppendText(value);
                         frame3.Children.Remove(item);
                     }
                     else
@@ -130,7 +130,7 @@ internal static partial class ContentHandlers
         {
             LinkedListNode<Frame> next = item.Next;
             TextRunFrame frame2 = item.Value as TextRunFrame;
-            if ((frame2 == null) || (frame2.gwr() != 0) || (frame2.Children.Count > 0))
+            if ((frame2 == null) || (frame2.GetRunCount() != 0) || (frame2.Children.Count > 0))
             {
                 a.CurrentFrame().AppendChild(item.Value);
             }
@@ -200,7 +200,7 @@ internal static partial class ContentHandlers
             a.bzn.Push(ScopeMode.list);
             a.bzo.Push(new StringBuilder());
             // The run is cleared before it is pushed so that later list text starts from nothing.
-            frame1.gxj(string.Empty);
+            frame1.AppendFieldCode(string.Empty);
             PushListRun(a);
         }
     }
@@ -223,7 +223,7 @@ internal static partial class ContentHandlers
         // dropped.
         if (((a.bzn.Count <= 0) || (a.bzn.Peek() == ScopeMode.listItem)))
         {
-            ((TextRunFrame)a.CurrentFrame()).gxm();
+            ((TextRunFrame)a.CurrentFrame()).AppendTab();
         }
     }
     /// <summary>
@@ -277,7 +277,7 @@ internal static partial class ContentHandlers
             {
                 TextRunFrame frame1 = EnsureEmptyRun(a);
                 frame1.StyleStore.SetTypedValue(PropertyKey.FontFamilyAscii, familyName);
-                frame1.gxh(((char)num1).ToString());
+                frame1.AppendText(((char)num1).ToString());
                 EnsureEmptyRun(a);
             }
         }
@@ -288,7 +288,7 @@ internal static partial class ContentHandlers
         TextRunFrame frame1 = (TextRunFrame)a.CurrentFrame();
         if (a.bzn.Count <= 0)
         {
-            frame1.gxh(text1);
+            frame1.AppendText(text1);
             return;
         }
         ScopeMode mode1 = a.bzn.Peek();
@@ -310,7 +310,7 @@ internal static partial class ContentHandlers
         }
         else if ((mode1 == ScopeMode.listItem) && (a.bzr.Count > 0))
         {
-            frame1.gxh(text1);
+            frame1.AppendText(text1);
         }
     }
     public static void AppendTabbedText(ConverterBase a, ParseState b)
@@ -328,14 +328,14 @@ internal static partial class ContentHandlers
                 int num2 = text1.IndexOf('\t', num1);
                 if (num2 < 0)
                 {
-                    frame1.gxh(text1.Substring(num1));
+                    frame1.AppendText(text1.Substring(num1));
                     return;
                 }
                 if (num1 < num2)
                 {
-                    frame1.gxh(text1.Substring(num1, num2 - num1));
+                    frame1.AppendText(text1.Substring(num1, num2 - num1));
                 }
-                frame1.gxm();
+                frame1.AppendTab();
                 num1 = num2 + 1;
             }
         }

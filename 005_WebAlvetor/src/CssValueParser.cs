@@ -95,7 +95,7 @@ internal static class CssValueParser
         if (lower == StringTable.cin(301744686)) { return PositionReference.LeftMargin; }
         if (lower == StringTable.cin(301744662)) { return PositionReference.RightMargin; }
         if (lower == StringTable.cin(301797273)) { return defaultValue; }
-        if (Logs.Warning != null) { Logs.Warning.hjk(StringTable.cin(301745151) + text + StringTable.cin(301751979)); }
+        if (Logs.Warning != null) { Logs.Warning.AppendIfChanged(StringTable.cin(301745151) + text + StringTable.cin(301751979)); }
         return PositionReference.Margin;
     }
 
@@ -112,7 +112,7 @@ internal static class CssValueParser
         if (lower == StringTable.cin(301784106)) { return VerticalAlignment.Bottom; }
         if (lower == StringTable.cin(301784080)) { return VerticalAlignment.Top; }
         if (lower == StringTable.cin(301784570)) { return VerticalAlignment.Bottom; }
-        if (Logs.Warning != null) { Logs.Warning.hjk(StringTable.cin(301745108) + text + StringTable.cin(301751979)); }
+        if (Logs.Warning != null) { Logs.Warning.AppendIfChanged(StringTable.cin(301745108) + text + StringTable.cin(301751979)); }
         return VerticalAlignment.Top;
     }
 
@@ -130,7 +130,7 @@ internal static class CssValueParser
         string[] parts = text.Split(StringTable.cin(301782295).ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
         if (parts.Length != 2)
         {
-            if (Logs.Warning != null) { Logs.Warning.hjk(StringTable.cin(301745077)); }
+            if (Logs.Warning != null) { Logs.Warning.AppendIfChanged(StringTable.cin(301745077)); }
             return defaultValue;
         }
         Point result = new Point();
@@ -175,7 +175,7 @@ internal static class CssValueParser
         string[] parts = text.Split(StringTable.cin(301782295).ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
         if (parts.Length != 2)
         {
-            if (Logs.Warning != null) { Logs.Warning.hjk(StringTable.cin(301745038)); }
+            if (Logs.Warning != null) { Logs.Warning.AppendIfChanged(StringTable.cin(301745038)); }
             return defaultValue;
         }
         Size result = new Size();
@@ -214,7 +214,7 @@ internal static class CssValueParser
         {
             return result;
         }
-        if (Logs.Warning != null) { Logs.Warning.hjk(StringTable.cin(301744992) + text + StringTable.cin(301744976)); }
+        if (Logs.Warning != null) { Logs.Warning.AppendIfChanged(StringTable.cin(301744992) + text + StringTable.cin(301744976)); }
         return defaultValue;
     }
 
@@ -222,7 +222,7 @@ internal static class CssValueParser
     {
         if (text == null)
         {
-            if (Logs.Warning != null) { Logs.Warning.hjk(StringTable.cin(301744961)); }
+            if (Logs.Warning != null) { Logs.Warning.AppendIfChanged(StringTable.cin(301744961)); }
             return 0;
         }
         return ParseDimension(text, 0);
@@ -257,12 +257,12 @@ internal static class CssValueParser
         // Any match reports three groups, so a failed match is caught by the number parse below.
         if (match.Groups.Count != 3)
         {
-            if (Logs.Warning != null) { Logs.Warning.hjk(StringTable.cin(301744940) + text); }
+            if (Logs.Warning != null) { Logs.Warning.AppendIfChanged(StringTable.cin(301744940) + text); }
             return defaultValue;
         }
         if (!XmlHelpers.TryParseDouble(match.Groups[1].Value, out value))
         {
-            if (Logs.Warning != null) { Logs.Warning.hjk(StringTable.cin(301744940) + text); }
+            if (Logs.Warning != null) { Logs.Warning.AppendIfChanged(StringTable.cin(301744940) + text); }
             return defaultValue;
         }
         string unit = match.Groups[2].Value.ToLowerInvariant();
@@ -280,7 +280,7 @@ internal static class CssValueParser
         }
         else if (unit != StringTable.cin(301783179))
         {
-            if (Logs.Warning != null) { Logs.Warning.hjk(StringTable.cin(301744918) + text); }
+            if (Logs.Warning != null) { Logs.Warning.AppendIfChanged(StringTable.cin(301744918) + text); }
         }
         return value;
     }
@@ -299,12 +299,12 @@ internal static class CssValueParser
         Match match = UnitRegex.Match(text);
         if (match.Groups.Count != 3)
         {
-            if (Logs.Warning != null) { Logs.Warning.hjk(StringTable.cin(301744373) + text); }
+            if (Logs.Warning != null) { Logs.Warning.AppendIfChanged(StringTable.cin(301744373) + text); }
             return defaultValue;
         }
         if (!XmlHelpers.TryParseDouble(match.Groups[1].Value, out value))
         {
-            if (Logs.Warning != null) { Logs.Warning.hjk(StringTable.cin(301744373) + text); }
+            if (Logs.Warning != null) { Logs.Warning.AppendIfChanged(StringTable.cin(301744373) + text); }
             return defaultValue;
         }
         string unit = match.Groups[2].Value.ToLowerInvariant();
@@ -319,7 +319,7 @@ internal static class CssValueParser
         }
         else if (unit != string.Empty && unit != StringTable.cin(301744346))
         {
-            if (Logs.Warning != null) { Logs.Warning.hjk(StringTable.cin(301744918) + text); }
+            if (Logs.Warning != null) { Logs.Warning.AppendIfChanged(StringTable.cin(301744918) + text); }
         }
         return value;
     }
@@ -344,7 +344,7 @@ internal static class CssValueParser
             {
                 return false;
             }
-            if (Logs.Warning != null) { Logs.Warning.hjk(StringTable.cin(301744332) + text); }
+            if (Logs.Warning != null) { Logs.Warning.AppendIfChanged(StringTable.cin(301744332) + text); }
         }
         return defaultValue;
     }
@@ -362,7 +362,7 @@ internal static class CssValueParser
         double result = defaultValue;
         if (!XmlHelpers.TryParseDouble(text, out result))
         {
-            if (Logs.Warning != null) { Logs.Warning.hjk(StringTable.cin(301744307) + text); }
+            if (Logs.Warning != null) { Logs.Warning.AppendIfChanged(StringTable.cin(301744307) + text); }
             return defaultValue;
         }
         return result;
@@ -700,7 +700,7 @@ internal static class CssValueParser
             {
                 // Unknown commands are reported once per path so a bad string does not flood the
                 // log.
-                if (!warned && Logs.Warning != null) { Logs.Warning.hjk(StringTable.cin(301744181) + token + StringTable.cin(301744159) + text); warned = true; }
+                if (!warned && Logs.Warning != null) { Logs.Warning.AppendIfChanged(StringTable.cin(301744181) + token + StringTable.cin(301744159) + text); warned = true; }
             }
         }
         return path;
@@ -765,7 +765,7 @@ internal static class CssValueParser
         if (lower == StringTable.cin(301784594)) { return LineCap.Diamond; }
         if (lower == StringTable.cin(301783456)) { return LineCap.Circle; }
         if (lower == StringTable.cin(301784576)) { return LineCap.OpenArrow; }
-        if (Logs.Warning != null) { Logs.Warning.hjk(StringTable.cin(301744505) + text + StringTable.cin(301751979)); }
+        if (Logs.Warning != null) { Logs.Warning.AppendIfChanged(StringTable.cin(301744505) + text + StringTable.cin(301751979)); }
         return LineCap.None;
     }
 
@@ -779,7 +779,7 @@ internal static class CssValueParser
         if (lower == StringTable.cin(301784676)) { return 0.5; }
         if (lower == StringTable.cin(301784667)) { return 1; }
         if (lower == StringTable.cin(301784654)) { return 2; }
-        if (Logs.Warning != null) { Logs.Warning.hjk(StringTable.cin(301744481) + text + StringTable.cin(301751979)); }
+        if (Logs.Warning != null) { Logs.Warning.AppendIfChanged(StringTable.cin(301744481) + text + StringTable.cin(301751979)); }
         return 1;
     }
 
@@ -793,7 +793,7 @@ internal static class CssValueParser
         if (lower == StringTable.cin(301784643)) { return 0.5; }
         if (lower == StringTable.cin(301784667)) { return 1; }
         if (lower == StringTable.cin(301784631)) { return 2; }
-        if (Logs.Warning != null) { Logs.Warning.hjk(StringTable.cin(301744458) + text + StringTable.cin(301751979)); }
+        if (Logs.Warning != null) { Logs.Warning.AppendIfChanged(StringTable.cin(301744458) + text + StringTable.cin(301751979)); }
         return 1;
     }
 
@@ -804,7 +804,7 @@ internal static class CssValueParser
         if (lower == StringTable.cin(301744430)) { return FontStyle.Regular; }
         if (lower == StringTable.cin(301744413)) { return FontStyle.Italic; }
         if (lower == StringTable.cin(301783265)) { return FontStyle.Italic; }
-        if (Logs.Warning != null) { Logs.Warning.hjk(StringTable.cin(301744403) + text); }
+        if (Logs.Warning != null) { Logs.Warning.AppendIfChanged(StringTable.cin(301744403) + text); }
         return FontStyle.Regular;
     }
 
@@ -813,7 +813,7 @@ internal static class CssValueParser
         string lower = text.ToLowerInvariant();
         if (lower == StringTable.cin(301744430)) { return FontStyle.Regular; }
         if (lower == StringTable.cin(301745909)) { return FontStyle.SmallCaps; }
-        if (Logs.Warning != null) { Logs.Warning.hjk(StringTable.cin(301745892) + text); }
+        if (Logs.Warning != null) { Logs.Warning.AppendIfChanged(StringTable.cin(301745892) + text); }
         return FontStyle.Regular;
     }
 
@@ -828,7 +828,7 @@ internal static class CssValueParser
         int? weight = XmlHelpers.ParseInt(text);
         if (weight == null)
         {
-            if (Logs.Warning != null) { Logs.Warning.hjk(StringTable.cin(301745837) + text); }
+            if (Logs.Warning != null) { Logs.Warning.AppendIfChanged(StringTable.cin(301745837) + text); }
             return 400;
         }
         return weight.Value;
@@ -849,7 +849,7 @@ internal static class CssValueParser
                 // ends the scan, keeping axes already found.
                 if (token != 'x' && token != 'y' && token != ' ')
                 {
-                    if (Logs.Warning != null) { Logs.Warning.hjk(StringTable.cin(301745814) + text + StringTable.cin(301751979)); }
+                    if (Logs.Warning != null) { Logs.Warning.AppendIfChanged(StringTable.cin(301745814) + text + StringTable.cin(301751979)); }
                     break;
                 }
             }
@@ -868,7 +868,7 @@ internal static class CssValueParser
         {
             if (startAngle < endAngle)
             {
-                GenericHelpers.cpq(ref startAngle, ref endAngle);
+                SeqHelpers.Swap(ref startAngle, ref endAngle);
                 endAngle += 360;
             }
         }
@@ -891,7 +891,7 @@ internal static class CssValueParser
         if (lower == StringTable.cin(301783429)) { return BorderStyle.GradientRadial; }
         if (lower == StringTable.cin(301783422)) { return BorderStyle.GradientHorizontal; }
         if (lower == StringTable.cin(301783404)) { return BorderStyle.GradientVertical; }
-        if (Logs.Warning != null) { Logs.Warning.hjk(StringTable.cin(301745768) + text + StringTable.cin(301751979)); }
+        if (Logs.Warning != null) { Logs.Warning.AppendIfChanged(StringTable.cin(301745768) + text + StringTable.cin(301751979)); }
         return BorderStyle.Solid;
     }
 }

@@ -24,13 +24,13 @@ internal static class DecimalTabLayout
         // that character.
         foreach (TextRunFrame t in TextRunsBeforeTab(frames))
         {
-            int p = t.gxc().IndexOf('.');
-            if (p >= 0) { return t.Bounds.Left + t.gxd(context, p); }
+            int p = t.BuildSpacedText().IndexOf('.');
+            if (p >= 0) { return t.Bounds.Left + t.OffsetAt(context, p); }
         }
         bool inNumber = false;
         foreach (TextRunFrame t in TextRunsBeforeTab(frames))
         {
-            string s = t.gxc();
+            string s = t.BuildSpacedText();
             for (int i = 0; i < s.Length; i++)
             {
                 char m = s[i];
@@ -38,7 +38,7 @@ internal static class DecimalTabLayout
                 // after 4.
                 bool numerical = m >= '0' && m <= '9' || (inNumber && m == ',');
                 if (!inNumber) { inNumber = numerical; }
-                else if (!numerical) { return t.Bounds.Left + t.gxd(context, i); }
+                else if (!numerical) { return t.Bounds.Left + t.OffsetAt(context, i); }
             }
         }
         return null;

@@ -53,7 +53,7 @@ internal sealed class TempFileManager
 
 	public TempFileManager(string folder, string name)
 	{
-		filePath = Path.Combine(FileHelper.GetTempFolder(folder), BuildFileName(name, StringTable.cin(301729734)));
+		filePath = Path.Combine(FileHelper.GetTempSubdirectory(folder), BuildFileName(name, StringTable.cin(301729734)));
 	}
 
 	public string GetFilePath()
@@ -69,7 +69,7 @@ internal sealed class TempFileManager
 	public static void CleanDirectory(string folder, string referencePath)
 	{
 		DateTime dateTime = DateTime.Now;
-		FileHelper.GetLatestWriteTime(referencePath, ref dateTime);
+		FileHelper.TryGetLatestWriteTime(referencePath, ref dateTime);
 		// maxAge is the age of the reference file's last write. If dateTime is left unchanged,
 		// maxAge is near zero.
 		TimeSpan maxAge = DateTime.Now.Subtract(dateTime);
@@ -78,7 +78,7 @@ internal sealed class TempFileManager
 
 	private static void CleanDirectory(string folder, TimeSpan maxAge)
 	{
-		string[] files = Directory.GetFiles(FileHelper.GetTempFolder(folder), StringTable.cin(301729723));
+		string[] files = Directory.GetFiles(FileHelper.GetTempSubdirectory(folder), StringTable.cin(301729723));
 		foreach (string file in files)
 		{
 			DeleteIfOlder(file, maxAge);
@@ -92,7 +92,7 @@ internal sealed class TempFileManager
 		// time.
 		if (DateTime.Now.Subtract(fileInfo.CreationTime) > maxAge)
 		{
-			FileHelper.DeleteFile(file);
+			FileHelper.TryDeleteFile(file);
 		}
 	}
 }

@@ -3,7 +3,7 @@
 /// </summary>
 sealed class DocumentPartContext : OptionsBase
 {
-	public LengthUnit ActiveStyle;
+	public AnchorPosition ActiveStyle;
 	public DocumentPartContext()
 	{
 	}

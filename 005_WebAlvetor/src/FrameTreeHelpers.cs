@@ -60,7 +60,7 @@ internal static partial class FrameTreeHelpers
     public static bool CanSelectFrame(Frame frame)
     {
         TextRunFrame textRunFrame = frame as TextRunFrame;
-        return (textRunFrame == null || !textRunFrame.gyq()) && FrameTreeHelpers.IsVisibleFrame(frame) && !(frame is BookmarkFrame);
+        return (textRunFrame == null || !textRunFrame.IsPilcrowOnly()) && FrameTreeHelpers.IsVisibleFrame(frame) && !(frame is BookmarkFrame);
     }
 
     public static IEnumerable<T> WhereFrameMatches<T>(Predicate<T> predicate, IEnumerable<Frame> frames) where T : Frame
@@ -158,9 +158,9 @@ internal static partial class FrameTreeHelpers
     /// </summary>
     public static void PruneFramesWhere(Frame frame, Predicate<Frame> predicate)
     {
-        while (frame.GetContinuationForward() != null && (predicate == null || predicate(frame)))
+        while (frame.GetForwardContinuation() != null && (predicate == null || predicate(frame)))
         {
-            frame.RemoveFromContinuation();
+            frame.UnlinkContinuation();
         }
         LinkedListNode<Frame> node = frame.Children.First;
         while (node != null)
@@ -411,7 +411,7 @@ internal static partial class FrameTreeHelpers
         List<KeyValuePair<Frame, int>> list = new List<KeyValuePair<Frame, int>>();
         foreach (Frame frame in parent.Children)
         {
-            if (frame.GetFrameStyle().bou() == kind)
+            if (frame.GetStyleLink().GetWrapLayer() == kind)
             {
                 // list.Count at this point is the frame's position among the kept frames, which
                 // serves as the tie-break key.
@@ -422,8 +422,8 @@ internal static partial class FrameTreeHelpers
         // equal ZOrder keep their document order.
         list.Sort(delegate(KeyValuePair<Frame, int> first, KeyValuePair<Frame, int> second)
         {
-            int x = first.Key.StyleStore.gce(PropertyKey.ZOrder);
-            int y = second.Key.StyleStore.gce(PropertyKey.ZOrder);
+            int x = first.Key.StyleStore.GetIntValue(PropertyKey.ZOrder);
+            int y = second.Key.StyleStore.GetIntValue(PropertyKey.ZOrder);
             int order = x.CompareTo(y);
             if (order == 0)
             {
@@ -522,7 +522,7 @@ internal static partial class FrameTreeHelpers
     /// </summary>
     public static void MoveTrailingSiblings<T>(LinkedListNode<T> node, Frame target) where T : Frame
     {
-        if (node != null && node.List == target.Children)
+        if (node != null && (object)node.List == target.Children)
         {
             return;
         }
@@ -533,12 +533,12 @@ internal static partial class FrameTreeHelpers
         // Next is read before the move, so the walk does not depend on the node's links after it
         // is reinserted.
         LinkedListNode<T> next = node.Next;
-        LinkedListNode<Frame> inserted = target.Children.Count > 0 ? target.InsertBefore(target.Children.First, node.Value) : target.AppendChild(node.Value);
+        LinkedListNode<Frame> inserted = target.Children.Count > 0 ? target.InsertChildBefore(target.Children.First, node.Value) : target.AppendChild(node.Value);
         node = next;
         while (node != null)
         {
             LinkedListNode<T> following = node.Next;
-            inserted = target.InsertBefore(inserted, node.Value);
+            inserted = target.InsertChildBefore(inserted, node.Value);
             node = following;
         }
     }
@@ -549,7 +549,7 @@ internal static partial class FrameTreeHelpers
     /// </summary>
     public static void MoveRemainingChildren<T>(LinkedListNode<T> node, Frame target) where T : Frame
     {
-        if (node != null && node.List == target.Children)
+        if (node != null && (object)node.List == target.Children)
         {
             return;
         }
@@ -564,18 +564,18 @@ internal static partial class FrameTreeHelpers
 
     public static bool IsVisibleFrame(Frame frame)
     {
-        return !(frame is NullFrame) && !(frame is OneShotFrame) && frame.GetFrameStyle().bow();
+        return !(frame is NullFrame) && !(frame is OneShotFrame) && frame.GetStyleLink().IsTextOnly();
     }
 
     public static bool HasExplicitPosition(Frame frame)
     {
         DrawingFrame drawingFrame = frame as DrawingFrame;
-        return drawingFrame != null && drawingFrame.gen != null;
+        return drawingFrame != null && drawingFrame.anchorPosition != null;
     }
 
     public static ShapePositioning GetPositionMode(Frame frame)
     {
-        return frame.GetFrameStyle().bov();
+        return frame.GetStyleLink().GetText();
     }
 
     public static bool IsRelativePosition(ShapePositioning mode)
@@ -584,7 +584,7 @@ internal static partial class FrameTreeHelpers
     }
 
     /// <summary>
-    /// None counts as inline, together with InlineRelative.
+    /// Inline (the default, zero value) counts as inline, together with InlineRelative.
     /// </summary>
     public static bool IsInlinePosition(ShapePositioning mode)
     {
@@ -593,7 +593,7 @@ internal static partial class FrameTreeHelpers
 
     public static bool IsTextFrame(Frame frame)
     {
-        return frame.GetFrameStyle().bou() == WrapLayer.Text;
+        return frame.GetStyleLink().GetWrapLayer() == WrapLayer.Text;
     }
 
     public static bool IsFloatingFrame(Frame frame)
@@ -622,14 +622,14 @@ internal static partial class FrameTreeHelpers
     public static bool HasRelativeAnchor(Frame frame)
     {
         PositionReference anchor = PositionReference.Character;
-        if (frame.StyleStore.gck<PositionReference>(PropertyKey.RelativePositionAnchorH, ref anchor))
+        if (frame.StyleStore.TryGetValue<PositionReference>(PropertyKey.RelativePositionAnchorH, ref anchor))
         {
             if (anchor == PositionReference.Paragraph || anchor == PositionReference.Line || anchor == PositionReference.Character)
             {
                 return true;
             }
         }
-        if (frame.StyleStore.gck<PositionReference>(PropertyKey.RelativePositionAnchorV, ref anchor))
+        if (frame.StyleStore.TryGetValue<PositionReference>(PropertyKey.RelativePositionAnchorV, ref anchor))
         {
             return anchor == PositionReference.Paragraph || anchor == PositionReference.Line || anchor == PositionReference.Character;
         }
@@ -642,7 +642,7 @@ internal static partial class FrameTreeHelpers
     /// </summary>
     public static LinkedListNode<Frame> ReplaceFrame(Frame oldFrame, Frame newFrame)
     {
-        LinkedListNode<Frame> result = oldFrame.Parent.InsertAfter(oldFrame, newFrame);
+        LinkedListNode<Frame> result = oldFrame.Parent.InsertChildAfterFrame(oldFrame, newFrame);
         oldFrame.Parent.RemoveChild(oldFrame);
         return result;
     }
@@ -677,10 +677,10 @@ internal static partial class FrameTreeHelpers
     public static Rect GetMarginBounds(Frame frame)
     {
         Rect rect = frame.Bounds;
-        rect = GeometryUtil.GrowLeft(rect, frame.StyleStore.gcf(PropertyKey.MarginLeft));
-        rect.Width += frame.StyleStore.gcf(PropertyKey.MarginRight);
-        rect = GeometryUtil.GrowTop(rect, frame.StyleStore.gcf(PropertyKey.MarginTop));
-        rect.Height += frame.StyleStore.gcf(PropertyKey.MarginBottom);
+        rect = GeometryUtil.GrowLeft(rect, frame.StyleStore.GetDoubleValue(PropertyKey.MarginLeft));
+        rect.Width += frame.StyleStore.GetDoubleValue(PropertyKey.MarginRight);
+        rect = GeometryUtil.GrowTop(rect, frame.StyleStore.GetDoubleValue(PropertyKey.MarginTop));
+        rect.Height += frame.StyleStore.GetDoubleValue(PropertyKey.MarginBottom);
         return rect;
     }
 
@@ -692,29 +692,29 @@ internal static partial class FrameTreeHelpers
     {
         return new WebAlvetor.WordGlue4.Inset
         {
-            Left = -frame.StyleStore.gcf(PropertyKey.MarginLeft, 0.0),
-            Right = -frame.StyleStore.gcf(PropertyKey.MarginRight, 0.0),
-            Top = -frame.StyleStore.gcf(PropertyKey.MarginTop, 0.0),
-            Bottom = -frame.StyleStore.gcf(PropertyKey.MarginBottom, 0.0)
+            Left = -frame.StyleStore.GetDoubleValue(PropertyKey.MarginLeft, 0.0),
+            Right = -frame.StyleStore.GetDoubleValue(PropertyKey.MarginRight, 0.0),
+            Top = -frame.StyleStore.GetDoubleValue(PropertyKey.MarginTop, 0.0),
+            Bottom = -frame.StyleStore.GetDoubleValue(PropertyKey.MarginBottom, 0.0)
         };
     }
 
     public static void SetMarginInset(Frame frame, WebAlvetor.WordGlue4.Inset inset)
     {
-        frame.StyleStore.gbo(PropertyKey.MarginLeft, -inset.Left);
-        frame.StyleStore.gbo(PropertyKey.MarginRight, -inset.Right);
-        frame.StyleStore.gbo(PropertyKey.MarginTop, -inset.Top);
-        frame.StyleStore.gbo(PropertyKey.MarginBottom, -inset.Bottom);
+        frame.StyleStore.SetTypedValue(PropertyKey.MarginLeft, -inset.Left);
+        frame.StyleStore.SetTypedValue(PropertyKey.MarginRight, -inset.Right);
+        frame.StyleStore.SetTypedValue(PropertyKey.MarginTop, -inset.Top);
+        frame.StyleStore.SetTypedValue(PropertyKey.MarginBottom, -inset.Bottom);
     }
 
     public static WebAlvetor.WordGlue4.Inset GetPaddingInset(Frame frame)
     {
         return new WebAlvetor.WordGlue4.Inset
         {
-            Left = frame.StyleStore.gcf(PropertyKey.PaddingLeft, 0.0),
-            Right = frame.StyleStore.gcf(PropertyKey.PaddingRight, 0.0),
-            Top = frame.StyleStore.gcf(PropertyKey.PaddingTop, 0.0),
-            Bottom = frame.StyleStore.gcf(PropertyKey.PaddingBottom, 0.0)
+            Left = frame.StyleStore.GetDoubleValue(PropertyKey.PaddingLeft, 0.0),
+            Right = frame.StyleStore.GetDoubleValue(PropertyKey.PaddingRight, 0.0),
+            Top = frame.StyleStore.GetDoubleValue(PropertyKey.PaddingTop, 0.0),
+            Bottom = frame.StyleStore.GetDoubleValue(PropertyKey.PaddingBottom, 0.0)
         };
     }
 
@@ -722,10 +722,10 @@ internal static partial class FrameTreeHelpers
     {
         return new WebAlvetor.WordGlue4.Inset
         {
-            Left = frame.StyleStore.gcf(PropertyKey.TableCellPaddingLeft, 0.0),
-            Right = frame.StyleStore.gcf(PropertyKey.TableCellPaddingRight, 0.0),
-            Top = frame.StyleStore.gcf(PropertyKey.TableCellPaddingTop, 0.0),
-            Bottom = frame.StyleStore.gcf(PropertyKey.TableCellPaddingBottom, 0.0)
+            Left = frame.StyleStore.GetDoubleValue(PropertyKey.TableCellPaddingLeft, 0.0),
+            Right = frame.StyleStore.GetDoubleValue(PropertyKey.TableCellPaddingRight, 0.0),
+            Top = frame.StyleStore.GetDoubleValue(PropertyKey.TableCellPaddingTop, 0.0),
+            Bottom = frame.StyleStore.GetDoubleValue(PropertyKey.TableCellPaddingBottom, 0.0)
         };
     }
 
@@ -733,7 +733,7 @@ internal static partial class FrameTreeHelpers
     {
         return delegate (T frame)
         {
-            return frame.StyleStore.gca(style);
+            return frame.StyleStore.HasAnyValue(style);
         };
     }
 
@@ -743,9 +743,9 @@ internal static partial class FrameTreeHelpers
     /// </summary>
     public static bool IsBeforeSibling(Frame frame, Frame other)
     {
-        while (frame != null && frame.Parent == null && frame.GetContinuationForward() != null)
+        while (frame != null && frame.Parent == null && frame.GetForwardContinuation() != null)
         {
-            frame = frame.GetContinuationForward();
+            frame = frame.GetForwardContinuation();
         }
         if (frame == null || other == null || frame.Parent == null || other.Parent == null || frame.Parent != other.Parent)
         {
@@ -786,7 +786,7 @@ internal static partial class FrameTreeHelpers
             if (child is TableRowFrame)
             {
                 // Only rows flagged RepeatAsHeader let the search continue past them.
-                if (!child.StyleStore.gbs<RowOptions>(PropertyKey.TableRowReflowControl, RowOptions.RepeatAsHeader))
+                if (!child.StyleStore.ResolveFlag<RowOptions>(PropertyKey.TableRowReflowControl, RowOptions.RepeatAsHeader))
                 {
                     pastHeader = true;
                 }
@@ -832,13 +832,13 @@ internal static partial class FrameTreeHelpers
         TextRunFrame textRunFrame = frame as TextRunFrame;
         if (textRunFrame != null)
         {
-            textRunFrame.gwq(value);
+            textRunFrame.SetHidden(value);
             return true;
         }
         TabFrame tabFrame = frame as TabFrame;
         if (tabFrame != null)
         {
-            tabFrame.grg(value);
+            tabFrame.SetTabPlaced(value);
             return true;
         }
         return false;
@@ -846,7 +846,7 @@ internal static partial class FrameTreeHelpers
 
     internal static bool IsTextOrTabFlagged(Frame frame)
     {
-        return (frame is TextRunFrame && ((TextRunFrame)frame).gwp()) || (frame is TabFrame && ((TabFrame)frame).gre());
+        return (frame is TextRunFrame && ((TextRunFrame)frame).IsHidden()) || (frame is TabFrame && ((TabFrame)frame).IsTabPlaced());
     }
 
     public delegate bool FrameReflowHandler(ReflowState state, LayoutAction step);

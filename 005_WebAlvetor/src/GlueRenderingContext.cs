@@ -49,9 +49,9 @@ internal sealed partial class GlueRenderingContext : IRenderingContext
             // EndDrawing in finally closes the clip group that BeginDrawing opens.
             this.BeginDrawing();
             this.ApplyPen(pen);
-            this.document.GetCurrentPage().GetContentWriter().MoveTo(start.X, start.Y);
-            this.document.GetCurrentPage().GetContentWriter().LineTo(end.X, end.Y);
-            this.document.GetCurrentPage().GetContentWriter().Stroke();
+            this.document.GetCurrentPage().GetBitWriter().MoveTo(start.X, start.Y);
+            this.document.GetCurrentPage().GetBitWriter().LineTo(end.X, end.Y);
+            this.document.GetCurrentPage().GetBitWriter().Stroke();
         }
         finally
         {
@@ -71,24 +71,24 @@ internal sealed partial class GlueRenderingContext : IRenderingContext
             this.BeginDrawing();
             this.ApplyPen(pen);
             this.ApplyBrush(brush);
-            this.document.GetCurrentPage().GetContentWriter().QuadTo(rect.Left, rect.Top, rect.Width, rect.Height);
+            this.document.GetCurrentPage().GetBitWriter().QuadTo(rect.Left, rect.Top, rect.Width, rect.Height);
             // The closing operator depends on which of pen and brush is set. These three branches
             // must match the ones in DrawPath.
             if (pen != null && brush != null)
             {
-                this.document.GetCurrentPage().GetContentWriter().EndGroup();
+                this.document.GetCurrentPage().GetBitWriter().EndGroup();
             }
             else
             {
                 if (pen != null)
                 {
-                    this.document.GetCurrentPage().GetContentWriter().Stroke();
+                    this.document.GetCurrentPage().GetBitWriter().Stroke();
                 }
                 else
                 {
                     if (brush != null)
                     {
-                        this.document.GetCurrentPage().GetContentWriter().RestoreState();
+                        this.document.GetCurrentPage().GetBitWriter().RestoreState();
                     }
                 }
             }
@@ -107,7 +107,7 @@ internal sealed partial class GlueRenderingContext : IRenderingContext
     }
     public void DrawPath(Brush brush, Pen pen, GraphicsPath path)
     {
-        VectorPathWriter writer = this.document.GetCurrentPage().GetContentWriter();
+        VectorPathWriter writer = this.document.GetCurrentPage().GetBitWriter();
         try
         {
             this.BeginDrawing();
@@ -174,7 +174,7 @@ internal sealed partial class GlueRenderingContext : IRenderingContext
     }
     public void DrawText(TextRun run, Point origin)
     {
-        VectorPathWriter writer = this.document.GetCurrentPage().GetContentWriter();
+        VectorPathWriter writer = this.document.GetCurrentPage().GetBitWriter();
         try
         {
             FontMetrics metrics = new FontMetrics(run.Font);
@@ -352,7 +352,7 @@ internal sealed partial class GlueRenderingContext : IRenderingContext
                 // the Uri.
                 this.document.GetUriIds()[image.Uri] = id;
             }
-            VectorPathWriter writer = this.document.GetCurrentPage().GetContentWriter();
+            VectorPathWriter writer = this.document.GetCurrentPage().GetBitWriter();
             // The image occupies the unit square, so the matrix scales it to the bounds and places
             // it at their page-space corner.
             writer.SetMatrix(bounds.Width, 0.0, 0.0, bounds.Height, bounds.Left, bounds.Top);
@@ -393,31 +393,31 @@ internal sealed partial class GlueRenderingContext : IRenderingContext
     /// </summary>
     private void BeginDrawing()
     {
-        this.document.GetCurrentPage().GetContentWriter().BeginClip();
+        this.document.GetCurrentPage().GetBitWriter().BeginClip();
         if (this.clipStack.Count > 0)
         {
             Rect rect = this.clipStack.Peek();
             if (this.showClipBounds)
             {
-                this.document.GetCurrentPage().GetContentWriter().BeginClip();
-                this.document.GetCurrentPage().GetContentWriter().SetStrokeRgb(0.0, 0.0, 1.0);
-                this.document.GetCurrentPage().GetContentWriter().AppendCommandNumber(0.05);
-                this.document.GetCurrentPage().GetContentWriter().QuadTo(rect.Left, rect.Top, rect.Width, rect.Height);
-                this.document.GetCurrentPage().GetContentWriter().RestoreState();
-                this.document.GetCurrentPage().GetContentWriter().EndClip();
+                this.document.GetCurrentPage().GetBitWriter().BeginClip();
+                this.document.GetCurrentPage().GetBitWriter().SetStrokeRgb(0.0, 0.0, 1.0);
+                this.document.GetCurrentPage().GetBitWriter().AppendCommandNumber(0.05);
+                this.document.GetCurrentPage().GetBitWriter().QuadTo(rect.Left, rect.Top, rect.Width, rect.Height);
+                this.document.GetCurrentPage().GetBitWriter().RestoreState();
+                this.document.GetCurrentPage().GetBitWriter().EndClip();
             }
-            this.document.GetCurrentPage().GetContentWriter().QuadTo(rect.Left, rect.Top, rect.Width, rect.Height);
-            this.document.GetCurrentPage().GetContentWriter().EndLayer();
+            this.document.GetCurrentPage().GetBitWriter().QuadTo(rect.Left, rect.Top, rect.Width, rect.Height);
+            this.document.GetCurrentPage().GetBitWriter().EndLayer();
         }
         // Applied after the clip rectangle, so the clip stays in untransformed page space.
         if (this.transform != null && !this.transform.IsIdentity)
         {
-            this.document.GetCurrentPage().GetContentWriter().SetMatrix(this.transform.M11, this.transform.M12, this.transform.M21, this.transform.M22, this.transform.OffsetX, this.transform.OffsetY);
+            this.document.GetCurrentPage().GetBitWriter().SetMatrix(this.transform.M11, this.transform.M12, this.transform.M21, this.transform.M22, this.transform.OffsetX, this.transform.OffsetY);
         }
     }
     private void EndDrawing()
     {
-        this.document.GetCurrentPage().GetContentWriter().EndClip();
+        this.document.GetCurrentPage().GetBitWriter().EndClip();
     }
     /// <summary>
     /// Flips to bottom-up coordinates. For example, a page height of 792 with Y 100 and height 50
@@ -437,20 +437,20 @@ internal sealed partial class GlueRenderingContext : IRenderingContext
         {
             return;
         }
-        this.document.GetCurrentPage().GetContentWriter().SetLineWidth(pen.Width);
+        this.document.GetCurrentPage().GetBitWriter().SetLineWidth(pen.Width);
         this.ApplyColor(pen.Color, true, false);
         if (pen.Dashed)
         {
-            this.document.GetCurrentPage().GetContentWriter().SetDashPattern(pen.DashPattern, 0f);
+            this.document.GetCurrentPage().GetBitWriter().SetDashPattern(pen.DashPattern, 0f);
             // Only flat and round caps are set, and only for dashed pens. Other pens keep whatever
             // cap the writer already has.
             switch (pen.DashCap)
             {
                 case DashCap.Flat:
-                    this.document.GetCurrentPage().GetContentWriter().SetLineCap(0);
+                    this.document.GetCurrentPage().GetBitWriter().SetLineCap(0);
                     return;
                 case DashCap.Round:
-                    this.document.GetCurrentPage().GetContentWriter().SetLineCap(1);
+                    this.document.GetCurrentPage().GetBitWriter().SetLineCap(1);
                     return;
             }
         }
@@ -471,19 +471,19 @@ internal sealed partial class GlueRenderingContext : IRenderingContext
     {
         if (stroke)
         {
-            this.document.GetCurrentPage().GetContentWriter().SetFillRgb((double)color.R / 255.0, (double)color.G / 255.0, (double)color.B / 255.0);
+            this.document.GetCurrentPage().GetBitWriter().SetFillRgb((double)color.R / 255.0, (double)color.G / 255.0, (double)color.B / 255.0);
         }
         if (fill)
         {
-            this.document.GetCurrentPage().GetContentWriter().SetStrokeRgb((double)color.R / 255.0, (double)color.G / 255.0, (double)color.B / 255.0);
+            this.document.GetCurrentPage().GetBitWriter().SetStrokeRgb((double)color.R / 255.0, (double)color.G / 255.0, (double)color.B / 255.0);
         }
         if (stroke && color.A != 255)
         {
-            this.document.GetCurrentPage().GetContentWriter().AppendNumber((double)color.A / 255.0);
+            this.document.GetCurrentPage().GetBitWriter().AppendNumber((double)color.A / 255.0);
         }
         if (fill && color.A != 255)
         {
-            this.document.GetCurrentPage().GetContentWriter().AppendCommandNumber((double)color.A / 255.0);
+            this.document.GetCurrentPage().GetBitWriter().AppendCommandNumber((double)color.A / 255.0);
         }
     }
     private static bool HasDirectImageExtension(Uri uri)

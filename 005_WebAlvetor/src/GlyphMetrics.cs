@@ -41,7 +41,7 @@ internal sealed class GlyphMetrics
 			GlyphTypeface glyphTypeface;
 			bool found = typeFace.TryGetGlyphTypeface(out glyphTypeface);
 			// The check records a miss, but the loop continues to the next fallback either way.
-			Assert.Check(found, "Found typeface " + typeFace.FontFamily.ToString() + "\")", 146, "wg.c.TypefaceFromName");
+			Assert.LogWithLocation(found, "Found typeface " + typeFace.FontFamily.ToString() + "\")", 146, "wg.c.TypefaceFromName");
 			if (glyphTypeface != null)
 			{
 				return glyphTypeface;

@@ -372,12 +372,12 @@ internal sealed class VectorPathWriter
 	{
 		// Registers the reference text as a numbered class; the mapping is kept only if the
 		// document has a table for it.
-		int i = this.builder.GetSourceDocument().fba(a);
+		int i = this.builder.GetSourceDocument().GetOrAddString(a);
 		string uniqueshapeid = this.builder.RegisterClass(StringTable.cin(301756195), i);
 
-		if (this.builder.GetSourceDocument().fau() != null)
+		if (this.builder.GetSourceDocument().GetProperties() != null)
 		{
-			this.builder.GetSourceDocument().fau()[uniqueshapeid] = a;
+			this.builder.GetSourceDocument().GetProperties()[uniqueshapeid] = a;
 		}
 
 		this.output.Append(" cap(").Append(uniqueshapeid).Append(")");

@@ -13,7 +13,7 @@ sealed class LeafNode : TreeNode
 		LeafNode node = new LeafNode();
 		if (TreeNode.Match(cursor, "word"))
 		{
-			if (node.TryAddChild(up.eok(cursor)))
+			if (node.TryAddChild(CandidateReader.TryCreate(cursor)))
 			{
 				return node;
 			}

@@ -5,10 +5,10 @@ using System.IO;
 #nullable disable
 internal sealed partial class Lookup
 {
-    private DocumentSource source;
+    private IPackageAccess source;
     private readonly Dictionary<Uri, object> cache = new Dictionary<Uri, object>();
 
-    public Lookup(DocumentSource source) => this.source = source;
+    public Lookup(IPackageAccess source) => this.source = source;
 
     /// <summary>
     /// Loaded objects are cached per URI for the life of this instance. A URI cached under one T
@@ -36,9 +36,9 @@ internal sealed partial class Lookup
         }
     }
 
-    public Stream OpenStream(Uri uri) => this.source.__nc3ed9efc4f95b6b91cc7ecdd(uri);
+    public Stream OpenStream(Uri uri) => this.source.OpenStream(uri);
 
-    public string GetContentType(Uri uri) => this.source.__n635e6df1639322e54b5cf5a7(uri);
+    public string GetContentType(Uri uri) => this.source.GetContentType(uri);
 
     /// <summary>
     /// Returns null when no entry matches the name or when the source cannot open the resolved URI.
@@ -81,7 +81,7 @@ internal sealed partial class Lookup
             this.TargetUri = targetUri;
         }
 
-        public Uri ResolveUri() => Tuples.cph(this.BaseUri, this.TargetUri);
+        public Uri ResolveUri() => DigitConverter.ResolveUri(this.BaseUri, this.TargetUri);
     }
 
     private sealed class IdFilter

@@ -3,7 +3,7 @@ using System;
 internal static class NativeLibraryLoader
 {
 	/// <summary>
-	/// Any platform code other than 0 goes through NativeLibrary; only platform 0 calls the
+	/// Any platform code other than 0 goes through dlopen; only platform 0 calls the
 	/// kernel32 imports directly.
 	/// </summary>
 	public static IntPtr LoadLibraryHandle(string name)
@@ -40,7 +40,8 @@ internal static class NativeLibraryLoader
 
 		try
 		{
-			library = System.Runtime.InteropServices.NativeLibrary.Load(name);
+			// RTLD_NOW (2): resolve every symbol at load time; null comes back as IntPtr.Zero.
+			library = NativeMethods.dlopen(name, 2);
 		}
 		catch
 		{
@@ -56,5 +57,8 @@ internal static class NativeLibraryLoader
 
 		[System.Runtime.InteropServices.DllImport("kernel32", EntryPoint = "GetModuleHandle")]
 		public static extern IntPtr GetModuleHandle(string moduleName);
+
+		[System.Runtime.InteropServices.DllImport("libdl.so.2", EntryPoint = "dlopen")]
+		public static extern IntPtr dlopen(string fileName, int flags);
 	}
 }

@@ -61,7 +61,7 @@ sealed class NestedScopeNode : TreeNode
 				{
 					TreeNode probeChild = probe.GetChildren().Count > 0 ? probe.GetChildren()[0] : null;
 					// A probe with no child leaves probeChild null, and this line then throws.
-					up pathNode = probeChild.GetChildren().Count > 0 ? probeChild.GetChildren()[0] as up : null;
+					CandidateReader pathNode = probeChild.GetChildren().Count > 0 ? probeChild.GetChildren()[0] as CandidateReader : null;
 					if (probeChild is LeafNode)
 					{
 						string leafPath = pathNode != null ? pathNode.GetText() : string.Empty;

@@ -116,7 +116,7 @@ internal sealed class NumberingFormatter
          }
          builder.Append(digits[digit]);
       }
-      return Tuples.cpc(builder).ToString();
+      return DigitConverter.Reverse(builder).ToString();
    }
    public string FormatDecimal(int number)
    {

@@ -40,7 +40,7 @@ internal sealed class PackageLoader : IDisposable
     /// The reference is resolved against /ppt/fonts, and a missing reference or target gives null.
     /// The part is copied into memory, so the returned stream outlives the part stream.
     /// </summary>
-    private static System.IO.MemoryStream LoadEmbeddedFont(Document document, string reference, string extension) { if (!string.IsNullOrEmpty(reference)) { System.Uri fontsUri = new System.Uri("/ppt/fonts", System.UriKind.Relative); Lookup.LookupResult target = document.fjh.store.aye(fontsUri, reference); if (target != null) { using (System.IO.Stream fontStream = document.fjh.store.ayh(target.ayq())) { System.IO.MemoryStream result = StreamUtil.ToMemoryStream(fontStream); return result; } } } return null; }
+    private static System.IO.MemoryStream LoadEmbeddedFont(Document document, string reference, string extension) { if (!string.IsNullOrEmpty(reference)) { System.Uri fontsUri = new System.Uri("/ppt/fonts", System.UriKind.Relative); Lookup.LookupResult target = document.fjh.store.aye(fontsUri, reference); if (target != null) { using (System.IO.Stream fontStream = document.fjh.store.ayh(target.ResolveUri())) { System.IO.MemoryStream result = StreamUtil.ToMemoryStream(fontStream); return result; } } } return null; }
     /// <summary>
     /// Entries are keyed by the colour slot's local name, so a repeated slot keeps the last value.
     /// </summary>

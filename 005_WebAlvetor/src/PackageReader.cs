@@ -16,14 +16,14 @@ internal sealed class PackageReader
 	{
 	}
 
-	public PackageReader(DocumentSource filecontent)
+	public PackageReader(IPackageAccess filecontent)
 	{
 		store = new Lookup(filecontent);
 		Lookup.LookupResult ufile = null;
 
 		// Base URI for relative part lookups is the main document part's URI.
 		ufile = store.ayf("/word/document.xml");
-		baseUri = ufile.ayq();
+		baseUri = ufile.ResolveUri();
 	}
 
 	public Stream OpenDefault()

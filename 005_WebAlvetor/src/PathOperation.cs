@@ -54,7 +54,7 @@ sealed class PathOperation : ContentBase
 		}
 		else if (operation.GetText() == StringTable.cin(301765053) || operation.GetText() == StringTable.cin(301765034))
 		{
-			if (operation.TryAddChild(SwitchParser.FromContext(context)))
+			if (operation.TryAddChild(SwitchParser.Parse(context)))
 			{
 				return operation;
 			}

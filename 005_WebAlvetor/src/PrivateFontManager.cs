@@ -27,7 +27,7 @@ internal sealed class PrivateFontManager : IDisposable
 		_entries.Clear();
 		foreach (string tempFolderPath in _tempFolders)
 		{
-			FileHelper.DeleteDirectory(tempFolderPath, false);
+			FileHelper.TryDeleteDirectory(tempFolderPath, false);
 		}
 		_tempFolders.Clear();
 		_entriesByFont.Clear();
@@ -67,7 +67,7 @@ internal sealed class PrivateFontManager : IDisposable
 			entry.Names.Add(font.Name);
 			entry.Names.Add(font.FontFamily.Name);
 		}
-		FlowRuleRegistry.awr(fontFaceName, fontStyle.HasFlag(FontStyle.Italic), fontStyle.HasFlag(FontStyle.Bold), entry.TempFile.Path());
+		FontCache.GetFont(fontFaceName, fontStyle.HasFlag(FontStyle.Italic), fontStyle.HasFlag(FontStyle.Bold), entry.TempFile.Path());
 	}
 
 	public WebAlvetor.WordGlue4.Rendering.Font CreateFont(string fontFaceName, float size, WebAlvetor.WordGlue4.Rendering.FontStyle fontStyle)

@@ -337,15 +337,15 @@ internal sealed class FontMetrics2 : IFontMetrics {
     public FontMetrics2(WebAlvetor.WordGlue4.Rendering.Font font) {
         this.SetSize((double)font.Size);
         // One font serves all four character classes.
-        this.asciiMetrics = this.highAnsiMetrics = this.complexScriptMetrics = this.eastAsiaMetrics = FlowRuleRegistry.GetMetrics(font);
+        this.asciiMetrics = this.highAnsiMetrics = this.complexScriptMetrics = this.eastAsiaMetrics = FontCache.GetFont(font);
     }
     public FontMetrics2(WebAlvetor.WordGlue4.Rendering.Font asciiFont, WebAlvetor.WordGlue4.Rendering.Font highAnsiFont, WebAlvetor.WordGlue4.Rendering.Font complexScriptFont, WebAlvetor.WordGlue4.Rendering.Font eastAsiaFont) {
         // The size comes from the ASCII font only; the sizes of the other fonts are ignored.
         this.SetSize((double)asciiFont.Size);
-        this.asciiMetrics = FlowRuleRegistry.GetMetrics(asciiFont);
-        this.highAnsiMetrics = FlowRuleRegistry.GetMetrics(highAnsiFont);
-        this.complexScriptMetrics = FlowRuleRegistry.GetMetrics(complexScriptFont);
-        this.eastAsiaMetrics = FlowRuleRegistry.GetMetrics(eastAsiaFont);
+        this.asciiMetrics = FontCache.GetFont(asciiFont);
+        this.highAnsiMetrics = FontCache.GetFont(highAnsiFont);
+        this.complexScriptMetrics = FontCache.GetFont(complexScriptFont);
+        this.eastAsiaMetrics = FontCache.GetFont(eastAsiaFont);
     }
     private GlyphMetrics GetMetricsFor(char ch) {
         switch (CharacterClasses.GetCharClass(ch)) {
@@ -593,13 +593,13 @@ internal static class FieldFormatter {
         foreach (string option in context.selector.classNames) {
             string upper = option.ToUpperInvariant();
             if (upper == StringTable.Get(301788698)) {
-                return TextCase.ToUpperCase(text);
+                return StringCase.ToUpperOrNull(text);
             } else if (upper == StringTable.Get(301788687)) {
-                return TextCase.ToLowerCase(text);
+                return StringCase.ToLowerOrNull(text);
             } else if (upper == StringTable.Get(301789180)) {
-                return TextCase.CapitalizeFirst(text);
+                return StringCase.Capitalize(text);
             } else if (upper == StringTable.Get(301789168)) {
-                return TextCase.CapitalizeWords(text);
+                return StringCase.CapitalizeWords(text);
             }
         }
         return text;
@@ -799,16 +799,16 @@ internal sealed class FilterChain {
 }
 #endif
 internal sealed partial class SourceInfo {
-    private SourceInfo.Location location;
+    private ParagraphContext.FieldKind location;
     private string title;
     private string author;
     private string subject;
     public SourceInfo() {
     }
-    public SourceInfo.Location GetLocation() {
+    public ParagraphContext.FieldKind GetLocation() {
         return this.location;
     }
-    public void SetLocation(SourceInfo.Location value) {
+    public void SetLocation(ParagraphContext.FieldKind value) {
         this.location = value;
     }
     public string GetTitle() {

@@ -36,7 +36,7 @@ internal sealed class ReferenceResolver
 			{
 				if (!counts.Values.ContainsKey(i))
 				{
-					Tuples.Pair<int, int> key = new Tuples.Pair<int, int>(properties.StartIndex, i);
+					DigitConverter.IntPair<int, int> key = new DigitConverter.IntPair<int, int>(properties.StartIndex, i);
 					ElementProperties previous = null;
 					if (Overrides != null && Overrides.cpx.TryGetValue(key, out previous) && previous.Span.HasValue)
 					{

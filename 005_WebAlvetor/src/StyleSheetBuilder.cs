@@ -50,7 +50,7 @@ sealed class StyleSheetBuilder
 		writer.Flush();
 		// The last argument is the script length divided by 4 with integer division, so 10
 		// characters give 2.
-		int scriptId = GetSourceDocument().fbf("", System.Text.Encoding.ASCII.GetBytes(script), script.Length / 4);
+		int scriptId = GetSourceDocument().WriteCompressedStream("", System.Text.Encoding.ASCII.GetBytes(script), script.Length / 4);
 		StringBuilder builder = new StringBuilder();
 		builder.AppendLine("<?xml version='1.0' encoding='UTF-8'?>");
 		builder.AppendLine(string.Format("<bundle encoding=\"{0}\">", '@'));
@@ -79,7 +79,7 @@ sealed class StyleSheetBuilder
 			}
 			builder.AppendLine("</filter>");
 		}
-		return GetSourceDocument().fbb(builder.ToString());
+		return GetSourceDocument().WriteObject(builder.ToString());
 	}
 	/// <summary>
 	/// Builds a class name from a group prefix and index, e.g. "path" with 3 gives "_pth3". Any

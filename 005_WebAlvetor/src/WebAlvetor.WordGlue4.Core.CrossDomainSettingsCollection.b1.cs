@@ -16,13 +16,13 @@ internal sealed class CascadingStyleDictionary : ObservableDictionary<string, st
         case PropertyKey.Max:
           continue;
         default:
-          string value = store.gbf(property);
+          string value = store.GetValueString(property);
           if (value != null)
           {
             string name = System.Enum.GetName(typeof (PropertyKey), (object) property);
-            // Written directly to the backing dictionary, so SetItem is not called and the store
+            // Written directly to the backing dictionary, so OnAdding is not called and the store
             // is not written back during setup.
-            this.cbt[name] = value;
+            this.inner[name] = value;
             continue;
           }
           continue;
@@ -30,29 +30,29 @@ internal sealed class CascadingStyleDictionary : ObservableDictionary<string, st
     }
   }
 
-  protected override void SetItem(string key, string value)
+  protected override void OnAdding(string key, string value)
   {
     // Keys are parsed case-insensitively; an unknown name makes Enum.Parse throw.
     PropertyKey property = (PropertyKey) System.Enum.Parse(typeof (PropertyKey), key, true);
-    this.store.gbg(property, value);
+    this.store.TryParseValue(property, value);
   }
 
-  protected override void RemoveItem(string key)
+  protected override void OnRemoving(string key)
   {
     PropertyKey cssProperty = (PropertyKey) System.Enum.Parse(typeof (PropertyKey), key, true);
-    this.store.gbl(cssProperty);
+    this.store.ClearValue(cssProperty);
   }
 
-  protected override void __nadb3c9c9c319bab741fa3f5e(string key, string value)
+  protected override void OnSetting(string key, string value)
   {
     PropertyKey property = (PropertyKey) System.Enum.Parse(typeof (PropertyKey), key, true);
-    this.store.gbg(property, value);
+    this.store.TryParseValue(property, value);
   }
 
-  protected override void __n373c3b33ecba8d80d5e6a5a5()
+  protected override void OnClearing()
   {
     // Removes each key from the store; the local dictionary contents are not changed here.
-    foreach (string key in this.cbt.Keys)
-      this.RemoveItem(key);
+    foreach (string key in this.inner.Keys)
+      this.OnRemoving(key);
   }
 }

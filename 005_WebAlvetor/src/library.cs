@@ -149,7 +149,7 @@ internal sealed class FormulaEvaluator
 			}
 			if (Logs.Warning != null)
 			{
-				Logs.Warning.hjk(stringBuilder2.ToString());
+				Logs.Warning.AppendIfChanged(stringBuilder2.ToString());
 			}
 		}
 		// Input with no tokens is returned as the same string instance.
@@ -704,8 +704,8 @@ internal static class StyleImporter
 	{
 		T t = default(T);
 		T t2 = default(T);
-		bool flag = first.StyleStore.gck<T>(property, ref t);
-		bool flag2 = second.StyleStore.gck<T>(property, ref t2);
+		bool flag = first.StyleStore.TryGetValue<T>(property, ref t);
+		bool flag2 = second.StyleStore.TryGetValue<T>(property, ref t2);
 		// Two frames match when neither has the setting, or both have it with equal values.
 		return flag == flag2 && (!flag || t.Equals(t2));
 	}
@@ -878,7 +878,7 @@ internal static class StyleImporter
 			Uri baseUri = this.Context.BaseUri;
 			// The base URI is swapped to the part's so relative links resolve against it, then
 			// restored; an exception leaves the swapped URI in place.
-			this.Context.BaseUri = this.Part.ayq();
+			this.Context.BaseUri = this.Part.ResolveUri();
 			Frame result = StyleImporter.LoadFrame(stream, this.Context, BaseTable.BoxFrameRules);
 			this.Context.BaseUri = baseUri;
 			return result;
@@ -918,7 +918,7 @@ internal abstract class PartSource
 }
 #endif
 
-internal sealed class ZipPackageReader : DocumentSource, IDisposable
+internal sealed class ZipPackageReader : IPackageAccess, IDisposable
 {
 	private readonly ZipArchive archive;
 
@@ -943,7 +943,7 @@ internal sealed class ZipPackageReader : DocumentSource, IDisposable
 		{
 			throw new FileFormatException(StreamUtil.DetectFormat(StreamUtil.ReadHeader(stream)), ex);
 		}
-		using (Stream stream2 = this.__nc3ed9efc4f95b6b91cc7ecdd(new Uri("word\\_rels\\document.xml.rels", UriKind.Relative)))
+		using (Stream stream2 = this.OpenStream(new Uri("word\\_rels\\document.xml.rels", UriKind.Relative)))
 		{
 			if (stream2 == null)
 			{
@@ -984,7 +984,7 @@ internal sealed class ZipPackageReader : DocumentSource, IDisposable
 	/// Each entry is decompressed once and cached; every call returns a fresh copy so callers may
 	/// dispose or read it independently. A missing entry throws rather than returning null.
 	/// </summary>
-	public Stream __nc3ed9efc4f95b6b91cc7ecdd(Uri uri)
+	public Stream OpenStream(Uri uri)
 	{
 		object obj = this;
 		Stream result;
@@ -1013,25 +1013,25 @@ internal sealed class ZipPackageReader : DocumentSource, IDisposable
 		return this.contentTypes.GetContentType(uri);
 	}
 
-	public IEnumerable<Lookup.LookupResult> __ncf4411c94edab217377aa5fd()
+	public IEnumerable<Lookup.LookupResult> GetEntries()
 	{
-		return this.__ncf4411c94edab217377aa5fd(new Uri("/", UriKind.Relative));
+		return this.GetEntries(new Uri("/", UriKind.Relative));
 	}
 
 	/// <summary>
 	/// Relationship lists are cached per URI; this cache is not guarded by the lock used for
 	/// streams.
 	/// </summary>
-	public IEnumerable<Lookup.LookupResult> __ncf4411c94edab217377aa5fd(Uri uri)
+	public IEnumerable<Lookup.LookupResult> GetEntries(Uri uri)
 	{
 		List<Lookup.LookupResult> list;
 		if (this.relationshipCache.TryGetValue(uri, out list))
 		{
 			return list;
 		}
-		Uri baseUri = Tuples.cpi(uri);
-		Uri relativeUri = Tuples.cph(baseUri, new Uri("\\word\\_rels\\" + Tuples.cpj(uri) + ".rels", UriKind.Relative));
-		using (Stream stream = this.__nc3ed9efc4f95b6b91cc7ecdd(relativeUri))
+		Uri baseUri = DigitConverter.GetFolder(uri);
+		Uri relativeUri = DigitConverter.ResolveUri(baseUri, new Uri("\\word\\_rels\\" + DigitConverter.GetFileName(uri) + ".rels", UriKind.Relative));
+		using (Stream stream = this.OpenStream(relativeUri))
 		{
 			if (stream == null)
 			{

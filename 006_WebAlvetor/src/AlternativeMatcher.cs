@@ -2,7 +2,7 @@
 /// Tries a child expression first, then a quoted literal. On failure the cursor is set back to
 /// where it started before the next attempt.
 /// </summary>
-internal sealed class AlternativeMatcher : FieldNode {
+internal sealed class AlternativeMatcher : TreeNode {
 	//--- Constructors ---
 	private AlternativeMatcher() {}
 
@@ -11,12 +11,12 @@ internal sealed class AlternativeMatcher : FieldNode {
 		int position = cursor.Position();
 		cursor.SetPosition(position);
 		AlternativeMatcher withChild = new AlternativeMatcher();
-		if (withChild.AddChild(uo.eis(cursor))) {
+		if (withChild.TryAddChild(ReferenceParser.Parse(cursor))) {
 			return withChild;
 		}
 		cursor.SetPosition(position);
 		AlternativeMatcher withValue = new AlternativeMatcher();
-		if (withValue.SetValueIfNotNull(FieldNode.ReadQuoted(cursor))) {
+		if (withValue.TrySetText(TreeNode.ReadToken(cursor))) {
 			return withValue;
 		}
 		cursor.SetPosition(position);
@@ -25,10 +25,10 @@ internal sealed class AlternativeMatcher : FieldNode {
 	/// <summary>
 	/// When no child is present, the quoted value is the result.
 	/// </summary>
-	public override StyleValue Evaluate(EvalContext context) {
+	public override StyleValue Resolve(EvalContext context) {
 		if (GetChildren().Count == 0) {
-			return StyleValue.Create(context, GetValue());
+			return StyleValue.Create(context, GetText());
 		}
-		return GetChildren()[0].Evaluate(context);
+		return GetChildren()[0].Resolve(context);
 	}
 }

@@ -45,12 +45,12 @@ internal static partial class BaseTable
     rules.Add(ResourceStrings.GetString(-1833377786), ResourceStrings.GetString(-1833377735), FrameDirectives.ApplyDefaultDoubleStyle(PropertyKey.DefaultTabWidth));
     rules.Add(ResourceStrings.GetString(-1833377786), ResourceStrings.GetString(-1833377746), FrameDirectives.ApplyEnumStyle(PropertyKey.HeaderFooterFlags, HeaderFooterOptions.DifferentHeaderFooterOnFirstPage));
     rules.Add(ResourceStrings.GetString(-1833377786), ResourceStrings.GetString(-1833377570), FrameDirectives.ApplyEnumStyle(PropertyKey.HeaderFooterFlags, HeaderFooterOptions.DifferentHeaderFooterForEvenOddPages));
-    rules.Add(ResourceStrings.GetString(-1833377786), ResourceStrings.GetString(-1833377544), FrameDirectives.CreateAttributeRule(new AttributeAction(MatchHelpers.ApplyHeader)));
-    rules.Add(ResourceStrings.GetString(-1833377786), ResourceStrings.GetString(-1833377643), FrameDirectives.CreateAttributeRule(new AttributeAction(MatchHelpers.ApplyFooter)));
+    rules.Add(ResourceStrings.GetString(-1833377786), ResourceStrings.GetString(-1833377544), FrameDirectives.CreateAttributeRule(new AttributeAction(StyleImporter.ApplyDocumentSetting)));
+    rules.Add(ResourceStrings.GetString(-1833377786), ResourceStrings.GetString(-1833377643), FrameDirectives.CreateAttributeRule(new AttributeAction(StyleImporter.ApplyDoNotShadeFormData)));
     rules.Add(ResourceStrings.GetString(-1833377786), ResourceStrings.GetString(-1833377650), new RuleEntry(FrameDirectives.Continue));
-    rules.Add(ResourceStrings.GetString(-1833377650), ResourceStrings.GetString(-1833377769), FrameDirectives.CreateAttributeRule(new AttributeAction(MatchHelpers.ApplySection)));
+    rules.Add(ResourceStrings.GetString(-1833377650), ResourceStrings.GetString(-1833377769), FrameDirectives.CreateAttributeRule(new AttributeAction(StyleImporter.ApplyFootnoteSeparator)));
     rules.Add(ResourceStrings.GetString(-1833377786), ResourceStrings.GetString(-1833377629), new RuleEntry(FrameDirectives.Continue));
-    rules.Add(ResourceStrings.GetString(-1833377629), ResourceStrings.GetString(-1833377456), FrameDirectives.CreateAttributeRule(new AttributeAction(MatchHelpers.ApplyTable)));
+    rules.Add(ResourceStrings.GetString(-1833377629), ResourceStrings.GetString(-1833377456), FrameDirectives.CreateAttributeRule(new AttributeAction(StyleImporter.ApplyCompatibilityFlag)));
     rules.Add(ResourceStrings.GetString(-1833377786), ResourceStrings.GetString(-1833377466), FrameDirectives.CreateBlock());
     return rules;
   }
@@ -276,7 +276,7 @@ internal static partial class BaseTable
       bool hasAnchorV = frame.StyleStore.HasBooleanValue(PropertyKey.RelativePositionAnchorV);
       if (hasAnchorH | hasAnchorV)
       {
-        ShapePositioning flow = MatchHelpers.GetFlow(frame, hasAnchorH, hasAnchorV);
+        ShapePositioning flow = StyleImporter.ResolveFlow(frame, hasAnchorH, hasAnchorV);
         if (flow == ShapePositioning.InlineRelative)
         {
           if (hasAnchorH && !frame.StyleStore.HasDoubleValue(PropertyKey.RelativePositionOffsetH) && !frame.StyleStore.HasBooleanValue(PropertyKey.AnchorAlignmentH))

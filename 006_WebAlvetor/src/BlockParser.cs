@@ -1,4 +1,4 @@
-internal sealed class BlockParser : FieldNode
+internal sealed class BlockParser : TreeNode
 {
     private BlockParser()
     {
@@ -14,7 +14,7 @@ internal sealed class BlockParser : FieldNode
         var result = new BlockParser();
         if (bao(istream, ResourceStrings.GetString(-1833379260)))
         {
-            if (result.AddChild(FieldParser.fhy(istream)))
+            if (result.TryAddChild(FieldParser.fhy(istream)))
             {
                 return result;
             }

@@ -169,7 +169,7 @@ internal sealed class BorderLine : IEquatable<BorderLine>
                 break;
 
             default:
-                if (Logs.Warning != null) Logs.Warning.Write("Unhandled border type (" + Type + "), guessing at rendering.");
+                if (Logs.Warning != null) Logs.Warning.AppendLine("Unhandled border type (" + Type + "), guessing at rendering.");
                 break;
         }
 

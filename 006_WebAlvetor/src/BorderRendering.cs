@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using WebAlvetor.WordGlue4;
-using WebAlvetor.WordGlue4.Cache;
 using WebAlvetor.WordGlue4.Layout;
 using WebAlvetor.WordGlue4.Rendering;
 
@@ -12,7 +11,7 @@ internal static partial class BorderRendering {
 			return null;
 		}
 
-		return new WebAlvetor.WordGlue4.Rendering.Pen(ColorConversion.FromGdiColor(a.caq), a.cao);
+		return new WebAlvetor.WordGlue4.Rendering.Pen(ColorConversion.FromGdiColor(a.Color), a.WidthFactor);
 	}
 
 	public static void DrawOutline(IRenderingContext a, Rect b, BorderInfo c) {
@@ -31,12 +30,12 @@ internal static partial class BorderRendering {
 	}
 
 	public static void DrawDashedStroke(IRenderingContext a, BorderSpec rect, BorderLine pen, bool b, bool c, bool d, bool e) {
-		if (pen == null || pen.can == BorderLine.kc.No) {
+		if (pen == null || pen.Type == BorderStyle.None) {
 			return;
 		}
 
 		var rp = CreatePen(pen);
-		var f = pen.cav();
+		var f = pen.GetPattern();
 
 		if (f.GetDashes() == null || f.GetDashes().Length == 0) {
 			return;
@@ -59,7 +58,7 @@ internal static partial class BorderRendering {
 		var i = true;
 
 		var j = c.Width;
-		var k = b.bxf;
+		var k = b.Bounds;
 
 		Rect? l = null;
 		Rect? m = null;
@@ -67,14 +66,14 @@ internal static partial class BorderRendering {
 		// With WidthHeight the top and bottom strokes are clipped to a box inset by the left and
 		// right borders' extra width, and with Height the side strokes by the top and bottom.
 		// Otherwise nothing is clipped.
-		if (b.bxk == BorderSpec.jd.WidthHeight) {
-			double n = b.bxi != null ? b.bxi.cau() - b.bxi.cap : 0;
-			double o = b.bxj != null ? b.bxj.cau() - b.bxj.cap : 0;
-			l = b.bxf + new Inset(n, o, 0, 0);
-		} else if (b.bxk == BorderSpec.jd.Height) {
-			double p = b.bxg != null ? b.bxg.cau() - b.bxg.cap : 0;
-			double q = b.bxh != null ? b.bxh.cau() - b.bxh.cap : 0;
-			m = b.bxf + new Inset(0, 0, p, q);
+		if (b.Flags == BorderSpec.jd.WidthHeight) {
+			double n = b.TertiaryLink != null ? b.TertiaryLink.TotalWidth() - b.TertiaryLink.Spacing : 0;
+			double o = b.FallbackLink != null ? b.FallbackLink.TotalWidth() - b.FallbackLink.Spacing : 0;
+			l = b.Bounds + new Inset(n, o, 0, 0);
+		} else if (b.Flags == BorderSpec.jd.Height) {
+			double p = b.PrimaryLink != null ? b.PrimaryLink.TotalWidth() - b.PrimaryLink.Spacing : 0;
+			double q = b.SecondaryLink != null ? b.SecondaryLink.TotalWidth() - b.SecondaryLink.Spacing : 0;
+			m = b.Bounds + new Inset(0, 0, p, q);
 		}
 
 		foreach (double r in d) {
@@ -147,55 +146,55 @@ internal static partial class BorderRendering {
 		BorderSpec c = b;
 		// Draws each nested box the spec yields, always against the outer spec b, so all levels
 		// share one geometry.
-		while (c.bxl()) {
-			BorderSpec d = c.bxm();
+		while (c.AnyLinkActive()) {
+			BorderSpec d = c.WithoutOtherLinks();
 
-			if (d.bxl()) {
-				DrawDashedStroke(a, b, d.bxo(), d.bxg != null, d.bxj != null, d.bxh != null, d.bxi != null);
+			if (d.AnyLinkActive()) {
+				DrawDashedStroke(a, b, d.GetPrimaryLink(), d.PrimaryLink != null, d.FallbackLink != null, d.SecondaryLink != null, d.TertiaryLink != null);
 			}
 
-			c.bxn(d);
+			c.ClearLinksFrom(d);
 		}
 	}
 
 	public static BorderSpec ExpandBoundsForBorders(BorderSpec a) {
-		if (a.bxh != null) {
-			var b = a.bxh.cau();
-			a.bxf.Bottom += b;
+		if (a.SecondaryLink != null) {
+			var b = a.SecondaryLink.TotalWidth();
+			a.Bounds.Bottom += b;
 		}
 
-		if (a.bxi != null) {
-			double c = a.bxi.cau();
-			a.bxf.Left -= c / 2;
+		if (a.TertiaryLink != null) {
+			double c = a.TertiaryLink.TotalWidth();
+			a.Bounds.Left -= c / 2;
 		}
 
-		if (a.bxj != null) {
-			double d = a.bxj.cau();
-			a.bxf.Right += d / 2;
+		if (a.FallbackLink != null) {
+			double d = a.FallbackLink.TotalWidth();
+			a.Bounds.Right += d / 2;
 		}
 
 		return a;
 	}
 
 	public static BorderSpec ApplyPaddingForBorders(BorderSpec a, CascadingStyleStore b) {
-		if (a.bxg != null) {
-			double c = a.bxg.cau();
+		if (a.PrimaryLink != null) {
+			double c = a.PrimaryLink.TotalWidth();
 			if (c != 0 && b != null) {
 				double? d = b.GetNullableDouble(PropertyKey.PaddingTop);
 				b.SetTypedValue(PropertyKey.PaddingTop, d.GetValueOrDefault() + c);
 			}
 		}
 
-		if (a.bxh != null) {
-			double e = a.bxh.cau();
+		if (a.SecondaryLink != null) {
+			double e = a.SecondaryLink.TotalWidth();
 			if (e != 0 && b != null) {
 				double? f = b.GetNullableDouble(PropertyKey.PaddingBottom);
 				b.SetTypedValue(PropertyKey.PaddingBottom, f.GetValueOrDefault() + e);
 			}
 		}
 
-		if (a.bxi != null) {
-			double g = a.bxi.cau();
+		if (a.TertiaryLink != null) {
+			double g = a.TertiaryLink.TotalWidth();
 			if (g != 0 && b != null) {
 				double? h = b.GetNullableDouble(PropertyKey.PaddingLeft);
 				// The padding grows by 1 here, not by the border width, while the bounds still
@@ -203,17 +202,17 @@ internal static partial class BorderRendering {
 				b.SetTypedValue(PropertyKey.PaddingLeft, h.GetValueOrDefault() + 1);
 			}
 
-			a.bxf.Left -= g / 2;
+			a.Bounds.Left -= g / 2;
 		}
 
-		if (a.bxj != null) {
-			double i = a.bxj.cau();
+		if (a.FallbackLink != null) {
+			double i = a.FallbackLink.TotalWidth();
 			if (i != 0 && b != null) {
 				double? j = b.GetNullableDouble(PropertyKey.PaddingRight);
 				b.SetTypedValue(PropertyKey.PaddingRight, j.GetValueOrDefault() + 1);
 			}
 
-			a.bxf.Right += i / 2;
+			a.Bounds.Right += i / 2;
 		}
 
 		return a;
@@ -236,26 +235,26 @@ internal static partial class BorderRendering {
 		WrapLayer f = e.LayerMode;
 		e.LayerMode = WrapLayer.BelowDoc;
 		if (b != null) {
-			foreach (Frame d in FrameUtil.czd(b, WrapLayer.BelowDoc)) {
+			foreach (Frame d in FrameTreeHelpers.EnumerateChildrenOfKind(b, WrapLayer.BelowDoc)) {
 				d.Render(a, e);
 			}
 		}
 
 		if (c != null) {
-			foreach (Frame d in FrameUtil.czd(c, WrapLayer.BelowDoc)) {
+			foreach (Frame d in FrameTreeHelpers.EnumerateChildrenOfKind(c, WrapLayer.BelowDoc)) {
 				d.Render(a, e);
 			}
 		}
 
 		e.LayerMode = WrapLayer.BelowText;
 		if (b != null) {
-			foreach (Frame d in FrameUtil.czd(b, WrapLayer.BelowText)) {
+			foreach (Frame d in FrameTreeHelpers.EnumerateChildrenOfKind(b, WrapLayer.BelowText)) {
 				d.Render(a, e);
 			}
 		}
 
 		if (c != null) {
-			foreach (Frame d in FrameUtil.czd(c, WrapLayer.BelowText)) {
+			foreach (Frame d in FrameTreeHelpers.EnumerateChildrenOfKind(c, WrapLayer.BelowText)) {
 				d.Render(a, e);
 			}
 		}
@@ -275,13 +274,13 @@ internal static partial class BorderRendering {
 
 		e.LayerMode = WrapLayer.AboveText;
 		if (b != null) {
-			foreach (Frame d in FrameUtil.czd(b, WrapLayer.AboveText)) {
+			foreach (Frame d in FrameTreeHelpers.EnumerateChildrenOfKind(b, WrapLayer.AboveText)) {
 				d.Render(a, e);
 			}
 		}
 
 		if (c != null) {
-			foreach (Frame d in FrameUtil.czd(c, WrapLayer.AboveText)) {
+			foreach (Frame d in FrameTreeHelpers.EnumerateChildrenOfKind(c, WrapLayer.AboveText)) {
 				d.Render(a, e);
 			}
 		}

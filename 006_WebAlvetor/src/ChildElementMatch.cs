@@ -1,4 +1,4 @@
-internal sealed class ChildElementMatch : FieldNode
+internal sealed class ChildElementMatch : TreeNode
 {
 	private ChildElementMatch()
 	{
@@ -8,9 +8,9 @@ internal sealed class ChildElementMatch : FieldNode
 	{
 		int pos = a.Position();
 		ChildElementMatch match = new ChildElementMatch();
-		if (FieldNode.bao(a, "CLIENT_DATA"))
+		if (TreeNode.bao(a, "CLIENT_DATA"))
 		{
-			if (match.AddChild(FieldParser.Parse(a)))
+			if (match.TryAddChild(FieldParser.Parse(a)))
 			{
 				return match;
 			}

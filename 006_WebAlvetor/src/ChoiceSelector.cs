@@ -9,7 +9,7 @@ internal sealed class ChoiceSelector : FieldBase
     public static ChoiceSelector TryReadSelector(SourceCursor cursor)
     {
         int num = cursor.Position();
-        string value = FieldNode.ReadOneOf(cursor, new string[]
+        string value = TreeNode.MatchAny(cursor, new string[]
         {
             ResourceStrings.GetString(-1833393589),
             ResourceStrings.GetString(-1833393540),
@@ -33,7 +33,7 @@ internal sealed class ChoiceSelector : FieldBase
         // Compared in upper case, so a keyword matches only if its resource string has no
         // lowercase letters. All three keywords resolve the same way, and anything else falls back
         // to the default.
-        string text = this.GetValue().ToUpperInvariant();
+        string text = this.GetText().ToUpperInvariant();
         if (!(text == ResourceStrings.GetString(-1833393589)))
         {
             if (!(text == ResourceStrings.GetString(-1833393540)))

@@ -10,7 +10,7 @@ internal sealed class ClauseParser : FieldBase
     public static ClauseParser TryParseClause(SourceCursor cursor)
     {
         int num = cursor.Position();
-        string text = FieldNode.ReadOneOf(cursor, new string[]
+        string text = TreeNode.MatchAny(cursor, new string[]
         {
             ResourceStrings.GetString(-1833392542),
             ResourceStrings.GetString(-1833392426),
@@ -27,19 +27,19 @@ internal sealed class ClauseParser : FieldBase
         bool flag;
         // This keyword must be followed by a name, while the others accept a missing argument
         // through AddChildAllowNull.
-        if (clause.GetValue() == ResourceStrings.GetString(-1833392769))
+        if (clause.GetText() == ResourceStrings.GetString(-1833392769))
         {
-            flag = clause.AddChild(NameResolver.Find(cursor));
+            flag = clause.TryAddChild(NameResolver.Find(cursor));
         }
         else
         {
-            flag = clause.AddChildAllowNull(AlternativeMatcher.Parse(cursor));
+            flag = clause.TryAddOptionalChild(AlternativeMatcher.Parse(cursor));
         }
         if (flag)
         {
             return clause;
         }
-        string text2 = clause.GetValue().ToUpperInvariant();
+        string text2 = clause.GetText().ToUpperInvariant();
         // Records the upper-cased keyword in a checkpoint message before rewinding, so the failed
         // attempt can be reported.
         cursor.PushContext(ResourceStrings.GetString(-1833392879) + text2 + ResourceStrings.GetString(-1833393002));
@@ -56,10 +56,10 @@ internal sealed class ClauseParser : FieldBase
     {
         // Selector state is restored in finally, so evaluation leaves it unchanged even when it
         // throws.
-        FieldState state = this.SaveState(context.selector);
+        FieldState state = this.CopyWithChildTexts(context.selector);
         try
         {
-            string text = this.GetValue().ToUpperInvariant();
+            string text = this.GetText().ToUpperInvariant();
             if (text == ResourceStrings.GetString(-1833392769))
             {
                 return context.styleSheet.EvaluateDocumentProperty(context);
@@ -72,13 +72,13 @@ internal sealed class ClauseParser : FieldBase
             {
                 // Passes the value in its original case, not the upper-cased copy used for
                 // matching.
-                return context.styleSheet.EvaluateReference(context, this.GetValue(), string.Empty);
+                return context.styleSheet.EvaluateReference(context, this.GetText(), string.Empty);
             }
             return context.styleSheet.EmptyResult(context);
         }
         finally
         {
-            this.RestoreState(context.selector, state);
+            this.CopyChildTexts(context.selector, state);
         }
     }
 }

@@ -765,7 +765,7 @@ internal sealed partial class DocumentLoader : IDisposable
                     converted = true;
                     if (!string.IsNullOrEmpty(converter.GetWarningText()) && Logs.Warning != null)
                     {
-                        Logs.Warning.hji(converter.GetWarningText().TrimEnd());
+                        Logs.Warning.AppendLine(converter.GetWarningText().TrimEnd());
                     }
                     filePath = tempFile.Path();
                     break;
@@ -865,7 +865,7 @@ internal sealed partial class ReflowManager
             return result;
         }
         // Nothing flows while the pending counter is positive.
-        if (reflowState.pending.afs > 0)
+        if (reflowState.pending.LineIndex > 0)
         {
             return result;
         }
@@ -890,7 +890,7 @@ internal sealed partial class ReflowManager
 
     private static double MeasureContentHeight(Frame frame)
     {
-        Frame last = FrameUtil.czl(frame.Children);
+        Frame last = FrameTreeHelpers.FindLastVisibleFrame(frame.Children);
         if (last == null)
         {
             return 0.0;
@@ -907,7 +907,7 @@ internal sealed partial class ReflowManager
 
     private static void FitToChildren(Frame frame)
     {
-        frame.Bounds.Width = (FrameUtil.cym(frame.Children) ?? Frame.DummyContainer2).Bounds.Width;
+        frame.Bounds.Width = (FrameTreeHelpers.LastOfType<Frame>(frame.Children) ?? Frame.DummyContainer2).Bounds.Width;
         frame.Bounds.Height = MeasureContentHeight(frame);
     }
 }

@@ -585,7 +585,7 @@ internal static class CharClassifier
 }
 #endif
 
-internal sealed class NamedStringRecord : FieldNode
+internal sealed class NamedStringRecord : TreeNode
 {
 	public NamedStringRecord(string path)
 		: base(path)
@@ -594,7 +594,7 @@ internal sealed class NamedStringRecord : FieldNode
 
 	public static NamedStringRecord FromSource(SourceCursor cursor)
 	{
-		string path = FieldNode.ReadNumber(cursor);
+		string path = TreeNode.ReadNumber(cursor);
 		// Returns null when no number can be read, so callers must check the result.
 		if (path == null)
 		{
@@ -603,8 +603,8 @@ internal sealed class NamedStringRecord : FieldNode
 		return new NamedStringRecord(path);
 	}
 
-	public override StyleValue Evaluate(EvalContext context)
+	public override StyleValue Resolve(EvalContext context)
 	{
-		return StyleValue.Create(context, GetValue());
+		return StyleValue.Create(context, GetText());
 	}
 }

@@ -1,5 +1,4 @@
 using WebAlvetor.WordGlue4;
-using WebAlvetor.WordGlue4.CSSToWordprocessingML;
 using WebAlvetor.WordGlue4.Rendering;
 using WebAlvetor.WordGlue4.Layout;
 using BelnoNo.b2xtranslator.OpenXmlLib;

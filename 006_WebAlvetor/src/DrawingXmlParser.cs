@@ -30,7 +30,7 @@ internal static class DrawingXmlParser {
             if (raw == null) {fourth = null;} else {fourth = raw.GetValueOrDefault() * 0.00001;}
             // The arguments go in the order first, third, second, fourth rather than in the order
             // they were read, so swapping the middle pair changes the result.
-            frame.shapes.abo.Add((NodeVisitorBase)ShadowEffect.anm(first.GetValueOrDefault(),third.GetValueOrDefault(),second.GetValueOrDefault(),fourth.GetValueOrDefault()));
+            frame.shapes.abo.Add((NodeVisitorBase)ImageCropper.Create(first.GetValueOrDefault(),third.GetValueOrDefault(),second.GetValueOrDefault(),fourth.GetValueOrDefault()));
         }
     }
 /// <summary>
@@ -61,10 +61,10 @@ private static ImageSource ReadImage(ConverterBase converter, XmlNode node) {
                     // A relative link is loaded from the package like an embedded part; an
                     // absolute URI is fetched only when the converter setting dsh is true, and is
                     // otherwise skipped.
-                    if (!linked.clc.IsAbsoluteUri) {
+                    if (!linked.TargetUri.IsAbsoluteUri) {
                         image=ContentFactory.CreateForPart(converter.Context.Source.store,linked);
                     } else if (converter.dza.dsh) {
-                        image=ContentFactory.CreateFromUri(linked.clc);
+                        image=ContentFactory.CreateFromUri(linked.TargetUri);
                     }
                 }
             }
@@ -116,21 +116,21 @@ private static SectionLayoutBuilder ReadParts(XmlNode node) {
     foreach (XmlNode child in node.ChildNodes) {
         string name=child.Name.ToLowerInvariant();
         if (name==ResourceStrings.GetString(-1833374350)) {
-                parts.Footnotes=ReadLayoutHints(child);
+                parts.Heading=ReadLayoutHints(child);
         } else if (name==ResourceStrings.GetString(-1833374356)) {
-                parts.Headers=ReadHeaderSet(child);
+                parts.Caption=ReadHeaderSet(child);
         } else if (name==ResourceStrings.GetString(-1833374367)) {
-                parts.Endnotes=ReadEndnoteSet(child);
+                parts.Footnote=ReadEndnoteSet(child);
         } else if (name==ResourceStrings.GetString(-1833374464)) {
-                parts.FirstPageHeader=ReadLineMetrics(child);
+                parts.Preamble=ReadLineMetrics(child);
         } else if (name==ResourceStrings.GetString(-1833374414)) {
-                parts.Numbering=ReadGradientFill(child);
+                parts.Appendix=ReadGradientFill(child);
         } else if (name==ResourceStrings.GetString(-1833374428)) {
-                parts.Sections=ReadBlurEffect(child);
+                parts.Body=ReadBlurEffect(child);
         } else if (name==ResourceStrings.GetString(-1833374266)) {
-                parts.Comments=ReadShapeRenderState(child);
+                parts.Trailer=ReadShapeRenderState(child);
         } else if (name==ResourceStrings.GetString(-1833374249)) {
-                parts.Watermarks=ReadInnerShadow(child);
+                parts.Summary=ReadInnerShadow(child);
         }
     }
     return parts;
@@ -179,11 +179,11 @@ private static LayoutHints ReadLayoutHints(XmlNode node) {
     return hints;
 }
 private static HeaderSet ReadHeaderSet(XmlNode node) {
-    return new HeaderSet() {fjd=XmlValueParser.ParseDirection(XmlHelpers.ReadText(node.Attributes[ResourceStrings.GetString(-1833375160)]),default(AlignmentKind))};
+    return new HeaderSet() {fjd=XmlValueParser.ParseDirection(XmlHelpers.ReadText(node.Attributes[ResourceStrings.GetString(-1833375160)]),default(ParagraphJustification))};
 }
-private static EndnoteSet ReadEndnoteSet(XmlNode node) {
-    EndnoteSet endnotes=new EndnoteSet();
-    endnotes.din=XmlValueParser.ClampMinZero(XmlHelpers.ReadDouble((XmlNode)node.Attributes[ResourceStrings.GetString(-1833375147)]).GetValueOrDefault(0))*(1.00/12700.00);
+private static BlurSettings ReadEndnoteSet(XmlNode node) {
+    BlurSettings endnotes=new BlurSettings();
+    endnotes.blurRadius=XmlValueParser.ClampMinZero(XmlHelpers.ReadDouble((XmlNode)node.Attributes[ResourceStrings.GetString(-1833375147)]).GetValueOrDefault(0))*(1.00/12700.00);
     return endnotes;
 }
 private static LineMetrics ReadLineMetrics(XmlNode node) {

@@ -1,8 +1,8 @@
 using System.Runtime.CompilerServices;
 
-internal class FieldBase : FieldNode
+internal class FieldBase : TreeNode
 {
-    protected FieldBase(FieldNode node)
+    protected FieldBase(TreeNode node)
         : base(node)
     {
     }
@@ -16,7 +16,7 @@ internal class FieldBase : FieldNode
     public static FieldBase Create(SourceCursor cursor)
     {
         int num = cursor.Position();
-        FieldNode node;
+        TreeNode node;
         // Parsers are tried in this order and the first that succeeds wins, so input several could
         // read goes to the earliest one.
         if ((node = SimpleRecord.TryRead(cursor)) == null && (node = FieldCode2.TryParse(cursor)) == null && (node = TypedRecord.TryRead(cursor)) == null && (node = ClauseParser.TryParseClause(cursor)) == null && (node = NoteParser.TryParse(cursor)) == null && (node = ReferenceNode.Parse(cursor)) == null && (node = PathCommand.Parse(cursor)) == null && (node = PathOperation.Parse(cursor)) == null && (node = StyleParser.TryParse(cursor)) == null && (node = BookmarkParser.TryParse(cursor)) == null && (node = ChoiceSelector.TryReadSelector(cursor)) == null && (node = FunctionReference.Create(cursor)) == null)

@@ -7,7 +7,7 @@ internal sealed class FieldCode2 : FieldBase
     public static FieldCode2 TryParse(SourceCursor cursor)
     {
         int start = cursor.Position();
-        string name = FieldNode.MatchKeyword(cursor, new string[]
+        string name = TreeNode.MatchKeyword(cursor, new string[]
         {
             ResourceStrings.GetString(-1833392245), ResourceStrings.GetString(-1833392199), ResourceStrings.GetString(-1833392213),
             ResourceStrings.GetString(-1833393062), ResourceStrings.GetString(-1833393083), ResourceStrings.GetString(-1833393033),
@@ -19,27 +19,27 @@ internal sealed class FieldCode2 : FieldBase
         }
         string detail = string.Empty;
         FieldCode2 field = new FieldCode2(name);
-        if (field.GetValue() == ResourceStrings.GetString(-1833392245) && field.AddChild(SwitchParser.Parse(cursor)))
+        if (field.GetText() == ResourceStrings.GetString(-1833392245) && field.TryAddChild(SwitchParser.Parse(cursor)))
         {
             return field;
         }
-        if (field.GetValue() == ResourceStrings.GetString(-1833392199) || field.GetValue() == ResourceStrings.GetString(-1833393033))
+        if (field.GetText() == ResourceStrings.GetString(-1833392199) || field.GetText() == ResourceStrings.GetString(-1833393033))
         {
-            if (field.AddChild(AlternativeMatcher.Parse(cursor)))
+            if (field.TryAddChild(AlternativeMatcher.Parse(cursor)))
             {
                 return field;
             }
         }
-        if (field.GetValue() == ResourceStrings.GetString(-1833392213) || field.GetValue() == ResourceStrings.GetString(-1833393083))
+        if (field.GetText() == ResourceStrings.GetString(-1833392213) || field.GetText() == ResourceStrings.GetString(-1833393083))
         {
-            if (field.AddChild(AlternativeMatcher.Parse(cursor)) && field.AddChild(AlternativeMatcher.Parse(cursor)))
+            if (field.TryAddChild(AlternativeMatcher.Parse(cursor)) && field.TryAddChild(AlternativeMatcher.Parse(cursor)))
             {
                 return field;
             }
         }
-        if (field.GetValue() == ResourceStrings.GetString(-1833393062))
+        if (field.GetText() == ResourceStrings.GetString(-1833393062))
         {
-            if (field.AddChild(SwitchParser.Parse(cursor)) && field.AddChild(AlternativeMatcher.Parse(cursor)) && field.AddChild(AlternativeMatcher.Parse(cursor)))
+            if (field.TryAddChild(SwitchParser.Parse(cursor)) && field.TryAddChild(AlternativeMatcher.Parse(cursor)) && field.TryAddChild(AlternativeMatcher.Parse(cursor)))
             {
                 return field;
             }
@@ -47,18 +47,18 @@ internal sealed class FieldCode2 : FieldBase
                 : field.GetChildren().Count == 1 ? ResourceStrings.GetString(-1833393098)
                 : ResourceStrings.GetString(-1833393135);
         }
-        if (field.GetValue() == ResourceStrings.GetString(-1833393053))
+        if (field.GetText() == ResourceStrings.GetString(-1833393053))
         {
             return field;
         }
-        cursor.PushContext(ResourceStrings.GetString(-1833392899) + field.GetValue().ToUpperInvariant() + ResourceStrings.GetString(-1833393002) + detail);
+        cursor.PushContext(ResourceStrings.GetString(-1833392899) + field.GetText().ToUpperInvariant() + ResourceStrings.GetString(-1833393002) + detail);
         cursor.SetPosition(start);
         return null;
     }
 
     public override StyleValue Resolve(EvalContext context)
     {
-        string name = GetValue().ToUpperInvariant();
+        string name = GetText().ToUpperInvariant();
         if (name == ResourceStrings.GetString(-1833392199))
         {
             return context.styleSheet.EvaluateSimple(context);

@@ -69,7 +69,7 @@ internal sealed class FieldResolver
 			dependents = new HashSet<PendingLayout>();
 			Dependents[name] = dependents;
 		}
-		dependents.Add(new PendingLayout(context.frame.ID, context.frame.Parent, context.reflowState.pending.afv));
+		dependents.Add(new PendingLayout(context.frame.ID, context.frame.Parent, context.reflowState.pending.MaxLines));
 		return values.TryGetValue(name, out value);
 	}
 	public int? GetValueAsInt(string name)
@@ -135,7 +135,7 @@ internal sealed class FieldResolver
 		// value.
 		var context = new EvalContext(this, state, frame, new FieldState());
 		var cursor = new SourceCursor(code);
-		var formula = Formula.dui(cursor);
+		var formula = FormulaNode.Parse(cursor);
 		if (formula == null) {
 			return StyleValue.CreateAuto();
 		}
@@ -264,7 +264,7 @@ internal sealed class FieldResolver
 	}
 	public StyleValue EvaluateFormattedValue(EvalContext context)
 	{
-		return StyleValue.Create(context, new NumberFormatter().FormatNumber(context.reflowState.sectionState.cqp, context.reflowState.sectionState.cqi));
+		return StyleValue.Create(context, new NumberingFormatter().FormatNumber(context.reflowState.sectionState.cqp, context.reflowState.sectionState.cqi));
 	}
 	public StyleValue EvaluateQuotedList(EvalContext context)
 	{
@@ -280,7 +280,7 @@ internal sealed class FieldResolver
 		{
 			var hashSet = new HashSet<string>(new string[] { ResourceStrings.GetString(-1833393785) });
 			var list = new List<string>(new string[] { text2 });
-			list = jy.cae(list, ResourceStrings.GetString(-1833393739), ResourceStrings.GetString(-1833393732));
+			list = TextHelpers.SplitKeepingDelimiters(list, ResourceStrings.GetString(-1833393739), ResourceStrings.GetString(-1833393732));
 			for (var j = 0; j < list.Count; j++)
 			{
 				string text3 = list[j];
@@ -291,7 +291,7 @@ internal sealed class FieldResolver
 					// segment keeps the 6 characters at indexes 2 to 7.
 					text3 = text3.Substring(2, text3.Length - 4);
 					var list2 = new List<string>(new string[] { text3 });
-					list2 = jy.cae(list2, ResourceStrings.GetString(-1833340536), ResourceStrings.GetString(-1833340536));
+					list2 = TextHelpers.SplitKeepingDelimiters(list2, ResourceStrings.GetString(-1833340536), ResourceStrings.GetString(-1833340536));
 					for (var k = 0; k < list2.Count; k++)
 					{
 						string text4 = list2[k];
@@ -312,10 +312,10 @@ internal sealed class FieldResolver
 						}
 						else
 						{
-							list2[k] = jy.cag(text4);
+							list2[k] = TextHelpers.TrimLeadingSpace(text4);
 						}
 					}
-					list[j] = jy.cah(jy.caf(list2, null));
+					list[j] = TextHelpers.TrimTrailingSpace(TextHelpers.JoinWithSeparator(list2, null));
 					// The prefix is added only to non-empty results that lack it, unless the
 					// segment's last key is in hashSet.
 					if ((item == null || !hashSet.Contains(item)) && list[j].Length > 0 && !list[j].StartsWith(ResourceStrings.GetString(-1833394194)))
@@ -339,7 +339,7 @@ internal sealed class FieldResolver
 					}
 				}
 			}
-			var result = jy.cag(jy.caf(list, null));
+			var result = TextHelpers.TrimLeadingSpace(TextHelpers.JoinWithSeparator(list, null));
 			return StyleValue.Create(context, result);
 		}
 		catch (Exception)
@@ -363,7 +363,7 @@ internal sealed class FieldResolver
 		{
 			var hashSet = new HashSet<string>(new string[] { ResourceStrings.GetString(-1833393753) });
 			var list = new List<string>(new string[] { text2 });
-			list = jy.cae(list, ResourceStrings.GetString(-1833393739), ResourceStrings.GetString(-1833393732));
+			list = TextHelpers.SplitKeepingDelimiters(list, ResourceStrings.GetString(-1833393739), ResourceStrings.GetString(-1833393732));
 			for (var j = 0; j < list.Count; j++)
 			{
 				string text3 = list[j];
@@ -371,7 +371,7 @@ internal sealed class FieldResolver
 				{
 					text3 = text3.Substring(2, text3.Length - 4);
 					var list2 = new List<string>(new string[] { text3 });
-					list2 = jy.cae(list2, ResourceStrings.GetString(-1833340536), ResourceStrings.GetString(-1833340536));
+					list2 = TextHelpers.SplitKeepingDelimiters(list2, ResourceStrings.GetString(-1833340536), ResourceStrings.GetString(-1833340536));
 					for (var k = 0; k < list2.Count; k++)
 					{
 						string text4 = list2[k];
@@ -398,7 +398,7 @@ internal sealed class FieldResolver
 							}
 						}
 					}
-					list[j] = jy.caf(list2, null);
+					list[j] = TextHelpers.JoinWithSeparator(list2, null);
 					continue;
 				}
 				else
@@ -407,7 +407,7 @@ internal sealed class FieldResolver
 					continue;
 				}
 			}
-			var result = jy.caf(list, null);
+			var result = TextHelpers.JoinWithSeparator(list, null);
 			return StyleValue.Create(context, result);
 		}
 		catch (Exception)
@@ -551,7 +551,7 @@ internal sealed class FieldResolver
 		}
 		return StyleValue.Create(context, Path.GetFileName(FilePath));
 	}
-	public StyleValue EvaluateIf(EvalContext context, List<FieldNode> arguments)
+	public StyleValue EvaluateIf(EvalContext context, List<TreeNode> arguments)
 	{
 		// Fewer than three arguments, or a condition that is not boolean, gives an empty result
 		// with a message.
@@ -559,7 +559,7 @@ internal sealed class FieldResolver
 		{
 			return StyleValue.CreateEmpty(context, ResourceStrings.GetString(-1833378292));
 		}
-		var nullable = arguments[0].Evaluate(context).AsBool();
+		var nullable = arguments[0].Resolve(context).AsBool();
 		if (!nullable.HasValue)
 		{
 			return StyleValue.CreateEmpty(context, ResourceStrings.GetString(-1833378074));
@@ -567,21 +567,21 @@ internal sealed class FieldResolver
 		// Only the chosen branch is evaluated.
 		if (!nullable.GetValueOrDefault())
 		{
-			return arguments[2].Evaluate(context);
+			return arguments[2].Resolve(context);
 		}
-		return arguments[1].Evaluate(context);
+		return arguments[1].Resolve(context);
 	}
-	public StyleValue EvaluateFunction(EvalContext context, string name, List<FieldNode> arguments)
+	public StyleValue EvaluateFunction(EvalContext context, string name, List<TreeNode> arguments)
 	{
 		var text = ResourceStrings.GetString(-1833378163) + name + ResourceStrings.GetString(-1833330575);
 		// The first two arguments are evaluated once for each conversion, up to three times each,
 		// before the name is matched.
-		var nullable = (arguments.Count > 0) ? arguments[0].Evaluate(context).AsDouble() : null;
-		var nullable2 = (arguments.Count > 1) ? arguments[1].Evaluate(context).AsDouble() : null;
-		var nullable3 = (arguments.Count > 0) ? arguments[0].Evaluate(context).AsBool() : null;
-		var nullable4 = (arguments.Count > 1) ? arguments[1].Evaluate(context).AsBool() : null;
-		var nullable5 = (arguments.Count > 0) ? arguments[0].Evaluate(context).AsInt() : null;
-		var nullable6 = (arguments.Count > 1) ? arguments[1].Evaluate(context).AsInt() : null;
+		var nullable = (arguments.Count > 0) ? arguments[0].Resolve(context).AsDouble() : null;
+		var nullable2 = (arguments.Count > 1) ? arguments[1].Resolve(context).AsDouble() : null;
+		var nullable3 = (arguments.Count > 0) ? arguments[0].Resolve(context).AsBool() : null;
+		var nullable4 = (arguments.Count > 1) ? arguments[1].Resolve(context).AsBool() : null;
+		var nullable5 = (arguments.Count > 0) ? arguments[0].Resolve(context).AsInt() : null;
+		var nullable6 = (arguments.Count > 1) ? arguments[1].Resolve(context).AsInt() : null;
 		if (name != null)
 		{
 			// Dispatch goes by length, then first character, then an exact case-sensitive compare.
@@ -725,7 +725,7 @@ internal sealed class FieldResolver
 		var array = new double[arguments.Count];
 		for (var i = 0; i < arguments.Count; i++)
 		{
-			var nullable7 = arguments[i].Evaluate(context).AsDouble();
+			var nullable7 = arguments[i].Resolve(context).AsDouble();
 			if (!nullable7.HasValue)
 			{
 				// Every argument must convert to a number. The message carries the index of the

@@ -31,12 +31,12 @@ public static GlyphMetrics GetFont(string name,bool italic,bool bold,string font
     if (font==null) {
         // Font creation runs outside the lock, so two threads can each create the same font; the
         // one stored last takes the slot.
-        font=GlyphMetrics.dxb(name,italic,bold,fontKey);
+        font=GlyphMetrics.Create(name,italic,bold,fontKey);
     }
     if (font!=null) {
         lock (fonts) {
             fonts[styledName]=font;
-            actualName=font.dxc()+(bold?ResourceStrings.GetString(-1833372061):string.Empty)+(italic?ResourceStrings.GetString(-1833372050):string.Empty);
+            actualName=font.GetFontName()+(bold?ResourceStrings.GetString(-1833372061):string.Empty)+(italic?ResourceStrings.GetString(-1833372050):string.Empty);
             // Stores the font under the name it actually resolved to as well, so a substituted
             // font is also found by its real name.
             if (styledName!=actualName) {fonts[actualName]=font;}
@@ -56,7 +56,7 @@ public static void PurgeExpired() {
             var keys=new List<string>(fonts.Keys);
             foreach (var key in keys) {
                 var cached=fonts[key];
-                if (cached==null || (cached.dxu()!=null && !System.IO.File.Exists(cached.dxu()))) {
+                if (cached==null || (cached.GetFilePath()!=null && !System.IO.File.Exists(cached.GetFilePath()))) {
                     fonts.Remove(key);
                 }
             }

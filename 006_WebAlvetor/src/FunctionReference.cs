@@ -7,7 +7,7 @@ internal sealed class FunctionReference : FieldBase {
 	//--- Methods ---
 	public static FunctionReference Create(SourceCursor cursor) {
 		int position = cursor.Position();
-		string name = FieldNode.ReadLetters(cursor);
+		string name = TreeNode.ReadLetters(cursor);
 		if (name == null) {
 			cursor.SetPosition(position);
 			return null;
@@ -19,7 +19,7 @@ internal sealed class FunctionReference : FieldBase {
 	/// through ahz with the name as originally written.
 	/// </summary>
 	public override StyleValue Invoke(EvalContext context) {
-		string name = GetValue().ToUpperInvariant();
+		string name = GetText().ToUpperInvariant();
 		if (name == ResourceStrings.GetString(-1833378306)) {
 			return context.styleSheet.ahl.but(context);
 		}
@@ -29,6 +29,6 @@ internal sealed class FunctionReference : FieldBase {
 		if (name == ResourceStrings.GetString(-1833378324)) {
 			return context.styleSheet.ahl.buu(context);
 		}
-		return context.styleSheet.EmptyResultFor(GetValue());
+		return context.styleSheet.EmptyResultFor(GetText());
 	}
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using WebAlvetor.WordGlue4.Core;
 
 static class HexDigits
 {

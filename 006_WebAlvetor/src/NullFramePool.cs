@@ -2,7 +2,6 @@ using System.Collections.Generic;
 
 
 
-using WebAlvetor.WordGlue4.Core;
 using WebAlvetor.WordGlue4.Layout;
 
 sealed class NullFramePool

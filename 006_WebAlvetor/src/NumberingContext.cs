@@ -13,7 +13,7 @@ internal sealed class NumberingContext
 
 	private readonly Dictionary<int, object> startedLists = new Dictionary<int, object>();
 
-	private readonly NumberFormatter numberFormatter = new NumberFormatter();
+	private readonly NumberingFormatter numberFormatter = new NumberingFormatter();
 
 	/// <summary>
 	/// Keys already counted; a second Advance with the same key is ignored, so revisiting an item

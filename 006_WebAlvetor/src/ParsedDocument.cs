@@ -1,4 +1,4 @@
-internal sealed class ParsedDocument : FieldNode
+internal sealed class ParsedDocument : TreeNode
 {
 	private ParsedDocument()
 	{
@@ -12,15 +12,15 @@ internal sealed class ParsedDocument : FieldNode
 	{
 		int pos = a.Position();
 		ParsedDocument document = new ParsedDocument();
-		if (document.AddChild(FieldMatcher.TryCreateField(a)))
+		if (document.TryAddChild(FieldMatcher.TryCreateField(a)))
 		{
 			return document;
 		}
-		if (document.AddChild(BlockParser.TryRead(a)))
+		if (document.TryAddChild(BlockParser.TryRead(a)))
 		{
 			return document;
 		}
-		if (document.AddChild(ChildElementMatch.Match(a)))
+		if (document.TryAddChild(ChildElementMatch.Match(a)))
 		{
 			return document;
 		}

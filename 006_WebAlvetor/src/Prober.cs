@@ -1,4 +1,4 @@
-sealed class Prober : FieldNode
+sealed class Prober : TreeNode
 {
     private Prober()
     {
@@ -8,7 +8,7 @@ sealed class Prober : FieldNode
         int b = a.Position();
         Prober d = new Prober();
         // Both parts must parse in order; otherwise the cursor is rewound for other alternatives.
-        if (d.AddChild(Scanner.Parse(a)) && d.AddChild(NamedStringRecord.FromSource(a)))
+        if (d.TryAddChild(Scanner.Parse(a)) && d.TryAddChild(NamedStringRecord.FromSource(a)))
         {
             return d;
         }

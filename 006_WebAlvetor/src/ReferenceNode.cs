@@ -14,28 +14,28 @@ sealed class ReferenceNode : FieldBase
 		int startpos = rs.Position();
 		// SIND, STRINGEQUAL, EXACT and BOPERAND stand alone. The other keywords need an
 		// alternative operand after them.
-		string n = FieldNode.bao(rs, new string[] { "SIND", ResourceStrings.GetString(-1833393987), "STRINGEQUAL", ResourceStrings.GetString(-1833394001), "EXACT", "BOPERAND", ResourceStrings.GetString(-1833393846) });
+		string n = TreeNode.bao(rs, new string[] { "SIND", ResourceStrings.GetString(-1833393987), "STRINGEQUAL", ResourceStrings.GetString(-1833394001), "EXACT", "BOPERAND", ResourceStrings.GetString(-1833393846) });
 		if (n == null) return null;
 		ReferenceNode sub = new ReferenceNode(n);
-		if (sub.GetValue() == "SIND" || sub.GetValue() == "STRINGEQUAL" || sub.GetValue() == "EXACT" || sub.GetValue() == "BOPERAND")
+		if (sub.GetText() == "SIND" || sub.GetText() == "STRINGEQUAL" || sub.GetText() == "EXACT" || sub.GetText() == "BOPERAND")
 		{
 			return sub;
 		}
 		else
 		{
-			if (sub.AddChild(AlternativeMatcher.Parse(rs))) return sub;
+			if (sub.TryAddChild(AlternativeMatcher.Parse(rs))) return sub;
 			// The message is recorded before the cursor is restored, and null then lets other
 			// parsers try.
-			rs.PushContext("Evaluate expression " + sub.GetValue().ToUpperInvariant() + " is not allowed. Please find correct instructions in the documentation. ");
+			rs.PushContext("Evaluate expression " + sub.GetText().ToUpperInvariant() + " is not allowed. Please find correct instructions in the documentation. ");
 			rs.SetPosition(startpos);
 			return null;
 		}
 	}
 
-	public override StyleValue Evaluate(EvalContext a)
+	public override StyleValue Resolve(EvalContext a)
 	{
 		// The keyword is compared case-insensitively. Only BOPERAND takes this branch.
-		if (GetValue().ToUpperInvariant() == "BOPERAND")
+		if (GetText().ToUpperInvariant() == "BOPERAND")
 		{
 			return a.styleSheet.aih(a);
 		}

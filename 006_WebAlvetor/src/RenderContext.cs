@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using WebAlvetor.WordGlue4;
-using WebAlvetor.WordGlue4.Cache;
 using WebAlvetor.WordGlue4.Layout;
 using WebAlvetor.WordGlue4.Rendering;
 

@@ -107,12 +107,12 @@ internal static class ResourceStrings
 					int shift = -232888525 - seed ^ salt;
 					Sequences.MixingSequence sequence = new Sequences.MixingSequence(seed + -934708144 - salt);
 					sequence.Seed = mix;
-					IntEnumerator<int> values = ((IEnumerableSource<int>)sequence).GetEnumerator();
+					IIterator<int> values = ((ISequence<int>)sequence).GetEnumerator();
 					try
 					{
-						while (values.__n354fe1f33948af55e5e0124c())
+						while (values.HasValue())
 						{
-							int value = values.__nfe85973e22d22c3e6e9d3076();
+							int value = values.GetCurrent();
 							mix ^= value - shift;
 							shift -= 3 + mix >> 8;
 						}
@@ -122,7 +122,7 @@ internal static class ResourceStrings
 						// The enumerator is released even if the mixing loop throws.
 						if (values != null)
 						{
-							values.__n34841c6b8542681659c233be();
+							values.Reset();
 						}
 					}
 					int adjustment = mix * (934713435 - seed + salt) % (seed + -906966465 - salt);

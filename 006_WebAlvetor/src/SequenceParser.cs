@@ -1,8 +1,7 @@
-using WebAlvetor.WordGlue4.Core;
 
-sealed class SequenceParser : FieldNode
+sealed class SequenceParser : TreeNode
 {
-    SequenceParser(FieldNode child) { GetChildren().Add(child); }
+    SequenceParser(TreeNode child) { GetChildren().Add(child); }
     public static new SequenceParser Parse(SourceCursor cursor)
     {
         int cursorPosition = cursor.Position();
@@ -19,7 +18,7 @@ sealed class SequenceParser : FieldNode
             while (TryConsume(cursor, ResourceStrings.GetString(-1833395781)))
             {
                 // The sequence ends at the first child that AddChild rejects.
-                if (!sequence.AddChild(Prober.TryParse(cursor))) { break; }
+                if (!sequence.TryAddChild(Prober.TryParse(cursor))) { break; }
             }
             return sequence;
         }

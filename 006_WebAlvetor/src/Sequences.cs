@@ -8,7 +8,7 @@ internal static class Sequences
     /// Enumerator state machine. State -2 means not yet enumerated, 0 means started, 1 means a
     /// value was just yielded, -3 means inside the inner loop, and -1 means done.
     /// </summary>
-    internal sealed class AccumulatingSequence : IEnumerableSource<int>, fj, IntEnumerator<int>, ev, jl
+    internal sealed class AccumulatingSequence : ISequence<int>, IStateProvider, IIterator<int>, IFlushable, IEnumeratorState
     {
         private int state;
         private int current;
@@ -19,7 +19,7 @@ internal static class Sequences
 
         private int previous;
         private int value;
-        private IntEnumerator<int> inner;
+        private IIterator<int> inner;
         private int mixed;
 
         [DebuggerHidden]
@@ -30,7 +30,7 @@ internal static class Sequences
         }
 
         [DebuggerHidden]
-        void ev.__n34841c6b8542681659c233be()
+        void IFlushable.Reset()
         {
             int num = this.state;
             if (num == -3 || num == 1)
@@ -52,7 +52,7 @@ internal static class Sequences
         /// Each value is built from the last two values, the remaining count and the latest inner
         /// value.
         /// </summary>
-        bool jl.__n354fe1f33948af55e5e0124c()
+        bool IEnumeratorState.HasValue()
         {
             bool handled = false;
             try
@@ -63,7 +63,7 @@ internal static class Sequences
                         this.state = -1;
                         this.previous = 0;
                         this.value = 1;
-                        this.inner = ((IEnumerableSource<int>)new DoublingSequence(-2)).GetEnumerator();
+                        this.inner = ((ISequence<int>)new DoublingSequence(-2)).GetEnumerator();
                         this.state = -3;
                         break;
                     case 1:
@@ -85,9 +85,9 @@ internal static class Sequences
                         handled = true;
                         return false;
                 }
-                if (this.inner.__n354fe1f33948af55e5e0124c())
+                if (this.inner.HasValue())
                 {
-                    this.mixed = this.inner.__nfe85973e22d22c3e6e9d3076();
+                    this.mixed = this.inner.GetCurrent();
                     this.current = this.value;
                     this.state = 1;
                     handled = true;
@@ -104,7 +104,7 @@ internal static class Sequences
                 // is released.
                 if (!handled)
                 {
-                    ((ev)this).__n34841c6b8542681659c233be();
+                    ((IFlushable)this).Reset();
                 }
             }
         }
@@ -114,30 +114,30 @@ internal static class Sequences
             this.state = -1;
             if (this.inner != null)
             {
-                this.inner.__n34841c6b8542681659c233be();
+                this.inner.Reset();
             }
         }
 
         [DebuggerHidden]
-        int IntEnumerator<int>.__nfe85973e22d22c3e6e9d3076()
+        int IIterator<int>.GetCurrent()
         {
             return this.current;
         }
 
         [DebuggerHidden]
-        void jl.__n2df7e3a231d6b3e299d06d81()
+        void IEnumeratorState.Advance()
         {
             throw new NotSupportedException();
         }
 
         [DebuggerHidden]
-        object jl.__nfe85973e22d22c3e6e9d3076()
+        object IEnumeratorState.GetCurrent()
         {
             return this.current;
         }
 
         [DebuggerHidden]
-        IntEnumerator<int> IEnumerableSource<int>.GetEnumerator()
+        IIterator<int> ISequence<int>.GetEnumerator()
         {
             AccumulatingSequence result;
             // Reuses this object only on its first enumeration on the creating thread. Otherwise a
@@ -156,13 +156,13 @@ internal static class Sequences
         }
 
         [DebuggerHidden]
-        jl fj.__ne21cf3068d780cc3faa6a364()
+        IEnumeratorState IStateProvider.GetInnerState()
         {
-            return ((IEnumerableSource<int>)this).GetEnumerator();
+            return ((ISequence<int>)this).GetEnumerator();
         }
     }
 
-    internal sealed class DoublingSequence : IEnumerableSource<int>, fj, IntEnumerator<int>, ev, jl
+    internal sealed class DoublingSequence : ISequence<int>, IStateProvider, IIterator<int>, IFlushable, IEnumeratorState
     {
         private int state;
         private int current;
@@ -177,7 +177,7 @@ internal static class Sequences
         }
 
         [DebuggerHidden]
-        void ev.__n34841c6b8542681659c233be()
+        void IFlushable.Reset()
         {
             this.state = -2;
         }
@@ -186,7 +186,7 @@ internal static class Sequences
         /// Yields 1, 2, 4, 8, 16, 32, then jumps to 5 where 64 would come, and continues with 10,
         /// 20, 40, 80 and so on without ending.
         /// </summary>
-        bool jl.__n354fe1f33948af55e5e0124c()
+        bool IEnumeratorState.HasValue()
         {
             switch (this.state)
             {
@@ -211,25 +211,25 @@ internal static class Sequences
         }
 
         [DebuggerHidden]
-        int IntEnumerator<int>.__nfe85973e22d22c3e6e9d3076()
+        int IIterator<int>.GetCurrent()
         {
             return this.current;
         }
 
         [DebuggerHidden]
-        void jl.__n2df7e3a231d6b3e299d06d81()
+        void IEnumeratorState.Advance()
         {
             throw new NotSupportedException();
         }
 
         [DebuggerHidden]
-        object jl.__nfe85973e22d22c3e6e9d3076()
+        object IEnumeratorState.GetCurrent()
         {
             return this.current;
         }
 
         [DebuggerHidden]
-        IntEnumerator<int> IEnumerableSource<int>.GetEnumerator()
+        IIterator<int> ISequence<int>.GetEnumerator()
         {
             DoublingSequence result;
             if (this.state == -2 && this.initialThreadId == Thread.CurrentThread.ManagedThreadId)
@@ -245,13 +245,13 @@ internal static class Sequences
         }
 
         [DebuggerHidden]
-        jl fj.__ne21cf3068d780cc3faa6a364()
+        IEnumeratorState IStateProvider.GetInnerState()
         {
-            return ((IEnumerableSource<int>)this).GetEnumerator();
+            return ((ISequence<int>)this).GetEnumerator();
         }
     }
 
-    internal sealed class MixingSequence : IEnumerableSource<int>, fj, IntEnumerator<int>, ev, jl
+    internal sealed class MixingSequence : ISequence<int>, IStateProvider, IIterator<int>, IFlushable, IEnumeratorState
     {
         private int state;
         private int current;
@@ -261,7 +261,7 @@ internal static class Sequences
         public int Seed;
 
         private int remaining;
-        private IntEnumerator<int> inner;
+        private IIterator<int> inner;
 
         [DebuggerHidden]
         public MixingSequence(int initialState)
@@ -271,7 +271,7 @@ internal static class Sequences
         }
 
         [DebuggerHidden]
-        void ev.__n34841c6b8542681659c233be()
+        void IFlushable.Reset()
         {
             int num = this.state;
             if (num == -3 || num == 1)
@@ -292,7 +292,7 @@ internal static class Sequences
         /// Yields up to 7 values. Each is the accumulating value XORed with the seed, with extra
         /// XOR masks applied when the low 2 or low 4 bits are zero.
         /// </summary>
-        bool jl.__n354fe1f33948af55e5e0124c()
+        bool IEnumeratorState.HasValue()
         {
             bool handled = false;
             try
@@ -306,7 +306,7 @@ internal static class Sequences
                         this.remaining = 7;
                         var source = new AccumulatingSequence(-2);
                         source.count = this.seedValue;
-                        this.inner = ((IEnumerableSource<int>)source).GetEnumerator();
+                        this.inner = ((ISequence<int>)source).GetEnumerator();
                         this.state = -3;
                         break;
                     case 1:
@@ -322,9 +322,9 @@ internal static class Sequences
                         handled = true;
                         return false;
                 }
-                if (this.inner.__n354fe1f33948af55e5e0124c())
+                if (this.inner.HasValue())
                 {
-                    int num = this.inner.__nfe85973e22d22c3e6e9d3076() ^ this.seedValue;
+                    int num = this.inner.GetCurrent() ^ this.seedValue;
                     if ((num & 3) == 0)
                     {
                         num ^= 2005660044;
@@ -348,7 +348,7 @@ internal static class Sequences
             {
                 if (!handled)
                 {
-                    ((ev)this).__n34841c6b8542681659c233be();
+                    ((IFlushable)this).Reset();
                 }
             }
         }
@@ -358,30 +358,30 @@ internal static class Sequences
             this.state = -1;
             if (this.inner != null)
             {
-                this.inner.__n34841c6b8542681659c233be();
+                this.inner.Reset();
             }
         }
 
         [DebuggerHidden]
-        int IntEnumerator<int>.__nfe85973e22d22c3e6e9d3076()
+        int IIterator<int>.GetCurrent()
         {
             return this.current;
         }
 
         [DebuggerHidden]
-        void jl.__n2df7e3a231d6b3e299d06d81()
+        void IEnumeratorState.Advance()
         {
             throw new NotSupportedException();
         }
 
         [DebuggerHidden]
-        object jl.__nfe85973e22d22c3e6e9d3076()
+        object IEnumeratorState.GetCurrent()
         {
             return this.current;
         }
 
         [DebuggerHidden]
-        IntEnumerator<int> IEnumerableSource<int>.GetEnumerator()
+        IIterator<int> ISequence<int>.GetEnumerator()
         {
             MixingSequence result;
             if (this.state == -2 && this.initialThreadId == Thread.CurrentThread.ManagedThreadId)
@@ -400,9 +400,9 @@ internal static class Sequences
         }
 
         [DebuggerHidden]
-        jl fj.__ne21cf3068d780cc3faa6a364()
+        IEnumeratorState IStateProvider.GetInnerState()
         {
-            return ((IEnumerableSource<int>)this).GetEnumerator();
+            return ((ISequence<int>)this).GetEnumerator();
         }
     }
 }

@@ -45,15 +45,15 @@ internal static partial class ShapeConverter
 				// padding on each edge. Zero or negative leaves padding untouched.
 				if (inset > 0d)
 				{
-					child.StyleStore.Set (PropertyKey.PaddingLeft, inset / 2d);
-					child.StyleStore.Set (PropertyKey.PaddingRight, inset / 2d);
-					child.StyleStore.Set (PropertyKey.PaddingTop, inset / 2d);
-					child.StyleStore.Set (PropertyKey.PaddingBottom, inset / 2d);
+					child.StyleStore.SetTypedValue (PropertyKey.PaddingLeft, inset / 2d);
+					child.StyleStore.SetTypedValue (PropertyKey.PaddingRight, inset / 2d);
+					child.StyleStore.SetTypedValue (PropertyKey.PaddingTop, inset / 2d);
+					child.StyleStore.SetTypedValue (PropertyKey.PaddingBottom, inset / 2d);
 				}
-				child.StyleStore.Set<WrapLayer> (PropertyKey.Layer, WrapLayer.Text);
-				int? zOrder = box.StyleStore.GetInt (PropertyKey.ZOrder);
+				child.StyleStore.SetTypedValue <WrapLayer> (PropertyKey.Layer, WrapLayer.Text);
+				int? zOrder = box.StyleStore.GetNullableInt (PropertyKey.ZOrder);
 				if (zOrder.HasValue)
-					child.StyleStore.Set (PropertyKey.ZOrder, zOrder.Value);
+					child.StyleStore.SetTypedValue (PropertyKey.ZOrder, zOrder.Value);
 			}
 		}
 		return found;
@@ -200,10 +200,10 @@ internal static partial class ShapeConverter
 			drawing.SetExtraSummary (element.Name);
 			drawn = false;
 		}
-		drawing.StyleStore.Set<WrapLayer> (PropertyKey.Layer, WrapLayer.Text);
-		int? zOrder = box.StyleStore.GetInt (PropertyKey.ZOrder);
+		drawing.StyleStore.SetTypedValue <WrapLayer> (PropertyKey.Layer, WrapLayer.Text);
+		int? zOrder = box.StyleStore.GetNullableInt (PropertyKey.ZOrder);
 		if (zOrder.HasValue)
-			drawing.StyleStore.Set (PropertyKey.ZOrder, zOrder.Value);
+			drawing.StyleStore.SetTypedValue (PropertyKey.ZOrder, zOrder.Value);
 		// Stored relative to the box, so the content stays in place when the box moves.
 		drawing.contentOffset = drawing.Bounds.Position + -box.Bounds.Position;
 		return drawn;
@@ -217,28 +217,28 @@ internal static partial class ShapeConverter
 	{
 		box.SetState (BoxFrame.BoxState.Normal);
 		drawing.imageSource = LoadImage (element, converter);
-		if (!drawing.StyleStore.GetDouble (PropertyKey.FrameWidth).HasValue)
+		if (!drawing.StyleStore.GetNullableDouble (PropertyKey.FrameWidth).HasValue)
 			drawing.Bounds.Width = box.Bounds.Width;
-		if (!drawing.StyleStore.GetDouble (PropertyKey.FrameHeight).HasValue)
+		if (!drawing.StyleStore.GetNullableDouble (PropertyKey.FrameHeight).HasValue)
 			drawing.Bounds.Height = box.Bounds.Height;
 		drawing.contentSize = drawing.Bounds.Size;
 		if (positioned)
 		{
 			// Positioned images are anchored to their parent frame by their offset from the box's
 			// top-left.
-			drawing.StyleStore.Set (PropertyKey.RelativePositionOffsetH, drawing.Bounds.X - box.Bounds.X);
-			drawing.StyleStore.Set (PropertyKey.RelativePositionOffsetV, drawing.Bounds.Y - box.Bounds.Y);
-			drawing.StyleStore.Set<PositionReference> (PropertyKey.RelativePositionAnchorH, PositionReference.ParentFrame);
-			drawing.StyleStore.Set<PositionReference> (PropertyKey.RelativePositionAnchorV, PositionReference.ParentFrame);
+			drawing.StyleStore.SetTypedValue (PropertyKey.RelativePositionOffsetH, drawing.Bounds.X - box.Bounds.X);
+			drawing.StyleStore.SetTypedValue (PropertyKey.RelativePositionOffsetV, drawing.Bounds.Y - box.Bounds.Y);
+			drawing.StyleStore.SetTypedValue <PositionReference> (PropertyKey.RelativePositionAnchorH, PositionReference.ParentFrame);
+			drawing.StyleStore.SetTypedValue <PositionReference> (PropertyKey.RelativePositionAnchorV, PositionReference.ParentFrame);
 		}
 		double left = CssValueParser.ParseDouble (element.GetAttribute (ResourceStrings.GetString (-1833396057)), 0d);
 		double top = CssValueParser.ParseDouble (element.GetAttribute (ResourceStrings.GetString (-1833395900)), 0d);
 		double right = CssValueParser.ParseDouble (element.GetAttribute (ResourceStrings.GetString (-1833395884)), 0d);
 		double bottom = CssValueParser.ParseDouble (element.GetAttribute (ResourceStrings.GetString (-1833396084)), 0d);
-		// A shadow effect is added only when at least one of the four values is nonzero. Missing
+		// A crop effect is added only when at least one of the four values is nonzero. Missing
 		// values count as 0.
 		if (Math.Abs (left) > double.Epsilon || Math.Abs (top) > double.Epsilon || Math.Abs (right) > double.Epsilon || Math.Abs (bottom) > double.Epsilon)
-			drawing.shapes.Items.Add (ShadowEffect.Create (left, top, right, bottom));
+			drawing.shapes.Items.Add (ImageCropper.Create (left, top, right, bottom));
 		double shift = CssValueParser.ParseDouble (element.GetAttribute (ResourceStrings.GetString (-1833377136)), 0d);
 		double factor = CssValueParser.ParseDouble (element.GetAttribute (ResourceStrings.GetString (-1833377149)), 1d);
 		// Defaults are 0 for the shift and 1 for the factor, so the effect is added only when
@@ -246,7 +246,7 @@ internal static partial class ShapeConverter
 		if (!AngleMath.AreNearlyEqual (shift, 0d) || !AngleMath.AreNearlyEqual (factor, 1d))
 			drawing.shapes.Items.Add (new ShapeOffset (shift, factor));
 		if (drawing.imageSource != null)
-			drawing.StyleStore.Inherit (box.StyleStore, !positioned, positioned ? positionProperties : null);
+			drawing.StyleStore.Merge (box.StyleStore, !positioned, positioned ? positionProperties : null);
 		return true;
 	}
 
@@ -261,8 +261,8 @@ internal static partial class ShapeConverter
 			{
 				// Absolute URIs are loaded directly. Relative ones are resolved inside the source
 				// package.
-				if (locator.GetUri ().IsAbsoluteUri)
-					image = ContentFactory.CreateFromUri (locator.GetUri ());
+				if (locator.ResolveUri ().IsAbsoluteUri)
+					image = ContentFactory.CreateFromUri (locator.ResolveUri ());
 				else
 					image = ContentFactory.CreateForPart (converter.Context.Source.store, locator);
 			}
@@ -274,7 +274,7 @@ internal static partial class ShapeConverter
 	{
 		string id = CssValueParser.Unquote (element.GetAttribute (ResourceStrings.GetString (-1833349759)));
 		if (id != null)
-			drawing.StyleStore.Set<string> (PropertyKey.SignatureID, id);
+			drawing.StyleStore.SetTypedValue <string> (PropertyKey.SignatureID, id);
 	}
 
 	/// <summary>
@@ -292,7 +292,7 @@ internal static partial class ShapeConverter
 		drawing.Bounds.Height = box.Bounds.Height;
 		drawing.drawingContent = new DeferredRenderingContext ();
 		drawing.contentSize = drawing.Bounds.Size;
-		drawing.StyleStore.Inherit (box.StyleStore);
+		drawing.StyleStore.Merge (box.StyleStore);
 		Font font = StyleDefaults.GetFont (new FontCache2 (), drawing.GetStyleLink (), drawing.StyleStore);
 		float size = (float)ColorConversion.ToGdiLength (font.Size);
 		using (System.Drawing.Drawing2D.GraphicsPath outline = new System.Drawing.Drawing2D.GraphicsPath ())
@@ -455,12 +455,12 @@ internal static partial class ShapeConverter
 			ConvertShape (converter, box, element, new Stack<DrawingFrame> ());
 			// A floating box without explicit alignment keeps its converted position as its
 			// offset.
-			if (FrameUtil.IsFloating (FrameUtil.GetPositioning (box)))
+			if (FrameTreeHelpers.IsRelativePosition(FrameTreeHelpers.GetPositionMode(box)))
 			{
-				if (!box.StyleStore.IsSet (PropertyKey.AnchorAlignmentH))
-					box.StyleStore.Set (PropertyKey.RelativePositionOffsetH, box.Bounds.X);
-				if (!box.StyleStore.IsSet (PropertyKey.AnchorAlignmentV))
-					box.StyleStore.Set (PropertyKey.RelativePositionOffsetV, box.Bounds.Y);
+				if (!box.StyleStore.HasLocalValue (PropertyKey.AnchorAlignmentH))
+					box.StyleStore.SetTypedValue (PropertyKey.RelativePositionOffsetH, box.Bounds.X);
+				if (!box.StyleStore.HasLocalValue (PropertyKey.AnchorAlignmentV))
+					box.StyleStore.SetTypedValue (PropertyKey.RelativePositionOffsetV, box.Bounds.Y);
 			}
 		}
 	}

@@ -10,7 +10,7 @@ internal sealed class SimpleRecord : FieldBase
     public static SimpleRecord TryRead(SourceCursor src)
     {
         var initPos = src.Position();
-        var xml = FieldNode.bao(src, new[]
+        var xml = TreeNode.bao(src, new[]
         {
             ResourceStrings.GetString(-1833391729),
             ResourceStrings.GetString(-1833391682),
@@ -33,7 +33,7 @@ internal sealed class SimpleRecord : FieldBase
     /// </summary>
     public override StyleValue Render(EvalContext ctx)
     {
-        string command = GetValue().ToUpperInvariant();
+        string command = GetText().ToUpperInvariant();
         if (command == ResourceStrings.GetString(-1833391729))
             return ctx.styleSheet.EvaluateCreatedDate(ctx);
         if (command == ResourceStrings.GetString(-1833391682))

@@ -33,12 +33,12 @@ internal sealed class SpecialPartContent : ImageSource
             istr = StreamUtil.ToMemoryStream(sstr);
         }
 
-        KeyedItem<string> replacement_decoder = new KeyedItem<string>(name, istr);
-        KeyedItem<string> replacement = ref_state.image_matches.FindMatch(replacement_decoder);
+        TaggedStream<string> replacement_decoder = new TaggedStream<string>(name, istr);
+        TaggedStream<string> replacement = ref_state.image_matches.FindMatch(replacement_decoder);
 
-        if (replacement != null && ref_state.part_cache.TryGetValue(replacement.Key, out image_bytes))
+        if (replacement != null && ref_state.part_cache.TryGetValue(replacement.Tag, out image_bytes))
         {
-            _new_path = replacement.Key;
+            _new_path = replacement.Tag;
             return new MemoryStream(image_bytes);
         }
 

@@ -1,6 +1,6 @@
 using System.Runtime.CompilerServices;
 
-internal sealed class StringToken : FieldNode
+internal sealed class StringToken : TreeNode
 {
     /// <summary>
     /// Returns null with the cursor restored when no quoted text can be read.
@@ -8,7 +8,7 @@ internal sealed class StringToken : FieldNode
     public static StringToken TryReadFrom(SourceCursor cursor)
     {
         int num = cursor.Position();
-        string value = FieldNode.ReadQuoted(cursor);
+        string value = TreeNode.ReadToken(cursor);
         if (value == null)
         {
             cursor.SetPosition(num);

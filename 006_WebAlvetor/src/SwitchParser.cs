@@ -5,13 +5,13 @@ using System.Text;
 using ArrayOfstring = string[];
 using ArrayOfint = int[];
 
-sealed class SwitchParser : FieldNode
+sealed class SwitchParser : TreeNode
 {
 	public SwitchParser()
 	{
 	}
 
-	public SwitchParser(string text, FieldNode a, FieldNode b) : base(text, a, b)
+	public SwitchParser(string text, TreeNode a, TreeNode b) : base(text, a, b)
 	{
 	}
 
@@ -22,7 +22,7 @@ sealed class SwitchParser : FieldNode
 	public static SwitchParser Parse(SourceCursor a)
 	{
 		int startpos = a.Position();
-		js parsed = js.byu(a);
+		FormulaNode parsed = FormulaNode.ParseExpression(a);
 		SwitchParser result = (parsed != null && parsed.GetChildren().Count > 0) ? parsed.GetChildren()[0] as SwitchParser : null;
 		if (result != null)
 		{
@@ -32,21 +32,21 @@ sealed class SwitchParser : FieldNode
 		return null;
 	}
 
-	public override StyleValue Evaluate(EvalContext a)
+	public override StyleValue Resolve(EvalContext a)
 	{
 		// Operands are evaluated left first. If the left one fails, the right one is never
 		// evaluated.
-		StyleValue left = GetChildren()[0].Evaluate(a);
+		StyleValue left = GetChildren()[0].Resolve(a);
 		if (left.Kind != ResultCode.Value)
 		{
 			return StyleValue.CreateEmpty(a, ResourceStrings.GetString(-1833391916));
 		}
-		StyleValue right = GetChildren()[1].Evaluate(a);
+		StyleValue right = GetChildren()[1].Resolve(a);
 		if (right.Kind != ResultCode.Value)
 		{
 			return StyleValue.CreateEmpty(a, ResourceStrings.GetString(-1833391896));
 		}
-		string text = GetValue();
+		string text = GetText();
 		if (text == ResourceStrings.GetString(-1833391937))
 		{
 			// Compares the raw strings ordinally, so "1.0" and "1" are not equal.
@@ -66,7 +66,7 @@ sealed class SwitchParser : FieldNode
 			{
 				return StyleValue.CreateEmpty(a, ResourceStrings.GetString(-1833391954));
 			}
-			text = GetValue();
+			text = GetText();
 			if (text == ResourceStrings.GetString(-1833391851))
 			{
 				return StyleValue.Create(a, num.Value > num2.Value);
@@ -92,7 +92,7 @@ sealed class SwitchParser : FieldNode
 			{
 				return StyleValue.CreateEmpty(a, ResourceStrings.GetString(-1833391817));
 			}
-			text = GetValue();
+			text = GetText();
 			if (text == ResourceStrings.GetString(-1833391851))
 			{
 				return StyleValue.Create(a, num3.Value > num4.Value);

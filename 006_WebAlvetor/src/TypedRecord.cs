@@ -10,7 +10,7 @@ internal sealed class TypedRecord : FieldBase
     public static TypedRecord TryRead(SourceCursor source)
     {
         var initPos = source.Position();
-        var xml = FieldNode.bao(source, new[]
+        var xml = TreeNode.bao(source, new[]
         {
             ResourceStrings.GetString(-1833392974),
             ResourceStrings.GetString(-1833392989),
@@ -32,19 +32,19 @@ internal sealed class TypedRecord : FieldBase
     /// </summary>
     public override StyleValue Render(EvalContext ctx)
     {
-        string command = GetValue().ToUpperInvariant();
+        string command = GetText().ToUpperInvariant();
         if (command == ResourceStrings.GetString(-1833392974))
             return ctx.styleSheet.EvaluateFilePath(ctx);
         if (command == ResourceStrings.GetString(-1833392989))
             return ctx.styleSheet.EvaluateFileSize(ctx);
         if (command == ResourceStrings.GetString(-1833392460))
-            return ctx.styleSheet.EvaluateReference(ctx, GetValue(), string.Empty);
+            return ctx.styleSheet.EvaluateReference(ctx, GetText(), string.Empty);
         if (command == ResourceStrings.GetString(-1833392816))
-            return ctx.styleSheet.EvaluateReference(ctx, GetValue(), string.Empty);
+            return ctx.styleSheet.EvaluateReference(ctx, GetText(), string.Empty);
         if (command == ResourceStrings.GetString(-1833392831))
-            return ctx.styleSheet.EvaluateReference(ctx, GetValue(), string.Empty);
+            return ctx.styleSheet.EvaluateReference(ctx, GetText(), string.Empty);
         if (command == ResourceStrings.GetString(-1833392818))
-            return ctx.styleSheet.EvaluateReference(ctx, GetValue(), string.Empty);
+            return ctx.styleSheet.EvaluateReference(ctx, GetText(), string.Empty);
         return ctx.styleSheet.EmptyResult(ctx);
     }
 }

@@ -16,7 +16,7 @@ using BelnoNo.b2xtranslator.OfficeDrawing.Shapetypes;
 using WebAlvetor.WordGlue4;
 using WebAlvetor.WordGlue4.Layout;
 
-internal sealed class ProbeMatcher : FieldNode
+internal sealed class ProbeMatcher : TreeNode
 {
 	private ProbeMatcher()
 	{
@@ -35,7 +35,7 @@ internal sealed class ProbeMatcher : FieldNode
 		// Each of the three alternatives is tried from the same start position, and the cursor is
 		// rewound before every retry. That way a partly matched earlier alternative never shifts
 		// where the next one begins.
-		bool flag = matcher.AddChild(Prober.Probe(a)) && FieldNode.MatchLiteral(a, ResourceStrings.GetString(-1833350867)) && matcher.AddChild(Prober.Probe(a));
+		bool flag = matcher.TryAddChild(Prober.TryParse(a)) && TreeNode.Match(a, ResourceStrings.GetString(-1833350867)) && matcher.TryAddChild(Prober.TryParse(a));
 		ProbeMatcher result;
 		if (flag)
 		{
@@ -45,7 +45,7 @@ internal sealed class ProbeMatcher : FieldNode
 		{
 			a.SetPosition(num);
 			ProbeMatcher matcher2 = new ProbeMatcher();
-			bool flag2 = matcher2.AddChild(NamedStringRecord.FromSource(a)) && FieldNode.MatchLiteral(a, ResourceStrings.GetString(-1833350867)) && matcher2.AddChild(NamedStringRecord.FromSource(a));
+			bool flag2 = matcher2.TryAddChild(NamedStringRecord.FromSource(a)) && TreeNode.Match(a, ResourceStrings.GetString(-1833350867)) && matcher2.TryAddChild(NamedStringRecord.FromSource(a));
 			if (flag2)
 			{
 				result = matcher2;
@@ -54,7 +54,7 @@ internal sealed class ProbeMatcher : FieldNode
 			{
 				a.SetPosition(num);
 				ProbeMatcher matcher3 = new ProbeMatcher();
-				bool flag3 = matcher3.AddChild(Scanner.Scan(a)) && FieldNode.MatchLiteral(a, ResourceStrings.GetString(-1833350867)) && matcher3.AddChild(Scanner.Scan(a));
+				bool flag3 = matcher3.TryAddChild(Scanner.Scan(a)) && TreeNode.Match(a, ResourceStrings.GetString(-1833350867)) && matcher3.TryAddChild(Scanner.Scan(a));
 				if (flag3)
 				{
 					result = matcher3;
@@ -251,7 +251,7 @@ internal sealed class PackagePartLoader
 }
 #endif
 
-internal sealed class FieldMatcher : FieldNode
+internal sealed class FieldMatcher : TreeNode
 {
 	private FieldMatcher()
 	{
@@ -263,10 +263,10 @@ internal sealed class FieldMatcher : FieldNode
 		FieldMatcher matcher = new FieldMatcher();
 		// A field must start with this literal. If the literal is absent, the cursor is rewound
 		// and null is returned without recording anything.
-		bool flag = FieldNode.MatchLiteral(a, ResourceStrings.GetString(-1833391627));
+		bool flag = TreeNode.Match(a, ResourceStrings.GetString(-1833391627));
 		if (flag)
 		{
-			bool flag2 = matcher.AddChild(FieldParser.Parse(a));
+			bool flag2 = matcher.TryAddChild(FieldParser.Parse(a));
 			if (flag2)
 			{
 				return matcher;
@@ -353,7 +353,7 @@ internal sealed class FrameObstacles
         {
             foreach (Frame frame in this.frames)
             {
-                list.Add(new Tuple<Rect, Frame>(FrameUtil.GetBounds(frame), frame));
+                list.Add(new Tuple<Rect, Frame>(FrameTreeHelpers.GetMarginBounds(frame), frame));
             }
         }
         return list;
@@ -376,7 +376,7 @@ internal sealed class FrameObstacles
         {
             foreach (Frame f in this.frames)
             {
-                bool flag2 = Rect.IntersectsWith(FrameUtil.GetBounds(f), a);
+                bool flag2 = Rect.IntersectsWith(FrameTreeHelpers.GetMarginBounds(f), a);
                 if (flag2)
                 {
                     return true;
@@ -406,7 +406,7 @@ internal sealed class FrameObstacles
             hashSet.Add(b.Y);
             foreach (Frame f in this.frames)
             {
-                Rect rect = FrameUtil.GetBounds(f);
+                Rect rect = FrameTreeHelpers.GetMarginBounds(f);
                 bool flag2 = rect.Top > b.Y;
                 if (flag2)
                 {
@@ -426,10 +426,10 @@ internal sealed class FrameObstacles
                 foreach (Frame f2 in this.frames)
                 {
                     // The frame being placed is skipped, so it never blocks itself.
-                    bool flag4 = FrameUtil.IsSameFrame(f2, a);
+                    bool flag4 = FrameTreeHelpers.IsSameOrAncestor(f2, a);
                     if (!flag4)
                     {
-                        Rect rect2 = FrameUtil.GetBounds(f2);
+                        Rect rect2 = FrameTreeHelpers.GetMarginBounds(f2);
                         bool flag5 = RectTests.HitsFrame(b, rect2);
                         if (flag5)
                         {
@@ -471,10 +471,10 @@ internal sealed class FrameObstacles
         {
             foreach (Frame f in this.frames)
             {
-                bool flag2 = FrameUtil.IsSameFrame(f, a);
+                bool flag2 = FrameTreeHelpers.IsSameOrAncestor(f, a);
                 if (!flag2)
                 {
-                    Rect rect = FrameUtil.GetBounds(f);
+                    Rect rect = FrameTreeHelpers.GetMarginBounds(f);
                     bool flag3 = d > rect.Right && RectTests.HitsFromLeft(b, rect);
                     if (flag3)
                     {
@@ -504,10 +504,10 @@ internal sealed class FrameObstacles
         {
             foreach (Frame f in this.frames)
             {
-                bool flag2 = FrameUtil.IsSameFrame(f, a);
+                bool flag2 = FrameTreeHelpers.IsSameOrAncestor(f, a);
                 if (!flag2)
                 {
-                    Rect rect = FrameUtil.GetBounds(f);
+                    Rect rect = FrameTreeHelpers.GetMarginBounds(f);
                     bool flag3 = d > rect.Left && RectTests.HitsFromRight(b, rect);
                     if (flag3)
                     {
@@ -533,10 +533,10 @@ internal sealed class FrameObstacles
         {
             foreach (Frame g in this.frames)
             {
-                bool flag2 = FrameUtil.IsSameFrame(g, a);
+                bool flag2 = FrameTreeHelpers.IsSameOrAncestor(g, a);
                 if (!flag2)
                 {
-                    Rect rect = FrameUtil.GetBounds(g);
+                    Rect rect = FrameTreeHelpers.GetMarginBounds(g);
                     // This is a half-open test. A point exactly on a frame's bottom edge is not
                     // inside it, which stops a point just moved to that bottom from matching the
                     // same frame again.
@@ -592,10 +592,10 @@ internal sealed class FrameObstacles
                 b.Position = position;
                 foreach (Frame f in this.frames)
                 {
-                    bool flag5 = FrameUtil.IsSameFrame(f, a);
+                    bool flag5 = FrameTreeHelpers.IsSameOrAncestor(f, a);
                     if (!flag5)
                     {
-                        Rect rect = FrameUtil.GetBounds(f);
+                        Rect rect = FrameTreeHelpers.GetMarginBounds(f);
                         bool flag6 = Rect.IntersectsWith(rect, b);
                         if (flag6)
                         {
@@ -821,7 +821,7 @@ internal sealed class StyleValue
 		return new StyleValue
 		{
 			Kind = ResultCode.Value,
-			Value = FormatEngine.FormatText(a, b)
+			Value = FieldFormatter.FormatText(a, b)
 		};
 	}
 
@@ -830,7 +830,7 @@ internal sealed class StyleValue
 		return new StyleValue
 		{
 			Kind = ResultCode.Value,
-			Value = FormatEngine.FormatInteger(a, b)
+			Value = FieldFormatter.FormatNumberByLocale(a, b)
 		};
 	}
 
@@ -839,7 +839,7 @@ internal sealed class StyleValue
 		return new StyleValue
 		{
 			Kind = ResultCode.Value,
-			Value = FormatEngine.FormatDecimal(a, b)
+			Value = FieldFormatter.FormatPercent(a, b)
 		};
 	}
 
@@ -852,7 +852,7 @@ internal sealed class StyleValue
 		return new StyleValue
 		{
 			Kind = ResultCode.Value,
-			Value = FormatEngine.FormatText(a, b ? ResourceStrings.GetString(-1833392703) : ResourceStrings.GetString(-1833392694))
+			Value = FieldFormatter.FormatText(a, b ? ResourceStrings.GetString(-1833392703) : ResourceStrings.GetString(-1833392694))
 		};
 	}
 
@@ -861,7 +861,7 @@ internal sealed class StyleValue
 		return new StyleValue
 		{
 			Kind = ResultCode.Value,
-			Value = FormatEngine.FormatDate(a, b)
+			Value = FieldFormatter.FormatDate(a, b)
 		};
 	}
 
@@ -913,7 +913,7 @@ internal static class ContentFactory
 	/// </summary>
 	public static ImageSource CreateForPart(Lookup a, Lookup.LookupResult b)
 	{
-		string b2 = a.GetContentType(DigitConverter.ResolveUri(b.Base, b.Path));
+		string b2 = a.GetContentType(DigitConverter.ResolveUri(b.BaseUri, b.TargetUri));
 		bool flag = b2 == ResourceStrings.GetString(-1833355416) || b2 == ResourceStrings.GetString(-1833355645);
 		ImageSource result;
 		if (flag)

@@ -38,9 +38,9 @@ internal partial struct BorderSpec
   /// </summary>
   public bool AnyLinkActive()
   {
-    if ((this.PrimaryLink == null || !this.PrimaryLink.car()) && (this.SecondaryLink == null || !this.SecondaryLink.car()) && (this.TertiaryLink == null || !this.TertiaryLink.car()))
+    if ((this.PrimaryLink == null || !this.PrimaryLink.HasStyle()) && (this.SecondaryLink == null || !this.SecondaryLink.HasStyle()) && (this.TertiaryLink == null || !this.TertiaryLink.HasStyle()))
     {
-      return this.FallbackLink != null && this.FallbackLink.car();
+      return this.FallbackLink != null && this.FallbackLink.HasStyle();
     }
     return true;
   }

@@ -82,7 +82,7 @@ internal sealed class WordWrapper {
 		while (state.result.width <= available && !IsAtEnd()) {
 			char current = text[position];
 			double charWidth = state.charWidths[position];
-			if (LineBreakRules.IsBreakPoint(state.previousChar, current)) {
+			if (TextBoundaryRules.IsWordBreak(state.previousChar, current)) {
 				state.result.containsBreak = true;
 				if (state.previousChar == ' ' || state.run.length == 0) {
 					state.run.Extend();
@@ -97,7 +97,7 @@ internal sealed class WordWrapper {
 					state.runWidth = isSpace ? 0 : charWidth;
 					item.fju(isSpace ? 1 : 0);
 				}
-			} else if (state.run.length > 0 && LineBreakRules.IsSpecialBoundary(state.previousChar, current)) {
+			} else if (state.run.length > 0 && TextBoundaryRules.IsCharClassBoundary(state.previousChar, current)) {
 				state.result.runs.Add(new SpacedTextItem(text, state.charWidths, state.run.start, state.run.length, state.runWidth));
 				state.run = new WordWrapper.TextRun2(position);
 				state.run.Extend();
@@ -123,7 +123,7 @@ internal sealed class WordWrapper {
 			// only the last one is taken back. Otherwise the line goes back to the last break
 			// point. If there is none, the last character is taken back only when a break is
 			// forced, and the line is left empty otherwise.
-			if (CharacterClasses.ang(state.previousChar) == CharacterClass.EastAsia) {
+			if (CharacterClasses.GetCharClass(state.previousChar) == CharacterClass.EastAsia) {
 				backtrack();
 			} else if (state.result.containsBreak) {
 				position = lastBreakPosition;

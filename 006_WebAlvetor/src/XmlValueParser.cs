@@ -128,12 +128,12 @@ internal static class XmlValueParser
 		}
 		if (Logs.Warning != null)
 		{
-			Logs.Warning.hjk(ResourceStrings.GetString(-1833429559) + value + ResourceStrings.GetString(-1833429529));
+			Logs.Warning.AppendIfChanged(ResourceStrings.GetString(-1833429559) + value + ResourceStrings.GetString(-1833429529));
 		}
 		return defaultValue;
 	}
 
-	public static AlignmentKind ParseDirection(string value, AlignmentKind defaultValue)
+	public static ParagraphJustification ParseDirection(string value, ParagraphJustification defaultValue)
 	{
 		if (string.IsNullOrEmpty(value))
 		{
@@ -144,28 +144,28 @@ internal static class XmlValueParser
 		{
 			if (text == ResourceStrings.GetString(-1833429603))
 			{
-				return AlignmentKind.Center;
+				return ParagraphJustification.Center;
 			}
 			if (text == ResourceStrings.GetString(-1833429621))
 			{
-				return AlignmentKind.Right;
+				return ParagraphJustification.Right;
 			}
 			if (text == ResourceStrings.GetString(-1833429580))
 			{
-				return AlignmentKind.Justified;
+				return ParagraphJustification.Justify;
 			}
 			if (text == ResourceStrings.GetString(-1833429599))
 			{
-				return AlignmentKind.Distributed;
+				return ParagraphJustification.Distribute;
 			}
 		}
 		else
 		{
-			return AlignmentKind.Left;
+			return ParagraphJustification.Left;
 		}
 		if (Logs.Warning != null)
 		{
-			Logs.Warning.hjk(ResourceStrings.GetString(-1833429588) + value + ResourceStrings.GetString(-1833429529));
+			Logs.Warning.AppendIfChanged(ResourceStrings.GetString(-1833429588) + value + ResourceStrings.GetString(-1833429529));
 		}
 		return defaultValue;
 	}
@@ -190,7 +190,7 @@ internal static class XmlValueParser
 		}
 		if (Logs.Warning != null)
 		{
-			Logs.Warning.hjk(ResourceStrings.GetString(-1833430415) + value + ResourceStrings.GetString(-1833429529));
+			Logs.Warning.AppendIfChanged(ResourceStrings.GetString(-1833430415) + value + ResourceStrings.GetString(-1833429529));
 		}
 		return defaultValue;
 	}

@@ -834,7 +834,7 @@ internal sealed class TableLayoutState
 {
     public List<double> ColumnWidths;
 
-    public TableStyleInfo CellStyle;
+    public av CellStyle;
 
     public bool IsFirstRow;
 
@@ -851,7 +851,7 @@ internal sealed class TableLayoutState
 }
 internal sealed partial class LinkedReferenceState
 {
-    private LinkedReferenceState.ReferenceTarget target;
+    private ParagraphContext.FieldKind target;
 
     private string name;
 
@@ -863,12 +863,12 @@ internal sealed partial class LinkedReferenceState
     {
     }
 
-    public LinkedReferenceState.ReferenceTarget GetTarget()
+    public ParagraphContext.FieldKind GetTarget()
     {
         return target;
     }
 
-    public void SetTarget(LinkedReferenceState.ReferenceTarget target)
+    public void SetTarget(ParagraphContext.FieldKind target)
     {
         this.target = target;
     }

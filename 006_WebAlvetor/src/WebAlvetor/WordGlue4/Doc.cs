@@ -465,7 +465,7 @@ public class Doc : IDisposable
 				writer.EndPage();
 			}
 		}
-		writer.Save();
+		writer.Finish();
 	}
 
 	/// <summary>

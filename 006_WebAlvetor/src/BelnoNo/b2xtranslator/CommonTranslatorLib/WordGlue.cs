@@ -114,7 +114,7 @@ internal static class BitmapConverter
     }
 }
 
-internal sealed class FieldParser : FieldNode
+internal sealed class FieldParser : TreeNode
 {
     private FieldParser()
     {
@@ -125,11 +125,11 @@ internal sealed class FieldParser : FieldNode
         int start = cursor.Position();
         cursor.SetPosition(start);
         FieldParser sequence = new FieldParser();
-        if (sequence.AddChild(SequenceParser.Parse(cursor)))
+        if (sequence.TryAddChild(SequenceParser.Parse(cursor)))
             return sequence;
         cursor.SetPosition(start);
         FieldParser quoted = new FieldParser();
-        if (quoted.SetValueIfNotNull(FieldNode.ReadQuoted(cursor)))
+        if (quoted.TrySetText(TreeNode.ReadToken(cursor)))
             return quoted;
         cursor.SetPosition(start);
         return null;
@@ -430,7 +430,7 @@ internal sealed class SectorChainReader : SectorChain
     }
 }
 
-internal static class StringCase
+internal static partial class StringCase
 {
     public static string Capitalize(string text)
     {
@@ -456,7 +456,7 @@ internal static class StringCase
 
 internal sealed class HeaderSet : PlaceholderShape
 {
-    public AlignmentKind Owner;
+    public ParagraphJustification Owner;
 
     public HeaderSet()
     {
@@ -680,14 +680,14 @@ internal sealed class RenderStyles
 
     public Color PickColor(ParagraphContext context)
     {
-        if (context.GetRevisionKind() != RevisionKind.Insert)
+        if (context.GetRevisionKind() != ParagraphContext.FieldKind.Primary)
             return GetDeleteColor();
         return GetInsertColor();
     }
 
     public WebAlvetor.WordGlue4.Rendering.FontStyle PickFontStyle(ParagraphContext context)
     {
-        if (context.GetRevisionKind() != RevisionKind.Insert)
+        if (context.GetRevisionKind() != ParagraphContext.FieldKind.Primary)
             return GetDeleteFontStyle();
         return GetInsertFontStyle();
     }

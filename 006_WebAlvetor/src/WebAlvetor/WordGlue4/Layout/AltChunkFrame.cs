@@ -79,7 +79,7 @@ namespace WebAlvetor.WordGlue4.Layout
 			}
 		}
 
-		private protected override LayoutAction __nd9aada940f9716c8bb13286a(ReflowState state, LinkedListNode<Frame> node)
+		private protected override LayoutAction HandleChildReflow(ReflowState state, LinkedListNode<Frame> node)
 		{
 			AltChunkFrame frame = (AltChunkFrame)NewSelf();
 			return ReflowInsertBefore(frame, node);

@@ -35,7 +35,7 @@ namespace WebAlvetor.WordGlue4.Layout
 		/// A pending break is consumed by the first box that sees it. Otherwise the state chooses:
 		/// Intermediate, Continued (which inserts a copy before the node) or Terminator.
 		/// </summary>
-		private protected override LayoutAction __nd9aada940f9716c8bb13286a(ReflowState reflowState, LinkedListNode<Frame> node)
+		private protected override LayoutAction HandleChildReflow(ReflowState reflowState, LinkedListNode<Frame> node)
 		{
 			if (reflowState.hasPendingBreak)
 			{
@@ -61,7 +61,7 @@ namespace WebAlvetor.WordGlue4.Layout
 			{
 				context.DrawRectangle(null, new Pen(Color.Chocolate, 2.0), clip);
 			}
-			foreach (Frame item in FrameUtil.cze(this, renderContext.LayerMode))
+			foreach (Frame item in FrameTreeHelpers.EnumerateChildrenOfKind(this, renderContext.LayerMode))
 			{
 				bool flag = renderContext.Options.ClippingEnabled && !(item is DrawingFrame);
 				if (flag)

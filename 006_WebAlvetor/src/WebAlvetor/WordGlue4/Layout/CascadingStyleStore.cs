@@ -23,7 +23,7 @@ public sealed class CascadingStyleStore
 	/// </summary>
 	private static readonly List<ValueDescriptor> descriptors;
 
-	private StyleValueArray<object> values;
+	private RadixArray<object> values;
 
 	/// <summary>
 	/// True while another store may hold the same values array. Every write must go through
@@ -46,7 +46,7 @@ public sealed class CascadingStyleStore
 	/// <summary>
 	/// Null unless StartTimers has been called. StopTimers sets it back to null.
 	/// </summary>
-	internal static StyleTimers<PropertyKey> timers;
+	internal static TimingProfiler<PropertyKey> timers;
 
 	/// <summary>
 	/// Each registration gives the value type, and optionally the owner frame type. A property with
@@ -324,7 +324,7 @@ public sealed class CascadingStyleStore
 	/// Builds a new view each time it is called. Comparisons made through it use formatted strings,
 	/// not the raw values.
 	/// </summary>
-	public IDictionary<string, string> Entries => new StyleEntriesView(this);
+	public IDictionary<string, string> Entries => new CascadingStyleDictionary(this);
 
 	/// <summary>
 	/// Both stores now share one values array, and both are marked shared. Whichever one writes
@@ -847,7 +847,7 @@ public sealed class CascadingStyleStore
 			return;
 		}
 		EnsureWritable();
-		for (int i = 0; i < other.values.GetLength(); i++)
+		for (int i = 0; i < other.values.GetCapacity(); i++)
 		{
 			if (excluded != null && excluded.Contains((PropertyKey)i))
 			{
@@ -1473,7 +1473,7 @@ public sealed class CascadingStyleStore
 
 	public static void StartTimers()
 	{
-		timers = new StyleTimers<PropertyKey>();
+		timers = new TimingProfiler<PropertyKey>();
 	}
 
 	/// <summary>
@@ -1485,7 +1485,7 @@ public sealed class CascadingStyleStore
 		{
 			header = string.Empty;
 		}
-		string result = ((timers == null || timers.Count() == 0) ? null : timers.FormatReport(header, time));
+		string result = ((timers == null || timers.Count() == 0) ? null : timers.BuildReport(header, time));
 		timers = null;
 		return result;
 	}
@@ -1564,13 +1564,13 @@ public sealed class CascadingStyleStore
 	{
 		if (valuesShared)
 		{
-			values = values.Map(null);
+			values = values.CloneMapped(null);
 			valuesShared = false;
 			return;
 		}
 		if (values == null)
 		{
-			values = new StyleValueArray<object>(168);
+			values = new RadixArray<object>(168);
 			valuesShared = false;
 		}
 	}

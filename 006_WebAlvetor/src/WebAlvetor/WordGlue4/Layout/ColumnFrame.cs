@@ -27,7 +27,7 @@ namespace WebAlvetor.WordGlue4.Layout
 			dummyContainer.StyleStore.Parent = this.StyleStore;
 			ReflowManager.ReflowResult strategy = state.pageMetrics.reflowManager.Begin(state, this, dummyContainer);
 			LayoutAction result = null;
-			state.pending.startCursor = state.Cursor;
+			state.pending.Origin = state.Cursor;
 			switch (strategy)
 			{
 				case ReflowManager.ReflowResult.Disallowed: {
@@ -56,7 +56,7 @@ namespace WebAlvetor.WordGlue4.Layout
 			// not added again by the next frame.
 			Bounds.Height = state.Cursor.Y + state.spaceAfter - Bounds.Y;
 			state.spaceAfter = 0;
-			Frame last_child = FrameUtil.GetLast(Children);
+			Frame last_child = FrameTreeHelpers.LastOfType<Frame>(Children);
 			// A child that reaches past the cursor, such as a positioned frame, stretches the
 			// column so its bottom stays inside these bounds.
 			if (last_child != null && last_child.Bounds.Bottom > Bounds.Bottom) {
@@ -99,7 +99,7 @@ namespace WebAlvetor.WordGlue4.Layout
 			}
 		}
 
-		private protected override LayoutAction ReflowChildFrame(ReflowState state, LinkedListNode<Frame> child)
+		private protected override LayoutAction HandleChildReflow(ReflowState state, LinkedListNode<Frame> child)
 		{
 			BreakContext semantics = state.continuation;
 			// A column break is consumed here; a page break stays in state.continuation for an

@@ -50,13 +50,13 @@ namespace WebAlvetor.WordGlue4.Layout
 			// later merges run over the earlier ones in the order core, custom, extended.
 			source.documentProperties.Clear();
 			if (converter.coreProperties != null) {
-				CollectionExtensions.Merge(source.documentProperties, converter.coreProperties);
+				CollectionExtensions.MergeDictionary(source.documentProperties, converter.coreProperties);
 			}
 			if (converter.customProperties != null) {
-				CollectionExtensions.Merge(source.documentProperties, converter.customProperties);
+				CollectionExtensions.MergeDictionary(source.documentProperties, converter.customProperties);
 			}
 			if (converter.extendedProperties != null) {
-				CollectionExtensions.Merge(source.documentProperties, converter.extendedProperties);
+				CollectionExtensions.MergeDictionary(source.documentProperties, converter.extendedProperties);
 			}
 			string page_count = null;
 			if (converter.extendedProperties != null) {
@@ -114,7 +114,7 @@ namespace WebAlvetor.WordGlue4.Layout
 			return ReflowChildren(state);
 		}
 
-		private protected override LayoutAction ReflowChildFrame(ReflowState state, LinkedListNode<Frame> child)
+		private protected override LayoutAction HandleChildReflow(ReflowState state, LinkedListNode<Frame> child)
 		{
 			return LayoutAction.CreateHalt(this);
 		}

@@ -43,7 +43,7 @@ namespace WebAlvetor.WordGlue4.Layout
 			set { hidden = value; }
 		}
 
-		private protected override LayoutAction ReflowChildFrame(ReflowState state, LinkedListNode<Frame> child)
+		private protected override LayoutAction HandleChildReflow(ReflowState state, LinkedListNode<Frame> child)
 		{
 			throw new InvalidOperationException();
 		}
@@ -72,7 +72,7 @@ namespace WebAlvetor.WordGlue4.Layout
 				imageSource.NonVisualProperties.ApplyTo(shapes);
 			}
 			if (imageSource.Effects != null) {
-				imageSource.Effects.AppendParts(shapes, SectionLayoutBuilder.PlacementKind.Default);
+				imageSource.Effects.EmitContent(shapes, SectionLayoutBuilder.EmitMode.Footer);
 			}
 			// Runs the same filter chain on an empty image of the content size to find how far
 			// effects reach past it, without loading the bitmap.
@@ -165,7 +165,7 @@ namespace WebAlvetor.WordGlue4.Layout
 					// locked on it.
 					lock (drawingContent)
 					{
-						bool fit_to_text = Parent.StyleStore.HasFlag<SizingFlags>(PropertyKey.BoxAttrs, SizingFlags.FitToText);
+						bool fit_to_text = Parent.StyleStore.IsFlagSet<SizingFlags>(PropertyKey.BoxAttrs, SizingFlags.FitToText);
 						if (Parent is BoxFrame && fit_to_text)
 						{
 							BorderSpec border_area_box = BorderRendering.CreateFrameBox(Parent);
@@ -174,9 +174,9 @@ namespace WebAlvetor.WordGlue4.Layout
 							Parent.StyleStore.GetValue<double>(PropertyKey.PaddingTop, ref pad);
 							// The box is made taller by twice the top padding, so for a padding of
 							// 5 the height grows by 10.
-							border_area_box.Box = new Rect(border_area_box.Box.X, border_area_box.Box.Y,
-								border_area_box.Box.Width, border_area_box.Box.Height + 2 * pad);
-							ctx.DrawRectangle(null, drawingContent.currentPen, border_area_box.Box);
+							border_area_box.Bounds = new Rect(border_area_box.Bounds.X, border_area_box.Bounds.Y,
+								border_area_box.Bounds.Width, border_area_box.Bounds.Height + 2 * pad);
+							ctx.DrawRectangle(null, drawingContent.currentPen, border_area_box.Bounds);
 
 						}
 						else
@@ -231,7 +231,7 @@ namespace WebAlvetor.WordGlue4.Layout
 			}
 			// Each early null return means no signature is drawn: the option is off, or the ID,
 			// relationship, part, node or text is missing.
-			string rId = StyleStore.GetString(PropertyKey.SignatureID);
+			string rId = StyleStore.GetValue<string>(PropertyKey.SignatureID);
 			if (rId == null) {
 				return null;
 			}
@@ -240,7 +240,7 @@ namespace WebAlvetor.WordGlue4.Layout
 			if (docRel == null) {
 				return null;
 			}
-			Stream docStream = opc.GetPartContentStream(docRel.GetTargetUri(), ResourceStrings.GetString(-1833384969));
+			Stream docStream = opc.GetPartContentStream(docRel.TargetUri, ResourceStrings.GetString(-1833384969));
 			if (docStream == null) {
 				return null;
 			}

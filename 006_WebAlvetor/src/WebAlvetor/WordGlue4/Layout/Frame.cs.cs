@@ -4,11 +4,8 @@ using System.Text;
 using System.Threading;
 using System.Diagnostics;
 using System.Collections.Generic;
-using WebAlvetor.WordGlue4.Data;
-using WebAlvetor.WordGlue4.Layout.Text;
 using WebAlvetor.WordGlue4.Rendering;
 using WebAlvetor.WordGlue4.Utilities;
-using WebAlvetor.WordGlue4.Styles.Css;
 
 namespace WebAlvetor.WordGlue4.Layout
 {
@@ -208,9 +205,9 @@ namespace WebAlvetor.WordGlue4.Layout
     {
     }
 
-    public Inset Margins { get => FrameUtil.dal(this); set => FrameUtil.dam(this, value); }
+    public Inset Margins { get => FrameTreeHelpers.GetNegatedMarginInset(this); set => FrameTreeHelpers.SetMarginInset(this, value); }
 
-    public Inset Padding { get => FrameUtil.dan(this); }
+    public Inset Padding { get => FrameTreeHelpers.GetPaddingInset(this); }
 
     /// <summary>
     /// If this frame was split across lines, is there a Frame after it?
@@ -263,7 +260,7 @@ namespace WebAlvetor.WordGlue4.Layout
         return;
 
       // equivalent of push down this, then have it pop its self off
-      FrameUtil.czs(GetForwardContinuation().Children.First, this);
+      FrameTreeHelpers.MoveRemainingChildren(GetForwardContinuation().Children.First, this);
       if (GetForwardContinuation().Parent != null)
         GetForwardContinuation().Parent.RemoveChild(GetForwardContinuation());
 
@@ -279,7 +276,7 @@ namespace WebAlvetor.WordGlue4.Layout
       }
     }
 
-    internal virtual string DescribeSelf() => FrameUtil.czq(this);
+    internal virtual string DescribeSelf() => FrameTreeHelpers.GetPlainText(this);
 
     public Frame Parent => this.parent;
 
@@ -514,7 +511,7 @@ namespace WebAlvetor.WordGlue4.Layout
     {
       // The frame takes a copy of this frame's style store but shares the same StyleReader
       // instance rather than a copy.
-      FrameUtil.czs(node, frame);
+      FrameTreeHelpers.MoveRemainingChildren(node, frame);
       frame.StyleStore.CopyFrom(this.StyleStore);
       frame.SetStyleLink(this.GetStyleLink());
       return LayoutAction.CreateInsert(this, this.Parent.InsertChildAfter(this.GetSiblingNode(), frame));
@@ -533,14 +530,14 @@ namespace WebAlvetor.WordGlue4.Layout
     private protected LayoutAction ReflowInsertBefore(Frame frame, LinkedListNode<Frame> node)
     {
       // Without a forward continuation, the frame is inserted as a new continuation of this one.
-      // Otherwise the node's content is handed to the existing continuation through FrameUtil.czr,
+      // Otherwise the node's content is handed to the existing continuation through FrameTreeHelpers.MoveTrailingSiblings,
       // and nothing new is inserted.
       if (this.GetForwardContinuation() == null)
         return this.ReflowInsertAsContinuation(frame, node);
       
       if (Options.TrackFrameReflows)
         this.ResetReflowCounts(node);
-      FrameUtil.czr(node, this.GetForwardContinuation());
+      FrameTreeHelpers.MoveTrailingSiblings(node, this.GetForwardContinuation());
       return LayoutAction.CreateNone(this);
     }
 
@@ -597,7 +594,7 @@ namespace WebAlvetor.WordGlue4.Layout
             if (state.options.ReflowErrorAction != default(ErrorAction))
               throw new Exception("batshit crazy reflow count. this is a bug.");
             else if (Logs.Warning != null)
-              Logs.Warning.hji($"{ResourceStrings.GetString(-1833369776)}{state.footnoteCount}{ResourceStrings.GetString(-1833369739)}");
+              Logs.Warning.AppendLine($"{ResourceStrings.GetString(-1833369776)}{state.footnoteCount}{ResourceStrings.GetString(-1833369739)}");
             return LayoutAction.CreateNone(this);
           }
         }
@@ -608,14 +605,14 @@ namespace WebAlvetor.WordGlue4.Layout
           continue;
         }
 
-        // A child that meets the FrameUtil.dab test reflows on a cloned state chain, but only
-        // while state.pending.afs is zero. Otherwise it shares the caller's state, so its changes
+        // A child that meets the FrameTreeHelpers.IsFloatingFrame test reflows on a cloned state chain, but only
+        // while state.pending.LineIndex is zero. Otherwise it shares the caller's state, so its changes
         // to that state are seen by later siblings.
-        bool isolate = FrameUtil.dab(node.Value) && state.pending.afs == 0;
+        bool isolate = FrameTreeHelpers.IsFloatingFrame(node.Value) && state.pending.LineIndex == 0;
         LayoutAction childResult = node.Value.Reflow(isolate ? ReflowState.CloneChain(state) : state);
 
-        if (isolate && FrameUtil.daa(node.Value))
-          state.flags.asm(node.Value);
+        if (isolate && FrameTreeHelpers.IsTextFrame(node.Value))
+          state.flags.AddFrame(node.Value);
 
         switch (childResult.Kind)
         {
@@ -751,8 +748,8 @@ namespace WebAlvetor.WordGlue4.Layout
       LayoutAction result = this.ReflowSelf(state);
 
       // canBreak only ever turns from true to false here, never the other way. It is cleared by an
-      // attached frame that meets FrameUtil.czt but not FrameUtil.cyg.
-      if (state.canBreak && this.Parent != null && FrameUtil.czt(this) && !FrameUtil.cyg(this))
+      // attached frame that meets FrameTreeHelpers.IsVisibleFrame but not FrameTreeHelpers.CanSelectFrame.
+      if (state.canBreak && this.Parent != null && FrameTreeHelpers.IsVisibleFrame(this) && !FrameTreeHelpers.CanSelectFrame(this))
         state.canBreak = false;
 
       bool childlessEnd = this.Children.Count == 0;
@@ -828,8 +825,8 @@ namespace WebAlvetor.WordGlue4.Layout
 
     private protected void RenderChildren(IRenderingContext context, RenderContext renderContext)
     {
-      // Only the children that FrameUtil.cze yields for the current layer mode are rendered.
-      foreach (Frame child in FrameUtil.cze(this, renderContext.LayerMode))  // limit rendering to visible portion
+      // Only the children that FrameTreeHelpers.EnumerateChildrenOfKind yields for the current layer mode are rendered.
+      foreach (Frame child in FrameTreeHelpers.EnumerateChildrenOfKind(this, renderContext.LayerMode))  // limit rendering to visible portion
         child.Render(context, renderContext);
     }
 

@@ -59,7 +59,7 @@ namespace WebAlvetor.WordGlue4.Layout
         /// <summary>
         /// A horizontal rule never splits across lines or pages, so reaching this path throws.
         /// </summary>
-        private protected override LayoutAction __nd9aada940f9716c8bb13286a(ReflowState state, LinkedListNode<Frame> node)
+        private protected override LayoutAction HandleChildReflow(ReflowState state, LinkedListNode<Frame> node)
         {
             throw new Exception(ResourceStrings.GetString(-1833384095));
         }

@@ -167,21 +167,21 @@ namespace WebAlvetor.WordGlue4.Layout
         /// </summary>
         private static void DrawHorizontalDashedLine(IRenderingContext context, double xMinimum, double xMaximum, double z, double strokeSize, System.Drawing.Color color, DashStyleInfo rule)
         {
-            for (int strokeNumber = 0; strokeNumber < rule.GetFractionsOfStrokeSize().Length; strokeNumber++)
+            for (int strokeNumber = 0; strokeNumber < rule.GetDashArray().Length; strokeNumber++)
             {
                 double
-                    actualStrokeSize = strokeSize * rule.GetFractionsOfStrokeSize()[strokeNumber];
+                    actualStrokeSize = strokeSize * rule.GetDashArray()[strokeNumber];
                 if (actualStrokeSize > 0 && strokeNumber % 2 == 0)
                 {
                     Pen
                         pen = new Pen(ColorConversion.FromGdiColor(color), actualStrokeSize);
                     pen.DashCap = rule.GetDashCap() ?? DashCap.Flat;
-                    if (rule.GetDashPattern() != null)
+                    if (rule.GetGapArray() != null)
                     {
-                        pen.DashPattern = rule.GetDashPattern();
+                        pen.DashPattern = rule.GetGapArray();
                         pen.DashOffset = rule.GetDashOffset();
                     }
-                    if (!rule.IsDotted())
+                    if (!rule.GetIsClosed())
                     {
                         context.DrawLine(
                             pen,

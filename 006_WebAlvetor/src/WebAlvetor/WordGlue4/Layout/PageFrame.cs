@@ -118,7 +118,7 @@ namespace WebAlvetor.WordGlue4.Layout
                 // state never touch the shared source.
                 source = source.__nd23c509276b7da5f1c5dbe52();
                 source.Bounds.Width = GetPageMargins().Width;
-                foreach (LinkedListNode<Frame> node in FrameUtil.ContinuationChain(new LinkedListNode<Frame>(source)))
+                foreach (LinkedListNode<Frame> node in FrameTreeHelpers.EnumerateForward(new LinkedListNode<Frame>(source)))
                 {
                     // Field nesting is cleared along the whole continuation chain so fields in the
                     // copy start without an outer field.
@@ -174,9 +174,9 @@ namespace WebAlvetor.WordGlue4.Layout
 
                 double
                     constraintHeightUsingFooters = GetPageSize().Height - GetContinuationFrame().Bounds.Height;
-                FrameUtil.Sort(
+                FrameTreeHelpers.MoveFrame(
                     GetContinuationFrame(),
-                    FrameUtil.IsLaidOut,
+                    FrameTreeHelpers.IsVisibleFrame,
                     0,
                     constraintHeightUsingFooters
                     );

@@ -43,7 +43,7 @@ namespace WebAlvetor.WordGlue4.Layout
                     aral = new DigitConverter.IntPair<int, int>(numberingInstanceId.Value, level);
                 if (document.NumberingDefinitions.ContainsKey(aral)) { break; }
                 --level;
-                Logs.Warning?.Report(ResourceStrings.GetString(-1833371092));
+                Logs.Warning?.AppendLine(ResourceStrings.GetString(-1833371092));
             }
             if (level < 0)
             {
@@ -135,7 +135,7 @@ namespace WebAlvetor.WordGlue4.Layout
         public CascadingStyleStore? NumberingInfoParagraphStyle { get; set; }
         public CascadingStyleStore? NumberingInfoRunStyle { get; set; }
 
-        private protected override LayoutAction __nd9aada940f9716c8bb13286a(ReflowState state, LinkedListNode<Frame> node)
+        private protected override LayoutAction HandleChildReflow(ReflowState state, LinkedListNode<Frame> node)
         {
             state.Cursor.X = Bounds.X;
             ParagraphFrame nextFrame = (ParagraphFrame)NewSelf();
@@ -161,7 +161,7 @@ namespace WebAlvetor.WordGlue4.Layout
             }
             // Keep-lines-together with no partner frame retries the whole paragraph instead of
             // splitting it.
-            if (StyleStore.ResolveFlag<ParagraphKeepFlags>(PropertyKey.ParagraphPagination, ParagraphKeepFlags.KeepLinesTogether) && !FrameUtil.ThereIsAnotherPartner(this))
+            if (StyleStore.ResolveFlag<ParagraphKeepFlags>(PropertyKey.ParagraphPagination, ParagraphKeepFlags.KeepLinesTogether) && !FrameTreeHelpers.ThereIsAnotherPartner(this))
             {
                 return LayoutAction.CreateDescend(this);
             }
@@ -190,7 +190,7 @@ namespace WebAlvetor.WordGlue4.Layout
                 else
                 {
                     // keep track of clipped outlines so we can draw them late.
-                    if (pair.Value.IsVisible())
+                    if (pair.Value.AnyLinkActive())
                     {
                         reflowContext.GetPendingFrames().Add(pair);
                     }

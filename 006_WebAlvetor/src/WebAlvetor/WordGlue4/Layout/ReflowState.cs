@@ -146,8 +146,8 @@ namespace WebAlvetor.WordGlue4.Layout
                 typeCounts.Add(type, 1);
             }
             string
-                output = new string(' ', FrameUtil.GetDepth(frame) * 2) + frame.Summary + ResourceStrings.GetString(-1833370679) + node.Cursor;
-            Logs.Reflow.Write(output);
+                output = new string(' ', FrameTreeHelpers.GetDepth(frame) * 2) + frame.Summary + ResourceStrings.GetString(-1833370679) + node.Cursor;
+            Logs.Reflow.AppendLine(output);
         }
 
         public void Dispose()

@@ -238,7 +238,7 @@ public sealed partial class TextRunFrame : Frame {
     if (first.GetKind() == RunKind.Footnote) { return true; }
     if (first.style.Kind != LayoutScope.Zero || first.GetKind() != RunKind.Normal || string.IsNullOrEmpty(first.GetText())) { return false; }
     string text = first.GetText();
-    return !LineBreakRules.IsBreakPoint('x', text[0]);
+    return !TextBoundaryRules.IsWordBreak('x', text[0]);
   }
   internal bool EndsAtBoundary() {
     if (_Runs.Count == 0) { return true; }
@@ -246,7 +246,7 @@ public sealed partial class TextRunFrame : Frame {
     if (last.GetKind() == RunKind.Tab) { return true; }
     if (last.style.Kind != LayoutScope.Zero || last.GetKind() != RunKind.Normal || last.GetText() == null) { return false; }
     string text = last.GetText();
-    return text.Length == 0 || !LineBreakRules.IsBreakPoint('x', text[text.Length - 1]);
+    return text.Length == 0 || !TextBoundaryRules.IsWordBreak('x', text[text.Length - 1]);
   }
   /// <summary>
   /// Scans forward only through plain, non-breaking runs. The first tab, field code or break run
@@ -428,7 +428,7 @@ public sealed partial class TextRunFrame : Frame {
           needsQuotes = !char.IsLetterOrDigit(replaceWith[i]);
           if (needsQuotes) { break; }
         }
-        if (needsQuotes && !FieldNode.IsInsideQuotes(before, before.Length)) {
+        if (needsQuotes && !TreeNode.IsInsideQuotes(before, before.Length)) {
           string quote = ResourceStrings.GetString(-1833349099);
           replaceWith = string.Concat(quote, replaceWith.Replace(quote, ResourceStrings.GetString(-1833371866)), quote);
         }
@@ -472,7 +472,7 @@ public sealed partial class TextRunFrame : Frame {
         run.SetText(string.Empty);
         break;
       case ResultCode.Text:
-        rs.sectionState.PendingLayouts.Add(new PendingLayout(frame.ID, frame.Parent, rs.pending.Position));
+        rs.sectionState.PendingLayouts.Add(new PendingLayout(frame.ID, frame.Parent, rs.pending.MaxLines));
         run.SetText(string.Empty);
         break;
     }
@@ -488,7 +488,7 @@ public sealed partial class TextRunFrame : Frame {
     char? last = GetLastCharacter();
     char? first = next.GetFirstCharacter();
     if (!last.HasValue || !first.HasValue) { return 0.0; }
-    if (LineBreakRules.IsSpecialBoundary(last.Value, first.Value)) { return MeasureWidth(rs.listNumbering.Fonts); }
+    if (TextBoundaryRules.IsCharClassBoundary(last.Value, first.Value)) { return MeasureWidth(rs.listNumbering.Fonts); }
     return 0.0;
   }
   /// <summary>

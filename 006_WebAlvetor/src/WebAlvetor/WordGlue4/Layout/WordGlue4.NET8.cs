@@ -40,7 +40,7 @@ public sealed partial class SectionFrame : WebAlvetor.WordGlue4.Layout.Frame
       }
     private int GetColumnCount()
       {
-        return this.StyleStore.gce(PropertyKey.ColumnCount);
+        return this.StyleStore.GetIntValue(PropertyKey.ColumnCount);
       }
     private double GetColumnAdvance(int column)
       {
@@ -49,7 +49,7 @@ public sealed partial class SectionFrame : WebAlvetor.WordGlue4.Layout.Frame
           {
             // Without explicit column data, the advance is the column width plus the section's
             // column spacing.
-            return this.gqa(column) + this.StyleStore.gcf(PropertyKey.ColumnSpace);
+            return this.gqa(column) + this.StyleStore.GetDoubleValue(PropertyKey.ColumnSpace);
           }
         return info.Value.X + info.Value.Y;
       }
@@ -67,7 +67,7 @@ public sealed partial class SectionFrame : WebAlvetor.WordGlue4.Layout.Frame
       }
     internal void CopyStyleFrom(WebAlvetor.WordGlue4.Layout.SectionFrame other)
       {
-        this.StyleStore.gbi(other.StyleStore);
+        this.StyleStore.CopyFrom(other.StyleStore);
       }
     private WebAlvetor.WordGlue4.Layout.SectionFrame CreateContinuation()
       {
@@ -104,9 +104,9 @@ public sealed partial class SectionFrame : WebAlvetor.WordGlue4.Layout.Frame
     /// A continuation section is started once columns run out or the pending break is a table row
     /// or a later kind. Otherwise the section stays and only moves into the next column.
     /// </summary>
-    private protected override LayoutAction __nd9aada940f9716c8bb13286a(WebAlvetor.WordGlue4.Layout.ReflowState state, System.Collections.Generic.LinkedListNode<WebAlvetor.WordGlue4.Layout.Frame> node)
+    private protected override LayoutAction HandleChildReflow(WebAlvetor.WordGlue4.Layout.ReflowState state, System.Collections.Generic.LinkedListNode<WebAlvetor.WordGlue4.Layout.Frame> node)
       {
-        if (state.continuation.emk >= LayoutScope.TableRow || this.currentColumn >= this.StyleStore.gce(PropertyKey.ColumnCount))
+        if (state.continuation.emk >= LayoutScope.TableRow || this.currentColumn >= this.StyleStore.GetIntValue(PropertyKey.ColumnCount))
           {
             return this.ReflowInsertBefore(this.CreateContinuation(), node);
           }
@@ -175,8 +175,8 @@ public sealed partial class TabFrame : WebAlvetor.WordGlue4.Layout.Frame
             return true;
           }
         // Without a break allowance, a tab may start only when grn() is null, or when it is the
-        // second child and cyg accepts grn().
-        return this.grn() == null || this.GetSiblingNode().Previous.Previous == null && FrameUtil.cyg(this.grn());
+        // second child and CanSelectFrame accepts grn().
+        return this.grn() == null || this.GetSiblingNode().Previous.Previous == null && FrameTreeHelpers.CanSelectFrame(this.grn());
       }
     private double GetAlignedPosition(WebAlvetor.WordGlue4.Layout.ReflowState state)
       {
@@ -203,14 +203,14 @@ public sealed partial class TabFrame : WebAlvetor.WordGlue4.Layout.Frame
         ShapePositioning flow;
         do
           {
-            container = FrameUtil.cyb(container, new System.Type[] { typeof(TableCellFrame), typeof(ColumnFrame), typeof(BoxFrame) });
+            container = FrameTreeHelpers.FindAncestorOfTypes(container, new System.Type[] { typeof(TableCellFrame), typeof(ColumnFrame), typeof(BoxFrame) });
             if (!(container is BoxFrame))
               {
                 break;
               }
-            flow = FrameUtil.czw(container);
+            flow = FrameTreeHelpers.GetPositionMode(container);
           }
-        while ((int) flow == 0 || FrameUtil.czx(flow));
+        while ((int) flow == 0 || FrameTreeHelpers.IsRelativePosition(flow));
         return container;
       }
     private WebAlvetor.WordGlue4.Rendering.TextRun CreateLeaderRun(FontCache2 fonts)
@@ -235,7 +235,7 @@ public sealed partial class TabFrame : WebAlvetor.WordGlue4.Layout.Frame
             BorderRendering.DrawArrow(context, Bounds);
           }
       }
-    private protected override LayoutAction __nd9aada940f9716c8bb13286a(WebAlvetor.WordGlue4.Layout.ReflowState state, System.Collections.Generic.LinkedListNode<WebAlvetor.WordGlue4.Layout.Frame> node)
+    private protected override LayoutAction HandleChildReflow(WebAlvetor.WordGlue4.Layout.ReflowState state, System.Collections.Generic.LinkedListNode<WebAlvetor.WordGlue4.Layout.Frame> node)
       {
         throw new System.Exception(ResourceStrings.GetString(-1833384095));
       }
@@ -275,7 +275,7 @@ public sealed partial class TableCellFrame : WebAlvetor.WordGlue4.Layout.Frame
       }
     internal Inset GetSpacingInset()
       {
-        double? spacing = this.StyleStore.gcj(PropertyKey.TableCellSpacing);
+        double? spacing = this.StyleStore.GetNullableDouble(PropertyKey.TableCellSpacing);
         double left = 0d;
         double right = 0d;
         double top = 0d;
@@ -296,16 +296,16 @@ public sealed partial class TableCellFrame : WebAlvetor.WordGlue4.Layout.Frame
       {
         // Only half of each side border is counted, so the border straddles the cell edge. A
         // border of width 1 adds 0.5.
-        double left = BorderLine.cau(this.gsh()) / 2d;
-        double right = BorderLine.cau(this.gsi()) / 2d;
+        double left = BorderLine.TotalWidth(this.gsh()) / 2d;
+        double right = BorderLine.TotalWidth(this.gsi()) / 2d;
         return new Inset(left, right, 0d, 0d);
       }
     private Inset GetPadding()
       {
-        double left = this.StyleStore.gcf(PropertyKey.TableCellPaddingLeft);
-        double right = this.StyleStore.gcf(PropertyKey.TableCellPaddingRight);
-        double top = this.StyleStore.gcf(PropertyKey.TableCellPaddingTop);
-        double bottom = this.StyleStore.gcf(PropertyKey.TableCellPaddingBottom);
+        double left = this.StyleStore.GetDoubleValue(PropertyKey.TableCellPaddingLeft);
+        double right = this.StyleStore.GetDoubleValue(PropertyKey.TableCellPaddingRight);
+        double top = this.StyleStore.GetDoubleValue(PropertyKey.TableCellPaddingTop);
+        double bottom = this.StyleStore.GetDoubleValue(PropertyKey.TableCellPaddingBottom);
         return new Inset(left, right, top, bottom);
       }
     internal override LayoutAction ReflowSelf(WebAlvetor.WordGlue4.Layout.ReflowState state)
@@ -322,13 +322,13 @@ public sealed partial class TableCellFrame : WebAlvetor.WordGlue4.Layout.Frame
               {
                 break;
               }
-            if (last.StyleStore.gcg(PropertyKey.StructuredDocumentTag).GetValueOrDefault(false))
+            if (last.StyleStore.GetNullableBoolean(PropertyKey.StructuredDocumentTag).GetValueOrDefault(false))
               {
                 break;
               }
             this.RemoveChild(last);
           }
-        double? spacing = this.StyleStore.gcj(PropertyKey.TableCellSpacing);
+        double? spacing = this.StyleStore.GetNullableDouble(PropertyKey.TableCellSpacing);
         Rect savedConstraint = state.Constraint;
         Bounds.Width = this.cellWidth;
         Inset margin;
@@ -351,7 +351,7 @@ public sealed partial class TableCellFrame : WebAlvetor.WordGlue4.Layout.Frame
         state.Cursor.Y = contentTop + this.GetRow().gvm().Top;
         if (spacing.HasValue)
           {
-            state.Cursor.X += BorderLine.cau(this.gsh()) / 2d;
+            state.Cursor.X += BorderLine.TotalWidth(this.gsh()) / 2d;
           }
         state.Constraint.X = state.Cursor.X;
         state.Constraint.Width = System.Math.Max(0d, Bounds.Width - padding.Left - padding.Right);
@@ -379,7 +379,7 @@ public sealed partial class TableCellFrame : WebAlvetor.WordGlue4.Layout.Frame
                     // Absolute and AbsoluteY boxes only mark the cell as holding absolute content.
                     // Only AbsoluteX boxes also feed the leftmost and topmost search that shifts
                     // the cell.
-                    switch (FrameUtil.czw(child))
+                    switch (FrameTreeHelpers.GetPositionMode(child))
                       {
                         case ShapePositioning.Absolute:
                         case ShapePositioning.AbsoluteY:
@@ -408,7 +408,7 @@ public sealed partial class TableCellFrame : WebAlvetor.WordGlue4.Layout.Frame
                   {
                     Bounds.Y += topmost.Bounds.Y - start.Y;
                   }
-                double bottom = FrameUtil.czk(this.Children).Bounds.Bottom;
+                double bottom = FrameTreeHelpers.LastOfType<WebAlvetor.WordGlue4.Layout.Frame>(this.Children).Bounds.Bottom;
                 // The bottom is stretched to the cursor only when the reflow finished with a Kind
                 // of zero and this cell has no forward continuation.
                 if ((int) result.Kind == 0 && this.GetForwardContinuation() == null)
@@ -431,11 +431,11 @@ public sealed partial class TableCellFrame : WebAlvetor.WordGlue4.Layout.Frame
             // again.
             if (!hasAbsolute && overflow > 0d)
               {
-                int depth = FrameUtil.czc<Frame>(this);
+                int depth = FrameTreeHelpers.CountDescendantsOfType<Frame>(this);
                 bool breakHere = depth < this.keepTogetherDepth;
                 if (breakHere)
                   {
-                    breakHere = !FrameUtil.das((Frame) this);
+                    breakHere = !FrameTreeHelpers.das((Frame) this);
                   }
                 if (breakHere)
                   {
@@ -461,7 +461,7 @@ public sealed partial class TableCellFrame : WebAlvetor.WordGlue4.Layout.Frame
         Bounds.Height += state.spaceAfter;
         state.spaceAfter = 0d;
       }
-    private protected override LayoutAction __nd9aada940f9716c8bb13286a(WebAlvetor.WordGlue4.Layout.ReflowState state, System.Collections.Generic.LinkedListNode<WebAlvetor.WordGlue4.Layout.Frame> node)
+    private protected override LayoutAction HandleChildReflow(WebAlvetor.WordGlue4.Layout.ReflowState state, System.Collections.Generic.LinkedListNode<WebAlvetor.WordGlue4.Layout.Frame> node)
       {
         // The cmo flag is set only during the carried-cell pass. There, the new cell is cut loose
         // from the continuation chain behind it.
@@ -474,7 +474,7 @@ public sealed partial class TableCellFrame : WebAlvetor.WordGlue4.Layout.Frame
     internal void DrawSpannedBorders(WebAlvetor.WordGlue4.Rendering.IRenderingContext context, RenderContext renderContext)
       {
         // A grid span below 1 is treated as 1, so every cell draws at least its own border.
-        int span = System.Math.Max(this.StyleStore.gce(PropertyKey.TableCellGridSpan), 1);
+        int span = System.Math.Max(this.StyleStore.GetIntValue(PropertyKey.TableCellGridSpan), 1);
         // A row index outside the grid draws nothing, and throws only when OnMultipageError is
         // non-zero. Columns out of range are skipped the same way, one by one.
         if (this.rowIndex < 0 || this.rowIndex >= this.GetTable().CellGrid.Count)
@@ -523,7 +523,7 @@ public sealed partial class TableFrame : WebAlvetor.WordGlue4.Layout.Frame
         LayoutAction result = this.gsy(state);
         // When the table, placed normally, hits an obstacle, it is laid out a second time from the
         // first free vertical position. The horizontal cursor stays the same.
-        if (!FrameUtil.dab(this) && obstacles.Intersects(Bounds))
+        if (!FrameTreeHelpers.IsFloatingFrame(this) && obstacles.Intersects(Bounds))
           {
             cursor.Y = obstacles.FindFreePosition((Frame) this, Bounds).Y;
             state.Cursor = cursor;
@@ -548,7 +548,7 @@ public sealed partial class TableFrame : WebAlvetor.WordGlue4.Layout.Frame
           }
         // The carried cells are used once, so the map is emptied before the new row is reflowed.
         state.tableCache.boh().cmm.Clear();
-        return this.__nd9aada940f9716c8bb13286a(state, this.AppendChild(row));
+        return this.HandleChildReflow(state, this.AppendChild(row));
       }
     private Frame CreateRepeatedHeaderRow()
       {
@@ -557,7 +557,7 @@ public sealed partial class TableFrame : WebAlvetor.WordGlue4.Layout.Frame
         row.gfw();
         return row;
       }
-    private protected override LayoutAction __nd9aada940f9716c8bb13286a(WebAlvetor.WordGlue4.Layout.ReflowState state, System.Collections.Generic.LinkedListNode<WebAlvetor.WordGlue4.Layout.Frame> node)
+    private protected override LayoutAction HandleChildReflow(WebAlvetor.WordGlue4.Layout.ReflowState state, System.Collections.Generic.LinkedListNode<WebAlvetor.WordGlue4.Layout.Frame> node)
       {
         WebAlvetor.WordGlue4.Layout.TableFrame continuation = (WebAlvetor.WordGlue4.Layout.TableFrame) this.NewSelf();
         // A repeated header row is copied into each continuation, unless the row being moved is
@@ -567,14 +567,14 @@ public sealed partial class TableFrame : WebAlvetor.WordGlue4.Layout.Frame
             continuation.AppendChild(this.CreateRepeatedHeaderRow());
           }
         LayoutAction result = this.ReflowInsertBefore(continuation, node);
-        if (FrameUtil.dab(this))
+        if (FrameTreeHelpers.IsFloatingFrame(this))
           {
             // When the anchored table is split below its anchor, the continuation is re-anchored
             // to the column with zero vertical offset.
-            if (FrameUtil.daj(this).Y > 0d && this.Children.Count > 0)
+            if (FrameTreeHelpers.GetAnchorPosition(this).Y > 0d && this.Children.Count > 0)
               {
-                result.Node.Value.StyleStore.gbo<PositionReference>(PropertyKey.RelativePositionAnchorV, PositionReference.Column);
-                result.Node.Value.StyleStore.gbo(PropertyKey.RelativePositionOffsetV, 0d);
+                result.Node.Value.StyleStore.SetTypedValue<PositionReference>(PropertyKey.RelativePositionAnchorV, PositionReference.Column);
+                result.Node.Value.StyleStore.SetTypedValue(PropertyKey.RelativePositionOffsetV, 0d);
               }
           }
         return result;
@@ -592,8 +592,8 @@ public sealed partial class TableFrame : WebAlvetor.WordGlue4.Layout.Frame
           }
         // The heavier border wins, weight being caw() times can. For example, 3 × 2 = 6 beats 2 ×
         // 2 = 4. Equal weights fall through to comparing can alone.
-        int firstWeight = first.caw() * (int) first.can;
-        int secondWeight = second.caw() * (int) second.can;
+        int firstWeight = first.LineCount() * (int) first.Type;
+        int secondWeight = second.LineCount() * (int) second.Type;
         if (firstWeight != secondWeight)
           {
             if (firstWeight <= secondWeight)
@@ -602,9 +602,9 @@ public sealed partial class TableFrame : WebAlvetor.WordGlue4.Layout.Frame
               }
             return first;
           }
-        if (first.can != second.can)
+        if (first.Type != second.Type)
           {
-            if (first.can <= second.can)
+            if (first.Type <= second.Type)
               {
                 return second;
               }
@@ -612,8 +612,8 @@ public sealed partial class TableFrame : WebAlvetor.WordGlue4.Layout.Frame
           }
         // On a further tie the colours are compared by R + B + 2G, and the smaller sum wins. For
         // example, (10, 20, 30) gives 80, which beats (40, 40, 40) at 160.
-        int firstShade = first.caq.R + first.caq.B + 2 * first.caq.G;
-        int secondShade = second.caq.R + second.caq.B + 2 * second.caq.G;
+        int firstShade = first.Color.R + first.Color.B + 2 * first.Color.G;
+        int secondShade = second.Color.R + second.Color.B + 2 * second.Color.G;
         if (firstShade != secondShade)
           {
             if (firstShade >= secondShade)
@@ -624,8 +624,8 @@ public sealed partial class TableFrame : WebAlvetor.WordGlue4.Layout.Frame
           }
         // If still tied, R is dropped and B + 2G decides, then G alone. A full tie keeps the first
         // border.
-        firstShade = first.caq.B + 2 * first.caq.G;
-        secondShade = second.caq.B + 2 * second.caq.G;
+        firstShade = first.Color.B + 2 * first.Color.G;
+        secondShade = second.Color.B + 2 * second.Color.G;
         if (firstShade != secondShade)
           {
             if (firstShade >= secondShade)
@@ -634,8 +634,8 @@ public sealed partial class TableFrame : WebAlvetor.WordGlue4.Layout.Frame
               }
             return first;
           }
-        firstShade = first.caq.G;
-        secondShade = second.caq.G;
+        firstShade = first.Color.G;
+        secondShade = second.Color.G;
         if (firstShade != secondShade)
           {
             if (firstShade >= secondShade)
@@ -654,7 +654,7 @@ public sealed partial class TableFrame : WebAlvetor.WordGlue4.Layout.Frame
       }
     private void DrawCellSpacingBorders(WebAlvetor.WordGlue4.Rendering.IRenderingContext context, RenderContext renderContext)
       {
-        if (!this.StyleStore.gcj(PropertyKey.TableCellSpacing).HasValue)
+        if (!this.StyleStore.GetNullableDouble(PropertyKey.TableCellSpacing).HasValue)
           {
             return;
           }
@@ -701,7 +701,7 @@ public sealed partial class TableRowFrame : WebAlvetor.WordGlue4.Layout.Frame
       {
         foreach (WebAlvetor.WordGlue4.Layout.TableCellFrame cell in cells)
           {
-            FrameUtil.dar(cell, PropertyKey.TableCellVerticalAlignment, 0d, 0d);
+            FrameTreeHelpers.dar(cell, PropertyKey.TableCellVerticalAlignment, 0d, 0d);
           }
       }
     private LayoutAction CreateCarryOverRow(ReflowState state)
@@ -735,7 +735,7 @@ public sealed partial class TableRowFrame : WebAlvetor.WordGlue4.Layout.Frame
     internal WebAlvetor.WordGlue4.Layout.TableCellFrame CreateCellForColumn(int column)
       {
         WebAlvetor.WordGlue4.Layout.TableCellFrame cell = new WebAlvetor.WordGlue4.Layout.TableCellFrame();
-        cell.StyleStore.gbi(this.guq(column).StyleStore);
+        cell.StyleStore.CopyFrom(this.guq(column).StyleStore);
         cell.columnIndex = column;
         return cell;
       }
@@ -813,7 +813,7 @@ public sealed partial class TableRowFrame : WebAlvetor.WordGlue4.Layout.Frame
         // predicate over the children holds.
         if (SeqHelpers.All<WebAlvetor.WordGlue4.Layout.Frame>(frame => frame is WebAlvetor.WordGlue4.Layout.TableCellFrame && frame.Children.Count == 0, this.Children))
           {
-            foreach (WebAlvetor.WordGlue4.Layout.Frame cell in FrameUtil.cyc<WebAlvetor.WordGlue4.Layout.TableCellFrame>(this.Children))
+            foreach (WebAlvetor.WordGlue4.Layout.Frame cell in FrameTreeHelpers.WhereFrameMatches<WebAlvetor.WordGlue4.Layout.TableCellFrame>(null, this.Children))
               {
                 this.Parent.AppendChild(cell);
               }
@@ -822,20 +822,20 @@ public sealed partial class TableRowFrame : WebAlvetor.WordGlue4.Layout.Frame
       }
     internal bool IsRepeatedHeader()
       {
-        return this.StyleStore.gbs<RowOptions>(PropertyKey.TableRowReflowControl, RowOptions.RepeatAsHeader);
+        return this.StyleStore.ResolveFlag<RowOptions>(PropertyKey.TableRowReflowControl, RowOptions.RepeatAsHeader);
       }
     private bool CantSplit()
       {
         // Rows marked to repeat as a header can never be split either.
-        return this.StyleStore.gbs<RowOptions>(PropertyKey.TableRowReflowControl, RowOptions.CantSplit) || this.StyleStore.gbs<RowOptions>(PropertyKey.TableRowReflowControl, RowOptions.RepeatAsHeader);
+        return this.StyleStore.ResolveFlag<RowOptions>(PropertyKey.TableRowReflowControl, RowOptions.CantSplit) || this.StyleStore.ResolveFlag<RowOptions>(PropertyKey.TableRowReflowControl, RowOptions.RepeatAsHeader);
       }
-    private protected override LayoutAction __nd9aada940f9716c8bb13286a(WebAlvetor.WordGlue4.Layout.ReflowState state, System.Collections.Generic.LinkedListNode<WebAlvetor.WordGlue4.Layout.Frame> node)
+    private protected override LayoutAction HandleChildReflow(WebAlvetor.WordGlue4.Layout.ReflowState state, System.Collections.Generic.LinkedListNode<WebAlvetor.WordGlue4.Layout.Frame> node)
       {
         // A row that cannot split is carried over whole. When das holds, it is only marked and the
         // break proceeds inside it. Otherwise the whole row moves on.
         if (this.CantSplit())
           {
-            if (FrameUtil.das((Frame) this))
+            if (FrameTreeHelpers.das((Frame) this))
               {
                 this.isCarryOver = true;
               }

@@ -256,7 +256,7 @@ namespace WebAlvetor.WordGlue4.Rendering
                     case DashCap.Flat: dash.SetLineCap(0); break;
                     case DashCap.Round: dash.SetLineCap(1); break;
                 }
-                doc.DashPattern = dash.GetContentBuilder().ToString();
+                doc.DashPattern = dash.Output().ToString();
             }
         }
 
@@ -403,18 +403,18 @@ namespace WebAlvetor.WordGlue4.Rendering
                 // The path is rendered through a separate PDF writer on a page of the same size,
                 // and only the resulting content stream is copied into the Doc's own page.
                 SourceDocument writer = new SourceDocument(new MemoryStream());
-                writer.SetMetadata(new Dictionary<string, string>());
+                writer.SetProperties(new Dictionary<string, string>());
                 GlueRenderingContext renderer = new GlueRenderingContext(writer);
                 writer.WriteHeader();
                 writer.BeginPage(new Size(doc.MediaBox.Width, doc.MediaBox.Height));
                 renderer.DrawPath(brush, pen, path);
-                string content = writer.GetCurrentPage().GetContentWriter().GetContentBuilder().ToString();
+                string content = writer.GetCurrentPage().GetBitWriter().Output().ToString();
                 // FrameRect is used only to obtain a new object id, and its Path is then replaced
                 // with the rendered content.
                 doc.SetInfo(doc.FrameRect(), "Path", content);
                 // Each metadata entry the renderer produced becomes its own object and is linked
                 // from the current page under its key.
-                foreach (KeyValuePair<string, string> entry in writer.GetMetadata())
+                foreach (KeyValuePair<string, string> entry in writer.GetProperties())
                 {
                     int id = doc.AddObject(ResourceStrings.GetString(-1833393739) + entry.Value + ResourceStrings.GetString(-1833393732));
                     doc.SetInfo(doc.Page, ResourceStrings.GetString(-1833420973) + entry.Key + ResourceStrings.GetString(-1833420943), id.ToString());

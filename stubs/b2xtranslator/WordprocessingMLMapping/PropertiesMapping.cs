@@ -1,27 +1,11 @@
-// Stand-in for b2xtranslator's WordprocessingMLMapping (outside code): the .doc-to-.docx converter, which is not included (Convert throws NotSupportedException), and the property-mapping base the library's table mapping builds on.
-using System;
+// Stand-in for b2xtranslator's WordprocessingMLMapping property mapping (outside code): the base the library's table-properties mapping builds on, and the revision mark of character properties.
 using System.Xml;
 using BelnoNo.b2xtranslator.CommonTranslatorLib;
 using BelnoNo.b2xtranslator.DocFileFormat;
-using BelnoNo.b2xtranslator.OpenXmlLib;
-using BelnoNo.b2xtranslator.OpenXmlLib.WordprocessingML;
 using BelnoNo.b2xtranslator.Tools;
 
 namespace BelnoNo.b2xtranslator.WordprocessingMLMapping
 {
-	public static class Converter
-	{
-		public static DocumentType DetectOutputType(WordDocument doc)
-		{
-			return DocumentType.Document;
-		}
-
-		public static void Convert(WordDocument doc, WordprocessingDocument docx)
-		{
-			throw new NotSupportedException("The .doc to .docx translator is not part of this build.");
-		}
-	}
-
 	/// <summary>
 	/// Maps properties to child elements of a node, in the node's own namespace and prefix.
 	/// </summary>

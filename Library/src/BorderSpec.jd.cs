@@ -1,0 +1,12 @@
+internal partial struct BorderSpec
+{
+  /// <summary>
+  /// Which border strokes are clipped by the extra width of the others: Height clips the side
+  /// strokes, WidthHeight the top and bottom ones. The default clips nothing.
+  /// </summary>
+  internal enum jd
+  {
+    Height = 1,
+    WidthHeight = 2
+  }
+}

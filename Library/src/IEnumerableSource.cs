@@ -1,5 +1,0 @@
-/// <summary>A source of a typed enumerator.</summary>
-internal interface IEnumerableSource<T>
-{
-	IntEnumerator<T> GetEnumerator();
-}

@@ -1,0 +1,8 @@
+namespace WebAlvetor.WordGlue4.Layout
+{
+    internal enum KeepWithNextMode
+    {
+        None,
+        Extended
+    }
+}

@@ -1,0 +1,9 @@
+namespace WebAlvetor.WordGlue4.Rendering
+{
+    internal enum PageOrientationKind
+    {
+        Auto,
+        Portrait,
+        Landscape
+    }
+}

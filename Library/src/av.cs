@@ -1,0 +1,4 @@
+/// <summary>The table a TableLayout belongs to.</summary>
+internal sealed class av
+{
+}

@@ -1,0 +1,4 @@
+/// <summary>What an IStyleApplicable accepts.</summary>
+internal interface iu
+{
+}

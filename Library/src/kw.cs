@@ -1,0 +1,4 @@
+/// <summary>The context a DocumentSource holds.</summary>
+internal sealed class kw
+{
+}
