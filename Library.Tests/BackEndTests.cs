@@ -8,7 +8,7 @@ public class BackEndTests
 	{
 		char[] digits = "0123456789".ToCharArray();
 		NumberingFormatter formatter = new NumberingFormatter();
-		Assert.Equal("105", formatter.FormatIdeographDigital(digits, 105));
-		Assert.Equal("0", formatter.FormatIdeographDigital(digits, 0));
+		Xunit.Assert.Equal("105", formatter.FormatIdeographDigital(digits, 105));
+		Xunit.Assert.Equal("0", formatter.FormatIdeographDigital(digits, 0));
 	}
 }

@@ -10,15 +10,15 @@ public class LicensingTests
 	public void InstallLicenseRefusesTheTrialLicense()
 	{
 		string trial = LicenseManager.Instance.MakeTrialLicense();
-		InvalidLicenseException e = Assert.Throws<InvalidLicenseException>(() => Settings.InstallLicenseOnSystem(trial));
-		Assert.Equal(LicenseManager.Instance.Validate(LicenseManager.Instance.ReadLicenseString(trial)), e.Message);
-		Assert.Null(Settings.License);
+		InvalidLicenseException e = Xunit.Assert.Throws<InvalidLicenseException>(() => Settings.InstallLicenseOnSystem(trial));
+		Xunit.Assert.Equal(LicenseManager.Instance.Validate(LicenseManager.Instance.ReadLicenseString(trial)), e.Message);
+		Xunit.Assert.Null(Settings.License);
 	}
 
 	[Fact]
 	public void InstallLicenseRefusesAStandardLicense()
 	{
-		Assert.Throws<InvalidLicenseException>(() => Settings.InstallLicense("Type: Standard\nLicensee: Test", true));
-		Assert.Null(Settings.License);
+		Xunit.Assert.Throws<InvalidLicenseException>(() => Settings.InstallLicense("Type: Standard\nLicensee: Test", true));
+		Xunit.Assert.Null(Settings.License);
 	}
 }

@@ -3,5 +3,5 @@ using Xunit;
 public class SmokeTests
 {
     [Fact]
-    public void Runs() => Assert.Equal(2, 1 + 1);
+    public void Runs() => Xunit.Assert.Equal(2, 1 + 1);
 }

@@ -21,20 +21,20 @@ public class StorageTests
 		file.Write(new byte[1536 - file.Length], 0, 1536 - (int)file.Length);
 
 		CompoundDocument read = new CompoundDocument(new SectorReader(file));
-		Assert.Equal(512, read.GetSectorSize());
-		Assert.Equal(64, read.GetMiniSectorSize());
-		Assert.Equal(4096u, read.GetMiniStreamCutoff());
-		Assert.Equal(1u, read.GetFatSectorCount());
-		Assert.Equal(2u, read.GetFirstDirectorySector());
-		Assert.Equal(0xFFFFFFFEu, read.GetFirstMiniFatSector());
-		Assert.Equal(0u, read.GetDifatSectorCount());
+		Xunit.Assert.Equal(512, read.GetSectorSize());
+		Xunit.Assert.Equal(64, read.GetMiniSectorSize());
+		Xunit.Assert.Equal(4096u, read.GetMiniStreamCutoff());
+		Xunit.Assert.Equal(1u, read.GetFatSectorCount());
+		Xunit.Assert.Equal(2u, read.GetFirstDirectorySector());
+		Xunit.Assert.Equal(0xFFFFFFFEu, read.GetFirstMiniFatSector());
+		Xunit.Assert.Equal(0u, read.GetDifatSectorCount());
 	}
 
 	[Fact]
 	public void ReaderRefusesAStreamWithoutTheSignature()
 	{
 		MemoryStream file = new MemoryStream(new byte[512]);
-		Assert.Throws<MagicNumberException>(() => new CompoundDocument(new SectorReader(file)));
+		Xunit.Assert.Throws<MagicNumberException>(() => new CompoundDocument(new SectorReader(file)));
 	}
 
 	// A 3-sector chain links 0 -> 1 -> 2 -> end of chain; the FAT's own sector follows it, marked
@@ -44,21 +44,21 @@ public class StorageTests
 	{
 		CompoundFileWriter writer = new CompoundFileWriter();
 		CompoundFileFatWriter fat = writer.GetMiniFat();
-		Assert.Equal(0u, fat.AllocateRange(3));
+		Xunit.Assert.Equal(0u, fat.AllocateRange(3));
 		fat.Flush();
 
 		byte[] table = ((MemoryStream)writer.GetScratchStreamOne().GetStream()).ToArray();
-		Assert.Equal(512, table.Length);
-		Assert.Equal(new uint[] { 1, 2, 0xFFFFFFFE, 0xFFFFFFFD, 0xFFFFFFFF }, new[] { U32(table, 0), U32(table, 4), U32(table, 8), U32(table, 12), U32(table, 16) });
-		Assert.Equal(1u, fat.GetFatSectorCount());
-		Assert.Equal(0u, fat.GetDifatSectorCount());
+		Xunit.Assert.Equal(512, table.Length);
+		Xunit.Assert.Equal(new uint[] { 1, 2, 0xFFFFFFFE, 0xFFFFFFFD, 0xFFFFFFFF }, new[] { U32(table, 0), U32(table, 4), U32(table, 8), U32(table, 12), U32(table, 16) });
+		Xunit.Assert.Equal(1u, fat.GetFatSectorCount());
+		Xunit.Assert.Equal(0u, fat.GetDifatSectorCount());
 
 		writer.GetFat().WriteHeader();
 		MemoryStream header = new MemoryStream();
 		writer.GetFat().WriteContent(header);
 		byte[] bytes = header.ToArray();
-		Assert.Equal(3u, U32(bytes, 76));
-		Assert.Equal(0xFFFFFFFFu, U32(bytes, 80));
+		Xunit.Assert.Equal(3u, U32(bytes, 76));
+		Xunit.Assert.Equal(0xFFFFFFFFu, U32(bytes, 80));
 	}
 
 	private static uint U32(byte[] bytes, int offset)

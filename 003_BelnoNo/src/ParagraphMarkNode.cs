@@ -1,4 +1,4 @@
-internal sealed class ParagraphMarkNode : DocumentNode
+internal sealed class ParagraphMarkNode : TreeNode
 {
     private ParagraphMarkNode()
     {
@@ -8,21 +8,21 @@ internal sealed class ParagraphMarkNode : DocumentNode
     /// Expects a keyword followed by a text run. A keyword without a run records an error, and the
     /// reader is rewound on every failure.
     /// </summary>
-    public static ParagraphMarkNode TryCreate(ParseContext context)
+    public static ParagraphMarkNode TryCreate(SourceCursor context)
     {
-        int reader = context.ecw();
+        int reader = context.Position();
         ParagraphMarkNode lineBreak = new ParagraphMarkNode();
-        if (DocumentNode.bau(context, StringTable.ajq(1755494201)))
+        if (TreeNode.Match(context, StringTable.ajq(1755494201)))
         {
-            if (lineBreak.bbd(TextRunNode.TryCreate(context)))
+            if (lineBreak.TryAddChild(TextRunNode.TryCreate(context)))
             {
                 return lineBreak;
             }
 
-            context.edc(StringTable.ajq(1755494176));
+            context.PushContext(StringTable.ajq(1755494176));
         }
 
-        context.ecx(reader);
+        context.SetPosition(reader);
         return null;
     }
 }

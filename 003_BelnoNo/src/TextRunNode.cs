@@ -1,4 +1,4 @@
-internal sealed class TextRunNode : DocumentNode
+internal sealed class TextRunNode : TreeNode
 {
     private TextRunNode()
     {
@@ -8,24 +8,24 @@ internal sealed class TextRunNode : DocumentNode
     /// Tries a segment parse, then a fallback parse, rewinding before each attempt and again on
     /// failure so nothing is consumed when null is returned.
     /// </summary>
-    public static TextRunNode TryCreate(ParseContext context)
+    public static TextRunNode TryCreate(SourceCursor context)
     {
-        int reader = context.ecw();
-        context.ecx(reader);
+        int reader = context.Position();
+        context.SetPosition(reader);
         TextRunNode tab1 = new TextRunNode();
-        if (tab1.bbd(SegmentParser.eof(context)))
+        if (tab1.TryAddChild(SequenceParser.Parse(context)))
         {
             return tab1;
         }
 
-        context.ecx(reader);
+        context.SetPosition(reader);
         TextRunNode tab2 = new TextRunNode();
-        if (tab2.bbf(DocumentNode.baz(context)))
+        if (tab2.TrySetText(TreeNode.ReadToken(context)))
         {
             return tab2;
         }
 
-        context.ecx(reader);
+        context.SetPosition(reader);
         return null;
     }
 }

@@ -1,15 +1,15 @@
-internal class ChainedHandler : Expression
+internal class ChainedHandler : TreeNode
 {
-    protected ChainedHandler(Expression other) : base(other) { }
+    protected ChainedHandler(TreeNode other) : base(other) { }
     protected ChainedHandler(string elementName) : base(elementName) { }
 
     public static ChainedHandler Create(SourceCursor xmlReader)
     {
         int position = xmlReader.Position();
-        Expression? instance = null;
+        TreeNode? instance = null;
         // Readers are tried in this fixed order and the first non-null result wins, so an earlier
         // reader takes precedence over a later one.
-        if (instance == null) instance = GifProbe.CreateNv(xmlReader);
+        if (instance == null) instance = GifProbe.TryCreate(xmlReader);
         if (instance == null) instance = FieldCode2.TryParse(xmlReader);
         if (instance == null) instance = TypedRecord.TryRead(xmlReader);
         if (instance == null) instance = ClauseParser.TryParseClause(xmlReader);
@@ -17,8 +17,8 @@ internal class ChainedHandler : Expression
         if (instance == null) instance = ReferenceNode.Parse(xmlReader);
         if (instance == null) instance = PathCommand.Parse(xmlReader);
         if (instance == null) instance = PathOperation.Parse(xmlReader);
-        if (instance == null) instance = StyleParser.TryParse(xmlReader);
-        if (instance == null) instance = BookmarkParser.TryParse(xmlReader);
+        if (instance == null) instance = PathCommand.Parse(xmlReader);
+        if (instance == null) instance = DateFieldCode.Create(xmlReader);
         if (instance == null) instance = ParsedFieldCode.Read(xmlReader);
         if (instance == null) instance = FunctionReference.Create(xmlReader);
 
@@ -37,7 +37,7 @@ internal class ChainedHandler : Expression
     public StyleValue Execute(EvalContext context)
     {
         // Passes execution to the first child element.
-        return ((ChainedHandler)(object)this.Elements()[0]).ExecuteCore(context);
+        return ((ChainedHandler)(object)this.GetChildren()[0]).ExecuteCore(context);
     }
 
     public virtual StyleValue ExecuteCore(EvalContext context)

@@ -1,4 +1,4 @@
-internal sealed class ConjunctionNode : Expression
+internal sealed class ConjunctionNode : TreeNode
 {
     private ConjunctionNode()
     {
@@ -12,7 +12,7 @@ internal sealed class ConjunctionNode : Expression
     {
         int s0 = ctx.Position();
         ConjunctionNode node = new ConjunctionNode();
-        if (node.AddChild(ReferenceReader.Read(ctx)) && node.AddChild(NamedStringRecord.FromSource(ctx)))
+        if (node.TryAddChild(Scanner.Parse(ctx)) && node.TryAddChild(NamedStringRecord.FromSource(ctx)))
         {
             return node;
         }

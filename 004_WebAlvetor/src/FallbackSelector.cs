@@ -1,4 +1,4 @@
-internal sealed class FallbackSelector : Expression {
+internal sealed class FallbackSelector : TreeNode {
     private FallbackSelector() { }
 
     /// <summary>
@@ -9,17 +9,17 @@ internal sealed class FallbackSelector : Expression {
         int start = cursor.Position();
         cursor.SetPosition(start);
         var withHeader = new FallbackSelector();
-        if (withHeader.TryAttachHeader(HeaderReader2.TryCreate(cursor))) { return withHeader; }
+        if (withHeader.TryAddChild(HeaderReader2.TryCreate(cursor))) { return withHeader; }
         cursor.SetPosition(start);
         var withExpression = new FallbackSelector();
-        if (withExpression.TryAttachExpression(Expression.ParseExpression(cursor))) { return withExpression; }
+        if (withExpression.TrySetText(TreeNode.ReadToken(cursor))) { return withExpression; }
         cursor.SetPosition(start);
         return null;
     }
 
-    public override StyleValue Evaluate(EvalContext context) {
+    public override StyleValue Resolve(EvalContext context) {
         // With no child, the selector's own text is the result.
         if (this.GetChildren().Count == 0) { return StyleValue.Create(context, this.GetText()); }
-        return this.GetChildren()[0].Evaluate(context);
+        return this.GetChildren()[0].Resolve(context);
     }
 } // class FallbackSelector

@@ -560,7 +560,7 @@ internal sealed class ParsedFieldCode : ChainedHandler
 {
 	public override StyleValue ExecuteCore(EvalContext queue)
 	{
-		string text = akm().ToUpperInvariant();
+		string text = GetText().ToUpperInvariant();
 		// All three accepted codes take the EvaluateShading path; EmptyResult is reached only by a kind outside them.
 		if (!(text == StringTable.dtg(-1932938931)) && !(text == StringTable.dtg(-1932938886)) && !(text == StringTable.dtg(-1932938985)))
 		{
@@ -577,7 +577,7 @@ internal sealed class ParsedFieldCode : ChainedHandler
 	public static ParsedFieldCode Read(SourceCursor parser)
 	{
 		int num = parser.Position();
-		string text = Expression.aku(parser, new string[] { StringTable.dtg(-1932938931), StringTable.dtg(-1932938886), StringTable.dtg(-1932938985) });
+		string text = TreeNode.MatchAny(parser, new string[] { StringTable.dtg(-1932938931), StringTable.dtg(-1932938886), StringTable.dtg(-1932938985) });
 		if (text == null)
 		{
 			// On no match the cursor is reset so another reader can try from the same place.

@@ -13,7 +13,7 @@ internal sealed class GifProbe : ChainedHandler
     public static GifProbe TryCreate(SourceCursor a)
     {
         int b = a.Position();
-        string c = Expression.aku(a, new string[] { StringTable.dtg(-1932936567), StringTable.dtg(-1932936520), StringTable.dtg(-1932936531), StringTable.dtg(-1932937890), StringTable.dtg(-1932937906), StringTable.dtg(-1932937857) });
+        string c = TreeNode.MatchAny(a, new string[] { StringTable.dtg(-1932936567), StringTable.dtg(-1932936520), StringTable.dtg(-1932936531), StringTable.dtg(-1932937890), StringTable.dtg(-1932937906), StringTable.dtg(-1932937857) });
         // No name matched: the cursor value from Position goes back to SetPosition and null means "not this
         // handler".
         if (c == null)
@@ -29,7 +29,7 @@ internal sealed class GifProbe : ChainedHandler
     {
         // Tests compare against the upper-cased name, so a table entry only matches if it is
         // itself upper case. Two accepted names and anything unmatched fall through to cfi.
-        string b = akm().ToUpperInvariant();
+        string b = GetText().ToUpperInvariant();
         if (b == StringTable.dtg(-1932936567))
         {
             return a.styleSheet.EvaluateCreatedDate(a);

@@ -1,4 +1,4 @@
-internal sealed class HeaderReader2 : Expression
+internal sealed class HeaderReader2 : TreeNode
 {
     private HeaderReader2()
     {
@@ -8,9 +8,9 @@ internal sealed class HeaderReader2 : Expression
     {
         int b = a.Position();
         var g = new HeaderReader2();
-        if (Expression.MatchKeyword(a, StringTable.Get(-1932932798)))
+        if (TreeNode.Match(a, StringTable.Get(-1932932798)))
         {
-            if (g.TryInitialize(RecordDescriptor.ReadDescriptor(a)))
+            if (g.TryAddChild(RecordDescriptor.ReadDescriptor(a)))
             {
                 return g;
             }

@@ -1,5 +1,5 @@
 #pragma warning disable CS1591
-internal sealed class IdentifierNode : Expression
+internal sealed class IdentifierNode : TreeNode
 {
     private IdentifierNode()
     {
@@ -11,13 +11,13 @@ internal sealed class IdentifierNode : Expression
         IdentifierNode node = new IdentifierNode();
         // Needs the prefix token, a name that alf accepts, and a name not starting with any of
         // three excluded prefixes. Otherwise the cursor is handed back through SetPosition.
-        if (Expression.aku(a, StringTable.dtg(-1933039262)) && node.alf(Expression.akz(a)) && !node.akm().StartsWith(StringTable.dtg(-1932937480)) && !node.akm().StartsWith(StringTable.dtg(-1932938939)) && !node.akm().StartsWith(StringTable.dtg(-1932948709)))
+        if (TreeNode.Match(a, StringTable.dtg(-1933039262)) && node.TrySetText(TreeNode.ReadToken(a)) && !node.GetText().StartsWith(StringTable.dtg(-1932937480)) && !node.GetText().StartsWith(StringTable.dtg(-1932938939)) && !node.GetText().StartsWith(StringTable.dtg(-1932948709)))
         {
-            Expression.aks(a);
+            TreeNode.SkipWhitespace(a);
             // A backslash right after the name leaves the node with no FallbackSelector argument.
-            if (Expression.akt(a) != '\\')
+            if (TreeNode.PeekChar(a) != '\\')
             {
-                node.ale(FallbackSelector.TryCreate(a));
+                node.TryAddOptionalChild(FallbackSelector.TryCreate(a));
             }
 
             return node;

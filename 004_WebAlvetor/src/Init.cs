@@ -12,13 +12,13 @@ internal sealed class ExtendedPayload : OptionsBase
     }
 }
 
-internal sealed class RequestHandler : IBlockVisitor
+internal sealed class RequestHandler : NodeVisitorBase
 {
     public RequestHandler()
     {
     }
 
-    public void Visit(RequestArgs a)
+    public void Apply(RenderTarget a)
     {
     }
 }

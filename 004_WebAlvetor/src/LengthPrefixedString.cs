@@ -1,4 +1,4 @@
-internal sealed class LengthPrefixedString : Expression
+internal sealed class LengthPrefixedString : TreeNode
 {
     private LengthPrefixedString(string text) : base(text)
     {
@@ -7,7 +7,7 @@ internal sealed class LengthPrefixedString : Expression
     public static LengthPrefixedString ReadFrom(SourceCursor cursor)
     {
         int mark = cursor.Position();
-        string text = Expression.akz(cursor);
+        string text = TreeNode.ReadToken(cursor);
         if (text == null)
         {
             cursor.SetPosition(mark);

@@ -141,7 +141,7 @@ internal sealed class PageRenderer
 		// Layout is computed from every item added so far. The footer is added later and is not
 		// part of this layout.
 		this.Layout = new PageLayout(this.Owner, this.Items, this.Bounds, this.HasSize);
-		this.ContentBounds = this.Layout.ecf()[StringTable.dtg(-1932943664)];
+		this.ContentBounds = this.Layout.ExportRegions()[StringTable.dtg(-1932943664)];
 		foreach (ChartPainter item in this.ContentItems)
 		{
 			// Content items receive the content rectangle before series and axes draw, since
@@ -153,18 +153,18 @@ internal sealed class PageRenderer
 		{
 			if (this.Items[i].GetType() == typeof(TextBlockElement))
 			{
-				this.Items[i].Layout(this.Layout.ecf()[StringTable.dtg(-1933026797)]);
+				this.Items[i].Layout(this.Layout.ExportRegions()[StringTable.dtg(-1933026797)]);
 			}
 			if (this.Items[i].GetType() == typeof(LabelLayout))
 			{
-				this.Items[i].Layout(this.Layout.ecf()[StringTable.dtg(-1932943858)]);
+				this.Items[i].Layout(this.Layout.ExportRegions()[StringTable.dtg(-1932943858)]);
 			}
 			if (this.Items[i].GetType() == typeof(ChartAxisLayout) || this.Items[i].GetType() == typeof(AxisScale))
 			{
 				ChartAxisLabel layout = (ChartAxisLabel)this.Items[i];
 				string kind = (this.Items[i].GetType() == typeof(ChartAxisLayout)) ? StringTable.dtg(-1932943629) : StringTable.dtg(-1932943679);
 				Color color = this.Owner.FindSeriesColor(kind, layout.GetAttributes()[StringTable.dtg(-1932943643)]);
-				Rect fill = this.GetFillRect((ChartAxisLabel)this.Items[i], this.Layout.ecf());
+				Rect fill = this.GetFillRect((ChartAxisLabel)this.Items[i], this.Layout.ExportRegions());
 				layout.Render(this.MeasureGraphics, new Rect?(this.ContentBounds), fill, color);
 				// The element is written back to the list in place; the list is not reordered
 				// while the loop runs.
@@ -492,11 +492,11 @@ internal sealed class PageRenderer
 	{
 		switch (layout.GetMode())
 		{
-		case DrawingNode.ItemKind.Chart:
+		case ElementFlags.Left:
 			return rects[StringTable.dtg(-1932945109)];
-		case DrawingNode.ItemKind.Text:
+		case ElementFlags.Bottom:
 			return rects[StringTable.dtg(-1932944934)];
-		case DrawingNode.ItemKind.Image:
+		case ElementFlags.Top:
 			return rects[StringTable.dtg(-1932944948)];
 		default:
 			return rects[StringTable.dtg(-1932944900)];
@@ -522,9 +522,9 @@ internal sealed class PageRenderer
 
 	private NoteItem CreateChart(List<DrawingNode> items, ChartPainter first)
 	{
-		// Only the first chart-anchored axis supplies the category labels, each as a 30x30 block
+		// Only the first left-side axis supplies the category labels, each as a 30x30 block
 		// at size 9.
-		DrawingNode[] charts = items.Where((DrawingNode item) => item.GetMode() == DrawingNode.ItemKind.Chart && item.GetType() == typeof(ChartAxisLayout)).ToArray();
+		DrawingNode[] charts = items.Where((DrawingNode item) => item.GetMode() == ElementFlags.Left && item.GetType() == typeof(ChartAxisLayout)).ToArray();
 		if (charts.Length == 0)
 		{
 			return null;
@@ -547,7 +547,7 @@ internal sealed class PageRenderer
 
 	private void ArrangeChartTables(List<DrawingNode> items)
 	{
-		DrawingNode[] tables = items.Where((DrawingNode item) => item.GetMode() == DrawingNode.ItemKind.Chart && item.GetType() == typeof(ChartAxisLayout)).ToArray();
+		DrawingNode[] tables = items.Where((DrawingNode item) => item.GetMode() == ElementFlags.Left && item.GetType() == typeof(ChartAxisLayout)).ToArray();
 		if (tables.Length == 0)
 		{
 			return;
@@ -557,7 +557,7 @@ internal sealed class PageRenderer
 		{
 			if (this.Items[i].GetType() == typeof(NoteItem))
 			{
-				((NoteItem)this.Items[i]).Arrange(this.Layout.ecf()[StringTable.dtg(-1932944993)], axis.GetPublicBlocks());
+				((NoteItem)this.Items[i]).Arrange(this.Layout.ExportRegions()[StringTable.dtg(-1932944993)], axis.GetPublicBlocks());
 			}
 		}
 	}

@@ -1,6 +1,6 @@
 using System;
 
-internal sealed class SchemeHandler : ChainedHandler
+internal sealed class SchemeHandler : FieldBase
 {
 	private SchemeHandler(string name) : base(name)
 	{
@@ -14,13 +14,13 @@ internal sealed class SchemeHandler : ChainedHandler
 	public static SchemeHandler Create2(SourceCursor cursor)
 	{
 		int position = cursor.Position();
-		string name = Expression.aku(cursor, new string[]
+		string name = TreeNode.MatchAny(cursor, new string[]
 		{
 			StringTable.dtg(-1932936263)
 		}, false);
 		if (name == null)
 		{
-			name = Expression.aku(cursor, new string[]
+			name = TreeNode.MatchAny(cursor, new string[]
 			{
 				StringTable.dtg(-1932937714),
 				StringTable.dtg(-1932937680)
@@ -31,41 +31,41 @@ internal sealed class SchemeHandler : ChainedHandler
 			return null;
 		}
 		SchemeHandler handler = new SchemeHandler(name);
-		if (handler.akm() == StringTable.dtg(-1932936263) && handler.ald(FormulaNode.Parse(cursor)))
+		if (handler.GetText() == StringTable.dtg(-1932936263) && handler.TryAddChild(FormulaNode.Parse(cursor)))
 		{
 			return handler;
 		}
-		if (handler.akm() == StringTable.dtg(-1932937714))
+		if (handler.GetText() == StringTable.dtg(-1932937714))
 		{
 			return handler;
 		}
-		if (handler.akm() == StringTable.dtg(-1932937680) && handler.ald(FallbackSelector.TryCreate(cursor)))
+		if (handler.GetText() == StringTable.dtg(-1932937680) && handler.TryAddChild(FallbackSelector.TryCreate(cursor)))
 		{
 			return handler;
 		}
-		cursor.PushContext(StringTable.dtg(-1932937693) + handler.akm().ToUpperInvariant() + StringTable.dtg(-1932937328));
+		cursor.PushContext(StringTable.dtg(-1932937693) + handler.GetText().ToUpperInvariant() + StringTable.dtg(-1932937328));
 		cursor.SetPosition(position);
 		return null;
 	}
 
-	public override StyleValue ExecuteCore(EvalContext context)
+	public override StyleValue Resolve(EvalContext context)
 	{
 		// The target state is saved and restored in finally, so evaluation leaves it unchanged
 		// even when it throws.
-		FieldState saved = this.akq(context.selector);
+		FieldState saved = this.CopyWithChildTexts(context.selector);
 		try
 		{
 			// The name is compared upper-cased, so the element path runs only when the stored
 			// keyword matches in that form.
-			if (this.akm().ToUpperInvariant() == StringTable.dtg(-1932936263))
+			if (this.GetText().ToUpperInvariant() == StringTable.dtg(-1932936263))
 			{
-				return ((FormulaNode)this.akk()[0]).Resolve(context);
+				return ((FormulaNode)this.GetChildren()[0]).Resolve(context);
 			}
 			return context.styleSheet.EmptyResult(context);
 		}
 		finally
 		{
-			this.akr(context.selector, saved);
+			this.CopyChildTexts(context.selector, saved);
 		}
 	}
 }

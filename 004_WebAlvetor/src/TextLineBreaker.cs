@@ -87,18 +87,18 @@ internal sealed class TextLineBreaker {
                 else if (run.Length > 0) {
                     breakPosition = this.position;
                     breakWidth = line.Width;
-                    TextRun textRun = new TextRun(this.text, widths, run.Start, run.Length, runWidth);
+                    SpacedTextItem textRun = new SpacedTextItem(this.text, widths, run.Start, run.Length, runWidth);
                     line.Runs.Add(textRun);
                     bool isSpace = current == ' ';
                     // A space ends the run and counts as its trailing space; any other character
                     // begins the next run.
                     run = isSpace ? new RunSpan(this.position + 1, 0) : new RunSpan(this.position, 1);
                     runWidth = isSpace ? 0 : width;
-                    textRun.SetTrailingSpaces(isSpace ? 1 : 0);
+                    textRun.SetTrailingPadding(isSpace ? 1 : 0);
                 }
             }
             else if (run.Length > 0 && TextBoundaryRules.IsCharClassBoundary(previousChar, current)) {
-                line.Runs.Add(new TextRun(this.text, widths, run.Start, run.Length, runWidth));
+                line.Runs.Add(new SpacedTextItem(this.text, widths, run.Start, run.Length, runWidth));
                 run = new RunSpan(this.position);
                 run.Extend();
                 line.Width += 0.5 * spaceWidth;
@@ -122,7 +122,7 @@ internal sealed class TextLineBreaker {
                 line.Width -= lastWidth;
                 runWidth -= lastWidth;
                 run.Shrink();
-                line.Runs.Add(new TextRun(this.text, widths, run.Start, run.Length, runWidth));
+                line.Runs.Add(new SpacedTextItem(this.text, widths, run.Start, run.Length, runWidth));
             };
             // When too wide, the line steps back one character after an East Asian character or under
             // forceBreak, goes back to the last break point if there is one, and otherwise returns
@@ -138,7 +138,7 @@ internal sealed class TextLineBreaker {
                 this.position = this.lineStart;
             }
         }
-        else if (run.Length > 0) { line.Runs.Add(new TextRun(this.text, widths, run.Start, run.Length, runWidth)); }
+        else if (run.Length > 0) { line.Runs.Add(new SpacedTextItem(this.text, widths, run.Start, run.Length, runWidth)); }
         run = new RunSpan(this.position);
         runWidth = 0;
         // Whitespace after the line is consumed into it as trailing spaces, so the next line
@@ -151,8 +151,8 @@ internal sealed class TextLineBreaker {
         }
         if (run.Length > 0) {
             // With no runs yet, an empty run is added to hold the trailing spaces.
-            if (line.Runs.Count == 0) { line.Runs.Add(new TextRun(this.text, widths, run.Start, 0, 0)); }
-            line.Runs[line.Runs.Count - 1].SetTrailingSpaces(run.Length);
+            if (line.Runs.Count == 0) { line.Runs.Add(new SpacedTextItem(this.text, widths, run.Start, 0, 0)); }
+            line.Runs[line.Runs.Count - 1].SetTrailingPadding(run.Length);
             line.Width += runWidth;
             line.HasContent = true;
         }
@@ -161,7 +161,7 @@ internal sealed class TextLineBreaker {
     public sealed class LineResult {
         public double Width;
         public bool HasContent;
-        public List<TextRun> Runs = new List<TextRun>();
+        public List<SpacedTextItem> Runs = new List<SpacedTextItem>();
     } // class LineResult
     private struct RunSpan {
         public int Start;

@@ -31,9 +31,9 @@ internal interface IFlushable
     void Reset();
 }
 
-internal interface IBlockVisitor
+internal interface NodeVisitorBase
 {
-    void Visit(RequestArgs args);
+    void Apply(RenderTarget args);
 }
 
 internal interface IEnumeratorState

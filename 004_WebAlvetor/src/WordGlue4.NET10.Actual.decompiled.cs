@@ -329,6 +329,7 @@ internal sealed class UriImageSource : ContentSource
 }
 #endif
 
+#if WG_DUPLICATE // DefaultStyleRegistry: a copy of another part's class; the built copy stands elsewhere
 internal static class DefaultStyleRegistry
 {
     /// <summary>
@@ -355,6 +356,7 @@ internal static class DefaultStyleRegistry
         return table;
     }
 }
+#endif
 
 #if WG_DUPLICATE // PresetShapeType101: a copy of another part's class; the built copy stands elsewhere
 [OfficeShapeType(101)]
@@ -879,7 +881,7 @@ internal partial class PositionedItem
 }
 #endif
 
-internal sealed class RecordDescriptor : Expression
+internal sealed class RecordDescriptor : TreeNode
 {
     private RecordDescriptor()
     {
@@ -894,13 +896,13 @@ internal sealed class RecordDescriptor : Expression
         int position = cursor.Position();
         cursor.SetPosition(position);
         RecordDescriptor fromHeader = new RecordDescriptor();
-        if (fromHeader.TryLoadHeader(HeaderReader2.TryCreate(cursor)))
+        if (fromHeader.TryAddChild(HeaderReader2.TryCreate(cursor)))
         {
             return fromHeader;
         }
         cursor.SetPosition(position);
         RecordDescriptor fromExpression = new RecordDescriptor();
-        if (fromExpression.TryLoadExpression(Expression.Parse(cursor)))
+        if (fromExpression.TrySetText(TreeNode.ReadToken(cursor)))
         {
             return fromExpression;
         }
@@ -909,6 +911,7 @@ internal sealed class RecordDescriptor : Expression
     }
 }
 
+#if WG_DUPLICATE // KeepChainFrames: a copy of another part's class; the built copy stands elsewhere
 internal static partial class KeepChainFrames
 {
     private static IEnumerable<Frame> EnumeratePrevious(LinkedListNode<Frame> node)
@@ -1061,3 +1064,4 @@ internal static partial class KeepChainFrames
         }
     }
 }
+#endif

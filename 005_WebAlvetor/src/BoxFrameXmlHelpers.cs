@@ -38,7 +38,7 @@ internal sealed partial class MetaFrame : WebAlvetor.WordGlue4.Layout.Frame
 {
     public ConcentricFillShapeType3() { ShapeConcentricFill = true; Joins = BelnoNo.b2xtranslator.OfficeDrawing.Shapetypes.ShapeType.JoinStyle.miter; Path = "m at6,7350qy7200,0l 7200,21600 7200,21600 0,21600,0,7350xe"; ConnectorLocations = "5600,0;21600,10800;5600,21600;0,10800"; TextboxRectangle = "4710,7339r8640,6522"; }
 }
-internal sealed class LinkFieldCode : ContentBase
+internal sealed class LinkFieldCode : FieldBase
 {
     private LinkFieldCode(string name) : base(name) { }
     /// <summary>
@@ -51,7 +51,7 @@ internal sealed class LinkFieldCode : ContentBase
     /// Child texts are restored in finally, so a failed evaluation does not leave the locator
     /// changed.
     /// </summary>
-    public override StyleValue Emit(EvalContext context) { FieldState saved = CopyWithChildTexts(context.selector); try { if (GetText().ToUpperInvariant() == "MATH") { return ((FormulaNode)GetChildren()[0]).Resolve(context); } else { return context.styleSheet.EmptyResult(context); } } finally { CopyChildTexts(context.selector, saved); } }
+    public override StyleValue Resolve(EvalContext context) { FieldState saved = CopyWithChildTexts(context.selector); try { if (GetText().ToUpperInvariant() == "MATH") { return ((FormulaNode)GetChildren()[0]).Resolve(context); } else { return context.styleSheet.EmptyResult(context); } } finally { CopyChildTexts(context.selector, saved); } }
 }
 internal static class StreamUtil
 {
@@ -99,7 +99,7 @@ internal static class StreamUtil
     /// </summary>
     public static MemoryStream ToMemoryStream(Stream source) { if (source.Length > Int32.MaxValue) { throw new System.Exception("Stream is too large to convert."); } int length = (int) (source.Length - source.Position); byte[] buffer = new byte[length]; source.Read(buffer, 0, length); return new MemoryStream(buffer); }
 }
-internal sealed class IfFieldCode : ContentBase
+internal sealed class IfFieldCode : FieldBase
 {
     private IfFieldCode(string name) : base(name) { }
     /// <summary>
@@ -107,9 +107,9 @@ internal sealed class IfFieldCode : ContentBase
     /// added before parsing stopped.
     /// </summary>
     public static IfFieldCode Create(SourceCursor cursor) { int start = cursor.Position(); string name = TreeNode.MatchAny(cursor, new string[] { "MsgBox", "VBButton", "ClientTextbox", "WPI", "WPG", "HTMLText", "HTMLFragment" }); if (name == null) { return null; } string message = string.Empty; IfFieldCode field = new IfFieldCode(name); if (field.GetText() == "MsgBox" && (field.TryAddChild(SwitchParser.Parse(cursor)))) { return field; } if (field.GetText() == "VBButton" || field.GetText() == "WPG") { if (field.TryAddChild(FallbackSelector.TryCreate(cursor))) { return field; } } if (field.GetText() == "ClientTextbox" || field.GetText() == "WPI") { if (field.TryAddChild(FallbackSelector.TryCreate(cursor)) && (field.TryAddChild(FallbackSelector.TryCreate(cursor)))) { return field; } } if (field.GetText() == "HTMLText") { if (field.TryAddChild(SwitchParser.Parse(cursor)) && (field.TryAddChild(FallbackSelector.TryCreate(cursor))) && (field.TryAddChild(FallbackSelector.TryCreate(cursor)))) { return field; } message = (field.GetChildren().Count == 0) ? "Base URL is missing." : (field.GetChildren().Count == 1) ? "Height is missing." : "Width is missing."; } if (field.GetText() == "HTMLFragment") { return field; } cursor.PushContext("<!-- bad " + field.GetText().ToUpperInvariant() + " -->" + message); cursor.SetPosition(start); return null; }
-    public override StyleValue Emit(EvalContext context) { string name = GetText().ToUpperInvariant(); if (name == "MSGBOX") { return context.styleSheet.EvaluateEmptyString(context); } if (name == "HTMLTEXT") { return context.styleSheet.EvaluateIf(context, GetChildren()); } else { return context.styleSheet.EmptyResult(context); } }
+    public override StyleValue Resolve(EvalContext context) { string name = GetText().ToUpperInvariant(); if (name == "MSGBOX") { return context.styleSheet.EvaluateEmptyString(context); } if (name == "HTMLTEXT") { return context.styleSheet.EvaluateIf(context, GetChildren()); } else { return context.styleSheet.EmptyResult(context); } }
 }
-internal sealed class SetFieldCode : ContentBase
+internal sealed class SetFieldCode : FieldBase
 {
     private SetFieldCode(string name) : base(name) { }
     /// <summary>
@@ -117,9 +117,9 @@ internal sealed class SetFieldCode : ContentBase
     /// rejected with a rewind.
     /// </summary>
     public static SetFieldCode Create(SourceCursor cursor) { int start = cursor.Position(); string name = TreeNode.MatchAny(cursor, new string[] { "Org", StringTable.cin(301788671), "Plumbpar", "Interpar", "Pgbdr", "Label", StringTable.cin(301788620) }); if (name == null) { return null; } SetFieldCode field = new SetFieldCode(name); if (field.GetText() == "Org" || field.GetText() == "Plumbpar" || field.GetText() == "Pgbdr" || field.GetText() == "Label") { return field; } if (field.TryAddChild(FallbackSelector.TryCreate(cursor))) { return field; } cursor.PushContext("<!-- bad " + field.GetText().ToUpperInvariant() + " -->"); cursor.SetPosition(start); return null; }
-    public override StyleValue Emit(EvalContext context) { if (GetText().ToUpperInvariant() == "LABEL") { return context.styleSheet.din(context); } else { return context.styleSheet.EmptyResult(context); } }
+    public override StyleValue Resolve(EvalContext context) { if (GetText().ToUpperInvariant() == "LABEL") { return context.styleSheet.EvaluateNothing(context); } else { return context.styleSheet.EmptyResult(context); } }
 }
-internal sealed class DateFieldCode : ContentBase
+internal sealed class DateFieldCode : FieldBase
 {
     private DateFieldCode(string name) : base(name) { }
     /// <summary>
@@ -127,7 +127,7 @@ internal sealed class DateFieldCode : ContentBase
     /// child is optional.
     /// </summary>
     public static DateFieldCode Create(SourceCursor cursor) { int start = cursor.Position(); string name = TreeNode.MatchAny(cursor, new[] { "Line", "Polygon", "Curve" }); if (name == null) { cursor.SetPosition(start); return null; } DateFieldCode field = new DateFieldCode(name); field.TryAddOptionalChild(FallbackSelector.TryCreate(cursor)); return field; }
-    public override StyleValue Emit(EvalContext context) { switch (GetText().ToUpperInvariant()) { case "LINE": return context.styleSheet.EvaluateReference(context, GetText(), string.Empty); case "POLYGON": return context.styleSheet.EvaluateReference(context, GetText(), string.Empty); case "CURVE": return context.styleSheet.EvaluateReference(context, GetText(), string.Empty); default: return context.styleSheet.EmptyResult(context); } }
+    public override StyleValue Resolve(EvalContext context) { switch (GetText().ToUpperInvariant()) { case "LINE": return context.styleSheet.EvaluateReference(context, GetText(), string.Empty); case "POLYGON": return context.styleSheet.EvaluateReference(context, GetText(), string.Empty); case "CURVE": return context.styleSheet.EvaluateReference(context, GetText(), string.Empty); default: return context.styleSheet.EmptyResult(context); } }
 }
 internal sealed class FlipRotation
 {
@@ -151,7 +151,7 @@ internal sealed class WrappedTextShape : DrawingNode
     /// Backslashes are doubled before the text is stored, so each literal backslash survives as
     /// one.
     /// </summary>
-    public WrappedTextShape(Rect bounds, System.Drawing.Graphics graphics, string text, WebAlvetor.WordGlue4.Rendering.Font font, WebAlvetor.WordGlue4.Point? origin) : base(bounds, null) { SetContainer(default(DrawingNode.LayoutContainer)); SetGraphics(graphics); SetContent(text.Replace("\\", "\\\\")); SetFont(font); }
+    public WrappedTextShape(Rect bounds, System.Drawing.Graphics graphics, string text, WebAlvetor.WordGlue4.Rendering.Font font, WebAlvetor.WordGlue4.Point? origin) : base(bounds, null) { SetMode(default(ElementFlags)); SetGraphics(graphics); SetContent(text.Replace("\\", "\\\\")); SetFont(font); }
     private string GetContent() { return content; }
     private void SetContent(string value) { content = value; }
     private WebAlvetor.WordGlue4.Rendering.Font GetFont() { return font; }

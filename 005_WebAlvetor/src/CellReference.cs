@@ -1,7 +1,7 @@
 using System;
 
 
-internal sealed class CellReference : ContentBase
+internal sealed class CellReference : FieldBase
 {
     private CellReference(string a) : base(a)
     {
@@ -23,7 +23,7 @@ internal sealed class CellReference : ContentBase
         return new CellReference(text1);
     }
 
-    public override StyleValue Evaluate(EvalContext a)
+    public override StyleValue Resolve(EvalContext a)
     {
         // Matching is case-insensitive here, because the text is upper-cased before comparing.
         // Anything that is not one of the three keywords goes to dif.

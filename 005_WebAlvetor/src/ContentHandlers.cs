@@ -173,7 +173,7 @@ internal static partial class ContentHandlers
                         {
                             OneShotFrame oneShot = PopReflowFrame(a);
                             a.CurrentFrame().Parent.AppendChild(oneShot);
-                            oneShot.clr();
+                            oneShot.Activate();
                             EnsureEmptyRun(a);
                         }
                     }
@@ -371,7 +371,7 @@ internal static partial class ContentHandlers
         {
             LayoutAction step1 = LayoutAction.CreateNone(null);
             Action<ReflowState> action1 = null;
-            if (a.gpb.akg.TryGetValue(this.frame, out action1))
+            if (a.sectionState.reflowCallbacks.TryGetValue(this.frame, out action1))
             {
                 action1(a);
             }

@@ -9,7 +9,7 @@ using Color = System.Drawing.Color;
 /// Turns style-attribute text into typed values. Unknown input is logged as a warning, when a
 /// warning log exists, and a default is returned.
 /// </summary>
-internal static class CssValueParser
+internal static partial class CssValueParser
 {
     private static readonly HashSet<string> FontArguments = new HashSet<string>(new[] { StringTable.cin(301783883) }, StringComparer.InvariantCultureIgnoreCase);
     private static Regex UnitRegex = new Regex(StringTable.cin(301744744));
@@ -878,20 +878,20 @@ internal static class CssValueParser
         }
     }
 
-    public static BorderStyle ParseBorderStyle(string text)
+    public static FillSettings ParseBorderStyle(string text)
     {
         if (text == null)
         {
-            return BorderStyle.Solid;
+            return FillSettings.Solid;
         }
         string lower = text.ToLowerInvariant();
-        if (lower == StringTable.cin(301803323)) { return BorderStyle.Solid; }
-        if (lower == StringTable.cin(301783392)) { return BorderStyle.Pattern; }
-        if (lower == StringTable.cin(301745789)) { return BorderStyle.Gradient; }
-        if (lower == StringTable.cin(301783429)) { return BorderStyle.GradientRadial; }
-        if (lower == StringTable.cin(301783422)) { return BorderStyle.GradientHorizontal; }
-        if (lower == StringTable.cin(301783404)) { return BorderStyle.GradientVertical; }
+        if (lower == StringTable.cin(301803323)) { return FillSettings.Solid; }
+        if (lower == StringTable.cin(301783392)) { return FillSettings.Pattern; }
+        if (lower == StringTable.cin(301745789)) { return FillSettings.Gradient; }
+        if (lower == StringTable.cin(301783429)) { return FillSettings.GradientRadial; }
+        if (lower == StringTable.cin(301783422)) { return FillSettings.GradientHorizontal; }
+        if (lower == StringTable.cin(301783404)) { return FillSettings.GradientVertical; }
         if (Logs.Warning != null) { Logs.Warning.AppendIfChanged(StringTable.cin(301745768) + text + StringTable.cin(301751979)); }
-        return BorderStyle.Solid;
+        return FillSettings.Solid;
     }
 }

@@ -18,7 +18,7 @@ internal static class DecimalTabLayout
     /// <summary>
     /// Returns null when neither a dot nor the end of a number is found before the tab.
     /// </summary>
-    public static double? FindDecimalPosition(DocumentContext context, IEnumerable<Frame> frames)
+    public static double? FindDecimalPosition(DocumentModel context, IEnumerable<Frame> frames)
     {
         // A literal dot takes precedence; the position is the run's left edge plus the offset of
         // that character.

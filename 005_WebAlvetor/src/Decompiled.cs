@@ -169,7 +169,7 @@ internal sealed class GaussianBlurFilter : NodeVisitorBase
 		this.radius = Math.Abs(radius);
 	}
 
-	public void ApplyBlur(RenderTarget target)
+	public void Apply(RenderTarget target)
 	{
 		System.Drawing.Bitmap bitmap = target.PeekLayer().GetImage();
 		if (bitmap != null)

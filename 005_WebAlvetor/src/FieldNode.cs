@@ -1,4 +1,4 @@
-sealed class FieldNode : ContentBase
+sealed class FieldNode : FieldBase
 {
 	private FieldNode(string keyword) : base(keyword)
 	{
@@ -17,7 +17,7 @@ sealed class FieldNode : ContentBase
 		}
 		return new FieldNode(keyword);
 	}
-	public override StyleValue Evaluate(EvalContext context)
+	public override StyleValue Resolve(EvalContext context)
 	{
 		// Matching ignores case, though the keyword must end with its space.
 		string keyword = GetText().ToUpperInvariant();

@@ -12,9 +12,9 @@ internal sealed class FormatProbe : TreeNode
   {
     int position = cursor.Position();
     FormatProbe probe = new FormatProbe();
-    if (probe.TryAddChild(XmlProbe.fhx(cursor)))
+    if (probe.TryAddChild(XmlProbe.FromLexer(cursor)))
       return probe;
-    if (probe.TryAddChild(CsvProbe.fhu(cursor)))
+    if (probe.TryAddChild(CsvProbe.FromLexer(cursor)))
       return probe;
     if (probe.TryAddChild(LeafNode.TryParseLeaf(cursor)))
       return probe;

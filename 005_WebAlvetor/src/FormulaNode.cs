@@ -179,7 +179,7 @@ internal sealed class FormulaNode : TreeNode
         {
             a.SetPosition(num1);
             FormulaNode nodeTemp3 = new FormulaNode();
-            if (nodeTemp3.TryAddChild(ReferenceParser.cbj(a)))
+            if (nodeTemp3.TryAddChild(ReferenceParser.Parse(a)))
             {
                 return nodeTemp3;
             }

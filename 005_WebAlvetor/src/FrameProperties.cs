@@ -152,22 +152,22 @@ internal sealed partial class FrameProperties
 		if (Values.TryGetValue(StringTable.GetString(301785077), out value) && value == StringTable.GetString(301785066))
 		{
 			flow = ShapePositioning.Relative;
-			store.SetValue<PositionReference>(PropertyKey.RelativePositionAnchorV, PositionReference.Paragraph);
+			store.SetTypedValue<PositionReference>(PropertyKey.RelativePositionAnchorV, PositionReference.Paragraph);
 		}
 		if (Values.TryGetValue(StringTable.GetString(301784969), out value))
 		{
-			store.SetValue<PositionReference>(PropertyKey.RelativePositionAnchorH, CssValueParser.ParseColumnUnit(value));
+			store.SetTypedValue<PositionReference>(PropertyKey.RelativePositionAnchorH, CssValueParser.ParseColumnUnit(value));
 		}
 		if (Values.TryGetValue(StringTable.GetString(301784906), out value))
 		{
-			store.SetValue<PositionReference>(PropertyKey.RelativePositionAnchorV, CssValueParser.ParseParagraphUnit(value));
+			store.SetTypedValue<PositionReference>(PropertyKey.RelativePositionAnchorV, CssValueParser.ParseParagraphUnit(value));
 		}
 		if (Values.TryGetValue(StringTable.GetString(301785003), out value))
 		{
 			HorizontalAlign? horizontal = CssValueParser.ParseAnchorHorizontalAlign(value);
 			if (horizontal.HasValue)
 			{
-				store.SetValue<HorizontalAlign>(PropertyKey.AnchorAlignmentH, horizontal.Value);
+				store.SetTypedValue<HorizontalAlign>(PropertyKey.AnchorAlignmentH, horizontal.Value);
 			}
 		}
 		if (Values.TryGetValue(StringTable.GetString(301784934), out value))
@@ -175,7 +175,7 @@ internal sealed partial class FrameProperties
 			VerticalAlignment? vertical = CssValueParser.ParseAnchorVerticalAlign(value);
 			if (vertical.HasValue)
 			{
-				store.SetValue<VerticalAlignment>(PropertyKey.AnchorAlignmentV, vertical.Value);
+				store.SetTypedValue<VerticalAlignment>(PropertyKey.AnchorAlignmentV, vertical.Value);
 			}
 		}
 		if (Values.TryGetValue(StringTable.GetString(301745747), out value) && CssValueParser.ParseBool(value, false))
@@ -201,15 +201,15 @@ internal sealed partial class FrameProperties
 		}
 		if (Values.TryGetValue(StringTable.GetString(301784841), out value))
 		{
-			store.SetValue<VerticalAlignment>(PropertyKey.TextBoxAlignmentV, CssValueParser.ParseVerticalAlign(value));
+			store.SetTypedValue<VerticalAlignment>(PropertyKey.TextBoxAlignmentV, CssValueParser.ParseVerticalAlign(value));
 		}
 		// Written after the anchor and margin steps and before the font steps; the values come
 		// only from the z-order and anchor checks above.
-		store.SetValue<WrapLayer>(PropertyKey.Layer, layer);
-		store.SetValue<ShapePositioning>(PropertyKey.Flow, flow);
+		store.SetTypedValue<WrapLayer>(PropertyKey.Layer, layer);
+		store.SetTypedValue<ShapePositioning>(PropertyKey.Flow, flow);
 		if (Values.TryGetValue(StringTable.GetString(301783883), out value) && value != null)
 		{
-			store.SetValue<string>(PropertyKey.FontFamilyAscii, value);
+			store.SetTypedValue<string>(PropertyKey.FontFamilyAscii, value);
 		}
 		if (Values.TryGetValue(StringTable.GetString(301745719), out value) && value != null)
 		{

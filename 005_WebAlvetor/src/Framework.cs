@@ -28,7 +28,7 @@ internal sealed class TaggedStream<T0> {
 	}
 }
 #endif
-internal sealed class TextContent : ContentBase {
+internal sealed class TextContent : FieldBase {
 	private TextContent(string text) : base(text) {
 	}
 	public static TextContent TryCreate(SourceCursor cursor) {
@@ -42,18 +42,18 @@ internal sealed class TextContent : ContentBase {
 		}
 		return new TextContent(text);
 	}
-	public override StyleValue Render(EvalContext context) {
+	public override StyleValue Resolve(EvalContext context) {
 		// Comparison uses the invariant upper-case form, but the fallback passes the original text
 		// with its case intact.
 		string name = GetText().ToUpperInvariant();
 		if (name == StringTable.Get(301764924)) {
-			return context.styleSheet.Fields.RenderPrimary(context);
+			return context.styleSheet.Fields.CreateSymbol(context);
 		}
 		if (name == StringTable.Get(301764957)) {
-			return context.styleSheet.Fields.RenderSecondary(context);
+			return context.styleSheet.Fields.CreateLowerAlpha(context);
 		}
 		if (name == StringTable.Get(301764914)) {
-			return context.styleSheet.Fields.RenderTertiary(context);
+			return context.styleSheet.Fields.CreatePlain(context);
 		}
 		return context.styleSheet.EmptyResultFor(GetText());
 	}

@@ -265,7 +265,7 @@ internal sealed partial class GlueRenderingContext : IRenderingContext
     /// </summary>
     private FontSubsetter GetSubsetter(Font font)
     {
-        Dictionary<Font, FontSubsetter> fonts = this.document.GetFontResources();
+        IDictionary<Font, FontSubsetter> fonts = this.document.GetFontResources();
         FontSubsetter subsetter;
         if (!fonts.TryGetValue(font, out subsetter) || subsetter == null)
         {
@@ -509,7 +509,7 @@ internal sealed partial class GlueRenderingContext : IRenderingContext
     /// </summary>
     public static bool NeedsRasterizing(System.Drawing.Bitmap bitmap)
     {
-        if (bitmap.PixelFormat == System.Drawing.Imaging.PixelFormat.Format32bppCmyk)
+        if (bitmap.PixelFormat == (System.Drawing.Imaging.PixelFormat)8207) // 32bpp CMYK, which .NET Framework's enum does not name
         {
             return true;
         }

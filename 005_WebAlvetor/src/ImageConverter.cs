@@ -54,7 +54,8 @@ internal static partial class ImageConverter
                 return System.Windows.Media.PixelFormats.Bgr32;
             case System.Drawing.Imaging.PixelFormat.Format32bppArgb:
                 return System.Windows.Media.PixelFormats.Bgra32;
-            case System.Drawing.Imaging.PixelFormat.Format32bppCMYK:
+            // Format32bppCMYK (GDI+ value 8207) has no name in the .NET Framework enum.
+            case (System.Drawing.Imaging.PixelFormat)8207:
                 return System.Windows.Media.PixelFormats.Cmyk32;
         }
         // Any pixel format not listed above throws, so callers must only pass one of these

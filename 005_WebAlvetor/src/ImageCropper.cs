@@ -32,7 +32,7 @@ internal sealed class ImageCropper : NodeVisitorBase
 		return toReturn;
 	}
 
-	public void CropImage(RenderTarget target)
+	public void Apply(RenderTarget target)
 	{
 		Bitmap original = target.PeekLayer().GetImage();
 
@@ -125,6 +125,13 @@ internal sealed class VectorPathWriter
 	public void ClosePath()
 	{
 		this.output.Append(" x");
+	}
+
+	// The stroke operator's text is known only as a hidden string (the other part's copy of this
+	// writer reads it there), so stroking fails at run time.
+	public void Stroke()
+	{
+		this.output.Append(ResourceStrings.GetString(-1833425490));
 	}
 
 	public void SaveState()

@@ -12,7 +12,7 @@ internal sealed class ImageMerger : NodeVisitorBase
 	/// Zero or one entries are left as they are; otherwise all entries become one image covering
 	/// the union of their bounds.
 	/// </summary>
-	public void MergeShapes(RenderTarget target) // merge the images of all shapes into a single image
+	public void Apply(RenderTarget target) // merge the images of all shapes into a single image
 	{
 		if (target.Layers.Count <= 1)
 		{

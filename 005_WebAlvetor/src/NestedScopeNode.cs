@@ -12,7 +12,7 @@ sealed class NestedScopeNode : TreeNode
 	public static NestedScopeNode TryParseScope(SourceCursor cursor)
 	{
 		int start = cursor.Position();
-		ContentBase content = ContentBase.eho(cursor);
+		FieldBase content = FieldBase.Create(cursor);
 		if (content == null)
 		{
 			cursor.SetPosition(start);
@@ -27,11 +27,11 @@ sealed class NestedScopeNode : TreeNode
 	/// </summary>
 	public override StyleValue Resolve(EvalContext context)
 	{
-		ContentBase content = (ContentBase)GetChildren()[0];
+		FieldBase content = (FieldBase)GetChildren()[0];
 		ParsedSequence sequence = GetChildren().Count > 1 ? GetChildren()[1] as ParsedSequence : null;
 		FieldState saved = EnterScope(sequence, context.selector);
 		// An exception here skips RestoreScope and leaves the new scope in place.
-		StyleValue result = content.ehp(context);
+		StyleValue result = content.ResolveFirst(context);
 		RestoreScope(context.selector, saved);
 		return result;
 	}

@@ -148,9 +148,9 @@ internal sealed class NumberingFormatter
    }
    public string FormatCardinalWithFraction(double value)
    {
-      // Tenths are taken from the whole value times ten, not the fractional digit alone, so 12.34
-      // produces "twelve and 123/10 and 4/100 dollars".
-      return string.Format(CultureInfo.InvariantCulture, "{0} and {1}/10 and {2}/100 dollars", FormatCardinalText((int)value), ((int)(value * 10.0)).ToString(CultureInfo.InvariantCulture), ((int)(value * 100.0) % 10).ToString(CultureInfo.InvariantCulture));
+      // The tenths and hundredths digits are written apart, so 12.34 produces "twelve and 3/10 and
+      // 4/100 dollars".
+      return string.Format(CultureInfo.InvariantCulture, "{0} and {1}/10 and {2}/100 dollars", FormatCardinalText((int)value), ((int)(value * 10.0) % 10).ToString(CultureInfo.InvariantCulture), ((int)(value * 100.0) % 10).ToString(CultureInfo.InvariantCulture));
    }
    public string FormatOrdinal(int number)
    {
@@ -277,9 +277,7 @@ internal sealed class NumberingFormatter
       }
       if (number < 1000)
       {
-         // No separator is inserted before "hundred" or "thousand", so 300 comes out as
-         // "threehundred" and 2000 as "twothousand".
-         builder.Append(FormatCardinalText(number / 100)).Append("hundred");
+         builder.Append(FormatCardinalText(number / 100)).Append(" hundred");
          number %= 100;
          if (number == 0)
          {
@@ -287,7 +285,7 @@ internal sealed class NumberingFormatter
          }
          return builder.Append(' ').Append(FormatCardinalText(number)).ToString();
       }
-      builder.Append(FormatCardinalText(number / 1000)).Append("thousand");
+      builder.Append(FormatCardinalText(number / 1000)).Append(" thousand");
       number %= 1000;
       if (number == 0)
       {

@@ -22,25 +22,25 @@ internal sealed class PackageReader
 		Lookup.LookupResult ufile = null;
 
 		// Base URI for relative part lookups is the main document part's URI.
-		ufile = store.ayf("/word/document.xml");
+		ufile = store.FindEntry("/word/document.xml");
 		baseUri = ufile.ResolveUri();
 	}
 
 	public Stream OpenDefault()
 	{
-		Stream stream = store.ayj("/word/document.xml");
+		Stream stream = store.OpenPartStream("/word/document.xml");
 		return this.FormatIfXml(stream);
 	}
 
 	public Stream OpenRelative(string part)
 	{
-		Stream stream = store.ayj(baseUri, part);
+		Stream stream = store.OpenPartStream(baseUri, part);
 		return this.FormatIfXml(stream);
 	}
 
 	public Stream OpenAbsolute(string part)
 	{
-		Stream stream = store.ayh(new Uri(part, UriKind.Relative));
+		Stream stream = store.OpenStream(new Uri(part, UriKind.Relative));
 		return this.FormatIfXml(stream);
 	}
 

@@ -1,6 +1,6 @@
 using System;
 
-sealed class PathCommand : ContentBase
+sealed class PathCommand : FieldBase
 {
 	private PathCommand(string value) : base(value)
 	{
@@ -49,7 +49,7 @@ sealed class PathCommand : ContentBase
 		return null;
 	}
 
-	public override StyleValue Render(EvalContext context)
+	public override StyleValue Resolve(EvalContext context)
 	{
 		// Child texts are written into the locator only while this command renders and are
 		// restored in finally, even if rendering throws.
@@ -67,11 +67,11 @@ sealed class PathCommand : ContentBase
 						// evaluation.
 						return context.styleSheet.EmptyResult(context);
 					}
-					return StyleValue.Create(context, context.reflowState.gpb.ajs);
+					return StyleValue.Create(context, context.reflowState.sectionState.rowCount);
 				}
 				return context.styleSheet.RegisterRefresh(context);
 			}
-			return context.styleSheet.dhr.cof(context);
+			return context.styleSheet.Fields.CreateNumbered(context);
 		}
 		finally
 		{

@@ -1,6 +1,6 @@
 using System;
 
-sealed class PathOperation : ContentBase
+sealed class PathOperation : FieldBase
 {
 	private PathOperation(string value) : base(value)
 	{
@@ -76,7 +76,7 @@ sealed class PathOperation : ContentBase
 		return null;
 	}
 
-	public override StyleValue Render(EvalContext context)
+	public override StyleValue Resolve(EvalContext context)
 	{
 		// Same save-and-restore of the child texts around evaluation as in PathCommand.Render.
 		FieldState saved = this.CopyWithChildTexts(context.selector);
@@ -105,7 +105,7 @@ sealed class PathOperation : ContentBase
 				// result is still returned.
 				if (context.selector.tagNames.Count > 1)
 				{
-					context.styleSheet.dhy(context.selector.tagNames[0], context.selector.tagNames[1]);
+					context.styleSheet.SetValue(context.selector.tagNames[0], context.selector.tagNames[1]);
 				}
 				return StyleValue.CreateNull();
 			}

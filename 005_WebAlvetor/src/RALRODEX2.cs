@@ -378,7 +378,7 @@ internal sealed class FontMetrics2 : IFontMetrics {
         // all four are null.
         return this.asciiMetrics ?? this.highAnsiMetrics ?? this.complexScriptMetrics ?? this.eastAsiaMetrics;
     }
-    public double GetWidth(char ch) {
+    public double MeasureChar(char ch) {
         // Example: a unit width of 0.5 at size 12 gives 6.
         return this.GetMetricsFor(ch).GetCharWidth(ch) * this.GetSize();
     }
@@ -398,8 +398,15 @@ internal sealed class FontMetrics2 : IFontMetrics {
         return this.asciiMetrics.GetUnderlinePosition() * this.GetSize();
     }
 
-    public double LineHeight() {
+    public double Height() {
         return this.asciiMetrics.GetStrikethroughPosition() * this.GetSize();
+    }
+
+    /// <summary>
+    /// The space the line height leaves beyond ascent and descent.
+    /// </summary>
+    public double Leading() {
+        return this.Height() - this.Ascent() - this.Descent();
     }
 }
 /// <summary>
@@ -506,7 +513,7 @@ internal sealed class TablePropertiesMapping : BelnoNo.b2xtranslator.Wordprocess
 /// <summary>
 /// Per-document state that owns the registered disposables and the font manager.
 /// </summary>
-internal sealed class Document : System.IDisposable {
+internal sealed partial class Document : System.IDisposable {
     public readonly System.Collections.Generic.Dictionary<string, byte[]> streams = new System.Collections.Generic.Dictionary<string, byte[]>();
     public readonly BucketIndex<string> history = new BucketIndex<string>();
     public readonly System.Collections.Generic.List<System.IDisposable> disposables = new System.Collections.Generic.List<System.IDisposable>();
@@ -559,7 +566,7 @@ internal sealed class Document : System.IDisposable {
         this.Buffer.Dispose();
     }
 }
-internal static class FieldFormatter {
+internal static partial class FieldFormatter {
     /// <summary>
     /// The first recognised switch wins. The case of its first character picks upper- or lower-case
     /// letters and roman numerals. With no match, the value is formatted as an invariant decimal.

@@ -13,21 +13,21 @@ internal sealed class ReferenceParser : TreeNode
 	{
 		int start = cursor.Position();
 		cursor.SetPosition(start);
-		GroupParser group = GroupParser.Parse(cursor);
+		ProbeMatcher group = ProbeMatcher.TryCreateProbe(cursor);
 		if (group != null)
 		{
 			return new ReferenceParser(group);
 		}
 
 		cursor.SetPosition(start);
-		ItemParser item = ItemParser.Parse(cursor);
+		Prober item = Prober.TryParse(cursor);
 		if (item != null)
 		{
 			ReferenceParser result = new ReferenceParser(item);
 			// Adds items while Match succeeds and TryAddChild accepts the next parse.
 			do
 			{
-			} while (Match(cursor, "") && result.TryAddChild(ItemParser.Parse(cursor)));
+			} while (Match(cursor, "") && result.TryAddChild(Prober.TryParse(cursor)));
 			return result;
 		}
 

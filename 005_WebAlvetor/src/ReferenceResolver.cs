@@ -8,7 +8,7 @@ using System.Text.RegularExpressions;
 /// </summary>
 internal sealed class ReferenceResolver
 {
-	public DocumentContext Overrides;
+	public DocumentModel Overrides;
 
 	private int _lastIndex;
 
@@ -38,7 +38,7 @@ internal sealed class ReferenceResolver
 				{
 					DigitConverter.IntPair<int, int> key = new DigitConverter.IntPair<int, int>(properties.StartIndex, i);
 					ElementProperties previous = null;
-					if (Overrides != null && Overrides.cpx.TryGetValue(key, out previous) && previous.Span.HasValue)
+					if (Overrides != null && Overrides.ElementMap.TryGetValue(key, out previous) && previous.Span.HasValue)
 					{
 						counts.Values.Add(i, previous.Span.Value);
 					}

@@ -9,7 +9,7 @@ internal sealed class RenderTarget
     {
         private GraphicsPath _path;
         private WebAlvetor.WordGlue4.Rendering.Transform _transform;
-        private FlipRotation _clip;
+        private ShapeTransformSettings _clip;
         public List<ImageBounds> Layers = new List<ImageBounds>();
 
         public RenderTarget()
@@ -42,12 +42,12 @@ internal sealed class RenderTarget
             return Layers[Layers.Count - 1];
         }
 
-        public FlipRotation GetClip()
+        public ShapeTransformSettings GetClip()
         {
             return _clip;
         }
 
-        public void SetClip(FlipRotation clip)
+        public void SetClip(ShapeTransformSettings clip)
         {
             _clip = clip;
         }

@@ -67,7 +67,7 @@ sealed partial class OneShotFrame : Frame
 	internal void SetPosition(long In)
 	{
 		this.position = In;
-		base.SetTag($"EolIndex={this.GetPosition()}");
+		base.SetExtraSummary($"EolIndex={this.GetPosition()}");
 	}
 
 	/// <summary>
@@ -90,7 +90,7 @@ sealed partial class OneShotFrame : Frame
 		OneShotFrame frame = new OneShotFrame(this.reflowHandler);
 		// Clones always point at the first frame in the chain, not at an intermediate clone.
 		frame.OriginalSelf = ((this.OriginalSelf == null) ? this : this.OriginalSelf);
-		frame.SetFrameStyle(this.GetFrameStyle());
+		frame.SetStyleLink(this.GetStyleLink());
 		return frame;
 	}
 
@@ -125,7 +125,7 @@ sealed partial class OneShotFrame : Frame
 			this.Action.Invoke(state);
 			// The next node is taken before RemoveChild, because after removal the frame's list
 			// node no longer leads to its sibling.
-			LayoutAction result = LayoutAction.CreateContinue(null, this.Frame.GetListNode().Next);
+			LayoutAction result = LayoutAction.CreateContinue(null, this.Frame.GetSiblingNode().Next);
 			OneShotFrame frame = this.Frame;
 			frame.Parent.RemoveChild(frame);
 			return result;

@@ -2,9 +2,9 @@ using BelnoNo.b2xtranslator.OfficeDrawing;
 
 sealed class SectionLayoutBuilder
 {
-	public ScaleOptions Heading;
+	public LayoutHints Heading;
 
-	public DocumentPartContext Caption;
+	public HeaderSet Caption;
 
 	public BlurSettings Footnote;
 
@@ -12,11 +12,11 @@ sealed class SectionLayoutBuilder
 
 	public GradientFillStyle Appendix;
 
-	public MeasuredItem Body;
+	public BlurEffect Body;
 
-	public BoxGeometry Trailer;
+	public ShapeRenderState Trailer;
 
-	public WeightedItem Summary;
+	public InnerShadowEffect Summary;
 
 	public enum EmitMode
 	{

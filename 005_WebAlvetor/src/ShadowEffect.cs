@@ -69,7 +69,7 @@ internal sealed class ShadowEffect : NodeVisitorBase
 					GaussianBlurFilter blurFilter = new GaussianBlurFilter(blur);
 					RenderTarget blurTarget = new RenderTarget();
 					blurTarget.Layers.Add(new ImageBounds(shadow, target.PeekLayer().GetBounds()));
-					blurFilter.ApplyBlur(blurTarget);
+					blurFilter.Apply(blurTarget);
 				}
 			}
 		}

@@ -21,7 +21,7 @@ internal static class StyleStubFilters
     internal bool IsStyleStub(WebAlvetor.WordGlue4.Layout.Frame frame)
     {
       WebAlvetor.WordGlue4.Layout.NullFrame nullFrame = frame as WebAlvetor.WordGlue4.Layout.NullFrame;
-      return nullFrame != null && nullFrame.gky == WebAlvetor.WordGlue4.Layout.NullFrame.aam.StyleStub;
+      return nullFrame != null && nullFrame.kind == WebAlvetor.WordGlue4.Layout.NullFrame.NullFrameKind.StyleStub;
     }
   }
 }

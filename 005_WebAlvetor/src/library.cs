@@ -596,7 +596,7 @@ internal abstract class StorageHeader
 }
 #endif
 
-internal static class StyleImporter
+internal static partial class StyleImporter
 {
 	/// <summary>
 	/// Maps a theme font name such as "majorEastAsia" to a field of the record; the Ascii and HAnsi
@@ -862,7 +862,7 @@ internal static class StyleImporter
 		Cache<ConverterBase> actionResult = new Cache<ConverterBase>(definitions);
 		// A placeholder container is pushed so the parse has a parent; the first child of the
 		// popped container is the loaded frame.
-		element.FrameStack.Push(new NullFrame(NullFrame.aam.DummyContainer));
+		element.FrameStack.Push(new NullFrame(NullFrame.NullFrameKind.DummyContainer));
 		actionResult.Dispatch(stream, element);
 		return element.PopFrame().Children.First.Value;
 	}

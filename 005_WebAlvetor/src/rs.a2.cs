@@ -1,4 +1,4 @@
-internal static class RuntimeHelpers
+internal static partial class RuntimeHelpers
 {
   public static int GetPointerSize()
   {
@@ -9,7 +9,7 @@ internal static class RuntimeHelpers
   public static Platform GetPlatform()
   {
     // Checked in order Windows, Linux, OSX, FreeBSD; anything else yields Unknown.
-    return System.Runtime.InteropServices.RuntimeInformation.IsOSPlatform(System.Runtime.InteropServices.OSPlatform.Windows) ? Platform.Windows : (System.Runtime.InteropServices.RuntimeInformation.IsOSPlatform(System.Runtime.InteropServices.OSPlatform.Linux) ? Platform.Linux : (System.Runtime.InteropServices.RuntimeInformation.IsOSPlatform(System.Runtime.InteropServices.OSPlatform.OSX) ? Platform.OSX : (System.Runtime.InteropServices.RuntimeInformation.IsOSPlatform(System.Runtime.InteropServices.OSPlatform.FreeBSD) ? Platform.FreeBSD : Platform.Unknown)));
+    return System.Runtime.InteropServices.RuntimeInformation.IsOSPlatform(System.Runtime.InteropServices.OSPlatform.Windows) ? Platform.Windows : (System.Runtime.InteropServices.RuntimeInformation.IsOSPlatform(System.Runtime.InteropServices.OSPlatform.Linux) ? Platform.Linux : (System.Runtime.InteropServices.RuntimeInformation.IsOSPlatform(System.Runtime.InteropServices.OSPlatform.OSX) ? Platform.OSX : (System.Runtime.InteropServices.RuntimeInformation.IsOSPlatform(System.Runtime.InteropServices.OSPlatform.Create("FREEBSD")) ? Platform.FreeBSD : Platform.Unknown)));
   }
 
   public static T SelectByPointerSize<T>(T value32, T value64)

@@ -12,9 +12,9 @@ internal sealed class BlockParser : TreeNode
     {
         int initPos = istream.Position();
         var result = new BlockParser();
-        if (bao(istream, ResourceStrings.GetString(-1833379260)))
+        if (Match(istream, ResourceStrings.GetString(-1833379260)))
         {
-            if (result.TryAddChild(FieldParser.fhy(istream)))
+            if (result.TryAddChild(FieldParser.Parse(istream)))
             {
                 return result;
             }

@@ -15,17 +15,17 @@ internal static partial class BorderRendering {
 	}
 
 	public static void DrawOutline(IRenderingContext a, Rect b, BorderInfo c) {
-		if (c == null || !c.bxs()) {
+		if (c == null || !c.IsUsable()) {
 			return;
 		}
 
-		ColoredElement d = c.bxr as ColoredElement;
+		ColoredElement d = c.Source as ColoredElement;
 		if (d == null) {
 			return;
 		}
 
-		Rect e = b + new Inset(-c.bxq / 2.0);
-		var f = new Pen(d.color, c.bxq);
+		Rect e = b + new Inset(-c.Weight / 2.0);
+		var f = new Pen(d.color, c.Weight);
 		a.DrawRectangle(null, f, e);
 	}
 
@@ -591,10 +591,10 @@ internal static partial class BorderRendering {
 		// which case the exception is rethrown.
 		var throwCorruptImagesError = b.Options.CorruptImagesErrorAction != ErrorAction.Ignore;
 		try {
-			Stream d = a.czh(b.Source, b.Options);
+			Stream d = a.OpenStream(b.Source, b.Options);
 
 			if (d != null) {
-				c = Bitmap.FromStream(d, a.czi());
+				c = Bitmap.FromStream(d, a.Location());
 			}
 		} catch (Exception) {
 			if (throwCorruptImagesError) {

@@ -8,7 +8,7 @@ internal sealed class ChildElementMatch : TreeNode
 	{
 		int pos = a.Position();
 		ChildElementMatch match = new ChildElementMatch();
-		if (TreeNode.bao(a, "CLIENT_DATA"))
+		if (TreeNode.Match(a, "CLIENT_DATA"))
 		{
 			if (match.TryAddChild(FieldParser.Parse(a)))
 			{

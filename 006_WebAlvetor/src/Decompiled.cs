@@ -773,12 +773,12 @@ internal sealed partial class DocumentLoader : IDisposable
             default:
                 throw new ArgumentException(ResourceStrings.GetString(-1833372663));
         }
-        WordDocument document = new WordDocument(filePath);
-        document.bpa(GetTimestamp());
-        document.bpc(converted);
-        document.bpe(options);
+        PackageLoader document = new PackageLoader(filePath);
+        document.SetTimestamp(GetTimestamp());
+        document.SetPreserveLayout(converted);
+        document.SetImportOptions(options);
         disposables.Add((IDisposable)document);
-        return document.bpq();
+        return document.Load();
     }
 
     public DocumentFrame Load()

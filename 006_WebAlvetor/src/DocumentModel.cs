@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 
 internal sealed class DocumentModel : IDisposable {
-	public Dictionary<DigitConverter.IntPair<int, int>, LayoutState2> ElementMap;
+	public Dictionary<DigitConverter.IntPair<int, int>, ElementProperties> ElementMap;
 	public readonly FontCache2 Resources = new FontCache2();
 
 	/// <summary>

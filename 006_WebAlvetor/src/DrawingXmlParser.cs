@@ -30,7 +30,7 @@ internal static class DrawingXmlParser {
             if (raw == null) {fourth = null;} else {fourth = raw.GetValueOrDefault() * 0.00001;}
             // The arguments go in the order first, third, second, fourth rather than in the order
             // they were read, so swapping the middle pair changes the result.
-            frame.shapes.abo.Add((NodeVisitorBase)ImageCropper.Create(first.GetValueOrDefault(),third.GetValueOrDefault(),second.GetValueOrDefault(),fourth.GetValueOrDefault()));
+            frame.shapes.filters.Add((NodeVisitorBase)ImageCropper.Create(first.GetValueOrDefault(),third.GetValueOrDefault(),second.GetValueOrDefault(),fourth.GetValueOrDefault()));
         }
     }
 /// <summary>
@@ -71,7 +71,7 @@ private static ImageSource ReadImage(ConverterBase converter, XmlNode node) {
             // Transform, parts, border and layer are attached only to an image that was actually
             // created.
             if (image!=null) {
-                image.clo=ReadTransform(node.SelectSingleNode(ResourceStrings.GetString(-1833374465),XmlValueParser.NamespaceManager));image.clp=ReadParts(node.SelectSingleNode(ResourceStrings.GetString(-1833374571),XmlValueParser.NamespaceManager));image.clq=ReadBorder(node.SelectSingleNode(ResourceStrings.GetString(-1833374578),XmlValueParser.NamespaceManager));image.clr=ReadLayer(blip);
+                image.Document=ReadTransform(node.SelectSingleNode(ResourceStrings.GetString(-1833374465),XmlValueParser.NamespaceManager));image.Theme=ReadParts(node.SelectSingleNode(ResourceStrings.GetString(-1833374571),XmlValueParser.NamespaceManager));image.Options=ReadBorder(node.SelectSingleNode(ResourceStrings.GetString(-1833374578),XmlValueParser.NamespaceManager));image.Metrics=ReadLayer(blip);
             }
             return image;
 }
@@ -138,7 +138,7 @@ private static SectionLayoutBuilder ReadParts(XmlNode node) {
 private static BorderInfo ReadBorder(XmlNode node) {
     if (node==null) {return null;}
     // A negative width is clamped to 0 before dividing by 12700.
-    return new BorderInfo() {bxp=XmlValueParser.ParseFlag(XmlHelpers.ReadText(node.Attributes[ResourceStrings.GetString(-1833374213)]),default(FlagState)),bxq=XmlValueParser.ClampMinZero(XmlHelpers.ReadDouble((XmlNode)node.Attributes[ResourceStrings.GetString(-1833349630)]).GetValueOrDefault(0))*(1.00/12700.00),bxr=ReadFill(node)};
+    return new BorderInfo() {Payload=XmlValueParser.ParseFlag(XmlHelpers.ReadText(node.Attributes[ResourceStrings.GetString(-1833374213)]),default(FlagState)),Weight=XmlValueParser.ClampMinZero(XmlHelpers.ReadDouble((XmlNode)node.Attributes[ResourceStrings.GetString(-1833349630)]).GetValueOrDefault(0))*(1.00/12700.00),Source=ReadFill(node)};
 }
 /// <summary>
 /// Returns null unless at least one matching child exists; when several match, only the last one is
@@ -150,7 +150,7 @@ private static LayerInfo ReadLayer(XmlNode node) {
     int count=0;
     foreach (XmlNode child in node.ChildNodes) {
         if (child.Name.ToLowerInvariant()==ResourceStrings.GetString(-1833374236)) {
-            layer.anb=ReadOffset(child);count++;
+            layer.Entry=ReadOffset(child);count++;
         }
     }
     if (count>0) {return layer;}
@@ -179,7 +179,7 @@ private static LayoutHints ReadLayoutHints(XmlNode node) {
     return hints;
 }
 private static HeaderSet ReadHeaderSet(XmlNode node) {
-    return new HeaderSet() {fjd=XmlValueParser.ParseDirection(XmlHelpers.ReadText(node.Attributes[ResourceStrings.GetString(-1833375160)]),default(ParagraphJustification))};
+    return new HeaderSet() {Owner=XmlValueParser.ParseDirection(XmlHelpers.ReadText(node.Attributes[ResourceStrings.GetString(-1833375160)]),default(ParagraphJustification))};
 }
 private static BlurSettings ReadEndnoteSet(XmlNode node) {
     BlurSettings endnotes=new BlurSettings();
@@ -208,9 +208,9 @@ private static GradientFillStyle ReadGradientFill(XmlNode node) {
 }
 private static BlurEffect ReadBlurEffect(XmlNode node) {
     BlurEffect blur=new BlurEffect();
-    blur.fip=XmlValueParser.ClampMax(XmlHelpers.ReadDouble((XmlNode)node.Attributes[ResourceStrings.GetString(-1833400161)]).GetValueOrDefault(0))*(1.00/60000.00);
-                blur.fiq=XmlValueParser.ClampMinZero(XmlHelpers.ReadDouble((XmlNode)node.Attributes[ResourceStrings.GetString(-1833375134)]).GetValueOrDefault(0))*(1.00/12700.00);
-                blur.fir=XmlHelpers.ReadText(node.Attributes[ResourceStrings.GetString(-1833375196)]);
+    blur.Width=XmlValueParser.ClampMax(XmlHelpers.ReadDouble((XmlNode)node.Attributes[ResourceStrings.GetString(-1833400161)]).GetValueOrDefault(0))*(1.00/60000.00);
+                blur.Height=XmlValueParser.ClampMinZero(XmlHelpers.ReadDouble((XmlNode)node.Attributes[ResourceStrings.GetString(-1833375134)]).GetValueOrDefault(0))*(1.00/12700.00);
+                blur.Label=XmlHelpers.ReadText(node.Attributes[ResourceStrings.GetString(-1833375196)]);
     return blur;
 }
 private static ShapeRenderState ReadShapeRenderState(XmlNode node) {
@@ -229,7 +229,7 @@ private static ShapeRenderState ReadShapeRenderState(XmlNode node) {
 }
 private static InnerShadowEffect ReadInnerShadow(XmlNode node) {
     var shadow=new InnerShadowEffect();
-    shadow.eiq=XmlValueParser.ClampMinZero(XmlHelpers.ReadDouble((XmlNode)node.Attributes[ResourceStrings.GetString(-1833375147)]).GetValueOrDefault(0))*(1.00/12700.00);
+    shadow.Scale=XmlValueParser.ClampMinZero(XmlHelpers.ReadDouble((XmlNode)node.Attributes[ResourceStrings.GetString(-1833375147)]).GetValueOrDefault(0))*(1.00/12700.00);
     return shadow;
 }
 private static OffsetBase ReadOffset(XmlNode node) {

@@ -7,7 +7,7 @@ internal sealed class FieldCode2 : FieldBase
     public static FieldCode2 TryParse(SourceCursor cursor)
     {
         int start = cursor.Position();
-        string name = TreeNode.MatchKeyword(cursor, new string[]
+        string name = TreeNode.MatchAny(cursor, new string[]
         {
             ResourceStrings.GetString(-1833392245), ResourceStrings.GetString(-1833392199), ResourceStrings.GetString(-1833392213),
             ResourceStrings.GetString(-1833393062), ResourceStrings.GetString(-1833393083), ResourceStrings.GetString(-1833393033),
@@ -61,12 +61,12 @@ internal sealed class FieldCode2 : FieldBase
         string name = GetText().ToUpperInvariant();
         if (name == ResourceStrings.GetString(-1833392199))
         {
-            return context.styleSheet.EvaluateSimple(context);
+            return context.styleSheet.EvaluateEmptyString(context);
         }
         if (name == ResourceStrings.GetString(-1833393062))
         {
-            return context.styleSheet.EvaluateWithArguments(context, GetChildren());
+            return context.styleSheet.EvaluateIf(context, GetChildren());
         }
-        return context.styleSheet.EvaluateDefault(context);
+        return context.styleSheet.EmptyResult(context);
     }
 }

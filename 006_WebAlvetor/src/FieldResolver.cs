@@ -18,6 +18,8 @@ internal sealed class FieldResolver
 	private string lastAliasName;
 	public readonly DependencyTracker Tracker = new DependencyTracker();
 	public Dictionary<string, HashSet<PendingLayout>> Dependents = new Dictionary<string, HashSet<PendingLayout>>(StringComparer.OrdinalIgnoreCase);
+	// The counters of the list-numbering fields.
+	public readonly ListNumbering Fields = new ListNumbering();
 	public DateTime? GetCustomDate()
 	{
 		return customDate;
@@ -51,7 +53,7 @@ internal sealed class FieldResolver
 	public void SetNodeCount(string name, EvalContext context)
 	{
 		// Stores a snapshot of the current section count, not a live reference.
-		nodeCounts[name] = context.reflowState.sectionState.cqi;
+		nodeCounts[name] = context.reflowState.sectionState.columnCount;
 	}
 	public void SetValue(string name, string value)
 	{
@@ -139,7 +141,7 @@ internal sealed class FieldResolver
 		if (formula == null) {
 			return StyleValue.CreateAuto();
 		}
-		var result = formula.Evaluate(context);
+		var result = formula.Resolve(context);
 		return result;
 	}
 	public StyleValue EvaluateReference(EvalContext context, string name, string fallback)
@@ -160,7 +162,7 @@ internal sealed class FieldResolver
 		// The lookup uses the first tag name. name is only used for the unrecognized-result text.
 		var key = context.selector.tagNames.Count > 0 ? context.selector.tagNames[0] : string.Empty;
 		var value = null as string;
-		if (context.reflowState.sectionState.cqz().TryGetValue(key, out value)) {
+		if (context.reflowState.sectionState.GetStyleProperties().TryGetValue(key, out value)) {
 			return StyleValue.Create(context, value);
 		}
 		return UnrecognizedResult(context, name);
@@ -238,7 +240,7 @@ internal sealed class FieldResolver
 	{
 		return StyleValue.Create(context, string.Empty);
 	}
-	private StyleValue EvaluateNothing(EvalContext context)
+	public StyleValue EvaluateNothing(EvalContext context)
 	{
 		return StyleValue.CreateAuto();
 	}
@@ -250,21 +252,21 @@ internal sealed class FieldResolver
 	{
 		// The flag is set even when this frame is already registered. Only the callback added
 		// below clears it.
-		context.reflowState.sectionState.cqt = true;
+		context.reflowState.sectionState.isRightToLeft = true;
 		// Each frame gets at most one callback. A second call only logs a warning.
-		if (context.reflowState.sectionState.cqx.ContainsKey(context.frame)) {
+		if (context.reflowState.sectionState.reflowCallbacks.ContainsKey(context.frame)) {
 			Assert.LogOnce(ResourceStrings.GetString(-1833393669));
 			return StyleValue.CreateAuto();
 		}
-		context.reflowState.sectionState.cqx.Add(context.frame, delegate(ReflowState state) {
-			state.sectionState.cqt = false;
-			state.sectionState.cqx.Remove(context.frame);
+		context.reflowState.sectionState.reflowCallbacks.Add(context.frame, delegate(ReflowState state) {
+			state.sectionState.isRightToLeft = false;
+			state.sectionState.reflowCallbacks.Remove(context.frame);
 		});
 		return StyleValue.CreateAuto();
 	}
 	public StyleValue EvaluateFormattedValue(EvalContext context)
 	{
-		return StyleValue.Create(context, new NumberingFormatter().FormatNumber(context.reflowState.sectionState.cqp, context.reflowState.sectionState.cqi));
+		return StyleValue.Create(context, new NumberingFormatter().FormatNumber(context.reflowState.sectionState.numberFormat, context.reflowState.sectionState.columnCount));
 	}
 	public StyleValue EvaluateQuotedList(EvalContext context)
 	{
@@ -299,7 +301,7 @@ internal sealed class FieldResolver
 						{
 							item = text4;
 							string cell;
-							if (!context.reflowState.sectionState.cqz().TryGetValue(text4, out cell))
+							if (!context.reflowState.sectionState.GetStyleProperties().TryGetValue(text4, out cell))
 							{
 								// A key with no value empties the whole segment, which then joins
 								// to an empty string.
@@ -378,7 +380,7 @@ internal sealed class FieldResolver
 						if (text4.StartsWith(ResourceStrings.GetString(-1833340536)) && text4.EndsWith(ResourceStrings.GetString(-1833340536)))
 						{
 							string cell;
-							if (!context.reflowState.sectionState.cqz().TryGetValue(text4, out cell))
+							if (!context.reflowState.sectionState.GetStyleProperties().TryGetValue(text4, out cell))
 							{
 								list2.Clear();
 							}

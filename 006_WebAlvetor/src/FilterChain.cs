@@ -8,7 +8,7 @@ internal sealed class FilterChain
     /// Runs every filter in list order on the same node, changing it in place, and returns that
     /// node.
     /// </summary>
-    public Node Apply(Node node)
+    public RenderTarget Apply(RenderTarget node)
     {
         foreach (NodeVisitorBase filter in filters)
         {

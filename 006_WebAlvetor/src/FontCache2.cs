@@ -113,7 +113,7 @@ internal sealed class FontCache2 : IDisposable {
         // The key's primary font is the cached font; the other three families only feed the
         // metrics.
         Font font = GetFont(key.PrimaryFamily, key.PrimaryFallbacks, key.GetEffectiveSize(), key.style);
-        FontMetrics metrics = new GlyphMetrics(font, GetFont(key.SecondaryFamily, key.SecondaryFallbacks, key.GetEffectiveSize(), key.style), GetFont(key.TertiaryFamily, key.TertiaryFallbacks, key.GetEffectiveSize(), key.style), GetFont(key.QuaternaryFamily, key.QuaternaryFallbacks, key.GetEffectiveSize(), key.style));
+        IFontMetrics metrics = new FontMetrics2(font, GetFont(key.SecondaryFamily, key.SecondaryFallbacks, key.GetEffectiveSize(), key.style), GetFont(key.TertiaryFamily, key.TertiaryFallbacks, key.GetEffectiveSize(), key.style), GetFont(key.QuaternaryFamily, key.QuaternaryFallbacks, key.GetEffectiveSize(), key.style));
 
         entry = new CacheEntry(font, metrics);
 
@@ -126,7 +126,7 @@ internal sealed class FontCache2 : IDisposable {
         return GetFontEntry(key).Font;
     }
 
-    public FontMetrics GetTextMetricsForKey(FontKey key) {
+    public IFontMetrics GetTextMetricsForKey(FontKey key) {
         return GetFontEntry(key).Metrics;
     }
 
@@ -149,10 +149,10 @@ internal sealed class FontCache2 : IDisposable {
 
     private sealed class CacheEntry {
         public readonly Font Font;
-        public readonly FontMetrics Metrics;
+        public readonly IFontMetrics Metrics;
         public bool IsLoaded;
 
-        public CacheEntry(Font font, FontMetrics metrics) {
+        public CacheEntry(Font font, IFontMetrics metrics) {
             Font = font;
             Metrics = metrics;
         }

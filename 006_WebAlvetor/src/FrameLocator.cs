@@ -16,7 +16,7 @@ internal static partial class FrameLocator
 
             if (node.Value is TableFrame tableFrame)
             {
-                foreach (TableRowFrame trf in tableFrame.Rows)
+                foreach (TableRowFrame trf in tableFrame.Children)
                     yield return trf;
             }
         }

@@ -18,16 +18,16 @@ internal sealed class FunctionReference : FieldBase {
 	/// Names are compared in upper case, so matching ignores case. Unknown names are resolved
 	/// through ahz with the name as originally written.
 	/// </summary>
-	public override StyleValue Invoke(EvalContext context) {
+	public override StyleValue Resolve(EvalContext context) {
 		string name = GetText().ToUpperInvariant();
 		if (name == ResourceStrings.GetString(-1833378306)) {
-			return context.styleSheet.ahl.but(context);
+			return context.styleSheet.Fields.CreateSymbol(context);
 		}
 		if (name == ResourceStrings.GetString(-1833378337)) {
-			return context.styleSheet.ahl.bus(context);
+			return context.styleSheet.Fields.CreateLowerAlpha(context);
 		}
 		if (name == ResourceStrings.GetString(-1833378324)) {
-			return context.styleSheet.ahl.buu(context);
+			return context.styleSheet.Fields.CreatePlain(context);
 		}
 		return context.styleSheet.EmptyResultFor(GetText());
 	}

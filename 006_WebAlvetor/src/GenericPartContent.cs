@@ -16,9 +16,9 @@ sealed class GenericPartContent : ImageSource
 		location = locator.ResolveUri();
 	}
 
-	public override Stream OpenStream(DocumentSource2 source, WebAlvetor.WordGlue4.Options options)
+	public override Stream OpenStream(Document source, WebAlvetor.WordGlue4.Options options)
 	{
-		return source.dhw.arr.OpenStream(location);
+		return source.Source.store.OpenStream(location);
 	}
 
 	[System.Runtime.CompilerServices.SpecialName]

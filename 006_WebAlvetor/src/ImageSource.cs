@@ -11,7 +11,7 @@ abstract class ImageSource
 	public BorderInfo Options;
 	public LayerInfo Metrics;
 
-	public abstract Stream OpenStream(DocumentSource2 source, WebAlvetor.WordGlue4.Options options);
+	public abstract Stream OpenStream(Document source, WebAlvetor.WordGlue4.Options options);
 
 	public abstract Uri Location();
 }

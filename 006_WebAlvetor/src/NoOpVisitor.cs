@@ -4,7 +4,7 @@ internal sealed class NoOpVisitor : NodeVisitorBase
     {
     }
 
-    public void Visit(Node node)
+    public void Apply(RenderTarget node)
     {
     }
 }

@@ -25,7 +25,7 @@ internal sealed class NumberingContext
 
 	public DocumentModel Document;
 
-	public void Advance(object key, LayoutState2 state)
+	public void Advance(object key, ElementProperties state)
 	{
 		if (!visited.ContainsKey(key))
 		{
@@ -33,29 +33,29 @@ internal sealed class NumberingContext
 			CounterState counters = GetCounters(state);
 			// The first item seen for a list starts at its own start value (pageNumber, or 1 if
 			// null); later items of that list just increment.
-			if (!startedLists.ContainsKey(state.startIndex))
+			if (!startedLists.ContainsKey(state.StartIndex))
 			{
-				counters.LevelValues[state.endIndex] = state.pageNumber ?? 1;
-				startedLists.Add(state.startIndex, null);
+				counters.LevelValues[state.EndIndex] = state.Span ?? 1;
+				startedLists.Add(state.StartIndex, null);
 			}
 			else
 			{
-				counters.LevelValues[state.endIndex]++;
+				counters.LevelValues[state.EndIndex]++;
 			}
 			// Moving up to a shallower level drops every deeper level in all formats, so the next
 			// deeper item restarts via GetCounters.
-			if (state.endIndex < lastLevel)
+			if (state.EndIndex < lastLevel)
 			{
 				foreach (CounterState value in countersByFormat.Values)
 				{
-					for (int i = state.endIndex + 1; i <= value.LastLevel; i++)
+					for (int i = state.EndIndex + 1; i <= value.LastLevel; i++)
 					{
 						value.LevelValues.Remove(i);
 					}
 				}
 			}
-			counters.LastLevel = state.endIndex;
-			lastLevel = state.endIndex;
+			counters.LastLevel = state.EndIndex;
+			lastLevel = state.EndIndex;
 		}
 	}
 
@@ -63,11 +63,11 @@ internal sealed class NumberingContext
 	/// The last field is the current one; each regex match refers to a level by its 1-based number
 	/// and is replaced by that level's formatted counter.
 	/// </summary>
-	public string Format(List<LayoutState2> fields)
+	public string Format(List<ElementProperties> fields)
 	{
-		LayoutState2 currentField = fields[fields.Count - 1];
+		ElementProperties currentField = fields[fields.Count - 1];
 		CounterState counters = GetCounters(currentField);
-		return Regex.Replace(currentField.keyName, ResourceStrings.GetString(-1833379090), (Match match) => ReplaceMatch(fields, currentField, counters, match));
+		return Regex.Replace(currentField.Value, ResourceStrings.GetString(-1833379090), (Match match) => ReplaceMatch(fields, currentField, counters, match));
 	}
 
 	/// <summary>
@@ -75,24 +75,24 @@ internal sealed class NumberingContext
 	/// (startIndex, level) or 1, and the current level is set to start minus one so the first
 	/// Advance lands on the start value.
 	/// </summary>
-	private CounterState GetCounters(LayoutState2 state)
+	private CounterState GetCounters(ElementProperties state)
 	{
-		if (!countersByFormat.TryGetValue(state.layoutNode, out var value))
+		if (!countersByFormat.TryGetValue(state.Parent, out var value))
 		{
 			value = new CounterState();
-			countersByFormat.Add(state.layoutNode, value);
+			countersByFormat.Add(state.Parent, value);
 		}
-		if (!value.LevelValues.ContainsKey(state.endIndex))
+		if (!value.LevelValues.ContainsKey(state.EndIndex))
 		{
-			for (int i = 0; i < state.endIndex; i++)
+			for (int i = 0; i < state.EndIndex; i++)
 			{
 				if (!value.LevelValues.ContainsKey(i))
 				{
-					DigitConverter.IntPair<int, int> key = new DigitConverter.IntPair<int, int>(state.startIndex, i);
-					LayoutState2 levelState = null;
-					if (Document != null && Document.enx.TryGetValue(key, out levelState) && levelState.pageNumber.HasValue)
+					DigitConverter.IntPair<int, int> key = new DigitConverter.IntPair<int, int>(state.StartIndex, i);
+					ElementProperties levelState = null;
+					if (Document != null && Document.ElementMap.TryGetValue(key, out levelState) && levelState.Span.HasValue)
 					{
-						value.LevelValues.Add(i, levelState.pageNumber.Value);
+						value.LevelValues.Add(i, levelState.Span.Value);
 					}
 					else
 					{
@@ -100,12 +100,12 @@ internal sealed class NumberingContext
 					}
 				}
 			}
-			value.LevelValues.Add(state.endIndex, (state.pageNumber ?? 1) - 1);
+			value.LevelValues.Add(state.EndIndex, (state.Span ?? 1) - 1);
 		}
 		return value;
 	}
 
-	private string ReplaceMatch(List<LayoutState2> fields, LayoutState2 currentField, CounterState counters, Match match)
+	private string ReplaceMatch(List<ElementProperties> fields, ElementProperties currentField, CounterState counters, Match match)
 	{
 		if (match.Groups.Count != 2)
 		{
@@ -122,8 +122,8 @@ internal sealed class NumberingContext
 		{
 			num = fields.Count - 1;
 		}
-		LayoutState2 field = fields[num] ?? currentField;
-		return numberFormatter.FormatNumber(field.layoutNode, counters.LevelValues[num]);
+		ElementProperties field = fields[num] ?? currentField;
+		return numberFormatter.FormatNumber(field.Parent, counters.LevelValues[num]);
 	}
 
 	private sealed class CounterState

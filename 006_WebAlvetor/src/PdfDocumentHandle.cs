@@ -6,7 +6,7 @@ using System.Runtime.CompilerServices;
 /// Wraps an engine document object whose type is only known at run time. Every property and method
 /// is looked up once in the constructor and then called on the wrapped object through reflection.
 /// </summary>
-internal sealed class PdfDocumentHandle
+internal sealed partial class PdfDocumentHandle
 {
     private readonly object target;
 
@@ -34,7 +34,7 @@ internal sealed class PdfDocumentHandle
 
     private readonly ReflectedDimensions fourthNested;
 
-    private readonly ReflectionBridge fifthNested;
+    private readonly StateHandle fifthNested;
 
     private readonly LayoutSettingsAccessor sixthNested;
 
@@ -105,7 +105,7 @@ internal sealed class PdfDocumentHandle
             this.secondNested = new ReflectedElement(this.targetType.GetProperty(ResourceStrings.GetString(-1833420592)).GetValue(this.target, null));
             this.thirdNested = new ColorPropertyBinder(this.targetType.GetProperty(ResourceStrings.GetString(-1833420607)).GetValue(this.target, null));
             this.fourthNested = new ReflectedDimensions(this.targetType.GetProperty(ResourceStrings.GetString(-1833420595)).GetValue(this.target, null));
-            this.fifthNested = new ReflectionBridge(this.targetType.GetProperty(ResourceStrings.GetString(-1833420553)).GetValue(this.target, null));
+            this.fifthNested = new StateHandle(this.targetType.GetProperty(ResourceStrings.GetString(-1833420553)).GetValue(this.target, null));
             this.sixthNested = new LayoutSettingsAccessor(this.targetType.GetProperty(ResourceStrings.GetString(-1833420569)).GetValue(this.target, null));
             this.fourDoublesMethod = this.targetType.GetMethod(ResourceStrings.GetString(-1833420649), new Type[]
             {
@@ -349,7 +349,7 @@ internal sealed class PdfDocumentHandle
         return this.fourthNested;
     }
 
-    public ReflectionBridge GetFifthNested()
+    public StateHandle GetFifthNested()
     {
         return this.fifthNested;
     }

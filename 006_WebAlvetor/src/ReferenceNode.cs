@@ -14,7 +14,7 @@ sealed class ReferenceNode : FieldBase
 		int startpos = rs.Position();
 		// SIND, STRINGEQUAL, EXACT and BOPERAND stand alone. The other keywords need an
 		// alternative operand after them.
-		string n = TreeNode.bao(rs, new string[] { "SIND", ResourceStrings.GetString(-1833393987), "STRINGEQUAL", ResourceStrings.GetString(-1833394001), "EXACT", "BOPERAND", ResourceStrings.GetString(-1833393846) });
+		string n = TreeNode.MatchAny(rs, new string[] { "SIND", ResourceStrings.GetString(-1833393987), "STRINGEQUAL", ResourceStrings.GetString(-1833394001), "EXACT", "BOPERAND", ResourceStrings.GetString(-1833393846) });
 		if (n == null) return null;
 		ReferenceNode sub = new ReferenceNode(n);
 		if (sub.GetText() == "SIND" || sub.GetText() == "STRINGEQUAL" || sub.GetText() == "EXACT" || sub.GetText() == "BOPERAND")
@@ -37,7 +37,7 @@ sealed class ReferenceNode : FieldBase
 		// The keyword is compared case-insensitively. Only BOPERAND takes this branch.
 		if (GetText().ToUpperInvariant() == "BOPERAND")
 		{
-			return a.styleSheet.aih(a);
+			return a.styleSheet.EvaluateNothing(a);
 		}
 		return a.styleSheet.EmptyResult(a);
 	}

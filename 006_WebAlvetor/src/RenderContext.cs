@@ -18,18 +18,18 @@ internal sealed class RenderContext : IDisposable {
 
 	public readonly Stack<List<ParagraphFrame>> ParagraphStack = new Stack<List<ParagraphFrame>>();
 
-	public readonly DocumentSource2 Source;
+	public readonly Document Source;
 
 	public readonly Options Options;
 
 	public readonly FontCache2 resources = new FontCache2();
 
-	public RenderContext(DocumentSource2 a, Options b) {
+	public RenderContext(Document a, Options b) {
 		// Starts with one empty level so the stack is never empty at the top level.
 		ParagraphStack.Push(new List<ParagraphFrame>());
 		Source = a;
 		Options = b;
-		resources.FallbackFonts = a.die;
+		resources.FallbackFonts = a.Buffer;
 	}
 
 	public List<KeyValuePair<Frame, BorderSpec>> GetPendingFrames() {

@@ -15,7 +15,7 @@ sealed class SequenceParser : TreeNode
         if (prober != null)
         {
             SequenceParser sequence = new SequenceParser(prober);
-            while (TryConsume(cursor, ResourceStrings.GetString(-1833395781)))
+            while (Match(cursor, ResourceStrings.GetString(-1833395781)))
             {
                 // The sequence ends at the first child that AddChild rejects.
                 if (!sequence.TryAddChild(Prober.TryParse(cursor))) { break; }

@@ -238,13 +238,13 @@ internal static partial class ShapeConverter
 		// A crop effect is added only when at least one of the four values is nonzero. Missing
 		// values count as 0.
 		if (Math.Abs (left) > double.Epsilon || Math.Abs (top) > double.Epsilon || Math.Abs (right) > double.Epsilon || Math.Abs (bottom) > double.Epsilon)
-			drawing.shapes.Items.Add (ImageCropper.Create (left, top, right, bottom));
+			drawing.shapes.filters.Add (ImageCropper.Create (left, top, right, bottom));
 		double shift = CssValueParser.ParseDouble (element.GetAttribute (ResourceStrings.GetString (-1833377136)), 0d);
 		double factor = CssValueParser.ParseDouble (element.GetAttribute (ResourceStrings.GetString (-1833377149)), 1d);
 		// Defaults are 0 for the shift and 1 for the factor, so the effect is added only when
 		// either one differs from those.
 		if (!AngleMath.AreNearlyEqual (shift, 0d) || !AngleMath.AreNearlyEqual (factor, 1d))
-			drawing.shapes.Items.Add (new ShapeOffset (shift, factor));
+			drawing.shapes.filters.Add (new ShapeOffset (shift, factor));
 		if (drawing.imageSource != null)
 			drawing.StyleStore.Merge (box.StyleStore, !positioned, positioned ? positionProperties : null);
 		return true;
@@ -385,7 +385,7 @@ internal static partial class ShapeConverter
 			Rect pathBounds = path.GetBounds (0d);
 			Point center = new Point (pathBounds.Left + pathBounds.Width / 2d, pathBounds.Top + pathBounds.Height / 2d);
 			Transform rotate = new Transform ();
-			rotate.Rotate (rotation, center);
+			rotate.RotateAbout (rotation, center);
 			path.Transform (rotate);
 		}
 		if (transform != null)
@@ -439,7 +439,7 @@ internal static partial class ShapeConverter
 			MetaFrame element = (MetaFrame)converter.CurrentFrame ();
 			BoxFrame box = new BoxFrame ();
 			box.SetState (BoxFrame.BoxState.Shape);
-			box.StyleStore.IsGenerated = true;
+			box.StyleStore.blocksInherit = true;
 			// The shape is replaced in the tree by a generated box that takes the element's style.
 			converter.FrameNames.Add (box, ResourceStrings.GetString (-1833376423));
 			box.StyleStore.CopyFrom (element.StyleStore);

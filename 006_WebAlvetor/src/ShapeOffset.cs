@@ -25,9 +25,9 @@ internal sealed class ShapeOffset : NodeVisitorBase
     /// Applies the adjustments to the bitmap of the given node, unless all of them are neutral.
     /// </summary>
     /// <param name="node">The node whose bitmap is adjusted.</param>
-    public void ApplyTo(Node node)
+    public void Apply(RenderTarget node)
     {
-        Bitmap image = node.dlo().fgn();
+        Bitmap image = node.PeekLayer().GetImage();
         if (image == null)
         {
             return;

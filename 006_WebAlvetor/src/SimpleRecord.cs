@@ -10,7 +10,7 @@ internal sealed class SimpleRecord : FieldBase
     public static SimpleRecord TryRead(SourceCursor src)
     {
         var initPos = src.Position();
-        var xml = TreeNode.bao(src, new[]
+        var xml = TreeNode.MatchAny(src, new[]
         {
             ResourceStrings.GetString(-1833391729),
             ResourceStrings.GetString(-1833391682),
@@ -31,7 +31,7 @@ internal sealed class SimpleRecord : FieldBase
     /// <summary>
     /// Only four of the six keywords have their own handler. The rest go to the default handler.
     /// </summary>
-    public override StyleValue Render(EvalContext ctx)
+    public override StyleValue Resolve(EvalContext ctx)
     {
         string command = GetText().ToUpperInvariant();
         if (command == ResourceStrings.GetString(-1833391729))

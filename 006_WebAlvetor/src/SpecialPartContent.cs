@@ -15,12 +15,12 @@ internal sealed class SpecialPartContent : ImageSource
         _part = part;
     }
 
-    public override Stream OpenStream(DocumentSource2 ref_state, Options options)
+    public override Stream OpenStream(Document ref_state, Options options)
     {
         string name = _part.ResolveUri().OriginalString;
 
         byte[] image_bytes;
-        if (ref_state.part_cache.TryGetValue(name, out image_bytes))
+        if (ref_state.streams.TryGetValue(name, out image_bytes))
         {
             return new MemoryStream(image_bytes);
         }
@@ -34,9 +34,9 @@ internal sealed class SpecialPartContent : ImageSource
         }
 
         TaggedStream<string> replacement_decoder = new TaggedStream<string>(name, istr);
-        TaggedStream<string> replacement = ref_state.image_matches.FindMatch(replacement_decoder);
+        TaggedStream<string> replacement = ref_state.history.Find(replacement_decoder);
 
-        if (replacement != null && ref_state.part_cache.TryGetValue(replacement.Tag, out image_bytes))
+        if (replacement != null && ref_state.streams.TryGetValue(replacement.Tag, out image_bytes))
         {
             _new_path = replacement.Tag;
             return new MemoryStream(image_bytes);
@@ -54,18 +54,15 @@ internal sealed class SpecialPartContent : ImageSource
             error_image(istr, ostr);
         }
 
-        ref_state.part_cache.Add(name, ostr.GetBuffer());
-        ref_state.image_matches.Add(replacement_decoder);
+        ref_state.streams.Add(name, ostr.GetBuffer());
+        ref_state.history.Insert(replacement_decoder);
 
         return ostr;
     }
 
-    public override Uri Location
+    public override Uri Location()
     {
-        get
-        {
-            return new Uri((_new_path == null ? _part.ResolveUri().OriginalString : _new_path) + ".png", UriKind.Relative);
-        }
+        return new Uri((_new_path == null ? _part.ResolveUri().OriginalString : _new_path) + ".png", UriKind.Relative);
     }
 
     private static bool content_from_wmf(Stream istr, MemoryStream ostr, TimeSpan timeout)

@@ -98,7 +98,7 @@ internal static partial class StyleDefaults
 		double f;
 		// Superscript and subscript text uses 0.65 of the size, so a 10 pt run gets a scale factor
 		// of 0.65 while the size stays 10 pt.
-		switch (a.fdl()) {
+		switch (a.GetVertical()) {
 		case ScriptPosition.Superscript:
 			f = 0.65;
 			break;
@@ -109,7 +109,7 @@ internal static partial class StyleDefaults
 			f = 1d;
 			break;
 		}
-		return new FontCache2.FontKey(a.fdm(), a.fdn(), a.fdo(), a.fdp(), a.fdq(), a.fdr(), a.fds(), a.fdt(), (float)e, (float)f, c);
+		return new FontCache2.FontKey(a.GetAsciiFamily(), a.GetHighFamily(), a.GetComplexFamily(), a.GetEastAsiaFamily(), a.GetAsciiFamilies(), a.GetHighFamilies(), a.GetComplexFamilies(), a.GetEastAsiaFamilies(), (float)e, (float)f, c);
 	}
 
 	public static void ClearBasedOn(CascadingStyleStore a, string b) {
@@ -134,7 +134,7 @@ internal static partial class StyleDefaults
 		return a.GetFontForKey(e);
 	}
 
-	public static FontMetrics GetFontFace(FontCache2 a, StyleReader b, CascadingStyleStore c) {
+	public static IFontMetrics GetFontFace(FontCache2 a, StyleReader b, CascadingStyleStore c) {
 		return a.GetTextMetricsForKey(StyleDefaults.CreateFontSpec(b, c));
 	}
 
@@ -150,7 +150,7 @@ internal static partial class StyleDefaults
 	}
 
 	public static TextRun CreateTextRun(Frame a, FontCache2 b, StyleReader c, CascadingStyleStore e, double f) {
-		Brush l = new Brush(ColorConversion.FromGdiColor(StyleDefaults.cxo(a, c, e)));
+		Brush l = new Brush(ColorConversion.FromGdiColor(StyleDefaults.GetTextColor(a, c, e)));
 		Font g = StyleDefaults.GetFont(b, c, e);
 		// The extra spacing f is added to the style's own character spacing, which is 0 when
 		// unset.

@@ -5,7 +5,7 @@ using WebAlvetor.WordGlue4.Rendering;
 
 
 /// <summary>
-/// Holds tab stops in insertion order; the Marked adders also set each stop's emw flag, the
+/// Holds tab stops in insertion order; the Marked adders also set each stop's IsClosed flag, the
 /// Unmarked adders leave it as it was.
 /// </summary>
 internal sealed class TabStopList
@@ -14,15 +14,15 @@ internal sealed class TabStopList
 
 	public void AddMarked(TabStop a) {
 		stops.Add(a);
-		a.emw = true;
+		a.IsClosed = true;
 	}
 
 	public void AddAllMarked(TabStopList a) {
-		// The stops themselves are shared with the source list, so setting emw here changes them
+		// The stops themselves are shared with the source list, so setting IsClosed here changes them
 		// there too.
 		stops.AddRange(a.stops);
 		foreach (TabStop c in a.stops) {
-			c.emw = true;
+			c.IsClosed = true;
 		}
 	}
 

@@ -109,7 +109,7 @@ internal sealed class TextBlockElement : DrawingNode
 		return height;
 	}
 
-	public override double __n78a2820dcebeff9b0aa4d626(double value)
+	public override double MeasureHeight(double value)
 	{
 		return 0.0;
 	}

@@ -23,17 +23,17 @@ internal sealed class TransformFilter : NodeVisitorBase
     /// Does nothing without settings or without any image bounds. Only the last entry in the bounds
     /// list is transformed.
     /// </summary>
-    public void Apply(Node context)
+    public void Apply(RenderTarget context)
     {
         if (settings == null)
         {
             return;
         }
-        if (context.dli.Count < 1)
+        if (context.Layers.Count < 1)
         {
             return;
         }
-        ImageBounds shape = context.dli[context.dli.Count - 1];
+        ImageBounds shape = context.Layers[context.Layers.Count - 1];
         global::WebAlvetor.WordGlue4.Rendering.Transform shapeM = settings.CreateTransform(shape.GetBounds());
         // An identity transform would change nothing, so the clip and the image are left
         // untouched.
@@ -43,13 +43,13 @@ internal sealed class TransformFilter : NodeVisitorBase
         }
         global::WebAlvetor.WordGlue4.Rect r = shapeM.TransformBounds(shape.GetBounds());
         shape.SetBounds(r);
-        if (context.dlk() != null)
+        if (context.GetPath() != null)
         {
-            Rect r1 = context.dlk().GetBounds(0d);
+            Rect r1 = context.GetPath().GetBounds(0d);
             Transform zm = settings.CreateTransform(r1);                
             // Keeps a copy of the untransformed path before the live path is transformed in place.
-            context.dll(new GraphicsPath(context.dlk()));
-            context.dlk().Transform(zm);
+            context.SetPath(new GraphicsPath(context.GetPath()));
+            context.GetPath().Transform(zm);
         }
         if (shape.GetImage() != null)
         {                

@@ -10,7 +10,7 @@ internal sealed class TypedRecord : FieldBase
     public static TypedRecord TryRead(SourceCursor source)
     {
         var initPos = source.Position();
-        var xml = TreeNode.bao(source, new[]
+        var xml = TreeNode.MatchAny(source, new[]
         {
             ResourceStrings.GetString(-1833392974),
             ResourceStrings.GetString(-1833392989),
@@ -30,7 +30,7 @@ internal sealed class TypedRecord : FieldBase
     /// share one handler that receives the raw value. Any other value, including the seventh
     /// keyword, falls through to the default handler.
     /// </summary>
-    public override StyleValue Render(EvalContext ctx)
+    public override StyleValue Resolve(EvalContext ctx)
     {
         string command = GetText().ToUpperInvariant();
         if (command == ResourceStrings.GetString(-1833392974))

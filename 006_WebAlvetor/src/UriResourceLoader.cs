@@ -11,7 +11,7 @@ internal sealed class UriResourceLoader : ImageSource
         sourceUri = uri;
     }
 
-    public override Stream OpenStream(DocumentSource2 document, WebAlvetor.WordGlue4.Options options)
+    public override Stream OpenStream(Document document, WebAlvetor.WordGlue4.Options options)
     {
         string key = sourceUri.AbsoluteUri;
         byte[] data;
@@ -51,11 +51,8 @@ internal sealed class UriResourceLoader : ImageSource
         }
     }
 
-    public override Uri Source
+    public override Uri Location()
     {
-        get
-        {
-            return sourceUri;
-        }
+        return sourceUri;
     }
 }

@@ -54,7 +54,7 @@ internal sealed class ProbeMatcher : TreeNode
 			{
 				a.SetPosition(num);
 				ProbeMatcher matcher3 = new ProbeMatcher();
-				bool flag3 = matcher3.TryAddChild(Scanner.Scan(a)) && TreeNode.Match(a, ResourceStrings.GetString(-1833350867)) && matcher3.TryAddChild(Scanner.Scan(a));
+				bool flag3 = matcher3.TryAddChild(Scanner.Parse(a)) && TreeNode.Match(a, ResourceStrings.GetString(-1833350867)) && matcher3.TryAddChild(Scanner.Parse(a));
 				if (flag3)
 				{
 					result = matcher3;

@@ -6,7 +6,7 @@ internal sealed class WordWrapper {
 	private string text;
 	private int position;
 	private int lineStart;
-	private FontMetrics metrics;
+	private IFontMetrics metrics;
 	private DocumentSource source;
 	private bool smallCaps;
 	public double widthOffset;
@@ -15,7 +15,7 @@ internal sealed class WordWrapper {
 
 	//--- Constructors ---
 	private WordWrapper() {}
-	public WordWrapper(string text, WebAlvetor.WordGlue4.Rendering.FontStyle style, FontMetrics metrics, DocumentSource source) {
+	public WordWrapper(string text, WebAlvetor.WordGlue4.Rendering.FontStyle style, IFontMetrics metrics, DocumentSource source) {
 		this.text = text;
 		this.metrics = metrics;
 		this.source = source;
@@ -56,9 +56,9 @@ internal sealed class WordWrapper {
 	private double MeasureChar(char c) {
 		double width;
 		if (smallCaps && char.IsLower(c)) {
-			width = metrics.__n6bed0bc27eccba249f37db8f(char.ToUpper(c)) * 0.8;
+			width = metrics.MeasureChar(char.ToUpper(c)) * 0.8;
 		} else {
-			width = metrics.__n6bed0bc27eccba249f37db8f(c);
+			width = metrics.MeasureChar(c);
 		}
 		// Widths are clamped at 0, so a negative widthOffset cannot make a character shrink the
 		// line.
@@ -95,7 +95,7 @@ internal sealed class WordWrapper {
 					bool isSpace = current == ' ';
 					state.run = isSpace ? new WordWrapper.TextRun2(position + 1, 0) : new WordWrapper.TextRun2(position, 1);
 					state.runWidth = isSpace ? 0 : charWidth;
-					item.fju(isSpace ? 1 : 0);
+					item.SetTrailingPadding(isSpace ? 1 : 0);
 				}
 			} else if (state.run.length > 0 && TextBoundaryRules.IsCharClassBoundary(state.previousChar, current)) {
 				state.result.runs.Add(new SpacedTextItem(text, state.charWidths, state.run.start, state.run.length, state.runWidth));
@@ -153,7 +153,7 @@ internal sealed class WordWrapper {
 			if (state.result.runs.Count == 0) {
 				state.result.runs.Add(new SpacedTextItem(text, state.charWidths, state.run.start, 0, 0));
 			}
-			state.result.runs[state.result.runs.Count - 1].fju(state.run.length);
+			state.result.runs[state.result.runs.Count - 1].SetTrailingPadding(state.run.length);
 			state.result.width += state.runWidth;
 			state.result.containsBreak = true;
 		}

@@ -284,7 +284,7 @@ internal static class XmlValueParser
 		int green = 0;
 		int blue = 0;
 		// Each call folds one digit into its channel, so each pair must be read high digit first.
-		if (!HexDigits.emf(text[i++], ref red) || !HexDigits.emf(text[i++], ref red) || !HexDigits.emf(text[i++], ref green) || !HexDigits.emf(text[i++], ref green) || !HexDigits.emf(text[i++], ref blue) || !HexDigits.emf(text[i++], ref blue))
+		if (!HexDigits.TryAppendHexDigit(text[i++], ref red) || !HexDigits.TryAppendHexDigit(text[i++], ref red) || !HexDigits.TryAppendHexDigit(text[i++], ref green) || !HexDigits.TryAppendHexDigit(text[i++], ref green) || !HexDigits.TryAppendHexDigit(text[i++], ref blue) || !HexDigits.TryAppendHexDigit(text[i++], ref blue))
 		{
 			return defaultValue;
 		}

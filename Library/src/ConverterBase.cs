@@ -41,7 +41,7 @@ internal sealed class ConverterBase
 	public Dictionary<string, string> coreProperties;
 	public Dictionary<string, string> customProperties;
 	public Dictionary<string, string> extendedProperties;
-	public Dictionary<DigitConverter.IntPair<int, int>, LayoutState2> numberingDefinitions;
+	public Dictionary<DigitConverter.IntPair<int, int>, ElementProperties> numberingDefinitions;
 
 	/// <summary>
 	/// Runs recorded by frame ID while fields are read, so they can be found again.
@@ -106,7 +106,7 @@ internal sealed class ConverterBase
 		{
 			return null;
 		}
-		return Context.Source.store.FindEntry(BaseUri, id);
+		return Context.Source.store.FindRelationship(BaseUri, id);
 	}
 
 	public ParagraphContext GetParagraphContext()

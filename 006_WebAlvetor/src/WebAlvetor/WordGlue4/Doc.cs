@@ -241,7 +241,7 @@ public class Doc : IDisposable
 			{
 				return null;
 			}
-			return DocumentFrame.GetSourceDocument().did;
+			return DocumentFrame.GetSourceDocument().substitutions;
 		}
 	}
 
@@ -285,11 +285,11 @@ public class Doc : IDisposable
 				{
 					continue;
 				}
-				aBCpdfRenderingContext.GetDocument().ekx().eqj(0.0, 0.0, pageSize.Width, pageSize.Height);
-				aBCpdfRenderingContext.GetDocument().eky().eqh(aBCpdfRenderingContext.GetDocument().ekx().eqi());
-				aBCpdfRenderingContext.GetDocument().ekp(aBCpdfRenderingContext.GetDocument().els());
+				aBCpdfRenderingContext.GetDocument().GetFirstNested().Arrange(0.0, 0.0, pageSize.Width, pageSize.Height);
+				aBCpdfRenderingContext.GetDocument().GetSecondNested().SetLabel(aBCpdfRenderingContext.GetDocument().GetFirstNested().GetLabel());
+				aBCpdfRenderingContext.GetDocument().SetSectionIndex(aBCpdfRenderingContext.GetDocument().InvokeNoArgsB());
 				Render(aBCpdfRenderingContext, i);
-				aBCpdfRenderingContext.GetDocument().elt();
+				aBCpdfRenderingContext.GetDocument().InvokeNoArgsA();
 			}
 			catch (Exception ex)
 			{
@@ -539,7 +539,7 @@ public class Doc : IDisposable
 		}
 		if (DocumentFrame.GetPage(pageNumber).Children.Count > 0)
 		{
-			return DocumentFrame.GetPage(pageNumber).glg();
+			return DocumentFrame.GetPage(pageNumber).GetPageSize();
 		}
 		return default(Size);
 	}

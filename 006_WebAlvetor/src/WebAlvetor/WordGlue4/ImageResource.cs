@@ -65,12 +65,12 @@ namespace WebAlvetor.WordGlue4
         /// Each call returns a new MemoryStream over the same array, so callers get independent
         /// positions.
         /// </summary>
-        public override System.IO.Stream OpenStream(DocumentSource2 source, Options options)
+        public override System.IO.Stream OpenStream(Document source, Options options)
         {
             return new MemoryStream(this.data);
         }
 
-        public override Uri ResourceUri()
+        public override Uri Location()
         {
             return this.uri;
         }

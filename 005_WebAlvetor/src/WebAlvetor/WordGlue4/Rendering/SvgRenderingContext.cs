@@ -648,7 +648,7 @@ namespace WebAlvetor.WordGlue4.Rendering {
             string s = textRun.Text;
             for (int i = 0; i < s.Length; i++) {
                 char c = s[i];
-                w += tm.CharWidth(c) * textRun.CharScale;
+                w += tm.MeasureChar(c) * textRun.CharScale;
             }
 
             return new Size(w, ascent);

@@ -70,7 +70,7 @@ namespace WebAlvetor.WordGlue4.Rendering {
                 }
                 for (int i = 0; i < text.Length; i++) {
 
-                    widths[i] = Math.Max(0, metrics.CharWidth(text[i]) * charScale + charSpacing);
+                    widths[i] = Math.Max(0, metrics.MeasureChar(text[i]) * charScale + charSpacing);
 
                 }
             }

@@ -67,15 +67,15 @@ namespace WebAlvetor.WordGlue4.Layout
 		/// </summary>
 		private protected override void RenderSelf(IRenderingContext context, RenderContext renderContext)
 		{
-			PackageReader dhw = renderContext.Source.dhw;
+			PackageReader dhw = renderContext.Source.Source;
 			try
 			{
-				renderContext.Source.dhw = document.DocumentFrame.GetSourceDocument().dhw;
+				renderContext.Source.Source = document.DocumentFrame.GetSourceDocument().Source;
 				base.RenderSelf(context, renderContext);
 			}
 			finally
 			{
-				renderContext.Source.dhw = dhw;
+				renderContext.Source.Source = dhw;
 			}
 		}
 

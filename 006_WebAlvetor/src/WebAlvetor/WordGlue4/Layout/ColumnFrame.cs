@@ -110,7 +110,7 @@ namespace WebAlvetor.WordGlue4.Layout
 			if (semantics.Kind == LayoutScope.Column || semantics.Kind == LayoutScope.Page) {
 				return ReflowInsertBefore(NewSelf(), child);
 			} else {
-			    Frame split = FrameLocator.FindNearestPageBreak(child);
+			    Frame split = FrameLocator.FindPageStart(child);
 			    // If the nearest page-break frame is the first sibling, splitting before it would
 			    // leave an empty column, so the split goes before the child instead.
 			    if (split.GetSiblingNode().Previous == null) {

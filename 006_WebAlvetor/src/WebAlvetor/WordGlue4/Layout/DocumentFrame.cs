@@ -7,7 +7,7 @@ namespace WebAlvetor.WordGlue4.Layout
 	public sealed partial class DocumentFrame : Frame, IDisposable
 	{
 		ReflowState reflowState;
-		private DocumentSource2 sourceDocument;
+		private Document sourceDocument;
 		ReflowState baseState;
 		internal readonly Dictionary<string, string> settingOverrides = new Dictionary<string, string>();
 
@@ -31,32 +31,32 @@ namespace WebAlvetor.WordGlue4.Layout
 			set { reflowState = value; }
 		}
 
-		internal DocumentSource2 GetSourceDocument()
+		internal Document GetSourceDocument()
 		{
 			return sourceDocument;
 		}
 
-		private void SetSourceDocument(DocumentSource2 source)
+		private void SetSourceDocument(Document source)
 		{
 			sourceDocument = source;
 		}
 
-		internal void Initialize(DocumentSource2 source, ConverterBase converter, Options options)
+		internal void Initialize(Document source, ConverterBase converter, Options options)
 		{
 			SetSourceDocument(source);
 			baseState = new ReflowState(converter.Context, converter.source, converter.fieldResolver, options);
 			baseState.listNumbering.definitions = converter.numberingDefinitions;
 			// Cleared first so a second call does not keep properties from an earlier source;
 			// later merges run over the earlier ones in the order core, custom, extended.
-			source.documentProperties.Clear();
+			source.substitutions.Clear();
 			if (converter.coreProperties != null) {
-				CollectionExtensions.MergeDictionary(source.documentProperties, converter.coreProperties);
+				CollectionExtensions.MergeDictionary(source.substitutions, converter.coreProperties);
 			}
 			if (converter.customProperties != null) {
-				CollectionExtensions.MergeDictionary(source.documentProperties, converter.customProperties);
+				CollectionExtensions.MergeDictionary(source.substitutions, converter.customProperties);
 			}
 			if (converter.extendedProperties != null) {
-				CollectionExtensions.MergeDictionary(source.documentProperties, converter.extendedProperties);
+				CollectionExtensions.MergeDictionary(source.substitutions, converter.extendedProperties);
 			}
 			string page_count = null;
 			if (converter.extendedProperties != null) {
@@ -67,7 +67,7 @@ namespace WebAlvetor.WordGlue4.Layout
 			int page_count_int = 0;
 			int.TryParse(page_count, out page_count_int);
 			if (page_count_int > 0) {
-				baseState.layoutContext.pageCount = page_count_int;
+				baseState.layoutContext.Length = page_count_int;
 			}
 		}
 
@@ -76,7 +76,7 @@ namespace WebAlvetor.WordGlue4.Layout
 			// The field resolver is cloned so values set for this reflow do not leak back into
 			// baseState.
 			ReflowState state = new ReflowState(baseState.layoutContext, baseState.source, baseState.fieldResolver.Clone(), baseState.options);
-			foreach (KeyValuePair<string, string> p in GetSourceDocument().documentProperties) {
+			foreach (KeyValuePair<string, string> p in GetSourceDocument().substitutions) {
 				string dict_key;
 				// Aliased names map to a shared field name; with no alias the property key is
 				// kept. Keys are stored upper-case, so a lookup in any case finds them.

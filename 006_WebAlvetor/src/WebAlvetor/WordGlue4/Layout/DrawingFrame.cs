@@ -20,6 +20,7 @@ namespace WebAlvetor.WordGlue4.Layout
 		private bool prepared;
 		private bool hidden;
 		internal Point? anchorPosition;
+		internal Point contentOffset;
 
 		public DrawingFrame()
 		{
@@ -65,30 +66,30 @@ namespace WebAlvetor.WordGlue4.Layout
 			if (imageSource == null) {
 				return;
 			}
-			if (imageSource.SourceTransform != null) {
-				shapes.filters.Add(new TransformFilter(imageSource.SourceTransform));
+			if (imageSource.Document != null) {
+				shapes.filters.Add(new TransformFilter(imageSource.Document));
 			}
-			if (imageSource.NonVisualProperties != null) {
-				imageSource.NonVisualProperties.ApplyTo(shapes);
+			if (imageSource.Metrics != null) {
+				imageSource.Metrics.AppendEntry(shapes);
 			}
-			if (imageSource.Effects != null) {
-				imageSource.Effects.EmitContent(shapes, SectionLayoutBuilder.EmitMode.Footer);
+			if (imageSource.Theme != null) {
+				imageSource.Theme.EmitContent(shapes, SectionLayoutBuilder.EmitMode.Footer);
 			}
 			// Runs the same filter chain on an empty image of the content size to find how far
 			// effects reach past it, without loading the bitmap.
-			Node node = new Node();
-			node.AddTransform(imageSource.SourceTransform);
+			RenderTarget node = new RenderTarget();
+			node.SetClip(imageSource.Document);
 			Rect bitmap_bounds = new Rect(new Point(), contentSize);
-			node.Images.Add(new ImageBounds((System.Drawing.Bitmap)null, bitmap_bounds));
-			node.SetClip(new Rendering.GraphicsPath());
-			node.GetClip().AddRect(bitmap_bounds);
+			node.Layers.Add(new ImageBounds((System.Drawing.Bitmap)null, bitmap_bounds));
+			node.SetPath(new Rendering.GraphicsPath());
+			node.GetPath().AddRect(bitmap_bounds);
 			shapes.Apply(node);
 			Rect new_bounds = bitmap_bounds;
-			if (imageSource.Outline != null && imageSource.Outline.IsVisible()) {
+			if (imageSource.Options != null && imageSource.Options.IsUsable()) {
 				// A visible outline extends the box by its width on every side.
-				new_bounds += new Inset(-imageSource.Outline.Width);
+				new_bounds += new Inset(-imageSource.Options.Weight);
 			}
-			new_bounds = Rect.Union(node.GetResult().GetBounds(), new_bounds);
+			new_bounds = Rect.Union(node.PeekLayer().GetBounds(), new_bounds);
 			Inset margins = Margins;
 			// Inset.Min only ever keeps the margin or grows it outward, so repeated calls never
 			// shrink it.
@@ -109,7 +110,7 @@ namespace WebAlvetor.WordGlue4.Layout
 				return;
 			}
 			// Each frame draws only in the pass for its own layer; other passes return early.
-			if (settings.LayerMode != GetStyleLink().GetLayer()) {
+			if (settings.LayerMode != GetStyleLink().GetWrapLayer()) {
 				return;
 			}
 			Rect clip;
@@ -133,9 +134,9 @@ namespace WebAlvetor.WordGlue4.Layout
 					if (settings.Options.ClippingOutlines) {
 						ctx.DrawRectangle(null, new Rendering.Pen(Rendering.Color.Chocolate, 2), clip);
 					}
-					if (imageSource != null && imageSource.Outline != null)
+					if (imageSource != null && imageSource.Options != null)
 					{
-						BorderRendering.DrawOutline(ctx, bitmapRect + Bounds.Position, imageSource.Outline);
+						BorderRendering.DrawOutline(ctx, bitmapRect + Bounds.Position, imageSource.Options);
 					}
 					ctx.DrawImage(bitmap, bitmapRect + Bounds.Position);
 					if (settings.Options.ClippingEnabled) {
@@ -207,10 +208,10 @@ namespace WebAlvetor.WordGlue4.Layout
 				}
 				TextRun sig_text = new TextRun(signature ?? String.Empty, new Rendering.Brush(Rendering.Color.Black), new Rendering.Font(ResourceStrings.GetString(-1833385091), 12));
 				TextRun heading_text = new TextRun(ResourceStrings.GetString(-1833385111) + signature, new Rendering.Brush(Rendering.Color.Black), new Rendering.Font(ResourceStrings.GetString(-1833385091), 7));
-				FontMetrics2 test = new FontMetrics2(sig_text.Font);
+				FontMetrics test = new FontMetrics(sig_text.Font);
 				// The signature is set 32.5 in from the left with its baseline near the middle,
 				// and the 7-point heading sits 4 above the bottom.
-				ctx.DrawText(sig_text, new Point(Bounds.Left + 32.5, (Bounds.Top + Bounds.Bottom) / 2 - test.GetAscent() + 2.5));
+				ctx.DrawText(sig_text, new Point(Bounds.Left + 32.5, (Bounds.Top + Bounds.Bottom) / 2 - test.Ascent() + 2.5));
 				ctx.DrawText(heading_text, new Point(Bounds.Left + 7.5, Bounds.Bottom - heading_text.Font.Size - 4));
 				if (settings.Options.ClippingEnabled) {
 					ctx.PopClip();
@@ -235,12 +236,12 @@ namespace WebAlvetor.WordGlue4.Layout
 			if (rId == null) {
 				return null;
 			}
-			Lookup opc = settings.Source.Document.LayoutParts;
-			Lookup.LookupResult docRel = opc.GetRelationshipByName(ResourceStrings.GetString(-1833385189));
+			Lookup opc = settings.Source.Source.store;
+			Lookup.LookupResult docRel = opc.FindEntry(ResourceStrings.GetString(-1833385189));
 			if (docRel == null) {
 				return null;
 			}
-			Stream docStream = opc.GetPartContentStream(docRel.TargetUri, ResourceStrings.GetString(-1833384969));
+			Stream docStream = opc.OpenPartStream(docRel.TargetUri, ResourceStrings.GetString(-1833384969));
 			if (docStream == null) {
 				return null;
 			}
@@ -266,7 +267,7 @@ namespace WebAlvetor.WordGlue4.Layout
 		private void DrawRenderPath(Rendering.IRenderingContext ctx, RenderContext settings)
 		{
 			bitmap = BorderRendering.LoadBitmap(imageSource, settings);
-			bool sigLine = imageSource.GetUri().OriginalString.Contains(ResourceStrings.GetString(-1833355012));
+			bool sigLine = imageSource.Location().OriginalString.Contains(ResourceStrings.GetString(-1833355012));
 			// No bitmap: a signature-line source draws its default image, anything else draws a
 			// debug rectangle.
 			if (bitmap == null)
@@ -284,28 +285,28 @@ namespace WebAlvetor.WordGlue4.Layout
 			// With no filters the image is drawn straight into the content rect, and bitmapRect is
 			// stored relative to the frame so a later render can reuse it.
 			if (shapes.filters.Count == 0) {
-				if (imageSource != null && imageSource.Outline != null) {
-					BorderRendering.DrawOutline(ctx, GetContentRect(), imageSource.Outline);
+				if (imageSource != null && imageSource.Options != null) {
+					BorderRendering.DrawOutline(ctx, GetContentRect(), imageSource.Options);
 				}
 				ctx.DrawImage(bitmap, GetContentRect());
 				bitmapRect = new Rect(0, 0, GetContentRect().Width, GetContentRect().Height);
 				return;
 			}
-			Node gp = new Node();
+			RenderTarget gp = new RenderTarget();
 			Rect bitmap_bounds = new Rect(new Point(), contentSize);
 			// Maps bitmap pixels onto the content size so the filters run in layout units.
 			gp.SetTransform(new Rendering.Transform(bitmap_bounds, new Rect(new Point(), new Size(bitmap.Width, bitmap.Height))));
-			gp.AddTransform(imageSource.SourceTransform);
-			gp.Images.Add(new ImageBounds(bitmap.DrawingBitmap, bitmap_bounds));
-			gp.SetClip(new Rendering.GraphicsPath());
-			gp.GetClip().AddRect(bitmap_bounds);
+			gp.SetClip(imageSource.Document);
+			gp.Layers.Add(new ImageBounds(bitmap.DrawingBitmap, bitmap_bounds));
+			gp.SetPath(new Rendering.GraphicsPath());
+			gp.GetPath().AddRect(bitmap_bounds);
 			shapes.Apply(gp);
-			bitmapRect = gp.GetResult().GetBounds();
+			bitmapRect = gp.PeekLayer().GetBounds();
 			// The filtered image replaces the bitmap's own image, so the filters are not applied
 			// twice.
-			bitmap.DrawingBitmap = gp.GetResult().GetImage();
-			if (imageSource != null && imageSource.Outline != null) {
-				BorderRendering.DrawOutline(ctx, bitmapRect + Bounds.Position, imageSource.Outline);
+			bitmap.DrawingBitmap = gp.PeekLayer().GetImage();
+			if (imageSource != null && imageSource.Options != null) {
+				BorderRendering.DrawOutline(ctx, bitmapRect + Bounds.Position, imageSource.Options);
 			}
 			if (bitmap.DrawingBitmap != null) {
 				ctx.DrawImage(bitmap, bitmapRect + Bounds.Position);
@@ -338,16 +339,16 @@ namespace WebAlvetor.WordGlue4.Layout
 				string error = ResourceStrings.GetString(-1833385854);
 				string default_image_uri = ResourceStrings.GetString(-1833385823);
 				string default_vml = ResourceStrings.GetString(-1833385640);
-				string uri = source.GetUri().OriginalString;
+				string uri = source.Location().OriginalString;
 				double scale = 1.0;
                 string default_second_file = ResourceStrings.GetString(-1833355012);
-				using (Stream vmlFile = settings.Source.Document.GetPartContentStreamIfExists(uri))
+				using (Stream vmlFile = settings.Source.Source.store.OpenPartStream(uri))
 				{
-					using (Stream defImgFile = settings.Source.Document.GetPartContentStreamIfExists(default_image_uri))
+					using (Stream defImgFile = settings.Source.Source.store.OpenPartStream(default_image_uri))
 					{
-						using (Stream errImgFile = settings.Source.Document.GetPartContentStreamIfExists(error))
+						using (Stream errImgFile = settings.Source.Source.store.OpenPartStream(error))
 						{
-							using (Stream defVmlFile = settings.Source.Document.GetPartContentStreamIfExists(default_vml))
+							using (Stream defVmlFile = settings.Source.Source.store.OpenPartStream(default_vml))
 							{
 								new ImageConverter(vmlFile, errImgFile, defImgFile, defVmlFile, ctx, bounds, default_second_file, scale);
 							}

@@ -101,10 +101,10 @@ namespace WebAlvetor.WordGlue4.Layout
 
     public System.IO.Stream GetOriginalXml(DocumentFrame doc)
     {
-      PackageReader loader = doc.ReflowState.layoutContext.dhw;
+      PackageReader loader = doc.ReflowState.layoutContext.Source;
       Frame frame = this;
       while (frame != null && string.IsNullOrEmpty(frame.BaseUri)) frame = frame.Parent;
-      return loader.OpenRelativeStream(frame.BaseUri);
+      return loader.OpenAbsolute(frame.BaseUri);
     }
 
     /// <summary>
@@ -577,7 +577,7 @@ namespace WebAlvetor.WordGlue4.Layout
 
     private protected LayoutAction ReflowChildrenWhere(ReflowState state, Predicate<Frame> filter)
     {
-      state.layoutContext.dih();
+      state.layoutContext.CheckDeadline();
 
       // The budget is one pass per child plus MaximumFrameReflow extra passes, so a parent with 10
       // children and a maximum of 50 may run the loop 60 times before giving up. The document

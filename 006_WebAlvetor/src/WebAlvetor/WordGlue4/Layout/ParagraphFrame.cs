@@ -159,9 +159,9 @@ namespace WebAlvetor.WordGlue4.Layout
             {
                 return LayoutAction.CreateNone(this);
             }
-            // Keep-lines-together with no partner frame retries the whole paragraph instead of
-            // splitting it.
-            if (StyleStore.ResolveFlag<ParagraphKeepFlags>(PropertyKey.ParagraphPagination, ParagraphKeepFlags.KeepLinesTogether) && !FrameTreeHelpers.ThereIsAnotherPartner(this))
+            // Keep-lines-together moves the whole paragraph on instead of splitting it, unless it
+            // already leads its column.
+            if (StyleStore.ResolveFlag<ParagraphKeepFlags>(PropertyKey.ParagraphPagination, ParagraphKeepFlags.KeepLinesTogether) && !FrameTreeHelpers.das(this))
             {
                 return LayoutAction.CreateDescend(this);
             }

@@ -25,7 +25,7 @@ namespace WebAlvetor.WordGlue4.Layout
         internal readonly Options options;
         internal int footnoteCount;
         private int? levelOverride;
-        internal DocumentSource2 layoutContext;
+        internal Document layoutContext;
         internal bool canBreak = true;
         internal BreakContext continuation = BreakContext.Create();
         internal readonly CascadingStyleStore headerFooterStyles = new CascadingStyleStore();
@@ -43,11 +43,11 @@ namespace WebAlvetor.WordGlue4.Layout
 
         private ReflowState() { }
 
-        internal ReflowState(DocumentSource2 context, DocumentSource documentSource, Dictionary<long, TextRunFrame> sourceIdToObjectMap, Options options)
+        internal ReflowState(Document context, DocumentSource documentSource, Dictionary<long, TextRunFrame> sourceIdToObjectMap, Options options)
         {
             sectionState.Numbering.Document = listNumbering;
-            listNumbering.Fonts.Repository = context.FontRepository;
-            fieldResolver.Source = context.FieldSource;
+            listNumbering.Resources.FallbackFonts = context.Buffer;
+            fieldResolver.FilePath = context.Name;
             fieldResolver.SetCustomDate(options.FieldDateTime);
             fieldResolver.SetTextRuns(sourceIdToObjectMap);
             layoutContext = context;

@@ -13,7 +13,7 @@ public sealed partial class TextRunFrame : Frame {
   private double? _ExtraSpacing;
   private List<SpacedTextItem> _LineInfo;
   private bool _IsPseudoRun;
-  private FontMetrics2 _CachedMetrics;
+  private FontMetrics _CachedMetrics;
   private bool _IsHyphenated;
   internal bool isFirstPass;
   internal bool isLocked;
@@ -100,7 +100,7 @@ public sealed partial class TextRunFrame : Frame {
   /// The width of one space in this run's font, plus character spacing and any extra spacing.
   /// </summary>
   internal double MeasureWidth(FontCache2 fonts) {
-    return StyleDefaults.GetFontFace(fonts, GetStyleLink(), StyleStore).GetCharWidth(' ') + StyleStore.GetDoubleValue(PropertyKey.CharacterSpacing, 0.0) + GetExtraSpacing().GetValueOrDefault();
+    return StyleDefaults.GetFontFace(fonts, GetStyleLink(), StyleStore).MeasureChar(' ') + StyleStore.GetDoubleValue(PropertyKey.CharacterSpacing, 0.0) + GetExtraSpacing().GetValueOrDefault();
   }
   internal string BuildSpacedText() {
     if (_LineInfo == null) { return string.Empty; }
@@ -285,8 +285,8 @@ public sealed partial class TextRunFrame : Frame {
   internal void SetBaseSpacing(double? value) { _BaseSpacing = value; }
   internal double? GetExtraSpacing() { return _ExtraSpacing; }
   internal void SetExtraSpacing(double? value) { _ExtraSpacing = value; }
-  internal FontMetrics2 GetCachedMetrics() { return _CachedMetrics; }
-  private void SetCachedMetrics(FontMetrics2 value) { _CachedMetrics = value; }
+  internal FontMetrics GetCachedMetrics() { return _CachedMetrics; }
+  private void SetCachedMetrics(FontMetrics value) { _CachedMetrics = value; }
   internal void EnsureMetrics(ReflowState rs) {
     if (GetCachedMetrics() == null) { SetCachedMetrics(CreateUnscaledMetrics(rs.listNumbering.Fonts)); }
   }
@@ -374,8 +374,8 @@ public sealed partial class TextRunFrame : Frame {
     // points; a continuation separator spans the full width.
     sep.StyleStore.SetTypedValue(PropertyKey.HorizontalRuleLineWidth, StyleStore.GetDoubleValue(PropertyKey.FontSize) / 12.0);
     sep.StyleStore.SetTypedValue(PropertyKey.HorizontalRuleYOffsetPercent, 0.75);
-    FontMetrics2 metrics = CreateMetrics(rs.listNumbering.Fonts);
-    sep.Bounds.Height = metrics.GetAscent();
+    FontMetrics metrics = CreateMetrics(rs.listNumbering.Fonts);
+    sep.Bounds.Height = metrics.Ascent();
     switch (separatorType) {
       case RunKind.Separator:
         sep.Bounds.Width = Math.Min(145.0, rs.Constraint.Width - 0.1);
@@ -500,8 +500,8 @@ public sealed partial class TextRunFrame : Frame {
     if (!IsEmptyRun() && IsWhitespaceOnly()) { return false; }
     return IsPilcrowOnly() || !IsMeasurable();
   }
-  private FontMetrics2 CreateMetrics(FontCache2 fonts) { return new FontMetrics2(StyleDefaults.GetFont(fonts, GetStyleLink(), StyleStore)); }
-  private FontMetrics2 CreateUnscaledMetrics(FontCache2 fonts) { return new FontMetrics2(StyleDefaults.GetUnscaledFont(fonts, GetStyleLink(), StyleStore)); }
+  private FontMetrics CreateMetrics(FontCache2 fonts) { return new FontMetrics(StyleDefaults.GetFont(fonts, GetStyleLink(), StyleStore)); }
+  private FontMetrics CreateUnscaledMetrics(FontCache2 fonts) { return new FontMetrics(StyleDefaults.GetUnscaledFont(fonts, GetStyleLink(), StyleStore)); }
 
   /// <summary>
   /// Inserts the outer frame after this one, then a copy holding the given runs after that outer

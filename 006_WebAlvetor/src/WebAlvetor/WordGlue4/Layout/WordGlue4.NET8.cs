@@ -216,7 +216,7 @@ public sealed partial class TabFrame : WebAlvetor.WordGlue4.Layout.Frame
     private WebAlvetor.WordGlue4.Rendering.TextRun CreateLeaderRun(FontCache2 fonts)
       {
         WebAlvetor.WordGlue4.Rendering.TextRun run = StyleDefaults.CreateTextRun(this, fonts, this.GetStyleLink(), this.StyleStore, 0d);
-        double charWidth = run.GetMetrics().__n6bed0bc27eccba249f37db8f(this.tabStop.emv);
+        double charWidth = run.GetMetrics().MeasureChar(this.tabStop.emv);
         // The leader repeats its character enough times to fill the tab's width. For example, 50
         // wide with 4-wide characters gives 12.5, which Convert.ToInt32 rounds to 12.
         run.SetText(new string(this.tabStop.emv, System.Convert.ToInt32(Bounds.Width / charWidth)));

@@ -38,7 +38,7 @@ namespace WebAlvetor.WordGlue4.Rendering
         private Transform                                   lastTransform = null;
         private bool                                        disposed = false;
         private Dictionary<string,int>                      namedDestinations = new Dictionary<string,int>();
-        private DocumentSource2                             documentSource;
+        private Document                                    documentSource;
 
         private bool _AddHyperlinks = true;
         private bool _PreferEmbeddedFonts = true;
@@ -61,11 +61,11 @@ namespace WebAlvetor.WordGlue4.Rendering
             this.doc = new PdfDocumentHandle(pdfDoc);
             // Binding may be null for a Doc type it does not recognise, in which case no object
             // soup settings are applied and embedded font files are not registered with it.
-            this.objectSoup = PdfBinding.ForClass(pdfDoc.GetType());
+            this.objectSoup = PdfBinding.TryCreate(pdfDoc.GetType());
             if (this.objectSoup != null)
             {
                 this.doc.SetObjectSoupInfo(this.objectSoup);
-                this.objectSoup.SetAutoSerialize(true);
+                this.objectSoup.SetFlag(true);
             }
             // Must run after the handle exists and before any drawing, because every draw call
             // depends on the Helvetica font, reset Rect and MediaBox and the unsmoothed state set
@@ -79,6 +79,15 @@ namespace WebAlvetor.WordGlue4.Rendering
         internal PdfDocumentHandle GetDocument()
         {
             return doc;
+        }
+
+        /// <summary>
+        /// Takes the source of the document about to be rendered: LoadEmbedded looks up the file
+        /// of a font in its private fonts.
+        /// </summary>
+        internal void hdq(WebAlvetor.WordGlue4.Layout.DocumentFrame frame)
+        {
+            documentSource = frame.GetSourceDocument();
         }
 
 //----------------------------------------------------------------------------
@@ -516,7 +525,7 @@ namespace WebAlvetor.WordGlue4.Rendering
                 if (!gotGlyph || face == null)
                 {
                     //try to load a system font file directly from the cache
-                    string path = documentSource.Fonts.GetFilePath(a.Font.DrawingFont);
+                    string path = documentSource.Buffer.GetFontFilePath(a.Font.DrawingFont);
                     try
                     {
                           if (File.Exists(path))
@@ -568,14 +577,14 @@ namespace WebAlvetor.WordGlue4.Rendering
             
                 // The font data is written to a temp file because AddFont takes a file path. The
                 // file must live until Dispose, which deletes it.
-                TempFile.Initialize();
+                TempFile.CleanupOldFiles();
 
                 emf.fontFile = new TempFile(ResourceStrings.GetString(-1833385575));
-                emf.tempFilePath = emf.fontFile.FilePath;
+                emf.tempFilePath = emf.fontFile.Path();
                 StreamUtil.SaveToFile(fontStream, emf.tempFilePath);
                 
                 if (objectSoup != null)
-                    objectSoup.SetSerializedData(emf.fontFile.EndpointName, true);
+                    objectSoup.SetOption(emf.fontFile.Uri(), true);
 
                 // Identity-H encoding with the font embedded allows any Unicode character in the
                 // run to be drawn. A handle of 0 means the font was not added.

@@ -1,10 +1,16 @@
 namespace WebAlvetor.WordGlue4.Rendering
 {
     /// <summary>
-    /// The fill a shape's image is drawn with (ShapeConverter.DrawShape hands it to
-    /// BorderRendering.DrawImage).
+    /// The kind of fill a shape is painted with, as CssValueParser.ParseBorderStyle reads it;
+    /// ShapeConverter.DrawShape hands it on to BorderRendering.DrawImage.
     /// </summary>
-    internal sealed class FillSettings
+    internal enum FillSettings
     {
+        Solid,
+        Pattern,
+        Gradient,
+        GradientRadial,
+        GradientHorizontal,
+        GradientVertical
     }
 }

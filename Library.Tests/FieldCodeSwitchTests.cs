@@ -1,0 +1,69 @@
+using System.Globalization;
+using System.Threading;
+using Xunit;
+
+/// <summary>
+/// Field-code rules that run without the hidden strings and need the field evaluator in the build:
+/// the numeric and date pictures, and the cell reference of a formula.
+/// </summary>
+public class FieldCodeSwitchTests
+{
+	private static EvalContext Context(FieldState switches)
+	{
+		return new EvalContext(null, null, null, switches);
+	}
+
+	// A numeric picture: '+' shows the sign of a positive value and a space for zero, '%' keeps the
+	// shown number.
+	[Fact]
+	public void NumericPictureSignAndPercent()
+	{
+		CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+		Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
+		try
+		{
+			FieldState signed = new FieldState();
+			signed.styleRules.Add("+0.0");
+			Xunit.Assert.Equal("+2.5", FieldFormatter.FormatPercent(Context(signed), 2.5));
+			Xunit.Assert.Equal("-2.5", FieldFormatter.FormatPercent(Context(signed), -2.5));
+			Xunit.Assert.Equal(" 0.0", FieldFormatter.FormatPercent(Context(signed), 0));
+			FieldState percent = new FieldState();
+			percent.styleRules.Add("0%");
+			Xunit.Assert.Equal("25%", FieldFormatter.FormatPercent(Context(percent), 25));
+		}
+		finally
+		{
+			Thread.CurrentThread.CurrentCulture = culture;
+		}
+	}
+
+	// Text quoted in a date picture is kept as written, not read as date parts.
+	[Fact]
+	public void DatePictureKeepsQuotedText()
+	{
+		CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+		Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
+		try
+		{
+			FieldState picture = new FieldState();
+			picture.pseudoNames.Add("yyyy-MM-dd \\'at\\' HH:mm");
+			Xunit.Assert.Equal("2021-03-04 at 05:06", FieldFormatter.FormatDate(Context(picture), new System.DateTime(2021, 3, 4, 5, 6, 0)));
+		}
+		finally
+		{
+			Thread.CurrentThread.CurrentCulture = culture;
+		}
+	}
+
+	// A cell reference is its column letters then its row number; without letters nothing is read.
+	[Fact]
+	public void CellReferenceReadsColumnThenRow()
+	{
+		Prober cell = Prober.TryParse(new SourceCursor("AB12"));
+		Xunit.Assert.Equal("AB", cell.GetChildren()[0].GetText());
+		Xunit.Assert.Equal("12", cell.GetChildren()[1].GetText());
+		SourceCursor digits = new SourceCursor("12");
+		Xunit.Assert.Null(Prober.TryParse(digits));
+		Xunit.Assert.Equal(0, digits.Position());
+	}
+}

@@ -1,6 +1,0 @@
-/// <summary>
-/// What an IBlockVisitor visits.
-/// </summary>
-internal sealed class RequestArgs
-{
-}
