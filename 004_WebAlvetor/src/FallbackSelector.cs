@@ -9,7 +9,7 @@ internal sealed class FallbackSelector : TreeNode {
         int start = cursor.Position();
         cursor.SetPosition(start);
         var withHeader = new FallbackSelector();
-        if (withHeader.TryAddChild(HeaderReader2.TryCreate(cursor))) { return withHeader; }
+        if (withHeader.TryAddChild(ReferenceParser.Parse(cursor))) { return withHeader; }
         cursor.SetPosition(start);
         var withExpression = new FallbackSelector();
         if (withExpression.TrySetText(TreeNode.ReadToken(cursor))) { return withExpression; }

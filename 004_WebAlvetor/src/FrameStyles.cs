@@ -556,6 +556,7 @@ internal static class TextUtilities
 	}
 }
 #endif
+#if WG_DUPLICATE // ParsedFieldCode: a copy of ChoiceSelector; the built copy stands elsewhere
 internal sealed class ParsedFieldCode : ChainedHandler
 {
 	public override StyleValue ExecuteCore(EvalContext queue)
@@ -587,3 +588,4 @@ internal sealed class ParsedFieldCode : ChainedHandler
 		return new ParsedFieldCode(text);
 	}
 }
+#endif

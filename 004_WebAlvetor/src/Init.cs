@@ -12,6 +12,7 @@ internal sealed class ExtendedPayload : OptionsBase
     }
 }
 
+#if WG_DUPLICATE // RequestHandler: a copy of NoOpVisitor; the built copy stands elsewhere
 internal sealed class RequestHandler : NodeVisitorBase
 {
     public RequestHandler()
@@ -22,3 +23,4 @@ internal sealed class RequestHandler : NodeVisitorBase
     {
     }
 }
+#endif

@@ -881,6 +881,7 @@ internal partial class PositionedItem
 }
 #endif
 
+#if WG_DUPLICATE // RecordDescriptor: a copy of CandidateReader; the built copy stands elsewhere
 internal sealed class RecordDescriptor : TreeNode
 {
     private RecordDescriptor()
@@ -910,6 +911,7 @@ internal sealed class RecordDescriptor : TreeNode
         return null;
     }
 }
+#endif
 
 #if WG_DUPLICATE // KeepChainFrames: a copy of another part's class; the built copy stands elsewhere
 internal static partial class KeepChainFrames

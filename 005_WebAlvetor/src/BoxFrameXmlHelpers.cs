@@ -38,6 +38,7 @@ internal sealed partial class MetaFrame : WebAlvetor.WordGlue4.Layout.Frame
 {
     public ConcentricFillShapeType3() { ShapeConcentricFill = true; Joins = BelnoNo.b2xtranslator.OfficeDrawing.Shapetypes.ShapeType.JoinStyle.miter; Path = "m at6,7350qy7200,0l 7200,21600 7200,21600 0,21600,0,7350xe"; ConnectorLocations = "5600,0;21600,10800;5600,21600;0,10800"; TextboxRectangle = "4710,7339r8640,6522"; }
 }
+#if WG_DUPLICATE // LinkFieldCode: a copy of SchemeHandler; the built copy stands elsewhere
 internal sealed class LinkFieldCode : FieldBase
 {
     private LinkFieldCode(string name) : base(name) { }
@@ -53,6 +54,7 @@ internal sealed class LinkFieldCode : FieldBase
     /// </summary>
     public override StyleValue Resolve(EvalContext context) { FieldState saved = CopyWithChildTexts(context.selector); try { if (GetText().ToUpperInvariant() == "MATH") { return ((FormulaNode)GetChildren()[0]).Resolve(context); } else { return context.styleSheet.EmptyResult(context); } } finally { CopyChildTexts(context.selector, saved); } }
 }
+#endif
 internal static class StreamUtil
 {
     public static void CopyStream(Stream source, Stream target) { byte[] buffer = new byte[8192]; int count; while ((count = source.Read(buffer, 0, buffer.Length)) > 0) { target.Write(buffer, 0, count); } }
@@ -99,6 +101,7 @@ internal static class StreamUtil
     /// </summary>
     public static MemoryStream ToMemoryStream(Stream source) { if (source.Length > Int32.MaxValue) { throw new System.Exception("Stream is too large to convert."); } int length = (int) (source.Length - source.Position); byte[] buffer = new byte[length]; source.Read(buffer, 0, length); return new MemoryStream(buffer); }
 }
+#if WG_DUPLICATE // IfFieldCode: a copy of FieldCode2; the built copy stands elsewhere
 internal sealed class IfFieldCode : FieldBase
 {
     private IfFieldCode(string name) : base(name) { }
@@ -109,6 +112,8 @@ internal sealed class IfFieldCode : FieldBase
     public static IfFieldCode Create(SourceCursor cursor) { int start = cursor.Position(); string name = TreeNode.MatchAny(cursor, new string[] { "MsgBox", "VBButton", "ClientTextbox", "WPI", "WPG", "HTMLText", "HTMLFragment" }); if (name == null) { return null; } string message = string.Empty; IfFieldCode field = new IfFieldCode(name); if (field.GetText() == "MsgBox" && (field.TryAddChild(SwitchParser.Parse(cursor)))) { return field; } if (field.GetText() == "VBButton" || field.GetText() == "WPG") { if (field.TryAddChild(FallbackSelector.TryCreate(cursor))) { return field; } } if (field.GetText() == "ClientTextbox" || field.GetText() == "WPI") { if (field.TryAddChild(FallbackSelector.TryCreate(cursor)) && (field.TryAddChild(FallbackSelector.TryCreate(cursor)))) { return field; } } if (field.GetText() == "HTMLText") { if (field.TryAddChild(SwitchParser.Parse(cursor)) && (field.TryAddChild(FallbackSelector.TryCreate(cursor))) && (field.TryAddChild(FallbackSelector.TryCreate(cursor)))) { return field; } message = (field.GetChildren().Count == 0) ? "Base URL is missing." : (field.GetChildren().Count == 1) ? "Height is missing." : "Width is missing."; } if (field.GetText() == "HTMLFragment") { return field; } cursor.PushContext("<!-- bad " + field.GetText().ToUpperInvariant() + " -->" + message); cursor.SetPosition(start); return null; }
     public override StyleValue Resolve(EvalContext context) { string name = GetText().ToUpperInvariant(); if (name == "MSGBOX") { return context.styleSheet.EvaluateEmptyString(context); } if (name == "HTMLTEXT") { return context.styleSheet.EvaluateIf(context, GetChildren()); } else { return context.styleSheet.EmptyResult(context); } }
 }
+#endif
+#if WG_DUPLICATE // SetFieldCode: a copy of ReferenceNode; the built copy stands elsewhere
 internal sealed class SetFieldCode : FieldBase
 {
     private SetFieldCode(string name) : base(name) { }
@@ -119,6 +124,7 @@ internal sealed class SetFieldCode : FieldBase
     public static SetFieldCode Create(SourceCursor cursor) { int start = cursor.Position(); string name = TreeNode.MatchAny(cursor, new string[] { "Org", StringTable.cin(301788671), "Plumbpar", "Interpar", "Pgbdr", "Label", StringTable.cin(301788620) }); if (name == null) { return null; } SetFieldCode field = new SetFieldCode(name); if (field.GetText() == "Org" || field.GetText() == "Plumbpar" || field.GetText() == "Pgbdr" || field.GetText() == "Label") { return field; } if (field.TryAddChild(FallbackSelector.TryCreate(cursor))) { return field; } cursor.PushContext("<!-- bad " + field.GetText().ToUpperInvariant() + " -->"); cursor.SetPosition(start); return null; }
     public override StyleValue Resolve(EvalContext context) { if (GetText().ToUpperInvariant() == "LABEL") { return context.styleSheet.EvaluateNothing(context); } else { return context.styleSheet.EmptyResult(context); } }
 }
+#endif
 internal sealed class DateFieldCode : FieldBase
 {
     private DateFieldCode(string name) : base(name) { }
@@ -129,6 +135,7 @@ internal sealed class DateFieldCode : FieldBase
     public static DateFieldCode Create(SourceCursor cursor) { int start = cursor.Position(); string name = TreeNode.MatchAny(cursor, new[] { "Line", "Polygon", "Curve" }); if (name == null) { cursor.SetPosition(start); return null; } DateFieldCode field = new DateFieldCode(name); field.TryAddOptionalChild(FallbackSelector.TryCreate(cursor)); return field; }
     public override StyleValue Resolve(EvalContext context) { switch (GetText().ToUpperInvariant()) { case "LINE": return context.styleSheet.EvaluateReference(context, GetText(), string.Empty); case "POLYGON": return context.styleSheet.EvaluateReference(context, GetText(), string.Empty); case "CURVE": return context.styleSheet.EvaluateReference(context, GetText(), string.Empty); default: return context.styleSheet.EmptyResult(context); } }
 }
+#if WG_DUPLICATE // FlipRotation: a copy of ShapeTransformSettings; the built copy stands elsewhere
 internal sealed class FlipRotation
 {
     public bool FlipHorizontal, FlipVertical;
@@ -140,6 +147,7 @@ internal sealed class FlipRotation
     /// </summary>
     public WebAlvetor.WordGlue4.Rendering.Transform BuildTransform(WebAlvetor.WordGlue4.Rect rect) { WebAlvetor.WordGlue4.Rendering.Transform transform = WebAlvetor.WordGlue4.Rendering.Transform.NewIdentity(); if (FlipHorizontal) { transform.M11 = -1; transform.OffsetX = rect.Width; } if (FlipVertical) { transform.M22 = -1; transform.OffsetY = rect.Height; } if (Rotation != 0) { double centerX = (rect.Left + rect.Right) / 2, centerY = (rect.Top + rect.Bottom) / 2; transform.RotateAbout(Rotation, new WebAlvetor.WordGlue4.Point(centerX, centerY)); } return transform; }
 }
+#endif
 internal abstract class DrawingOperationBase { protected DrawingOperationBase() { } }
 internal sealed class WrappedTextShape : DrawingNode
 {

@@ -28,6 +28,7 @@ internal sealed class TaggedStream<T0> {
 	}
 }
 #endif
+#if WG_DUPLICATE // TextContent: a copy of FunctionReference; the built copy stands elsewhere
 internal sealed class TextContent : FieldBase {
 	private TextContent(string text) : base(text) {
 	}
@@ -58,6 +59,7 @@ internal sealed class TextContent : FieldBase {
 		return context.styleSheet.EmptyResultFor(GetText());
 	}
 }
+#endif
 #if WG_DUPLICATE // FrameXmlReader: a copy of another part's class; the built copy stands elsewhere
 internal static class FrameXmlReader {
 	private static void ReadPicture(WebAlvetor.WordGlue4.Layout.DrawingFrame obj, Element2 doc, System.Xml.XmlNode node) {

@@ -19,7 +19,7 @@ internal class FieldBase : TreeNode
         TreeNode node;
         // Parsers are tried in this order and the first that succeeds wins, so input several could
         // read goes to the earliest one.
-        if ((node = SimpleRecord.TryRead(cursor)) == null && (node = FieldCode2.TryParse(cursor)) == null && (node = TypedRecord.TryRead(cursor)) == null && (node = ClauseParser.TryParseClause(cursor)) == null && (node = SchemeHandler.Create2(cursor)) == null && (node = ReferenceNode.Parse(cursor)) == null && (node = PathCommand.Parse(cursor)) == null && (node = PathOperation.Parse(cursor)) == null && (node = PathCommand.Parse(cursor)) == null && (node = DateFieldCode.Create(cursor)) == null && (node = ChoiceSelector.TryReadSelector(cursor)) == null && (node = FunctionReference.Create(cursor)) == null)
+        if ((node = SimpleRecord.TryRead(cursor)) == null && (node = FieldCode2.TryParse(cursor)) == null && (node = TypedRecord.TryRead(cursor)) == null && (node = ClauseParser.TryParseClause(cursor)) == null && (node = SchemeHandler.Create2(cursor)) == null && (node = ReferenceNode.Parse(cursor)) == null && (node = TagCommand.Parse(cursor)) == null && (node = PathOperation.Parse(cursor)) == null && (node = PathCommand.Parse(cursor)) == null && (node = DateFieldCode.Create(cursor)) == null && (node = ChoiceSelector.TryReadSelector(cursor)) == null && (node = FunctionReference.Create(cursor)) == null)
         {
             // Rewinds only when every parser has failed.
             cursor.SetPosition(num);

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using WebAlvetor.WordGlue4.Layout;
 
-internal sealed class SectionState
+internal sealed partial class SectionState
 {
     public int columnCount;
 

@@ -8,7 +8,7 @@ using WebAlvetor.WordGlue4.Rendering;
 /// Holds tab stops in insertion order; the Marked adders also set each stop's IsClosed flag, the
 /// Unmarked adders leave it as it was.
 /// </summary>
-internal sealed class TabStopList
+internal sealed partial class TabStopList
 {
 	private List<TabStop> stops = new List<TabStop>();
 

@@ -5,7 +5,7 @@ using ArrayOfint = int[];
 /// <summary>
 /// Cells are keyed by an integer. columnWidths and table start out null.
 /// </summary>
-sealed class TableLayout
+sealed partial class TableLayout
 {
 	public readonly Dictionary<int, WebAlvetor.WordGlue4.Layout.TableCellFrame> cellFrames = new Dictionary<int, WebAlvetor.WordGlue4.Layout.TableCellFrame>();
 	public List<double> columnWidths;

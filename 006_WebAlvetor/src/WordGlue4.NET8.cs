@@ -251,6 +251,7 @@ internal sealed class PackagePartLoader
 }
 #endif
 
+#if WG_DUPLICATE // FieldMatcher: a copy of XmlProbe; the built copy stands elsewhere
 internal sealed class FieldMatcher : TreeNode
 {
 	private FieldMatcher()
@@ -279,6 +280,7 @@ internal sealed class FieldMatcher : TreeNode
 		return null;
 	}
 }
+#endif
 
 #if WG_DUPLICATE // FrameFilters: a copy of another part's class; the built copy stands elsewhere
 internal static class FrameFilters

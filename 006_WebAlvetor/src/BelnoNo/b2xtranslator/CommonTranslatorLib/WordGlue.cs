@@ -114,6 +114,7 @@ internal static class BitmapConverter
     }
 }
 
+#if WG_DUPLICATE // FieldParser: a copy of CandidateReader; the built copy stands elsewhere
 internal sealed class FieldParser : TreeNode
 {
     private FieldParser()
@@ -135,6 +136,7 @@ internal sealed class FieldParser : TreeNode
         return null;
     }
 }
+#endif
 
 // warnings - each message is reported a limited number of times
 // ----------------------------------------------------------------------------

@@ -4,7 +4,7 @@ using WebAlvetor.WordGlue4.Rendering;
 
 namespace WebAlvetor.WordGlue4.Layout
 {
-	public sealed class AltChunkFrame : Frame, IDisposable
+	public sealed partial class AltChunkFrame : Frame, IDisposable
 	{
 		internal readonly string partName;
 
@@ -33,7 +33,7 @@ namespace WebAlvetor.WordGlue4.Layout
 		{
 			partName = relationshipId;
 			source = package;
-			SetExtraSummary(package.__n8c9142313af655260d056e9f().OriginalString);
+			SetExtraSummary(package.Location().OriginalString);
 		}
 
 		public void Dispose()

@@ -35,7 +35,7 @@ namespace WebAlvetor.WordGlue4.Layout
 		{
 			Bounds.X = state.Cursor.X;
 			Bounds.Y = state.Cursor.Y;
-			state.sectionState.cqq[name] = this;
+			state.sectionState.framesByName[name] = this;
 			return LayoutAction.CreateNone(this);
 		}
 

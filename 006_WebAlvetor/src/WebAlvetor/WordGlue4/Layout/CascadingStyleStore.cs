@@ -512,7 +512,7 @@ public sealed class CascadingStyleStore
 			{
 				FlagSet flagSet = (FlagSet)value;
 				StringBuilder stringBuilder = new StringBuilder();
-				foreach (KeyValuePair<int, bool> item in flagSet.GetEntries())
+				foreach (KeyValuePair<int, bool> item in flagSet.EnumerateFlags())
 				{
 					string text = Enum.Parse(type, item.Key.ToString()).ToString();
 					if (stringBuilder.Length != 0)
@@ -672,7 +672,7 @@ public sealed class CascadingStyleStore
 			}
 			if (type == typeof(BorderSpec))
 			{
-				SetValue(property, BorderSpec.Parse(text));
+				SetValue(property, BorderLine.Parse(text));
 				return true;
 			}
 			if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
@@ -762,7 +762,7 @@ public sealed class CascadingStyleStore
 							else
 							{
 								FlagSet flagSet = (FlagSet)value;
-								foreach (KeyValuePair<int, bool> entry in flagSet.GetEntries())
+								foreach (KeyValuePair<int, bool> entry in flagSet.EnumerateFlags())
 								{
 									string flagName = Enum.Parse(GetDescriptor(property).GetValueType(), entry.Key.ToString()).ToString();
 									bool flagValue = entry.Value;
@@ -1086,7 +1086,7 @@ public sealed class CascadingStyleStore
 		if (values != null && values[(int)property] != null)
 		{
 			FlagSet flagSet = (FlagSet)values[(int)property];
-			bool? local = flagSet.Get((Enum)flag);
+			bool? local = flagSet.TryGetFlag((Enum)flag);
 			if (local.HasValue)
 			{
 				return local.Value;
@@ -1104,7 +1104,7 @@ public sealed class CascadingStyleStore
 				if (chained.values != null && chained.values[(int)property] != null)
 				{
 					FlagSet flagSet2 = (FlagSet)chained.values[(int)property];
-					bool? state = flagSet2.Get((Enum)flag);
+					bool? state = flagSet2.TryGetFlag((Enum)flag);
 					if (state.HasValue)
 					{
 						current = state.Value;
@@ -1191,12 +1191,12 @@ public sealed class CascadingStyleStore
 			return;
 		}
 		FlagSet flagSet = (FlagSet)values[(int)property];
-		if (!flagSet.Get((Enum)flag).HasValue)
+		if (!flagSet.TryGetFlag((Enum)flag).HasValue)
 		{
 			return;
 		}
 		EnsureWritable();
-		flagSet.Remove((Enum)flag);
+		flagSet.ClearFlag((Enum)flag);
 		values[(int)property] = flagSet;
 	}
 
@@ -1206,7 +1206,7 @@ public sealed class CascadingStyleStore
 		// EnsureWritable runs before the read, so the slot exists even on a store that had no
 		// values.
 		FlagSet flagSet = ((values[(int)property] == null) ? default(FlagSet) : ((FlagSet)values[(int)property]));
-		flagSet.Set(mask, enumType);
+		flagSet.SetFlag(mask, enumType);
 		values[(int)property] = flagSet;
 	}
 
@@ -1214,7 +1214,7 @@ public sealed class CascadingStyleStore
 	{
 		EnsureWritable();
 		FlagSet flagSet = ((values[(int)property] == null) ? default(FlagSet) : ((FlagSet)values[(int)property]));
-		flagSet.Set((Enum)flag, value);
+		flagSet.SetFlag((Enum)flag, value);
 		values[(int)property] = flagSet;
 	}
 
@@ -1501,7 +1501,7 @@ public sealed class CascadingStyleStore
 			if (store.values != null && store.values[(int)property] != null)
 			{
 				FlagSet flagSet = (FlagSet)store.values[(int)property];
-				bool? state = flagSet.Get((Enum)flag);
+				bool? state = flagSet.TryGetFlag((Enum)flag);
 				if (state.HasValue)
 				{
 					return state.Value;

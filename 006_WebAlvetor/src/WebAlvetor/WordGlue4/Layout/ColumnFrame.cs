@@ -25,7 +25,7 @@ namespace WebAlvetor.WordGlue4.Layout
 			// can inherit this column's styles.
 			this.PseudoAdopt(dummyContainer);
 			dummyContainer.StyleStore.Parent = this.StyleStore;
-			ReflowManager.ReflowResult strategy = state.pageMetrics.reflowManager.Begin(state, this, dummyContainer);
+			ReflowManager.ReflowResult strategy = state.pageMetrics.Options.Begin(state, this, dummyContainer);
 			LayoutAction result = null;
 			state.pending.Origin = state.Cursor;
 			switch (strategy)
@@ -33,7 +33,7 @@ namespace WebAlvetor.WordGlue4.Layout
 				case ReflowManager.ReflowResult.Disallowed: {
 				    // stop_node is assigned null and never changed, so only the else branch's
 				    // ReflowChildren call runs here.
-				    if (stop_node != null && state.tableCache.GetCurrent().Mode == KeepWithNextMode.Extended) {
+				    if (stop_node != null && state.tableCache.Peek().Mode == KeepWithNextMode.Extended) {
 				        result = ReflowInsertBefore(NewSelf(), stop_node);
 				    } else {
 				        if (stop_node != null) {
@@ -62,7 +62,7 @@ namespace WebAlvetor.WordGlue4.Layout
 			if (last_child != null && last_child.Bounds.Bottom > Bounds.Bottom) {
 				Bounds.Height = (last_child.Bounds.Bottom - Bounds.Y);
 			}
-			state.pageMetrics.reflowManager.End(state);
+			state.pageMetrics.Options.End(state);
 			// The dummy container is appended only after End, so it is never among the children
 			// that Begin, the switch or the height check see.
 			AppendChild(dummyContainer);
@@ -104,10 +104,10 @@ namespace WebAlvetor.WordGlue4.Layout
 			BreakContext semantics = state.continuation;
 			// A column break is consumed here; a page break stays in state.continuation for an
 			// outer frame to act on.
-			if (state.continuation.Kind == LayoutScope.Column) {
-				state.continuation = BreakContext.None();
+			if (state.continuation.Anchor == LayoutScope.Column) {
+				state.continuation = BreakContext.AtZero();
 			}
-			if (semantics.Kind == LayoutScope.Column || semantics.Kind == LayoutScope.Page) {
+			if (semantics.Anchor == LayoutScope.Column || semantics.Anchor == LayoutScope.Page) {
 				return ReflowInsertBefore(NewSelf(), child);
 			} else {
 			    Frame split = FrameLocator.FindPageStart(child);

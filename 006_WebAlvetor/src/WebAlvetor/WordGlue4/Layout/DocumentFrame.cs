@@ -45,7 +45,7 @@ namespace WebAlvetor.WordGlue4.Layout
 		{
 			SetSourceDocument(source);
 			baseState = new ReflowState(converter.Context, converter.source, converter.fieldResolver, options);
-			baseState.listNumbering.definitions = converter.numberingDefinitions;
+			baseState.listNumbering.ElementMap = converter.numberingDefinitions;
 			// Cleared first so a second call does not keep properties from an earlier source;
 			// later merges run over the earlier ones in the order core, custom, extended.
 			source.substitutions.Clear();
@@ -73,9 +73,9 @@ namespace WebAlvetor.WordGlue4.Layout
 
 		ReflowState CreateReflowState()
 		{
-			// The field resolver is cloned so values set for this reflow do not leak back into
-			// baseState.
-			ReflowState state = new ReflowState(baseState.layoutContext, baseState.source, baseState.fieldResolver.Clone(), baseState.options);
+			// The new state has a field resolver of its own over the same text runs, so values set
+			// for this reflow do not leak back into baseState.
+			ReflowState state = new ReflowState(baseState.layoutContext, baseState.source, baseState.fieldResolver.GetTextRuns(), baseState.options);
 			foreach (KeyValuePair<string, string> p in GetSourceDocument().substitutions) {
 				string dict_key;
 				// Aliased names map to a shared field name; with no alias the property key is
@@ -86,7 +86,7 @@ namespace WebAlvetor.WordGlue4.Layout
 				}
 				state.fieldResolver.SetValue(dict_key.ToUpperInvariant(), p.Value);
 			}
-			state.listNumbering.definitions = baseState.listNumbering.definitions;
+			state.listNumbering.ElementMap = baseState.listNumbering.ElementMap;
 			return state;
 		}
 
@@ -96,15 +96,15 @@ namespace WebAlvetor.WordGlue4.Layout
 			// reflowed again without earlier values remaining.
 			this.ReflowState = CreateReflowState();
 			if (settingOverrides != null) {
-				this.ReflowState.sectionState.ApplyOverrides(settingOverrides);
+				this.ReflowState.sectionState.SetStyleProperties(settingOverrides);
 			}
 			this.ReflowState.SetLevelOverride(this.ReflowState.options.ReflowStopAt);
-			this.ReflowState.tableCache.BeginDocument();
+			this.ReflowState.tableCache.PushNew();
 			LayoutAction result = Reflow(this.ReflowState);
 			// Pages are finalized before fields, and both before the table cache is closed.
 			FinalizePages();
 			FinalizeFields();
-			this.ReflowState.tableCache.EndDocument();
+			this.ReflowState.tableCache.Pop();
 			this.ReflowState.stopwatch.Stop();
 			return result;
 		}

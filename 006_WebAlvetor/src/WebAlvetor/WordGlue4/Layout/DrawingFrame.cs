@@ -7,7 +7,7 @@ using System.Drawing;
 
 namespace WebAlvetor.WordGlue4.Layout
 {
-	public sealed class DrawingFrame : Frame
+	public sealed partial class DrawingFrame : Frame
 	{
 		internal Size contentSize;
 		internal ImageSource imageSource;
@@ -172,7 +172,7 @@ namespace WebAlvetor.WordGlue4.Layout
 							BorderSpec border_area_box = BorderRendering.CreateFrameBox(Parent);
 							border_area_box = BorderRendering.ApplyPaddingForBorders(border_area_box, Parent.StyleStore);
 							double pad = 0d;
-							Parent.StyleStore.GetValue<double>(PropertyKey.PaddingTop, ref pad);
+							Parent.StyleStore.TryGetValue<double>(PropertyKey.PaddingTop, ref pad);
 							// The box is made taller by twice the top padding, so for a padding of
 							// 5 the height grows by 10.
 							border_area_box.Bounds = new Rect(border_area_box.Bounds.X, border_area_box.Bounds.Y,
@@ -350,7 +350,7 @@ namespace WebAlvetor.WordGlue4.Layout
 						{
 							using (Stream defVmlFile = settings.Source.Source.store.OpenPartStream(default_vml))
 							{
-								new ImageConverter(vmlFile, errImgFile, defImgFile, defVmlFile, ctx, bounds, default_second_file, scale);
+								new SignatureLineImage(vmlFile, errImgFile, defImgFile, defVmlFile, ctx, bounds, default_second_file, scale);
 							}
 						}
 					}

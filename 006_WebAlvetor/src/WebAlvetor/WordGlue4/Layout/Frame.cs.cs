@@ -10,7 +10,7 @@ using WebAlvetor.WordGlue4.Utilities;
 namespace WebAlvetor.WordGlue4.Layout
 {
   [DebuggerDisplay("({ID > 0 ? ID : -1}) {Summary,nq}")]
-  public abstract class Frame
+  public abstract partial class Frame
   {
     public Rect Bounds;
 

@@ -107,7 +107,7 @@ namespace WebAlvetor.WordGlue4.Layout
         {
             if (GetActiveFloater() != null)
             {
-                GetActiveFloater().Apply(state);
+                GetActiveFloater().Invoke(state);
             }
         }
 

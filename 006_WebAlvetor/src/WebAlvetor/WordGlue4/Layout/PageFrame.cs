@@ -116,7 +116,7 @@ namespace WebAlvetor.WordGlue4.Layout
             {
                 // Works on a copy of the section's header or footer, so per-page width and field
                 // state never touch the shared source.
-                source = source.__nd23c509276b7da5f1c5dbe52();
+                source = source.CloneFrame();
                 source.Bounds.Width = GetPageMargins().Width;
                 foreach (LinkedListNode<Frame> node in FrameTreeHelpers.EnumerateForward(new LinkedListNode<Frame>(source)))
                 {

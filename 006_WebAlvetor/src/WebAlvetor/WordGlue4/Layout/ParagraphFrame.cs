@@ -25,7 +25,7 @@ namespace WebAlvetor.WordGlue4.Layout
         /// null when there is no numbering instance, or when no level at or below the requested one
         /// is defined. Missing levels count down one at a time with a warning each.
         /// </summary>
-        private List<LayoutState2>? GetNumberingLevels(DocumentModel document)
+        private List<ElementProperties>? GetNumberingLevels(DocumentModel document)
         {
             int?
                 numberingInstanceId = StyleStore.GetNullableInt(PropertyKey.NumberingInstanceId);
@@ -41,7 +41,7 @@ namespace WebAlvetor.WordGlue4.Layout
             {
                 DigitConverter.IntPair<int, int>
                     aral = new DigitConverter.IntPair<int, int>(numberingInstanceId.Value, level);
-                if (document.NumberingDefinitions.ContainsKey(aral)) { break; }
+                if (document.ElementMap.ContainsKey(aral)) { break; }
                 --level;
                 Logs.Warning?.AppendLine(ResourceStrings.GetString(-1833371092));
             }
@@ -49,28 +49,28 @@ namespace WebAlvetor.WordGlue4.Layout
             {
                 return null;
             }
-            List<LayoutState2>
-                output = new List<LayoutState2>();
+            List<ElementProperties>
+                output = new List<ElementProperties>();
             for (int i = 0; i < level; i++)
             {
                 DigitConverter.IntPair<int, int>
                     njaral = new DigitConverter.IntPair<int, int>(numberingInstanceId.Value, i);
                 // Lower levels may be undefined and are then added as default entries.
-                output.Add(document.NumberingDefinitions.GetValueOrDefault(njaral));
+                output.Add(document.ElementMap.GetValueOrDefault(njaral));
             }
             DigitConverter.IntPair<int, int>
                 abstractNumberingAndLevel = new DigitConverter.IntPair<int, int>(numberingInstanceId.Value, level);
-            output.Add(document.NumberingDefinitions[abstractNumberingAndLevel]);
+            output.Add(document.ElementMap[abstractNumberingAndLevel]);
             return output;
         }
 
         internal bool HasTrailingNumbering(DocumentModel document)
         {
-            List<LayoutState2>?
+            List<ElementProperties>?
                 levelTextsNonEmpty = GetNumberingLevels(document);
 
             // True only when the deepest level's startIndex is above zero.
-            return levelTextsNonEmpty != null && levelTextsNonEmpty.Count > 0 && levelTextsNonEmpty.Last().startIndex > 0;
+            return levelTextsNonEmpty != null && levelTextsNonEmpty.Count > 0 && levelTextsNonEmpty.Last().StartIndex > 0;
         }
 
         private bool ContextualAndEqualStyle(ParagraphFrame? other)
@@ -143,7 +143,7 @@ namespace WebAlvetor.WordGlue4.Layout
             // A pending new-line break cuts the chain here and starts a new paragraph frame. A
             // flow break is inserted first when space before applies and the paragraph mark is
             // visible.
-            if (state.continuation.NewLineKind != default)
+            if (state.continuation.Anchor != default)
             {
                 Frame.SeverContinuationChainBackwards(node.Value);
                 if (ShouldAddSpaceBefore(state) && this.ParagraphMarkIsVisible())
@@ -174,7 +174,7 @@ namespace WebAlvetor.WordGlue4.Layout
             // starts a multi-child group draws the shared border, and the list is emptied after
             // rendering.
             List<ParagraphFrame>
-                farthestExtent = reflowContext.paragraphsCurrentlyBelowOrAt.Peek();
+                farthestExtent = reflowContext.ParagraphStack.Peek();
             farthestExtent.Add(this);
             if (ShouldIgnore())
             {
@@ -201,13 +201,13 @@ namespace WebAlvetor.WordGlue4.Layout
             {
                 // Each paragraph's children render with their own fresh list, so nested paragraphs
                 // group separately.
-                reflowContext.paragraphsCurrentlyBelowOrAt.Push(new List<ParagraphFrame>());
+                reflowContext.ParagraphStack.Push(new List<ParagraphFrame>());
                 paragraph.RenderChildren(context, reflowContext);
                 if (reflowContext.Options.DrawPilcrows)
                 {
                     paragraph.DrawPilcrowHelper(context, reflowContext);
                 }
-                reflowContext.paragraphsCurrentlyBelowOrAt.Pop();
+                reflowContext.ParagraphStack.Pop();
             }
             farthestExtent.Clear();
         }

@@ -27,7 +27,7 @@ namespace WebAlvetor.WordGlue4.Layout
         private int? levelOverride;
         internal Document layoutContext;
         internal bool canBreak = true;
-        internal BreakContext continuation = BreakContext.Create();
+        internal BreakContext continuation = BreakContext.AtZero();
         internal readonly CascadingStyleStore headerFooterStyles = new CascadingStyleStore();
         internal FrameObstacles flags = new FrameObstacles();
         internal readonly FieldResolver fieldResolver = new FieldResolver();
@@ -45,7 +45,7 @@ namespace WebAlvetor.WordGlue4.Layout
 
         internal ReflowState(Document context, DocumentSource documentSource, Dictionary<long, TextRunFrame> sourceIdToObjectMap, Options options)
         {
-            sectionState.Numbering.Document = listNumbering;
+            sectionState.counters.Document = listNumbering;
             listNumbering.Resources.FallbackFonts = context.Buffer;
             fieldResolver.FilePath = context.Name;
             fieldResolver.SetCustomDate(options.FieldDateTime);

@@ -37,9 +37,9 @@ public sealed partial class TextRunFrame : Frame {
     RunSegment fromRun = from._Runs[0];
     if (myRun.GetKind() != RunKind.Normal) { return false; }
     // Styled runs such as page, column or line breaks never merge.
-    if (myRun.style.Kind != LayoutScope.Zero) { return false; }
+    if (myRun.style.Anchor != LayoutScope.Zero) { return false; }
     if (myRun.GetFieldCode() != null) { return false; }
-    if (myRun.style.Kind != fromRun.style.Kind) { return false; }
+    if (myRun.style.Anchor != fromRun.style.Anchor) { return false; }
     if (myRun.GetKind() != fromRun.GetKind()) { return false; }
     if (myRun.GetFieldCode() != fromRun.GetFieldCode()) { return false; }
     if (!ReferenceEquals(myRun.GetFootnote(), fromRun.GetFootnote())) { return false; }
@@ -56,12 +56,12 @@ public sealed partial class TextRunFrame : Frame {
   internal bool IsColumnBreak() { return IsBreak(LayoutScope.Column); }
   private bool IsBreak(LayoutScope type) {
     if (_Runs.Count != 1) { return false; }
-    return _Runs[0].style.Kind == type;
+    return _Runs[0].style.Anchor == type;
   }
 
   internal bool IsWhitespaceOnly() {
     foreach (RunSegment r in _Runs) {
-      if (r.style.Kind == LayoutScope.Line) { return false; }
+      if (r.style.Anchor == LayoutScope.Line) { return false; }
       if (r.GetKind() == RunKind.FootnoteMark) { continue; }
       if (r.GetKind() != RunKind.Normal) { return false; }
       if (!string.IsNullOrEmpty(r.GetText())) { for (int i = 0; i < r.GetText().Length; i++) { if (r.GetText()[i] > ' ') { return false; } } }
@@ -71,7 +71,7 @@ public sealed partial class TextRunFrame : Frame {
 
   internal bool IsEmptyRun() {
     foreach (RunSegment r in _Runs) {
-      if (r.style.Kind != LayoutScope.Zero) { return false; }
+      if (r.style.Anchor != LayoutScope.Zero) { return false; }
       if (r.GetKind() != RunKind.Normal) { return false; }
       if (!string.IsNullOrEmpty(r.GetText())) { return false; }
     }
@@ -91,7 +91,7 @@ public sealed partial class TextRunFrame : Frame {
 
   internal BreakContext GetFirstStyle() {
     if (_Runs.Count > 0) { return _Runs[0].style; }
-    return BreakContext.CreateDefault();
+    return BreakContext.AtZero();
   }
   private static bool IsDigit(char ch) { return ch >= '0' && ch <= '9'; }
   private static bool HasDigit(string str) { foreach (char ch in str) { if (IsDigit(ch)) { return true; } } return false; }
@@ -106,9 +106,9 @@ public sealed partial class TextRunFrame : Frame {
     if (_LineInfo == null) { return string.Empty; }
     StringBuilder ret = new StringBuilder();
     foreach (SpacedTextItem info in _LineInfo) {
-      for (int j = 0; j < info.GetBeforeSpaceCount(); j++) { ret.Append(' '); }
+      for (int j = 0; j < info.GetLeadingPadding(); j++) { ret.Append(' '); }
       ret.Append(info.GetText());
-      for (int j = 0; j < info.GetAfterSpaceCount(); j++) { ret.Append(' '); }
+      for (int j = 0; j < info.GetTrailingPadding(); j++) { ret.Append(' '); }
     }
     return ret.ToString();
   }
@@ -121,30 +121,30 @@ public sealed partial class TextRunFrame : Frame {
   /// </summary>
   internal double OffsetAt(DocumentModel model, int position) {
     if (_LineInfo == null) { return 0.0; }
-    double increment = MeasureWidth(model.Fonts) + GetBaseSpacing().GetValueOrDefault();
+    double increment = MeasureWidth(model.Resources) + GetBaseSpacing().GetValueOrDefault();
     int passed = 0;
     double ret = 0.0;
     foreach (SpacedTextItem info in _LineInfo) {
       string lineText = info.GetText();
-      int len = info.GetBeforeSpaceCount() + info.GetAfterSpaceCount();
+      int len = info.GetLeadingPadding() + info.GetTrailingPadding();
       // Skips whole items only when the position lies strictly beyond them, so a position equal to
       // the item's end is resolved inside the loops below. With 2 before-spaces, "ab" and 1
       // after-space, the item covers positions 0 to 4.
       if (passed + lineText.Length + len < position) {
-        ret += info.GetTotalWidth() + (len * increment);
-        passed += lineText.Length + info.GetBeforeSpaceCount() + info.GetAfterSpaceCount();
+        ret += info.GetSpacing() + (len * increment);
+        passed += lineText.Length + info.GetLeadingPadding() + info.GetTrailingPadding();
         continue;
       }
-      for (int i = 0; i < info.GetBeforeSpaceCount(); i++) {
+      for (int i = 0; i < info.GetLeadingPadding(); i++) {
         if (position == passed++) { return ret; }
         ret += increment;
       }
-      double[] widths = info.GetRawWidths();
+      double[] widths = info.CopyValues();
       for (int i = 0; i < lineText.Length; i++) {
         if (position == passed++) { return ret; }
         ret += widths[i];
       }
-      for (int i = 0; i < info.GetAfterSpaceCount(); i++) {
+      for (int i = 0; i < info.GetTrailingPadding(); i++) {
         if (position == passed++) { return ret; }
         ret += increment;
       }
@@ -159,7 +159,7 @@ public sealed partial class TextRunFrame : Frame {
     if (string.IsNullOrEmpty(textLeft) || string.IsNullOrEmpty(textRight)) { return true; }
     // Two runs can join when both touching characters are breaking spaces or both are not, so a
     // word is never glued to a space run. An empty side always joins.
-    return CharacterClasses.IsBreakingSpace(textLeft[textLeft.Length - 1]) == CharacterClasses.IsBreakingSpace(textRight[0]);
+    return IsBreakingSpace(textLeft[textLeft.Length - 1]) == IsBreakingSpace(textRight[0]);
   }
   /// <summary>
   /// Splits off a trailing tab as its own tab frame, or the text after the last space as a new run
@@ -236,7 +236,7 @@ public sealed partial class TextRunFrame : Frame {
     if (_Runs.Count == 0) { return true; }
     RunSegment first = _Runs[0];
     if (first.GetKind() == RunKind.Footnote) { return true; }
-    if (first.style.Kind != LayoutScope.Zero || first.GetKind() != RunKind.Normal || string.IsNullOrEmpty(first.GetText())) { return false; }
+    if (first.style.Anchor != LayoutScope.Zero || first.GetKind() != RunKind.Normal || string.IsNullOrEmpty(first.GetText())) { return false; }
     string text = first.GetText();
     return !TextBoundaryRules.IsWordBreak('x', text[0]);
   }
@@ -244,7 +244,7 @@ public sealed partial class TextRunFrame : Frame {
     if (_Runs.Count == 0) { return true; }
     RunSegment last = _Runs[_Runs.Count - 1];
     if (last.GetKind() == RunKind.Tab) { return true; }
-    if (last.style.Kind != LayoutScope.Zero || last.GetKind() != RunKind.Normal || last.GetText() == null) { return false; }
+    if (last.style.Anchor != LayoutScope.Zero || last.GetKind() != RunKind.Normal || last.GetText() == null) { return false; }
     string text = last.GetText();
     return text.Length == 0 || !TextBoundaryRules.IsWordBreak('x', text[text.Length - 1]);
   }
@@ -256,7 +256,7 @@ public sealed partial class TextRunFrame : Frame {
     for (int i = startIndex; i < _Runs.Count; i++) {
       RunSegment run = _Runs[i];
       if (run.GetKind() != RunKind.Normal ||
-          run.style.Mode != BorderSides.None) { break; }
+          run.style.Scope != BorderSides.None) { break; }
 
       if (run.GetText() != null &&
           run.GetText().Length > 0) { return run.GetText()[0]; }
@@ -272,7 +272,7 @@ public sealed partial class TextRunFrame : Frame {
     for (int i = startIndex; i >= 0; i--) {
       RunSegment run = _Runs[i];
       if (run.GetKind() != RunKind.Normal ||
-          run.style.Mode != BorderSides.None) { break; }
+          run.style.Scope != BorderSides.None) { break; }
 
       if (run.GetText() != null &&
           run.GetText().Length > 0) { return run.GetText()[run.GetText().Length - 1]; }
@@ -288,14 +288,14 @@ public sealed partial class TextRunFrame : Frame {
   internal FontMetrics GetCachedMetrics() { return _CachedMetrics; }
   private void SetCachedMetrics(FontMetrics value) { _CachedMetrics = value; }
   internal void EnsureMetrics(ReflowState rs) {
-    if (GetCachedMetrics() == null) { SetCachedMetrics(CreateUnscaledMetrics(rs.listNumbering.Fonts)); }
+    if (GetCachedMetrics() == null) { SetCachedMetrics(CreateUnscaledMetrics(rs.listNumbering.Resources)); }
   }
 
   internal override string DescribeSelf() { return Text; }
   public string Text {
     get {
       // A single styled run such as a break is shown by its style instead of its text.
-      if (_Runs.Count == 1 && _Runs[0].style.Kind > LayoutScope.Zero) { return ResourceStrings.GetString(-1833372110) + _Runs[0].style.ToString() + ResourceStrings.GetString(-1833391851); }
+      if (_Runs.Count == 1 && _Runs[0].style.Anchor > LayoutScope.Zero) { return ResourceStrings.GetString(-1833372110) + _Runs[0].style.ToString() + ResourceStrings.GetString(-1833391851); }
       StringBuilder ret = new StringBuilder();
       foreach (RunSegment run in _Runs) {
         if (run.GetKind() == RunKind.FieldCode) {
@@ -365,7 +365,7 @@ public sealed partial class TextRunFrame : Frame {
     return -1;
   }
   internal bool IsPilcrowOnly() { return _Runs.Count == 1 && _Runs[0].GetKind() == RunKind.Pilcrow; }
-  internal LayoutScope GetFrameKind() { return _Runs.Count != 1 ? LayoutScope.Zero : _Runs[0].style.Kind; }
+  internal LayoutScope GetFrameKind() { return _Runs.Count != 1 ? LayoutScope.Zero : _Runs[0].style.Anchor; }
   private bool IsFollowingTabBeyondConstraint(ReflowState rs) { if (GetFollowingTab() == null) { return false; } return GetFollowingTab().IsTabBeyondConstraint(rs); }
   private HorizontalRuleFrame NewFootnoteSeparator(ReflowState rs, RunKind separatorType) {
     HorizontalRuleFrame sep = new HorizontalRuleFrame();
@@ -374,7 +374,7 @@ public sealed partial class TextRunFrame : Frame {
     // points; a continuation separator spans the full width.
     sep.StyleStore.SetTypedValue(PropertyKey.HorizontalRuleLineWidth, StyleStore.GetDoubleValue(PropertyKey.FontSize) / 12.0);
     sep.StyleStore.SetTypedValue(PropertyKey.HorizontalRuleYOffsetPercent, 0.75);
-    FontMetrics metrics = CreateMetrics(rs.listNumbering.Fonts);
+    FontMetrics metrics = CreateMetrics(rs.listNumbering.Resources);
     sep.Bounds.Height = metrics.Ascent();
     switch (separatorType) {
       case RunKind.Separator:
@@ -472,13 +472,13 @@ public sealed partial class TextRunFrame : Frame {
         run.SetText(string.Empty);
         break;
       case ResultCode.Text:
-        rs.sectionState.PendingLayouts.Add(new PendingLayout(frame.ID, frame.Parent, rs.pending.MaxLines));
+        rs.sectionState.items.Add(new PendingLayout(frame.ID, frame.Parent, rs.pending.MaxLines));
         run.SetText(string.Empty);
         break;
     }
-    if (result.StyleStore != null) { rs.sectionState.StylesById[frame.ID] = result.StyleStore; }
-    if (resolved) { rs.sectionState.ResolvedIds.Add(frame.ID); }
-    else { rs.sectionState.ResolvedIds.Remove(frame.ID); }
+    if (result.StyleStore != null) { rs.sectionState.stylesById[frame.ID] = result.StyleStore; }
+    if (resolved) { rs.sectionState.seenIds.Add(frame.ID); }
+    else { rs.sectionState.seenIds.Remove(frame.ID); }
     return result;
   }
 
@@ -488,7 +488,7 @@ public sealed partial class TextRunFrame : Frame {
     char? last = GetLastCharacter();
     char? first = next.GetFirstCharacter();
     if (!last.HasValue || !first.HasValue) { return 0.0; }
-    if (TextBoundaryRules.IsCharClassBoundary(last.Value, first.Value)) { return MeasureWidth(rs.listNumbering.Fonts); }
+    if (TextBoundaryRules.IsCharClassBoundary(last.Value, first.Value)) { return MeasureWidth(rs.listNumbering.Resources); }
     return 0.0;
   }
   /// <summary>
@@ -561,12 +561,12 @@ public sealed partial class TextRunFrame : Frame {
     private string _FieldCode;
     private Frame _FootNote;
     public RunSegment(string str) {
-      style = BreakContext.CreateDefault();
+      style = BreakContext.AtZero();
       SetKind(RunKind.Normal);
       SetText(str);
     }
     public RunSegment(RunKind kind) {
-      style = BreakContext.CreateDefault();
+      style = BreakContext.AtZero();
       SetKind(kind);
     }
     public RunSegment(BreakContext format) {
@@ -601,7 +601,7 @@ public sealed partial class TextRunFrame : Frame {
 
     public bool IsBlank() {
       if (GetKind() == RunKind.Pilcrow) { return true; }
-      return GetKind() == RunKind.Normal && style.Kind == LayoutScope.Zero && TextHelpers.IsBlank(GetText());
+      return GetKind() == RunKind.Normal && style.Anchor == LayoutScope.Zero && TextHelpers.IsBlank(GetText());
     }
   }
 

@@ -28,11 +28,11 @@ public sealed partial class SectionFrame : WebAlvetor.WordGlue4.Layout.Frame
       }
     internal WebAlvetor.WordGlue4.Layout.Frame GetHeaderFrame(WebAlvetor.WordGlue4.Layout.ReflowState state)
       {
-        return this.gpv(state, new PropertyKey[] { PropertyKey.HeaderDefault, PropertyKey.HeaderFirstPage, PropertyKey.HeaderEvenPage });
+        return this.SelectHeaderFooter(state, new PropertyKey[] { PropertyKey.HeaderDefault, PropertyKey.HeaderFirstPage, PropertyKey.HeaderEvenPage });
       }
     internal WebAlvetor.WordGlue4.Layout.Frame GetFooterFrame(WebAlvetor.WordGlue4.Layout.ReflowState state)
       {
-        return this.gpv(state, new PropertyKey[] { PropertyKey.FooterDefault, PropertyKey.FooterFirstPage, PropertyKey.FooterEvenPage });
+        return this.SelectHeaderFooter(state, new PropertyKey[] { PropertyKey.FooterDefault, PropertyKey.FooterFirstPage, PropertyKey.FooterEvenPage });
       }
     internal bool HasMultipleColumns()
       {
@@ -44,18 +44,18 @@ public sealed partial class SectionFrame : WebAlvetor.WordGlue4.Layout.Frame
       }
     private double GetColumnAdvance(int column)
       {
-        Vector2? info = this.gqb(column);
+        Vector2? info = this.GetColumnInfo(column);
         if (!info.HasValue)
           {
             // Without explicit column data, the advance is the column width plus the section's
             // column spacing.
-            return this.gqa(column) + this.StyleStore.GetDoubleValue(PropertyKey.ColumnSpace);
+            return this.GetColumnWidth(column) + this.StyleStore.GetDoubleValue(PropertyKey.ColumnSpace);
           }
         return info.Value.X + info.Value.Y;
       }
     private double GetAverageColumnWidth()
       {
-        return this.gqd() / this.GetColumnCount();
+        return this.GetTextAreaWidth() / this.GetColumnCount();
       }
     internal bool IsColumnsFilled()
       {
@@ -95,10 +95,10 @@ public sealed partial class SectionFrame : WebAlvetor.WordGlue4.Layout.Frame
         // The height is reduced by however far the bottom moved down when the top was reset. A
         // bottom that moves up leaves the height unchanged.
         state.Constraint.Height -= System.Math.Max(0d, state.Constraint.Bottom - oldBottom);
-        column.clipRect = new Rect?(this.gqo(column, this.currentColumn));
+        column.clipRect = new Rect?(this.GetColumnClip(column, this.currentColumn));
         this.currentColumn++;
-        state.Constraint.Width = this.gqa(this.currentColumn);
-        state.sectionState.cql++;
+        state.Constraint.Width = this.GetColumnWidth(this.currentColumn);
+        state.sectionState.columnsAdvanced++;
       }
     /// <summary>
     /// A continuation section is started once columns run out or the pending break is a table row
@@ -106,7 +106,7 @@ public sealed partial class SectionFrame : WebAlvetor.WordGlue4.Layout.Frame
     /// </summary>
     private protected override LayoutAction HandleChildReflow(WebAlvetor.WordGlue4.Layout.ReflowState state, System.Collections.Generic.LinkedListNode<WebAlvetor.WordGlue4.Layout.Frame> node)
       {
-        if (state.continuation.emk >= LayoutScope.TableRow || this.currentColumn >= this.StyleStore.GetIntValue(PropertyKey.ColumnCount))
+        if (state.continuation.Anchor >= LayoutScope.TableRow || this.currentColumn >= this.StyleStore.GetIntValue(PropertyKey.ColumnCount))
           {
             return this.ReflowInsertBefore(this.CreateContinuation(), node);
           }
@@ -146,11 +146,11 @@ public sealed partial class TabFrame : WebAlvetor.WordGlue4.Layout.Frame
       }
     private bool HasLeader()
       {
-        return this.tabStop != null && (int) this.tabStop.ems != 0;
+        return this.tabStop != null && (int) this.tabStop.Tag != 0;
       }
     private double GetTabPosition()
       {
-        return this.grs() + this.tabStop.emt;
+        return this.GetTabOrigin() + this.tabStop.Offset;
       }
     internal bool IsTabBeyondConstraint(WebAlvetor.WordGlue4.Layout.ReflowState state)
       {
@@ -158,7 +158,7 @@ public sealed partial class TabFrame : WebAlvetor.WordGlue4.Layout.Frame
       }
     private bool FollowingTextStartsWithNormal()
       {
-        foreach (WebAlvetor.WordGlue4.Layout.TextRunFrame run in this.grk())
+        foreach (WebAlvetor.WordGlue4.Layout.TextRunFrame run in this.GetFollowingRuns())
           {
             if (!run.IsEmptyRun())
               {
@@ -174,19 +174,19 @@ public sealed partial class TabFrame : WebAlvetor.WordGlue4.Layout.Frame
           {
             return true;
           }
-        // Without a break allowance, a tab may start only when grn() is null, or when it is the
-        // second child and CanSelectFrame accepts grn().
-        return this.grn() == null || this.GetSiblingNode().Previous.Previous == null && FrameTreeHelpers.CanSelectFrame(this.grn());
+        // Without a break allowance, a tab may start only when GetPreviousFrame() is null, or when it is the
+        // second child and CanSelectFrame accepts GetPreviousFrame().
+        return this.GetPreviousFrame() == null || this.GetSiblingNode().Previous.Previous == null && FrameTreeHelpers.CanSelectFrame(this.GetPreviousFrame());
       }
     private double GetAlignedPosition(WebAlvetor.WordGlue4.Layout.ReflowState state)
       {
         double position = this.GetTabPosition();
-        double indent = this.grq(state.sectionState.cqi);
-        // When the tab starts left of the indent, it either snaps to the indent or, if emw is set,
+        double indent = this.GetIndentPosition(state.sectionState.columnCount);
+        // When the tab starts left of the indent, it either snaps to the indent or, if IsClosed is set,
         // takes the nearer of the two.
         if (Bounds.Left < indent)
           {
-            if (this.tabStop.emw)
+            if (this.tabStop.IsClosed)
               {
                 position = System.Math.Min(position, indent);
               }
@@ -216,17 +216,17 @@ public sealed partial class TabFrame : WebAlvetor.WordGlue4.Layout.Frame
     private WebAlvetor.WordGlue4.Rendering.TextRun CreateLeaderRun(FontCache2 fonts)
       {
         WebAlvetor.WordGlue4.Rendering.TextRun run = StyleDefaults.CreateTextRun(this, fonts, this.GetStyleLink(), this.StyleStore, 0d);
-        double charWidth = run.GetMetrics().MeasureChar(this.tabStop.emv);
+        double charWidth = run.GetMetrics().MeasureChar(this.tabStop.Marker);
         // The leader repeats its character enough times to fill the tab's width. For example, 50
         // wide with 4-wide characters gives 12.5, which Convert.ToInt32 rounds to 12.
-        run.SetText(new string(this.tabStop.emv, System.Convert.ToInt32(Bounds.Width / charWidth)));
+        run.SetText(new string(this.tabStop.Marker, System.Convert.ToInt32(Bounds.Width / charWidth)));
         return run;
       }
     private protected override void RenderSelf(WebAlvetor.WordGlue4.Rendering.IRenderingContext context, RenderContext renderContext)
       {
         // A leader is drawn only when the tab starts to the right of the indent for the nesting
         // level and the leader setting is 1.
-        if (this.tabStop != null && Bounds.Left > this.grq(renderContext.NestingLevel) && this.tabStop.emu == (TabLeader) 1)
+        if (this.tabStop != null && Bounds.Left > this.GetIndentPosition(renderContext.NestingLevel) && this.tabStop.Owner == (TabLeader) 1)
           {
             context.DrawText(this.CreateLeaderRun(renderContext.resources), Bounds.Position);
           }
@@ -282,11 +282,11 @@ public sealed partial class TableCellFrame : WebAlvetor.WordGlue4.Layout.Frame
         double bottom = 0d;
         if (spacing.HasValue)
           {
-            // Spacing is doubled on a side where gsk() (left) or gsl() (right) holds. With spacing
+            // Spacing is doubled on a side where IsFirstInRow() (left) or IsLastInRow() (right) holds. With spacing
             // 2 that side gets 4 and the other gets 2. Top and bottom always take the single
             // value.
-            left += this.gsk() ? spacing.Value * 2d : spacing.Value;
-            right += this.gsl() ? spacing.Value * 2d : spacing.Value;
+            left += this.IsFirstInRow() ? spacing.Value * 2d : spacing.Value;
+            right += this.IsLastInRow() ? spacing.Value * 2d : spacing.Value;
             top = spacing.Value;
             bottom = top;
           }
@@ -296,8 +296,8 @@ public sealed partial class TableCellFrame : WebAlvetor.WordGlue4.Layout.Frame
       {
         // Only half of each side border is counted, so the border straddles the cell edge. A
         // border of width 1 adds 0.5.
-        double left = BorderLine.TotalWidth(this.gsh()) / 2d;
-        double right = BorderLine.TotalWidth(this.gsi()) / 2d;
+        double left = BorderLine.TotalWidth(this.GetLeftBorder()) / 2d;
+        double right = BorderLine.TotalWidth(this.GetRightBorder()) / 2d;
         return new Inset(left, right, 0d, 0d);
       }
     private Inset GetPadding()
@@ -310,7 +310,7 @@ public sealed partial class TableCellFrame : WebAlvetor.WordGlue4.Layout.Frame
       }
     internal override LayoutAction ReflowSelf(WebAlvetor.WordGlue4.Layout.ReflowState state)
       {
-        // Trailing paragraphs for which gnc() holds are removed, one at a time from the end. The
+        // Trailing paragraphs for which IsEmptyParagraph() holds are removed, one at a time from the end. The
         // loop stops when the one before the last is a paragraph, when the last is not a
         // paragraph, or when the last carries a structured document tag. A single child is never
         // removed.
@@ -318,7 +318,7 @@ public sealed partial class TableCellFrame : WebAlvetor.WordGlue4.Layout.Frame
           {
             WebAlvetor.WordGlue4.Layout.ParagraphFrame previous = this.Children.Last.Previous.Value as WebAlvetor.WordGlue4.Layout.ParagraphFrame;
             WebAlvetor.WordGlue4.Layout.ParagraphFrame last = this.Children.Last.Value as WebAlvetor.WordGlue4.Layout.ParagraphFrame;
-            if (previous != null || last == null || !last.gnc())
+            if (previous != null || last == null || !last.IsEmptyParagraph())
               {
                 break;
               }
@@ -348,10 +348,10 @@ public sealed partial class TableCellFrame : WebAlvetor.WordGlue4.Layout.Frame
         Bounds.Y = state.Cursor.Y;
         state.Cursor.X = Bounds.Left + padding.Left;
         double contentTop = Bounds.Top + padding.Top;
-        state.Cursor.Y = contentTop + this.GetRow().gvm().Top;
+        state.Cursor.Y = contentTop + this.GetRow().GetCellMargins().Top;
         if (spacing.HasValue)
           {
-            state.Cursor.X += BorderLine.TotalWidth(this.gsh()) / 2d;
+            state.Cursor.X += BorderLine.TotalWidth(this.GetLeftBorder()) / 2d;
           }
         state.Constraint.X = state.Cursor.X;
         state.Constraint.Width = System.Math.Max(0d, Bounds.Width - padding.Left - padding.Right);
@@ -361,7 +361,7 @@ public sealed partial class TableCellFrame : WebAlvetor.WordGlue4.Layout.Frame
         LayoutAction result = LayoutAction.CreateNone(this);
         // A zero-width cell, or one that continues a vertical merge, is not laid out. It keeps a
         // default result, and its bounds are set only by the code above.
-        if (state.Constraint.Width > 0d && this.gsf() != NumberingContinuation.Continue)
+        if (state.Constraint.Width > 0d && this.GetVerticalMerge() != NumberingContinuation.Continue)
           {
             Point start = state.Cursor;
             result = this.ReflowChildren(state);
@@ -417,9 +417,9 @@ public sealed partial class TableCellFrame : WebAlvetor.WordGlue4.Layout.Frame
                   }
                 Bounds.Height = System.Math.Max(0d, bottom - Bounds.Top) + padding.Bottom;
               }
-            // While carried cells are reflowed, the cmo flag is set and the cell is clipped to the
+            // While carried cells are reflowed, the isMerged flag is set and the cell is clipped to the
             // constraint bottom instead of overflowing.
-            if (state.tableCache.boh().cmo && Bounds.Bottom > state.Constraint.Bottom)
+            if (state.tableCache.Peek().isMerged && Bounds.Bottom > state.Constraint.Bottom)
               {
                 Bounds.Height -= Bounds.Bottom - state.Constraint.Bottom;
               }
@@ -439,7 +439,7 @@ public sealed partial class TableCellFrame : WebAlvetor.WordGlue4.Layout.Frame
                   }
                 if (breakHere)
                   {
-                    state.continuation = BreakContext.emn();
+                    state.continuation = BreakContext.AtTableRow();
                     result = LayoutAction.CreateDescend(this);
                   }
                 else
@@ -463,9 +463,9 @@ public sealed partial class TableCellFrame : WebAlvetor.WordGlue4.Layout.Frame
       }
     private protected override LayoutAction HandleChildReflow(WebAlvetor.WordGlue4.Layout.ReflowState state, System.Collections.Generic.LinkedListNode<WebAlvetor.WordGlue4.Layout.Frame> node)
       {
-        // The cmo flag is set only during the carried-cell pass. There, the new cell is cut loose
+        // The isMerged flag is set only during the carried-cell pass. There, the new cell is cut loose
         // from the continuation chain behind it.
-        if (state.tableCache.boh().cmo)
+        if (state.tableCache.Peek().isMerged)
           {
             WebAlvetor.WordGlue4.Layout.Frame.SeverContinuationChainBackwards(node.Value);
           }
@@ -520,41 +520,41 @@ public sealed partial class TableFrame : WebAlvetor.WordGlue4.Layout.Frame
       {
         Point cursor = state.Cursor;
         FrameObstacles obstacles = new FrameObstacles(state.flags);
-        LayoutAction result = this.gsy(state);
+        LayoutAction result = this.LayoutRows(state);
         // When the table, placed normally, hits an obstacle, it is laid out a second time from the
         // first free vertical position. The horizontal cursor stays the same.
         if (!FrameTreeHelpers.IsFloatingFrame(this) && obstacles.Intersects(Bounds))
           {
             cursor.Y = obstacles.FindFreePosition((Frame) this, Bounds).Y;
             state.Cursor = cursor;
-            result = this.gsy(state);
+            result = this.LayoutRows(state);
           }
         return result;
       }
     private LayoutAction CreateCarryOverRow(WebAlvetor.WordGlue4.Layout.ReflowState state)
       {
         WebAlvetor.WordGlue4.Layout.TableRowFrame row = new WebAlvetor.WordGlue4.Layout.TableRowFrame();
-        for (int column = 0, count = this.gsw().gun(); column < count; column++)
+        for (int column = 0, count = this.GetLastRow().GetCellCount(); column < count; column++)
           {
             WebAlvetor.WordGlue4.Layout.TableCellFrame cell;
-            if (state.tableCache.boh().cmm.TryGetValue(column, out cell))
+            if (state.tableCache.Peek().cellFrames.TryGetValue(column, out cell))
               {
                 row.AppendChild(cell);
               }
             else
               {
-                row.AppendChild(this.gsw().CreateCellForColumn(column));
+                row.AppendChild(this.GetLastRow().CreateCellForColumn(column));
               }
           }
         // The carried cells are used once, so the map is emptied before the new row is reflowed.
-        state.tableCache.boh().cmm.Clear();
+        state.tableCache.Peek().cellFrames.Clear();
         return this.HandleChildReflow(state, this.AppendChild(row));
       }
     private Frame CreateRepeatedHeaderRow()
       {
-        WebAlvetor.WordGlue4.Layout.TableRowFrame row = (WebAlvetor.WordGlue4.Layout.TableRowFrame) this.gst().__nd23c509276b7da5f1c5dbe52();
+        WebAlvetor.WordGlue4.Layout.TableRowFrame row = (WebAlvetor.WordGlue4.Layout.TableRowFrame) this.GetHeaderRow().CloneFrame();
         row.IsContinuation = true;
-        row.gfw();
+        row.ResetRepeatedHeader();
         return row;
       }
     private protected override LayoutAction HandleChildReflow(WebAlvetor.WordGlue4.Layout.ReflowState state, System.Collections.Generic.LinkedListNode<WebAlvetor.WordGlue4.Layout.Frame> node)
@@ -562,7 +562,7 @@ public sealed partial class TableFrame : WebAlvetor.WordGlue4.Layout.Frame
         WebAlvetor.WordGlue4.Layout.TableFrame continuation = (WebAlvetor.WordGlue4.Layout.TableFrame) this.NewSelf();
         // A repeated header row is copied into each continuation, unless the row being moved is
         // itself a repeated header, which would then appear twice.
-        if (this.gtc() && !((WebAlvetor.WordGlue4.Layout.TableRowFrame) node.Value).IsRepeatedHeader())
+        if (this.HasHeaderRow() && !((WebAlvetor.WordGlue4.Layout.TableRowFrame) node.Value).IsRepeatedHeader())
           {
             continuation.AppendChild(this.CreateRepeatedHeaderRow());
           }
@@ -648,7 +648,7 @@ public sealed partial class TableFrame : WebAlvetor.WordGlue4.Layout.Frame
       }
     private protected override void RenderSelf(WebAlvetor.WordGlue4.Rendering.IRenderingContext context, RenderContext renderContext)
       {
-        gte();
+        BuildCellGrid();
         RenderChildren(context, renderContext);
         DrawCellSpacingBorders(context, renderContext);
       }
@@ -658,7 +658,7 @@ public sealed partial class TableFrame : WebAlvetor.WordGlue4.Layout.Frame
           {
             return;
           }
-        BorderRendering.DrawBoxes(context, gtj());
+        BorderRendering.DrawBoxes(context, GetTableBorderBox());
       }
     protected override Frame NewSelf()
       {
@@ -709,16 +709,16 @@ public sealed partial class TableRowFrame : WebAlvetor.WordGlue4.Layout.Frame
         WebAlvetor.WordGlue4.Layout.TableRowFrame row = (TableRowFrame) this.NewSelf();
         // Each column of the new row takes, in order: a carried cell from the map, else the
         // forward continuation of the existing cell, else a fresh cell with that column's style.
-        for (int column = 0, count = this.gun(); column < count; column++)
+        for (int column = 0, count = this.GetCellCount(); column < count; column++)
           {
             WebAlvetor.WordGlue4.Layout.TableCellFrame cell;
-            if (state.tableCache.boh().cmm.TryGetValue(column, out cell))
+            if (state.tableCache.Peek().cellFrames.TryGetValue(column, out cell))
               {
                 row.AppendChild(cell);
               }
             else
               {
-                cell = this.guq(column);
+                cell = this.GetCell(column);
                 if (cell.GetForwardContinuation() != null)
                   {
                     row.AppendChild(cell.GetForwardContinuation());
@@ -729,13 +729,13 @@ public sealed partial class TableRowFrame : WebAlvetor.WordGlue4.Layout.Frame
                   }
               }
           }
-        state.tableCache.boh().cmm.Clear();
+        state.tableCache.Peek().cellFrames.Clear();
         return this.ReflowInsertBefore(row, null);
       }
     internal WebAlvetor.WordGlue4.Layout.TableCellFrame CreateCellForColumn(int column)
       {
         WebAlvetor.WordGlue4.Layout.TableCellFrame cell = new WebAlvetor.WordGlue4.Layout.TableCellFrame();
-        cell.StyleStore.CopyFrom(this.guq(column).StyleStore);
+        cell.StyleStore.CopyFrom(this.GetCell(column).StyleStore);
         cell.columnIndex = column;
         return cell;
       }
@@ -746,13 +746,13 @@ public sealed partial class TableRowFrame : WebAlvetor.WordGlue4.Layout.Frame
     private TableRowFrame.abg GetMergeFlags(int column)
       {
         WebAlvetor.WordGlue4.Layout.TableCellFrame cell = null;
-        return this.guv(column, ref cell);
+        return this.GetCellMergeFlags(column, ref cell);
       }
     private bool AreAllCellsPlain()
       {
         // Columns are counted from 1 through count, inclusive. Merge flags of 0 or 1 count as
         // plain.
-        for (int column = 1, count = this.gun(); column <= count; column++)
+        for (int column = 1, count = this.GetCellCount(); column <= count; column++)
           {
             TableRowFrame.abg flags = this.GetMergeFlags(column);
             if ((int) flags != 0 && flags != (TableRowFrame.abg) 1)
@@ -764,7 +764,7 @@ public sealed partial class TableRowFrame : WebAlvetor.WordGlue4.Layout.Frame
       }
     private void ReflowCarriedCells(WebAlvetor.WordGlue4.Layout.ReflowState state)
       {
-        if (state.tableCache.boh().cmm.Count == 0)
+        if (state.tableCache.Peek().cellFrames.Count == 0)
           {
             return;
           }
@@ -774,10 +774,10 @@ public sealed partial class TableRowFrame : WebAlvetor.WordGlue4.Layout.Frame
         // the row, and the constraint, cursor and flag are restored afterwards.
         double excess = state.Constraint.Bottom - Bounds.Bottom;
         state.Constraint.Height -= excess;
-        state.tableCache.boh().cmo = true;
-        foreach (int column in state.tableCache.boh().cmm.Keys)
+        state.tableCache.Peek().isMerged = true;
+        foreach (int column in state.tableCache.Peek().cellFrames.Keys)
           {
-            WebAlvetor.WordGlue4.Layout.TableCellFrame cell = this.gum(column);
+            WebAlvetor.WordGlue4.Layout.TableCellFrame cell = this.GetCell(column);
             // Only cells that reach below the row are reflowed again.
             if (cell.Bounds.Bottom > Bounds.Bottom)
               {
@@ -788,23 +788,23 @@ public sealed partial class TableRowFrame : WebAlvetor.WordGlue4.Layout.Frame
           }
         state.Cursor = savedCursor;
         state.Constraint = savedConstraint;
-        state.tableCache.boh().cmo = false;
+        state.tableCache.Peek().isMerged = false;
       }
     private void ExtendToCells()
       {
         double bottom = Bounds.Bottom;
-        foreach (int column in this.gvb())
+        foreach (int column in this.GetStretchedColumns())
           {
-            WebAlvetor.WordGlue4.Layout.TableCellFrame cell = this.gve(column);
+            WebAlvetor.WordGlue4.Layout.TableCellFrame cell = this.GetCell(column);
             bottom = System.Math.Max(bottom, cell.Bounds.Bottom);
           }
         Bounds.Bottom = bottom;
       }
     private void ExtendCells(double extra)
       {
-        foreach (int column in this.gvb())
+        foreach (int column in this.GetStretchedColumns())
           {
-            this.gve(column).Bounds.Bottom = Bounds.Bottom + extra;
+            this.GetCell(column).Bounds.Bottom = Bounds.Bottom + extra;
           }
       }
     private void MoveEmptyCellsToParent()
@@ -841,23 +841,23 @@ public sealed partial class TableRowFrame : WebAlvetor.WordGlue4.Layout.Frame
               }
             else
               {
-                state.continuation = BreakContext.emq();
+                state.continuation = BreakContext.AtZero();
                 return LayoutAction.CreateDescend(this);
               }
           }
         // A pending row-level break moves the entire row to the continuation.
-        if (state.continuation.emk == LayoutScope.TableRow)
+        if (state.continuation.Anchor == LayoutScope.TableRow)
           {
-            state.continuation = BreakContext.emm();
+            state.continuation = BreakContext.AtZero();
             return LayoutAction.CreateDescend(this);
           }
         // A cell that restarts a vertical merge is kept in the map under the column of its
         // predecessor, so the next row can reuse it. Any other cell only marks the row as having
         // continued cells.
-        if (((WebAlvetor.WordGlue4.Layout.TableCellFrame) node.Value).gsf() == NumberingContinuation.Restart)
+        if (((WebAlvetor.WordGlue4.Layout.TableCellFrame) node.Value).GetVerticalMerge() == NumberingContinuation.Restart)
           {
-            int column = this.guu(node.Value.GetBackwardContinuation() as WebAlvetor.WordGlue4.Layout.TableCellFrame);
-            state.tableCache.boh().cmm[column] = node.Value as WebAlvetor.WordGlue4.Layout.TableCellFrame;
+            int column = this.GetCellIndex(node.Value.GetBackwardContinuation() as WebAlvetor.WordGlue4.Layout.TableCellFrame);
+            state.tableCache.Peek().cellFrames[column] = node.Value as WebAlvetor.WordGlue4.Layout.TableCellFrame;
           }
         else
           {
