@@ -1,3 +1,5 @@
+using Microsoft.Win32;
+using WebAlvetor.WordGlue4;
 using WebAlvetor.WordGlue4.Product;
 using WebAlvetor.WordGlue4.Utilities;
 using Xunit;
@@ -20,5 +22,28 @@ public class LicensingTests
 	{
 		Xunit.Assert.Throws<InvalidLicenseException>(() => Settings.InstallLicense("Type: Standard\nLicensee: Test", true));
 		Xunit.Assert.Null(Settings.License);
+	}
+
+	// A licence recorded on the system in an earlier session is read back, refused with
+	// Validate's reason, and Doc.SetFile refuses to load with that reason.
+	[Fact]
+	public void ALicenceRecordedOnTheSystemIsReadAndRefused()
+	{
+		InstallationUtility.SetLicense("Type: Standard\nLicensee: Test");
+		try
+		{
+			License license = Settings.License;
+			Xunit.Assert.False(license.IsValid);
+			Xunit.Assert.Equal("Test", license.Licensee);
+			InvalidLicenseException e = Xunit.Assert.Throws<InvalidLicenseException>(() => new Doc().SetFile("none.docx"));
+			Xunit.Assert.Equal(license.Description, e.Message);
+		}
+		finally
+		{
+			using (RegistryKey key = Registry.CurrentUser.OpenSubKey(@"Software\WebAlvetor\WordGlue4", true))
+			{
+				key.DeleteValue("License");
+			}
+		}
 	}
 }

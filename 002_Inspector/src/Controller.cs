@@ -44,9 +44,10 @@ namespace Inspector
 		/// </summary>
 		public string RootDirectory { get; set; }
 		/// <summary>
-		/// Shared with the page window, which gives it to every document it loads.
+		/// Shared with the page window, which gives it to every document it loads. It keeps the
+		/// reflow state where a reflow step stops, whose cursors the page window draws.
 		/// </summary>
-		public Options Options { get; } = new Options();
+		public Options Options { get; } = new Options { TrackReflowState = true };
 		/// <summary>
 		/// Style entries set after each load, by the ID of the CascadingStyleStore they go to; null
 		/// sets none. The page window clears them when it opens another document.

@@ -31,7 +31,11 @@ internal sealed partial class PackageLoader
 			Cache<ConverterBase> parser = new Cache<ConverterBase>(BaseTable.DocumentRules);
 			element.FrameStack.Push(new NullFrame(NullFrame.NullFrameKind.DummyContainer));
 			parser.Dispatch(partStream, element);
-			return (DocumentFrame)element.PopFrame().Children.First.Value;
+			DocumentFrame frame = (DocumentFrame)element.PopFrame().Children.First.Value;
+			// The frame takes its source document, the parse state (fields, numbering, properties)
+			// and the options it is laid out with; nothing else calls Initialize.
+			frame.Initialize(document, element, importOptions);
+			return frame;
 		}
 	}
 }

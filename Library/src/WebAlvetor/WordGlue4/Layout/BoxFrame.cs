@@ -45,7 +45,13 @@ namespace WebAlvetor.WordGlue4.Layout
 			ReflowState inner = new ReflowState(state, null);
 			inner.Constraint = new Rect(Bounds.X + padding.Left, Bounds.Y + padding.Top, System.Math.Max(0d, Bounds.Width - padding.Left - padding.Right), double.MaxValue);
 			inner.Cursor = inner.Constraint.Position;
+			// The reflow count and stop limit go into the box's state and back, as for a header or footer, so
+			// stepping the reflow reaches the frames inside the box.
+			inner.footnoteCount = state.footnoteCount;
+			inner.SetLevelOverride(state.GetLevelOverride());
 			LayoutAction result = ReflowChildren(inner);
+			state.footnoteCount = inner.footnoteCount;
+			state.SetLevelOverride(inner.GetLevelOverride());
 			Bounds.Height = height > 0d ? height : System.Math.Max(0d, inner.Cursor.Y + inner.spaceAfter - Bounds.Y + padding.Bottom);
 			if (!floating)
 			{

@@ -1,0 +1,83 @@
+using System.Text;
+using WebAlvetor.WordGlue4;
+using WebAlvetor.WordGlue4.Rendering;
+using Xunit;
+
+/// <summary>
+/// The drawing contexts a page is rendered through: the SVG writer's clipping and the GDI
+/// context's drawing onto a bitmap, in pixels at 96 per inch (a point is 4/3 of a pixel).
+/// </summary>
+public class RenderingTests
+{
+	// Nested clips narrow to their intersection; a shape wholly outside the clip is left out, a
+	// line is cut to it, and popping the clips draws whole again. (Fills are left out here: their
+	// colour names are hidden strings.)
+	[Fact]
+	public void SvgDropsWhatLiesOutsideTheClipAndCutsLinesToIt()
+	{
+		SvgRenderingContext svg = new SvgRenderingContext(new Size(100, 100), SvgRenderingContext.ImageHandling.None, 1.0);
+		Pen pen = new Pen(Color.Red, 1);
+		svg.PushClip(new Rect(0, 0, 50, 50));
+		svg.PushClip(new Rect(25, 0, 50, 50));
+		svg.DrawRectangle(null, pen, new Rect(30, 10, 10, 10));
+		svg.DrawRectangle(null, pen, new Rect(60, 10, 10, 10));
+		svg.DrawLine(pen, new Point(0, 25), new Point(100, 25));
+		svg.PopClip();
+		svg.PopClip();
+		svg.DrawLine(pen, new Point(0, 75), new Point(100, 75));
+		StringBuilder text = new StringBuilder();
+		svg.Save(text, null);
+
+		string output = text.ToString();
+		Xunit.Assert.Contains("<rect x=\"30\" y=\"10\" width=\"10\" height=\"10\" style=\"fill:none;stroke:#FF0000;stroke-width:1\" />", output);
+		Xunit.Assert.DoesNotContain("x=\"60\"", output);
+		// Both ends lay outside: they take the clip's edges, the right one found first.
+		Xunit.Assert.Contains("<line x1=\"50\" y1=\"25\" x2=\"25\" y2=\"25\"", output);
+		Xunit.Assert.Contains("<line x1=\"0\" y1=\"75\" x2=\"100\" y2=\"75\"", output);
+		Xunit.Assert.EndsWith("</g></svg>", output);
+	}
+
+	private static bool IsDark(System.Drawing.Color c)
+	{
+		return c.R < 100 && c.G < 100 && c.B < 100;
+	}
+
+	// A line, a filled rectangle, a filled path and two characters set at the run's own advances.
+	// The text needs an installed font: DejaVu Sans (Debian's fonts-dejavu-core, which libgdiplus
+	// brings in through fontconfig).
+	[Fact]
+	public void GdiDrawsInPixelsOntoTheBitmap()
+	{
+		using (System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(160, 160))
+		{
+			using (System.Drawing.Graphics graphics = System.Drawing.Graphics.FromImage(bitmap))
+			{
+				graphics.Clear(System.Drawing.Color.White);
+				GdiRenderingContext context = new GdiRenderingContext(graphics);
+				context.DrawLine(new Pen(Color.Black, 3), new Point(0, 15), new Point(90, 15));
+				context.DrawRectangle(new Brush(Color.Red), null, new Rect(30, 30, 15, 15));
+				GraphicsPath triangle = new GraphicsPath();
+				triangle.AddEntry(GraphicsPath.EntryType.Move, new Point(0, 60));
+				triangle.AddEntry(GraphicsPath.EntryType.Line, new Point(30, 60));
+				triangle.AddEntry(GraphicsPath.EntryType.Line, new Point(0, 90));
+				triangle.AddEntry(GraphicsPath.EntryType.CloseSubpath);
+				context.DrawPath(new Brush(Color.Blue), null, triangle);
+				context.DrawText(new TextRun("\u2588\u2588", new double[] { 30, 30 }, new Brush(Color.Black), new Font("DejaVu Sans", 12), 0, 1), new Point(60, 60));
+			}
+
+			// The 3 pt line at y 15 pt lies on pixel row 20, 4 pixels thick, out to x 120.
+			Xunit.Assert.True(IsDark(bitmap.GetPixel(110, 20)));
+			Xunit.Assert.Equal(System.Drawing.Color.White.ToArgb(), bitmap.GetPixel(110, 25).ToArgb());
+			// The rectangle covers pixels 40 to 60, with no outline.
+			Xunit.Assert.Equal(System.Drawing.Color.Red.ToArgb(), bitmap.GetPixel(50, 50).ToArgb());
+			Xunit.Assert.Equal(System.Drawing.Color.White.ToArgb(), bitmap.GetPixel(62, 50).ToArgb());
+			// The triangle (0, 80), (40, 80), (0, 120) is filled; beyond its long side stays white.
+			Xunit.Assert.Equal(System.Drawing.Color.Blue.ToArgb(), bitmap.GetPixel(5, 85).ToArgb());
+			Xunit.Assert.Equal(System.Drawing.Color.White.ToArgb(), bitmap.GetPixel(35, 115).ToArgb());
+			// The blocks start at x 80 and 120 pixels (60 and 90 pt), with white between them.
+			Xunit.Assert.True(IsDark(bitmap.GetPixel(84, 88)));
+			Xunit.Assert.Equal(System.Drawing.Color.White.ToArgb(), bitmap.GetPixel(110, 88).ToArgb());
+			Xunit.Assert.True(IsDark(bitmap.GetPixel(124, 88)));
+		}
+	}
+}
