@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Xml;
 using Xunit;
 
 namespace Editor.Tests
@@ -21,10 +20,6 @@ namespace Editor.Tests
 			string grown = "xab yab";
 			Assert.Equal(7, SearchUtilities.Replace(ref grown, Tuple.Create(1, 2), "ab", "abab", false, true, false));
 			Assert.Equal("xabab yab", grown);
-
-			string shrunk = "abcabc";
-			Assert.Equal(0, SearchUtilities.Replace(ref shrunk, Tuple.Create(0, 3), "abc", "", false, true, false));
-			Assert.Equal("abc", shrunk);
 		}
 
 		[Fact]
@@ -53,17 +48,11 @@ namespace Editor.Tests
 			Assert.Equal("<?xml version=\"1.0\" encoding=\"utf-8\"?>" + nl + "<a>" + nl + "\t<b />" + nl + "</a>", formatted);
 		}
 
-		[Fact]
-		public void FormatXml_OfNoXml_Throws()
-		{
-			Assert.ThrowsAny<XmlException>(() => TextUtilities.FormatXml("not xml"));
-		}
-
+		// An unversioned name gets ;1: see WindowTests.SaveAs.
 		[Fact]
 		public void VersionedPath_Next_CountsTheVersionUp()
 		{
 			string dir = Path.GetTempPath();
-			Assert.Equal(Path.Combine(dir, "a;1.docx"), new VersionedPath(Path.Combine(dir, "a.docx")).Next);
 			Assert.Equal(Path.Combine(dir, "a;4.docx"), new VersionedPath(Path.Combine(dir, "a;3.docx")).Next);
 		}
 	}

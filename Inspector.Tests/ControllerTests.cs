@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Inspector.Properties;
@@ -9,10 +11,33 @@ using Xunit;
 namespace Inspector.Tests
 {
 	/// <summary>
+	/// Keeps the saved settings in a folder of the tests' own, deleted at the end: Mono puts
+	/// user.config under XDG_DATA_HOME (by default ~/.local/share), read when the settings are first
+	/// used.
+	/// </summary>
+	public sealed class SettingsFolder : IDisposable
+	{
+		private readonly string _dir = Path.Combine(Path.GetTempPath(), "inspector-tests-" + Guid.NewGuid().ToString("N"));
+		private readonly string _before = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
+
+		public SettingsFolder()
+		{
+			Environment.SetEnvironmentVariable("XDG_DATA_HOME", _dir);
+		}
+
+		public void Dispose()
+		{
+			Environment.SetEnvironmentVariable("XDG_DATA_HOME", _before);
+			if (Directory.Exists(_dir))
+				Directory.Delete(_dir, true);
+		}
+	}
+
+	/// <summary>
 	/// The Controller's own jobs, under Mono: there the WPF page window can't be created. These need
 	/// a display (xvfb-run). Each test starts from the default settings.
 	/// </summary>
-	public class ControllerTests
+	public class ControllerTests : IClassFixture<SettingsFolder>
 	{
 		public ControllerTests()
 		{

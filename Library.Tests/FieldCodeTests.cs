@@ -1,23 +1,51 @@
+using System.Globalization;
+using System.Threading;
 using Xunit;
 
 /// <summary>
-/// Field-code rules that run without the hidden strings: the text forms of the number switches.
+/// Field-code rules that run without the hidden strings: the numeric picture, and the cell
+/// reference of a formula.
 /// </summary>
 public class FieldCodeTests
 {
-	// The cardinal-text switch writes the hundreds and thousands apart from their multiplier.
-	[Fact]
-	public void CardinalTextSeparatesHundredsAndThousands()
+	private static EvalContext Context(FieldState switches)
 	{
-		NumberingFormatter formatter = new NumberingFormatter();
-		Xunit.Assert.Equal("three hundred", formatter.FormatNumber(NumberFormat.CardinalText, 300));
-		Xunit.Assert.Equal("one thousand two hundred thirty-four", formatter.FormatNumber(NumberFormat.CardinalText, 1234));
+		return new EvalContext(null, null, null, switches);
 	}
 
-	// The dollar-text switch writes the tenths digit alone, not the whole value times ten.
+	// A numeric picture: '+' shows the sign of a positive value and a space for zero, '%' keeps the
+	// shown number.
 	[Fact]
-	public void DollarTextWritesTheTenthsDigit()
+	public void NumericPictureSignAndPercent()
 	{
-		Xunit.Assert.Equal("twelve and 3/10 and 4/100 dollars", new NumberingFormatter().FormatCardinalWithFraction(12.34));
+		CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+		Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
+		try
+		{
+			FieldState signed = new FieldState();
+			signed.styleRules.Add("+0.0");
+			Xunit.Assert.Equal("+2.5", FieldFormatter.FormatPercent(Context(signed), 2.5));
+			Xunit.Assert.Equal("-2.5", FieldFormatter.FormatPercent(Context(signed), -2.5));
+			Xunit.Assert.Equal(" 0.0", FieldFormatter.FormatPercent(Context(signed), 0));
+			FieldState percent = new FieldState();
+			percent.styleRules.Add("0%");
+			Xunit.Assert.Equal("25%", FieldFormatter.FormatPercent(Context(percent), 25));
+		}
+		finally
+		{
+			Thread.CurrentThread.CurrentCulture = culture;
+		}
+	}
+
+	// A cell reference is its column letters then its row number; without letters nothing is read.
+	[Fact]
+	public void CellReferenceReadsColumnThenRow()
+	{
+		Prober cell = Prober.TryParse(new SourceCursor("AB12"));
+		Xunit.Assert.Equal("AB", cell.GetChildren()[0].GetText());
+		Xunit.Assert.Equal("12", cell.GetChildren()[1].GetText());
+		SourceCursor digits = new SourceCursor("12");
+		Xunit.Assert.Null(Prober.TryParse(digits));
+		Xunit.Assert.Equal(0, digits.Position());
 	}
 }

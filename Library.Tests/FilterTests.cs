@@ -5,8 +5,7 @@ using WebAlvetor.WordGlue4;
 using Rect = WebAlvetor.WordGlue4.Rect;
 
 /// <summary>
-/// The image filter chain a drawing frame runs over its bitmap (crop, merge, flip, blur), and the
-/// rect subtraction that text wraps around exclusions with.
+/// The image filter chain a drawing frame runs over its bitmap (crop, merge, flip, blur).
 /// </summary>
 public class FilterTests
 {
@@ -96,18 +95,5 @@ public class FilterTests
         // Radius 4 gives sigma 2 and a kernel 9 wide, so the light reaches 4 pixels and no further.
         Xunit.Assert.True(image.GetPixel(7, 3).R > 0);
         Xunit.Assert.Equal(0, image.GetPixel(8, 3).R);
-    }
-
-    [Fact]
-    public void SubtractingAnExclusionLeavesTheStripsBesideItAndAnEdgeTouchingOneNothing()
-    {
-        var pieces = RectGeometry.SubtractAll(new Rect(0, 0, 100, 10), new[] { new Rect(40, -5, 20, 20) });
-        Xunit.Assert.Equal(2, pieces.Count);
-        Xunit.Assert.Contains(new Rect(0, 0, 40, 10), pieces);
-        Xunit.Assert.Contains(new Rect(60, 0, 40, 10), pieces);
-        // An exclusion that only touches the bottom edge is not subtracted.
-        var whole = RectGeometry.SubtractAll(new Rect(0, 0, 100, 10), new[] { new Rect(40, 10, 20, 10) });
-        Xunit.Assert.Single(whole);
-        Xunit.Assert.True(whole[0] == new Rect(0, 0, 100, 10));
     }
 }

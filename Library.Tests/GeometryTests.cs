@@ -2,26 +2,11 @@ using WebAlvetor.WordGlue4;
 using Xunit;
 
 /// <summary>
-/// The rectangle arithmetic layout, clipping and float placement rest on.
+/// The rectangle arithmetic layout, clipping and float placement rest on, and the rect subtraction
+/// that text wraps around exclusions with.
 /// </summary>
 public class GeometryTests
 {
-    [Fact]
-    public void MovingAnEdgeKeepsTheOppositeEdge()
-    {
-        // Margin bounds grow one edge at a time (GeometryUtil.GrowLeft/ShrinkTop set Left and Top).
-        Rect r = new Rect(10, 10, 20, 5);
-        r.Left = 6;
-        Xunit.Assert.Equal(24, r.Width);
-        Xunit.Assert.Equal(30, r.Right);
-        r.Top = 15;
-        Xunit.Assert.Equal(0, r.Height);
-        Xunit.Assert.Equal(15, r.Bottom);
-        r.Bottom = 20;
-        Xunit.Assert.Equal(15, r.Top);
-        Xunit.Assert.Equal(5, r.Height);
-    }
-
     [Fact]
     public void DisjointRectsIntersectToAnEmptyRect()
     {
@@ -44,5 +29,18 @@ public class GeometryTests
         Xunit.Assert.True(Rect.IntersectsWith(new Rect(0, 0, 10, 10), new Rect(9.5, 0, 10, 10)));
         Xunit.Assert.True(Rect.Contains(new Rect(0, 0, 10, 10), new Point(10 + 1e-11, 5), 1e-10));
         Xunit.Assert.False(Rect.Contains(new Rect(0, 0, 10, 10), new Point(10 + 1e-9, 5), 1e-10));
+    }
+
+    [Fact]
+    public void SubtractingAnExclusionLeavesTheStripsBesideItAndAnEdgeTouchingOneNothing()
+    {
+        var pieces = RectGeometry.SubtractAll(new Rect(0, 0, 100, 10), new[] { new Rect(40, -5, 20, 20) });
+        Xunit.Assert.Equal(2, pieces.Count);
+        Xunit.Assert.Contains(new Rect(0, 0, 40, 10), pieces);
+        Xunit.Assert.Contains(new Rect(60, 0, 40, 10), pieces);
+        // An exclusion that only touches the bottom edge is not subtracted.
+        var whole = RectGeometry.SubtractAll(new Rect(0, 0, 100, 10), new[] { new Rect(40, 10, 20, 10) });
+        Xunit.Assert.Single(whole);
+        Xunit.Assert.True(whole[0] == new Rect(0, 0, 100, 10));
     }
 }

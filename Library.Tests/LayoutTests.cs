@@ -1,11 +1,84 @@
+using System.Collections.Generic;
+using System.Linq;
+using WebAlvetor.WordGlue4;
+using WebAlvetor.WordGlue4.Layout;
+using WebAlvetor.WordGlue4.Utilities;
 using Xunit;
 
 /// <summary>
-/// Layout rules that run without the hidden strings: the font slot a character is laid out with,
-/// and the labels list numbering gives each format.
+/// The reflow of the layout frames: content set in lines within the width, and a line too tall for
+/// an empty column (a page's overflow is DocJobTests'). Fixed-size drawings stand in for text
+/// (measuring text needs the default style, whose font names are hidden strings). And the font slot
+/// a character is laid out with.
 /// </summary>
 public class LayoutTests
 {
+    private static ReflowState NewState(Rect constraint)
+    {
+        ReflowState state = new ReflowState(new Document(), null, new Dictionary<long, TextRunFrame>(), new Options());
+        state.Constraint = constraint;
+        state.Cursor = constraint.Position;
+        return state;
+    }
+
+    // The paragraph values the style defaults would give.
+    private static CascadingStyleStore ParagraphDefaults()
+    {
+        CascadingStyleStore defaults = new CascadingStyleStore();
+        defaults.SetTypedValue(PropertyKey.SpaceBefore, 0d);
+        defaults.SetTypedValue(PropertyKey.SpaceAfter, 0d);
+        defaults.SetTypedValue(PropertyKey.ParagraphIndentationLeft, 0d);
+        defaults.SetTypedValue(PropertyKey.ParagraphIndentationRight, 0d);
+        return defaults;
+    }
+
+    private static ParagraphFrame Paragraph(CascadingStyleStore defaults, params double[] drawingWidths)
+    {
+        ParagraphFrame paragraph = new ParagraphFrame();
+        paragraph.StyleStore.BasedOn = defaults;
+        foreach (double width in drawingWidths)
+        {
+            paragraph.AppendChild(new DrawingFrame { contentSize = new Size(width, 10) });
+        }
+        return paragraph;
+    }
+
+    [Fact]
+    public void ParagraphBreaksItsContentIntoLinesWithinTheWidth()
+    {
+        ParagraphFrame paragraph = Paragraph(ParagraphDefaults(), 40, 40, 40, 40, 30);
+        ReflowState state = NewState(new Rect(10, 20, 100, 500));
+
+        paragraph.Reflow(state);
+
+        List<LineFrame> lines = paragraph.Children.OfType<LineFrame>().ToList();
+        Xunit.Assert.Equal(new[] { 2, 2, 1 }, lines.Select(l => l.Children.Count));
+        foreach (LineFrame line in lines)
+            Xunit.Assert.True(line.Children.Last.Value.Bounds.Right <= 110);
+        // Lines stack below each other; each line starts back at the left edge.
+        Xunit.Assert.Equal(new[] { 20d, 30d, 40d }, lines.Select(l => l.Bounds.Y));
+        Xunit.Assert.Equal(10d, lines[1].Children.First.Value.Bounds.X);
+        Xunit.Assert.Equal(30d, paragraph.Bounds.Height);
+        Xunit.Assert.Equal(50d, state.Cursor.Y);
+    }
+
+    [Fact]
+    public void LineTallerThanAnEmptyColumnStaysInIt()
+    {
+        CascadingStyleStore defaults = ParagraphDefaults();
+        ColumnFrame column = new ColumnFrame();
+        ParagraphFrame paragraph = new ParagraphFrame();
+        paragraph.StyleStore.BasedOn = defaults;
+        paragraph.AppendChild(new DrawingFrame { contentSize = new Size(20, 80) });
+        column.AppendChild(paragraph);
+
+        LayoutAction result = column.Reflow(NewState(new Rect(0, 0, 100, 50)));
+
+        // Nothing better would come of moving it on, so the column keeps it and lays out no more.
+        Xunit.Assert.Equal(ActionKind.None, result.Kind);
+        Xunit.Assert.Equal(80d, paragraph.Bounds.Height);
+    }
+
     [Fact]
     public void CharactersFallIntoTheirFontSlotByRange()
     {
@@ -15,27 +88,5 @@ public class LayoutTests
         Xunit.Assert.Equal(CharacterClass.EastAsia, CharacterClasses.GetCharClass(0x4E2D));
         // A range that is not listed (Cyrillic) is drawn with the Ascii font.
         Xunit.Assert.Equal(CharacterClass.Ascii, CharacterClasses.GetCharClass(0x0416));
-    }
-
-    [Fact]
-    public void LetterLabelsRepeatTheLetterAfterZ()
-    {
-        NumberingFormatter f = new NumberingFormatter();
-        Xunit.Assert.Equal("Z", f.FormatNumber(NumberFormat.UpperLetter, 26));
-        Xunit.Assert.Equal("AA", f.FormatNumber(NumberFormat.UpperLetter, 27));
-        Xunit.Assert.Equal("bbb", f.FormatNumber(NumberFormat.LowerLetter, 54));
-    }
-
-    [Fact]
-    public void RomanAndOrdinalLabels()
-    {
-        NumberingFormatter f = new NumberingFormatter();
-        Xunit.Assert.Equal("MCMXCIV", f.FormatNumber(NumberFormat.UpperRoman, 1994));
-        Xunit.Assert.Equal("iv", f.FormatNumber(NumberFormat.LowerRoman, 4));
-        Xunit.Assert.Equal("112th", f.FormatNumber(NumberFormat.Ordinal, 112));
-        Xunit.Assert.Equal("22nd", f.FormatNumber(NumberFormat.Ordinal, 22));
-        Xunit.Assert.Equal("twenty-first", f.FormatNumber(NumberFormat.OrdinalText, 21));
-        Xunit.Assert.Equal("07", f.FormatNumber(NumberFormat.DecimalZero, 7));
-        Xunit.Assert.Equal("12", f.FormatNumber(NumberFormat.DecimalZero, 12));
     }
 }

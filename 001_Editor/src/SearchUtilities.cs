@@ -75,9 +75,9 @@ namespace Editor
 				pos = SearchUtilities.Find(txt, pos, search, matchWord, matchCase);
 				if (pos < 0) break;
 				txt = txt.Substring(0, pos) + replace + txt.Substring(pos + search.Length);
-				// Only replacements at or before the selection start move it, by the length
+				// Only replacements before the selection start move it, by the length
 				// difference each.
-				if (pos - offset <= sel.Item1)
+				if (pos - offset < sel.Item1)
 					offset += replace.Length - search.Length;
 				// Searching resumes after the inserted text, so a replacement containing search is
 				// not replaced again.

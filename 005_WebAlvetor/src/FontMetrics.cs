@@ -10,7 +10,7 @@ internal sealed class FontMetrics
 
 	public FontMetrics(WebAlvetor.WordGlue4.Rendering.Font font)
 	{
-		useFont = font.GDIFont();
+		useFont = font.ToDrawingFont();
 	}
 
 	private float Height()

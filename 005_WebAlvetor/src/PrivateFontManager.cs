@@ -85,7 +85,7 @@ internal sealed class PrivateFontManager : IDisposable
 		font.hfo(entry.TempFile.Path());
 		font.hfi(new Font(entry.GetFamily(), size, drawingStyle));
 		// Remembers the entry for the created drawing font so its file path can be found later.
-		_entriesByFont[font.hfh()] = entry;
+		_entriesByFont[font.ToDrawingFont()] = entry;
 		return font;
 	}
 

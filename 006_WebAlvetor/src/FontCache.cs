@@ -10,7 +10,7 @@ public FontCache() {}
 private static Dictionary<string,GlyphMetrics> fonts=new Dictionary<string,GlyphMetrics>();
 private static DateTime nextPurge=DateTime.Now;
 public static GlyphMetrics GetFont(Font font) {
-    var drawingFont=font.hfh();
+    var drawingFont=font.ToDrawingFont();
     return FontCache.GetFont(drawingFont.Name,drawingFont.Italic,drawingFont.Bold,font.hfn());
 }
 /// <summary>

@@ -55,7 +55,7 @@ internal sealed class FontCache2 : IDisposable {
 
             // A font is accepted only if it reports a match or its family name and the requested
             // name share a prefix; otherwise the next name is tried.
-            if ((myFont != null && myFont.FoundMatch() != null) ||
+            if ((myFont != null && myFont.hfn() != null) ||
                     (myFont != null && fontName.StartsWith(myFont.FontFamily.Name, StringComparison.OrdinalIgnoreCase)) ||
                     (myFont != null && myFont.FontFamily.Name.StartsWith(fontName, StringComparison.OrdinalIgnoreCase)))
                 break;
@@ -132,7 +132,7 @@ internal sealed class FontCache2 : IDisposable {
 
     public void Dispose() {
         foreach (CacheEntry fontEntry in m_fonts.Values) {
-            fontEntry.Font.ItalicFont().Dispose();
+            fontEntry.Font.ToDrawingFont().Dispose();
         }
     }
 

@@ -724,7 +724,7 @@ internal static partial class FrameDirectives
     {
         public PropertyKey Style;
 
-        internal void ApplyToChildren(ConverterBase converter, ParseState state, Dictionary<string, string> attributes)
+        internal static ElementStyle ReadStyle(ConverterBase converter, Dictionary<string, string> attributes)
         {
             ElementStyle style = new ElementStyle();
             style.SetName(MetaFrame.GetValue(attributes, ResourceStrings.GetString(-1833400424)));
@@ -740,6 +740,12 @@ internal static partial class FrameDirectives
                     style.SetLocation(locator.ResolveUri());
                 }
             }
+            return style;
+        }
+
+        internal void ApplyToChildren(ConverterBase converter, ParseState state, Dictionary<string, string> attributes)
+        {
+            ElementStyle style = ReadStyle(converter, attributes);
             // Skips the children that existed before the node started, so only the newer ones get
             // the style. This relies on the child count pushed on entry.
             int skip = converter.IndexStack.Pop();

@@ -11,21 +11,7 @@ internal static partial class FrameDirectives
         /// </summary>
         internal void ese(ConverterBase converter, ParseState state, Dictionary<string, string> attributes)
         {
-            ElementStyle style = new ElementStyle();
-            style.SetName(MetaFrame.GetValue(attributes, ResourceStrings.GetString(-1833400424)));
-            style.SetValue(MetaFrame.GetValue(attributes, ResourceStrings.GetString(-1833429820)));
-            style.SetContentType(MetaFrame.GetValue(attributes, ResourceStrings.GetString(-1833429771)));
-            style.SetLabel(MetaFrame.GetValue(attributes, ResourceStrings.GetString(-1833429783)));
-            style.SetComment(MetaFrame.GetValue(attributes, ResourceStrings.GetString(-1833429864)));
-            if (!string.IsNullOrEmpty(style.GetName()))
-            {
-                Lookup.LookupResult locator = converter.ResolveResource(style.GetName());
-                if (locator != null)
-                {
-                    style.SetLocation(locator.ResolveUri());
-                }
-            }
-            converter.CurrentFrame().StyleStore.SetTypedValue<ElementStyle>(Key, style);
+            converter.CurrentFrame().StyleStore.SetTypedValue<ElementStyle>(Key, ChildStyleApplier.ReadStyle(converter, attributes));
         }
     }
 

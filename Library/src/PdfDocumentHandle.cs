@@ -1,4 +1,3 @@
-using System;
 using System.Drawing;
 using WebAlvetor.ABCpdf9;
 
@@ -6,8 +5,9 @@ using WebAlvetor.ABCpdf9;
 /// The document members that ABCpdfRenderingContext calls by name. The reflected members in the
 /// other part of this class match most of them by signature only, and which engine member each one
 /// binds is held in the hidden strings, so these are typed calls on the wrapped object as the Doc
-/// compiled into this library (stubs/ABCpdf). Only the two whose types settle the match go through
-/// the reflected members: the document's type and the object soup binding.
+/// compiled into this library (stubs/ABCpdf). The two whose types settle the match, the document's
+/// type and the object soup binding, the context calls on the reflected members (GetTargetType,
+/// SetNestedValue).
 /// </summary>
 internal sealed partial class PdfDocumentHandle
 {
@@ -136,15 +136,5 @@ internal sealed partial class PdfDocumentHandle
     public int AddImageObject(Bitmap bitmap, bool transparent)
     {
         return this.Wrapped.AddImageObject(bitmap, transparent);
-    }
-
-    public Type GetDocumentType()
-    {
-        return this.GetTargetType();
-    }
-
-    public void SetObjectSoupInfo(PdfBinding binding)
-    {
-        this.SetNestedValue(binding);
     }
 }

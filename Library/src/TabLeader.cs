@@ -3,5 +3,4 @@
 /// </summary>
 internal enum TabLeader
 {
-    None
 }

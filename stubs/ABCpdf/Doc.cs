@@ -2,19 +2,17 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.IO;
-using System.Text;
 
 namespace WebAlvetor.ABCpdf9
 {
 	/// <summary>
 	/// A PDF document in memory. It holds the state set on it and numbers the objects added, but
-	/// nothing is drawn into this stand-in, so Save writes a valid PDF with an empty page tree.
+	/// nothing is drawn into this stand-in, so it has no PDF to save.
 	/// </summary>
 	public class Doc : IDisposable
 	{
 		private readonly Dictionary<int, Dictionary<string, string>> info = new Dictionary<int, Dictionary<string, string>>();
-		// Object 1 is the catalog that Save writes.
+		// Object 1 is the catalog.
 		private int lastId = 1;
 
 		public DocRect Rect { get; } = new DocRect();
@@ -79,24 +77,7 @@ namespace WebAlvetor.ABCpdf9
 
 		public void Save(string path)
 		{
-			var objects = new[]
-			{
-				"<< /Type /Catalog /Pages 2 0 R >>",
-				"<< /Type /Pages /Kids [] /Count 0 >>",
-			};
-			var pdf = new StringBuilder("%PDF-1.4\n");
-			var offsets = new List<int>();
-			for (int i = 0; i < objects.Length; i++)
-			{
-				offsets.Add(pdf.Length);
-				pdf.AppendFormat("{0} 0 obj\n{1}\nendobj\n", i + 1, objects[i]);
-			}
-			var xref = pdf.Length;
-			pdf.AppendFormat("xref\n0 {0}\n0000000000 65535 f \n", objects.Length + 1);
-			foreach (var offset in offsets)
-				pdf.AppendFormat("{0:D10} 00000 n \n", offset);
-			pdf.AppendFormat("trailer\n<< /Size {0} /Root 1 0 R >>\nstartxref\n{1}\n%%EOF\n", objects.Length + 1, xref);
-			File.WriteAllBytes(path, Encoding.ASCII.GetBytes(pdf.ToString()));
+			throw new NotSupportedException("The outside PDF library is not part of this build.");
 		}
 
 		public void Dispose()
@@ -136,21 +117,14 @@ namespace WebAlvetor.ABCpdf9
 	/// </summary>
 	public class DocTransform
 	{
-		private double[] matrix = { 1, 0, 0, 1, 0, 0 };
-
-		// Read and set as copies, so a matrix kept by the caller does not change with the document.
-		public double[] Matrix
-		{
-			get { return (double[])this.matrix.Clone(); }
-			set { this.matrix = (double[])value.Clone(); }
-		}
+		public double[] Matrix { get; set; } = { 1, 0, 0, 1, 0, 0 };
 
 		// Scales by sx and sy about the point (x, y), applied before the current matrix.
 		public void Magnify(double sx, double sy, double x, double y)
 		{
-			double[] m = this.matrix;
+			double[] m = this.Matrix;
 			double ex = x - sx * x, ey = y - sy * y;
-			this.matrix = new[] { sx * m[0], sx * m[1], sy * m[2], sy * m[3], ex * m[0] + ey * m[2] + m[4], ex * m[1] + ey * m[3] + m[5] };
+			this.Matrix = new[] { sx * m[0], sx * m[1], sy * m[2], sy * m[3], ex * m[0] + ey * m[2] + m[4], ex * m[1] + ey * m[3] + m[5] };
 		}
 	}
 

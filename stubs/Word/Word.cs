@@ -3,8 +3,6 @@ namespace Microsoft.Office.Interop.Word
 {
 	public enum WdViewType
 	{
-		wdNormalView = 1,
-		wdOutlineView = 2,
 		wdPrintView = 3,
 	}
 

@@ -70,7 +70,6 @@ namespace WebAlvetor.WordGlue4
 		public static long BreakOnAdoptionID { get; set; } = -1L;
 		public static long BreakOnFrameReflowID { get; set; } = -1L;
 		public static long BreakOnFrameRenderID { get; set; } = -1L;
-		public static long BreakOnFramePopID { get; set; } = -1L;
 		public static bool BreakOnDocConversionFailure { get; set; }
 		public static bool TrackFrameReflows { get; set; }
 		/// <summary>

@@ -64,7 +64,7 @@ namespace WebAlvetor.WordGlue4.Rendering
             this.objectSoup = PdfBinding.TryCreate(pdfDoc.GetType());
             if (this.objectSoup != null)
             {
-                this.doc.SetObjectSoupInfo(this.objectSoup);
+                this.doc.SetNestedValue(this.objectSoup);
                 this.objectSoup.SetFlag(true);
             }
             // Must run after the handle exists and before any drawing, because every draw call
@@ -472,7 +472,7 @@ namespace WebAlvetor.WordGlue4.Rendering
                 doc.Text.Size = run.Font.Size;
                 // The cell ascent is scaled to units per 1000 em. For example, an ascent of 1854
                 // in an em of 2048 gives about 905.
-                double pointAscent = run.Font.DrawingFont.FontFamily.GetCellAscent(run.Font.DrawingFont.Style) * 1000 / run.Font.DrawingFont.FontFamily.GetEmHeight(run.Font.DrawingFont.Style);
+                double pointAscent = run.Font.ToDrawingFont().FontFamily.GetCellAscent(run.Font.ToDrawingFont().Style) * 1000 / run.Font.ToDrawingFont().FontFamily.GetEmHeight(run.Font.ToDrawingFont().Style);
                 double unitsAscent = doc.GetInfoDouble(doc.FontID, ResourceStrings.GetString(-1833420995));
                 // CharShift makes up for the difference between the System.Drawing ascent and the
                 // ascent the PDF font reports, so that baselines match. Rise moves the text by the
@@ -525,7 +525,7 @@ namespace WebAlvetor.WordGlue4.Rendering
                 if (!gotGlyph || face == null)
                 {
                     //try to load a system font file directly from the cache
-                    string path = documentSource.Buffer.GetFontFilePath(a.Font.DrawingFont);
+                    string path = documentSource.Buffer.GetFontFilePath(a.Font.ToDrawingFont());
                     try
                     {
                           if (File.Exists(path))
@@ -614,7 +614,7 @@ namespace WebAlvetor.WordGlue4.Rendering
         /// <returns>The text as a string ready for rendering.</returns>
         string RemapUnicode(TextRun a, string b)
         {
-            ReflectionBridge locator = ReflectionBridge.GetInstance(doc.GetDocumentType());
+            ReflectionBridge locator = ReflectionBridge.GetInstance(doc.GetTargetType());
            
             // A weight of 700 asks for bold and 400 for regular. If a bold or italic variant
             // cannot be found, the regular face is tried next.

@@ -8,12 +8,6 @@ namespace WebAlvetor.WordGlue4.Layout
     public sealed partial class LineFrame
     {
         /// <summary>
-        /// A step to run again for the line when a floating frame beside it changes its room.
-        /// Nothing left shows what set it, so the line keeps none.
-        /// </summary>
-        private Action<ReflowState> activeFloater;
-
-        /// <summary>
         /// Lays the line out at the cursor between the paragraph's indents (the first line of a
         /// paragraph moved by its first-line or hanging indent). The children are set side by side;
         /// a child that does not fit hands the rest of the line to HandleChildReflow, which starts
@@ -205,9 +199,13 @@ namespace WebAlvetor.WordGlue4.Layout
             contentRect.X += dx;
         }
 
+        /// <summary>
+        /// A step to run again for the line when a floating frame beside it changes its room.
+        /// Nothing left shows what set it, so the line has none.
+        /// </summary>
         private Action<ReflowState> GetActiveFloater()
         {
-            return this.activeFloater;
+            return null;
         }
 
         /// <summary>

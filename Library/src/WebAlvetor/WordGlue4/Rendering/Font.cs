@@ -74,23 +74,6 @@ namespace WebAlvetor.WordGlue4.Rendering
             return drawingFont;
         }
 
-        public System.Drawing.Font DrawingFont => ToDrawingFont();
-
-        public System.Drawing.Font GDIFont()
-        {
-            return ToDrawingFont();
-        }
-
-        public System.Drawing.Font hfh()
-        {
-            return ToDrawingFont();
-        }
-
-        public System.Drawing.Font ItalicFont()
-        {
-            return ToDrawingFont();
-        }
-
         /// <summary>
         /// Sets the drawing font; name and size follow it.
         /// </summary>
@@ -122,14 +105,6 @@ namespace WebAlvetor.WordGlue4.Rendering
         public void hfo(string path)
         {
             filePath = path;
-        }
-
-        /// <summary>
-        /// Non-null when the font was matched to a registered font file: the file's path.
-        /// </summary>
-        public string FoundMatch()
-        {
-            return filePath;
         }
 
         /// <summary>
