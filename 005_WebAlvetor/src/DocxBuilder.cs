@@ -102,7 +102,7 @@ internal sealed class NativeZipWriter : ZipWriter
     {
         string utfFilename = PathUtils.NormalizePath(name);
         PathUtils.zip_fileinfo newFile = default;
-        newFile.tmz_date = (PathUtils.tm_unz)DateTime.Now;
+        newFile.tmz_date = DateTime.Now;
         // The previous entry has to be closed before a new one is opened.
         if (_needsCommit)
         {

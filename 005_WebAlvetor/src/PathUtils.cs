@@ -35,6 +35,7 @@ internal sealed class PathUtils
 	{
 	}
 
+#if WG_DUPLICATE // tm_unz: a copy of DosTimestamp (003), which the zip structs use; the built copy stands elsewhere
 	/// <summary>
 	/// Sequential layout keeps field order and uint sizes as the native struct expects; reordering
 	/// or retyping fields breaks marshalling.
@@ -48,22 +49,8 @@ internal sealed class PathUtils
 		public uint tm_mday;
 		public uint tm_mon;
 		public uint tm_year;
-
-		/// <summary>
-		/// The native date counts months from 0 and keeps the full year.
-		/// </summary>
-		public static explicit operator tm_unz(DateTime date)
-		{
-			tm_unz result;
-			result.tm_sec = (uint)date.Second;
-			result.tm_min = (uint)date.Minute;
-			result.tm_hour = (uint)date.Hour;
-			result.tm_mday = (uint)date.Day;
-			result.tm_mon = (uint)(date.Month - 1);
-			result.tm_year = (uint)date.Year;
-			return result;
-		}
 	}
+#endif
 
 	[StructLayout(LayoutKind.Sequential)]
 	public struct unz_global_info
@@ -89,13 +76,13 @@ internal sealed class PathUtils
 		public uint disk_num_start;
 		public uint internal_fa;
 		public uint external_fa;
-		public tm_unz tmu_date;
+		public DosTimestamp tmu_date;
 	}
 
 	[StructLayout(LayoutKind.Sequential)]
 	public struct zip_fileinfo
 	{
-		public tm_unz tmz_date;
+		public DosTimestamp tmz_date;
 		public uint dosDate;
 		public uint internal_fa;
 		public uint external_fa;
