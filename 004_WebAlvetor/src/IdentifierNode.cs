@@ -14,10 +14,10 @@ internal sealed class IdentifierNode : TreeNode
         if (TreeNode.Match(a, StringTable.dtg(-1933039262)) && node.TrySetText(TreeNode.ReadToken(a)) && !node.GetText().StartsWith(StringTable.dtg(-1932937480)) && !node.GetText().StartsWith(StringTable.dtg(-1932938939)) && !node.GetText().StartsWith(StringTable.dtg(-1932948709)))
         {
             TreeNode.SkipWhitespace(a);
-            // A backslash right after the name leaves the node with no FallbackSelector argument.
+            // A backslash right after the name leaves the node with no AlternativeMatcher argument.
             if (TreeNode.PeekChar(a) != '\\')
             {
-                node.TryAddOptionalChild(FallbackSelector.TryCreate(a));
+                node.TryAddOptionalChild(AlternativeMatcher.Parse(a));
             }
 
             return node;

@@ -39,7 +39,7 @@ internal sealed class SchemeHandler : FieldBase
 		{
 			return handler;
 		}
-		if (handler.GetText() == StringTable.dtg(-1932937680) && handler.TryAddChild(FallbackSelector.TryCreate(cursor)))
+		if (handler.GetText() == StringTable.dtg(-1932937680) && handler.TryAddChild(AlternativeMatcher.Parse(cursor)))
 		{
 			return handler;
 		}

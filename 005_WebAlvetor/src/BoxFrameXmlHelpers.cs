@@ -132,7 +132,7 @@ internal sealed class DateFieldCode : FieldBase
     /// Unlike the other field codes, a missing argument does not reject the field, because the
     /// child is optional.
     /// </summary>
-    public static DateFieldCode Create(SourceCursor cursor) { int start = cursor.Position(); string name = TreeNode.MatchAny(cursor, new[] { "Line", "Polygon", "Curve" }); if (name == null) { cursor.SetPosition(start); return null; } DateFieldCode field = new DateFieldCode(name); field.TryAddOptionalChild(FallbackSelector.TryCreate(cursor)); return field; }
+    public static DateFieldCode Create(SourceCursor cursor) { int start = cursor.Position(); string name = TreeNode.MatchAny(cursor, new[] { "Line", "Polygon", "Curve" }); if (name == null) { cursor.SetPosition(start); return null; } DateFieldCode field = new DateFieldCode(name); field.TryAddOptionalChild(AlternativeMatcher.Parse(cursor)); return field; }
     public override StyleValue Resolve(EvalContext context) { switch (GetText().ToUpperInvariant()) { case "LINE": return context.styleSheet.EvaluateReference(context, GetText(), string.Empty); case "POLYGON": return context.styleSheet.EvaluateReference(context, GetText(), string.Empty); case "CURVE": return context.styleSheet.EvaluateReference(context, GetText(), string.Empty); default: return context.styleSheet.EmptyResult(context); } }
 }
 #if WG_DUPLICATE // FlipRotation: a copy of ShapeTransformSettings; the built copy stands elsewhere
@@ -149,6 +149,7 @@ internal sealed class FlipRotation
 }
 #endif
 internal abstract class DrawingOperationBase { protected DrawingOperationBase() { } }
+#if WG_DUPLICATE // WrappedTextShape: a copy of TextBlockElement (006); the built copy stands elsewhere
 internal sealed class WrappedTextShape : DrawingNode
 {
     private string content;
@@ -179,10 +180,12 @@ internal sealed class WrappedTextShape : DrawingNode
     public override double MeasureWidth(double width) { Rect rect = new Rect(0, 0, width, 20); TextBlock block = new TextBlock(GetContent(), rect, GetFont()); block.Layout(GetGraphics()); double lastSize = 0, height = 20; int attempts = 0; while (block.GetSystemFont().Size < GetFont().Size && attempts < 10) { lastSize = block.GetSystemFont().Size; rect = new Rect(0, 0, width, rect.Height + 5); block = new TextBlock(GetContent(), rect, GetFont()); block.Layout(GetGraphics()); if (block.GetSystemFont().Size <= lastSize) { attempts++; } else { attempts = 0; height = rect.Height; } } return height; }
     public override double MeasureHeight(double width) { return 0; }
 }
+#endif
 [BelnoNo.b2xtranslator.OfficeDrawing.OfficeShapeType(133)] internal sealed class FrameShapeType : BelnoNo.b2xtranslator.OfficeDrawing.Shapetypes.ShapeType
 {
     public FrameShapeType() { ShapeConcentricFill = true; Joins = BelnoNo.b2xtranslator.OfficeDrawing.Shapetypes.ShapeType.JoinStyle.miter; Path = "m at6,7350qy7200,0l 7200,21600 7200,21600 0,21600,0,7350xe"; ConnectorLocations = "5400,0;21600,0;0,10800;21600,10800"; ConnectorAngles = "270,180,180,0"; TextboxRectangle = "7467,7339r8640,6522"; }
 }
+#if WG_DUPLICATE // XmlStreamFormatter: a copy of XmlFormatter (004); the built copy stands elsewhere
 internal sealed class XmlStreamFormatter
 {
     public XmlStreamFormatter() { }
@@ -199,6 +202,7 @@ internal sealed class XmlStreamFormatter
     /// </summary>
     public System.IO.MemoryStream FormatXml(string xml) { System.Xml.Linq.XElement root = System.Xml.Linq.XElement.Parse(xml); System.Xml.XmlWriterSettings settings = new System.Xml.XmlWriterSettings(); settings.OmitXmlDeclaration = false; settings.Indent = true; settings.IndentChars = "\t"; settings.NewLineOnAttributes = false; settings.Encoding = Encoding.UTF8; MemoryStream result = new MemoryStream(); using (System.Xml.XmlWriter writer = System.Xml.XmlWriter.Create(result, settings)) { root.Save(writer); } result.Seek(0, System.IO.SeekOrigin.Begin); return result; }
 }
+#endif
 internal sealed class BoxContext
 {
     public ProtectionLevel Context;

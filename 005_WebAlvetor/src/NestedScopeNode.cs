@@ -52,7 +52,7 @@ sealed class NestedScopeNode : TreeNode
 					// Keys are stored with a "Math." prefix and looked up without regard to case;
 					// a later duplicate key overwrites the earlier one.
 					string key = "Math." + token.GetText();
-					FallbackSelector valueNode = token.GetChildren().Count > 0 ? token.GetChildren()[0] as FallbackSelector : null;
+					AlternativeMatcher valueNode = token.GetChildren().Count > 0 ? token.GetChildren()[0] as AlternativeMatcher : null;
 					string value = valueNode != null ? valueNode.GetText() : string.Empty;
 					names.attributeMap[key] = value;
 				}

@@ -33,12 +33,12 @@ sealed class PathCommand : FieldBase
 		}
 		if (command.GetText() == StringTable.cin(301764975))
 		{
-			if (command.TryAddOptionalChild(FallbackSelector.TryCreate(context)))
+			if (command.TryAddOptionalChild(AlternativeMatcher.Parse(context)))
 			{
 				return command;
 			}
 		}
-		else if (command.GetText() == StringTable.cin(301766385) && command.TrySetText(TreeNode.ReadToken(context)) && command.TryAddOptionalChild(FallbackSelector.TryCreate(context)))
+		else if (command.GetText() == StringTable.cin(301766385) && command.TrySetText(TreeNode.ReadToken(context)) && command.TryAddOptionalChild(AlternativeMatcher.Parse(context)))
 		{
 			return command;
 		}

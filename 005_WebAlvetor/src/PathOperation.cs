@@ -33,21 +33,21 @@ sealed class PathOperation : FieldBase
 		// comparison. Keywords with no special case return without arguments.
 		if (operation.GetText() == StringTable.cin(301764656))
 		{
-			if (operation.TryAddChild(FallbackSelector.TryCreate(context)) && operation.TryAddChild(FallbackSelector.TryCreate(context)))
+			if (operation.TryAddChild(AlternativeMatcher.Parse(context)) && operation.TryAddChild(AlternativeMatcher.Parse(context)))
 			{
 				return operation;
 			}
 		}
 		else if (operation.GetText() == StringTable.cin(301764635))
 		{
-			if (operation.TryAddOptionalChild(FallbackSelector.TryCreate(context)))
+			if (operation.TryAddOptionalChild(AlternativeMatcher.Parse(context)))
 			{
 				return operation;
 			}
 		}
 		else if (operation.GetText() == StringTable.cin(301765115))
 		{
-			if (operation.TryAddChild(FallbackSelector.TryCreate(context)))
+			if (operation.TryAddChild(AlternativeMatcher.Parse(context)))
 			{
 				return operation;
 			}
@@ -61,7 +61,7 @@ sealed class PathOperation : FieldBase
 		}
 		else if (operation.GetText() == StringTable.cin(301765040))
 		{
-			if (operation.TryAddChild(FallbackSelector.TryCreate(context)) && operation.TryAddChild(FallbackSelector.TryCreate(context)))
+			if (operation.TryAddChild(AlternativeMatcher.Parse(context)) && operation.TryAddChild(AlternativeMatcher.Parse(context)))
 			{
 				return operation;
 			}

@@ -806,16 +806,16 @@ internal sealed class FilterChain {
 }
 #endif
 internal sealed partial class SourceInfo {
-    private ParagraphContext.FieldKind location;
+    private SourceInfo.Location location;
     private string title;
     private string author;
     private string subject;
     public SourceInfo() {
     }
-    public ParagraphContext.FieldKind GetLocation() {
+    public SourceInfo.Location GetLocation() {
         return this.location;
     }
-    public void SetLocation(ParagraphContext.FieldKind value) {
+    public void SetLocation(SourceInfo.Location value) {
         this.location = value;
     }
     public string GetTitle() {

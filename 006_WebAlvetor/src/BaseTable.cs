@@ -201,11 +201,11 @@ internal static partial class BaseTable
       Dictionary<string, string> attributes = XmlHelpers.ReadAttributes(state.Reader);
       // Replaces any current paragraph context instead of stacking, so a nested start discards the
       // outer one and EndField clears it entirely.
-      ParagraphContext context = new ParagraphContext();
-      context.SetKind(ParagraphContext.FieldKind.Primary);
-      context.SetGroup(MetaFrame.GetValue(attributes, ResourceStrings.GetString(-1833376842)));
-      context.SetEditor(MetaFrame.GetValue(attributes, ResourceStrings.GetString(-1833376857)));
-      context.SetId(MetaFrame.GetValue(attributes, ResourceStrings.GetString(-1833375600)));
+      SourceInfo context = new SourceInfo();
+      context.SetLocation(SourceInfo.Location.Primary);
+      context.SetTitle(MetaFrame.GetValue(attributes, ResourceStrings.GetString(-1833376842)));
+      context.SetAuthor(MetaFrame.GetValue(attributes, ResourceStrings.GetString(-1833376857)));
+      context.SetSubject(MetaFrame.GetValue(attributes, ResourceStrings.GetString(-1833375600)));
       converter.SetParagraphContext(context);
     }
 
@@ -221,11 +221,11 @@ internal static partial class BaseTable
     internal void StartFieldAlt(ConverterBase converter, ParseState state)
     {
       Dictionary<string, string> attributes = XmlHelpers.ReadAttributes(state.Reader);
-      ParagraphContext context = new ParagraphContext();
-      context.SetKind(ParagraphContext.FieldKind.Secondary);
-      context.SetGroup(MetaFrame.GetValue(attributes, ResourceStrings.GetString(-1833376842)));
-      context.SetEditor(MetaFrame.GetValue(attributes, ResourceStrings.GetString(-1833376857)));
-      context.SetId(MetaFrame.GetValue(attributes, ResourceStrings.GetString(-1833375600)));
+      SourceInfo context = new SourceInfo();
+      context.SetLocation(SourceInfo.Location.Secondary);
+      context.SetTitle(MetaFrame.GetValue(attributes, ResourceStrings.GetString(-1833376842)));
+      context.SetAuthor(MetaFrame.GetValue(attributes, ResourceStrings.GetString(-1833376857)));
+      context.SetSubject(MetaFrame.GetValue(attributes, ResourceStrings.GetString(-1833375600)));
       converter.SetParagraphContext(context);
     }
 

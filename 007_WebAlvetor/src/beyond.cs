@@ -849,9 +849,10 @@ internal sealed class TableLayoutState
     {
     }
 }
+#if WG_DUPLICATE // LinkedReferenceState: a copy of SourceInfo (005); the built copy stands elsewhere
 internal sealed partial class LinkedReferenceState
 {
-    private ParagraphContext.FieldKind target;
+    private LinkedReferenceState.ReferenceTarget target;
 
     private string name;
 
@@ -863,12 +864,12 @@ internal sealed partial class LinkedReferenceState
     {
     }
 
-    public ParagraphContext.FieldKind GetTarget()
+    public LinkedReferenceState.ReferenceTarget GetTarget()
     {
         return target;
     }
 
-    public void SetTarget(ParagraphContext.FieldKind target)
+    public void SetTarget(LinkedReferenceState.ReferenceTarget target)
     {
         this.target = target;
     }
@@ -903,3 +904,4 @@ internal sealed partial class LinkedReferenceState
         this.title = title;
     }
 }
+#endif

@@ -65,7 +65,7 @@ internal sealed class ConverterBase
 	public string SectionTitle;
 	public readonly List<string> SectionItems = new List<string>();
 
-	private ParagraphContext paragraphContext;
+	private SourceInfo paragraphContext;
 	private TextRunFrame insertRun;
 
 	public string GetSourceUri()
@@ -109,12 +109,12 @@ internal sealed class ConverterBase
 		return Context.Source.store.FindRelationship(BaseUri, id);
 	}
 
-	public ParagraphContext GetParagraphContext()
+	public SourceInfo GetParagraphContext()
 	{
 		return paragraphContext;
 	}
 
-	public void SetParagraphContext(ParagraphContext value)
+	public void SetParagraphContext(SourceInfo value)
 	{
 		paragraphContext = value;
 	}

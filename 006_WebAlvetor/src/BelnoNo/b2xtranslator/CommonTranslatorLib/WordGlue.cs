@@ -680,16 +680,16 @@ internal sealed class RenderStyles
         return rect.Left / 2d;
     }
 
-    public Color PickColor(ParagraphContext context)
+    public Color PickColor(SourceInfo context)
     {
-        if (context.GetRevisionKind() != ParagraphContext.FieldKind.Primary)
+        if (context.GetLocation() != SourceInfo.Location.Primary)
             return GetDeleteColor();
         return GetInsertColor();
     }
 
-    public WebAlvetor.WordGlue4.Rendering.FontStyle PickFontStyle(ParagraphContext context)
+    public WebAlvetor.WordGlue4.Rendering.FontStyle PickFontStyle(SourceInfo context)
     {
-        if (context.GetRevisionKind() != ParagraphContext.FieldKind.Primary)
+        if (context.GetLocation() != SourceInfo.Location.Primary)
             return GetDeleteFontStyle();
         return GetInsertFontStyle();
     }

@@ -7,7 +7,7 @@ using WebAlvetor.WordGlue4.Rendering;
 
 public sealed partial class TextRunFrame : Frame {
 
-  private ParagraphContext _Context;
+  private SourceInfo _Context;
   private bool _Hidden;
   private double? _BaseSpacing;
   private double? _ExtraSpacing;
@@ -47,8 +47,8 @@ public sealed partial class TextRunFrame : Frame {
     return true;
   }
 
-  internal ParagraphContext GetContext() { return _Context; }
-  internal void SetContext(ParagraphContext context) { _Context = context; }
+  internal SourceInfo GetContext() { return _Context; }
+  internal void SetContext(SourceInfo context) { _Context = context; }
   internal bool IsHidden() { return _Hidden; }
   internal void SetHidden(bool hidden) { _Hidden = hidden; }
   internal int GetRunCount() { return _Runs.Count; }
