@@ -308,6 +308,31 @@ namespace Editor.Tests
 			}
 		}
 
+		// The open leaves the whole text selected; under Mono, SelectionLength counts each line break
+		// in it as two characters more than the text holds. Formatting this part keeps its two lines,
+		// so the selection it leaves ends near the text's end.
+		[Fact]
+		public void FormatXmlAndFindNext_WithTheSelectionOfTheOpenOverLineBreaks()
+		{
+			using (var docx = new TestDocx(body: "<?xml version=\"1.0\" encoding=\"UTF-8\" standalone=\"yes\"?>\r\n<w:document xmlns:w=\"http://schemas.openxmlformats.org/wordprocessingml/2006/main\"/>"))
+			using (var window = new DocxWindow(docx.Path))
+			{
+				window.Show();
+				Assert.Equal(Text(window).TextLength, Text(window).SelectedText.Length);
+
+				Assert.Equal(0, Answering(() => Item(window, "Edit", "Format XML").PerformClick()));
+				Assert.EndsWith("main\" />", Text(window).Text);
+				Item(window, "Edit", "Find and Replace…").PerformClick();
+				using (var find = Application.OpenForms.OfType<FindDialog>().Single())
+				{
+					var selected = Text(window).SelectedText;
+					find.Controls["searchBox"].Text = "absent";
+					((Button)find.Controls["findNextButton"]).PerformClick();
+					Assert.Equal(selected, Text(window).SelectedText);
+				}
+			}
+		}
+
 		[Fact]
 		public void ViewInWord_HandsACopyWithTheEditsToTheOpener_AndDeletesItWithTheWindow()
 		{

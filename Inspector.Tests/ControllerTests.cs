@@ -46,7 +46,7 @@ namespace Inspector.Tests
 
 		private static ToolStripMenuItem Item(Form window, string text) => window.MainMenuStrip.Items.OfType<ToolStripMenuItem>().Single(i => i.Text == text);
 
-		private static TextBox Log(Controller c) => c.Controls.OfType<TextBox>().Single();
+		private static TextBox Log(Controller c) => c.Controls.OfType<TextBox>().Single(t => t.Multiline);
 
 		private static CheckBox Box(Form window, string text) => window.Controls.OfType<CheckBox>().Single(b => b.Text == text);
 
@@ -139,7 +139,7 @@ namespace Inspector.Tests
 				c.WriteLine("qzq two qzq");
 				var first = Log(c).Text.IndexOf("qzq");
 				c.ShowFind();
-				c.MainMenuStrip.Items.OfType<ToolStripTextBox>().Single().Text = "QZQ";
+				c.Controls.OfType<TextBox>().Single(t => !t.Multiline).Text = "QZQ";
 
 				c.FindNext();
 				c.FindNext();

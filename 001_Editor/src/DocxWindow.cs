@@ -304,7 +304,7 @@ namespace Editor
                 _find.SetValues(
                     () => { return textBox1.Text; },
                     a => { textBox1.Text = a; },
-                    () => { return new Tuple<int, int>(textBox1.SelectionStart, textBox1.SelectionLength); },
+                    () => { return new Tuple<int, int>(textBox1.SelectionStart, textBox1.SelectedText.Length); },
                     a => 
                     {
                         textBox1.Select(a.Item1, a.Item2);
@@ -347,7 +347,7 @@ namespace Editor
                 {
                     // Determine posistion of the beginning of the selection relative to the line
                     var start = TextUtilities.GetCurrentLineAndChar(textBox1.Text, textBox1.SelectionStart);
-                    var end = TextUtilities.GetCurrentLineAndChar(textBox1.Text, textBox1.SelectionStart + textBox1.SelectionLength);
+                    var end = TextUtilities.GetCurrentLineAndChar(textBox1.Text, textBox1.SelectionStart + textBox1.SelectedText.Length);
 
                     // Replace the text, (try) and select the current line
                     int startPos = TextUtilities.GetLineOffset(formatted, start.Y, start.X);

@@ -28,7 +28,7 @@ namespace Inspector
 
 		private readonly TextBox _log;
 		private readonly ToolStripMenuItem _open;
-		private readonly ToolStripTextBox _find;
+		private readonly TextBox _find;
 		private readonly ToolStripStatusLabel _loadState;
 		private readonly ToolStripStatusLabel _hoverState;
 		private readonly ToolStripStatusLabel _pageState;
@@ -62,7 +62,7 @@ namespace Inspector
 		{
 			_log = new TextBox { Multiline = true, ReadOnly = true, WordWrap = false, ScrollBars = ScrollBars.Both, Dock = DockStyle.Fill, Font = new Font(FontFamily.GenericMonospace, 9f), HideSelection = false };
 			_open = new ToolStripMenuItem("Open...", null, (s, e) => OpenDocument()) { ShortcutKeys = Keys.Control | Keys.O };
-			_find = new ToolStripTextBox { AutoSize = false, Width = 150 };
+			_find = new TextBox { Dock = DockStyle.Top };
 			_find.KeyDown += (s, e) =>
 			{
 				if (e.KeyCode == Keys.Enter)
@@ -76,16 +76,17 @@ namespace Inspector
 				_open,
 				new ToolStripMenuItem("Options...", null, (s, e) => ShowOptions()),
 				new ToolStripMenuItem("Help", null, (s, e) => ShowHelp()) { ShortcutKeys = Keys.F1 },
-				new ToolStripMenuItem("Find", null, (s, e) => ShowFind()) { ShortcutKeys = Keys.Control | Keys.F },
-				_find });
+				new ToolStripMenuItem("Find", null, (s, e) => ShowFind()) { ShortcutKeys = Keys.Control | Keys.F } });
 			var status = new StatusStrip();
 			_loadState = new ToolStripStatusLabel { Spring = true, TextAlign = ContentAlignment.MiddleLeft };
 			_hoverState = new ToolStripStatusLabel();
 			_pageState = new ToolStripStatusLabel();
 			status.Items.AddRange(new ToolStripItem[] { _loadState, _hoverState, _pageState });
 
-			// The log is added first so that it fills what the menu and the status bar leave.
+			// The log is added first so that it fills what the menu, the find box and the status bar
+			// leave; the find box, added before the menu, stands below it.
 			Controls.Add(_log);
+			Controls.Add(_find);
 			Controls.Add(menu);
 			Controls.Add(status);
 			MainMenuStrip = menu;
