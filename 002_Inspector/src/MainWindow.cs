@@ -122,12 +122,12 @@ namespace Inspector
         private void SaveDocx(string fn)
         {
             var ext = Path.GetExtension(this.CurrentPath);
-            // Word Open XML input is copied byte for byte; other formats are converted. File.Copy
-            // throws if the target already exists.
+            // Word Open XML input is copied byte for byte; other formats are converted. An
+            // existing target is overwritten.
             if (string.Compare(ext, ".docx", StringComparison.OrdinalIgnoreCase) == 0 ||
                 string.Compare(ext, ".dotx", StringComparison.OrdinalIgnoreCase) == 0)
             {
-                File.Copy(this.CurrentPath, fn);
+                File.Copy(this.CurrentPath, fn, true);
             }
             else
             {
@@ -432,7 +432,7 @@ namespace Inspector
             if (_bm == null)
                 color = new System.Drawing.Color();
             else color =
-                _bm.GetPixel(Convert.ToInt32(_mousePosition.X), Convert.ToInt32(_mousePosition.Y));
+                _bm.GetPixel(Math.Min(Convert.ToInt32(_mousePosition.X), _bm.Width - 1), Math.Min(Convert.ToInt32(_mousePosition.Y), _bm.Height - 1));
             // Converts the pointer position to unscaled document points.
             double x = (this._mousePosition.X * kWpfToPt) / this.Scale;
             double y = (this._mousePosition.Y * kWpfToPt) / this.Scale;
@@ -695,7 +695,7 @@ namespace Inspector
                 if (_wordController != null)
                     _wordController.GoToPage(page);
 
-                _bm = null;
+                _bm = DisposeAndNullify(_bm);
                 if (Doc != null)
                 {
                     // Made at window size but drawn unscaled, so its pixels match window
