@@ -39,7 +39,7 @@ namespace Inspector
 
         public static void CopyStreamToFile(Stream input, String path)
         {
-            using (Stream output = File.OpenWrite(path))
+            using (Stream output = File.Create(path))
                 CopyStream(input, output);
         }
     }
