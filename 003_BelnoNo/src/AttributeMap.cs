@@ -128,8 +128,8 @@ internal sealed partial class AttributeMap
   {
     int numDigits = 0;
 
-    // Throws on an empty string, because the first character is read without a length check.
-    if (value[0] == '-')
+    // An empty string has no first character to read and yields null.
+    if (value.Length > 0 && value[0] == '-')
     {
       numDigits = 1;
     }
