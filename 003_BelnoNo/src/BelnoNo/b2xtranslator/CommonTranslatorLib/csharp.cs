@@ -89,10 +89,10 @@ namespace BelnoNo.b2xtranslator.DocFileFormat {
                 tableStream.Seek((long)fib.fcAtrdExtra, System.IO.SeekOrigin.Begin);
                 BelnoNo.b2xtranslator.StructuredStorage.Reader.VirtualStreamReader reader = new BelnoNo.b2xtranslator.StructuredStorage.Reader.VirtualStreamReader(tableStream);
 
-                // Each record is 16 bytes, so the number of records is the byte length divided by
-                // 16, and any remainder is ignored. For example, 40 bytes gives 2 records.
-                for (int count = (int)fib.lcbAtrdExtra / 16, i = 0; i < count; i++) {
-                    Add(new AnnotationReferenceDescriptorExtra(reader, 16));
+                // Each record is 18 bytes, so the number of records is the byte length divided by
+                // 18, and any remainder is ignored. For example, 40 bytes gives 2 records.
+                for (int count = (int)fib.lcbAtrdExtra / 18, i = 0; i < count; i++) {
+                    Add(new AnnotationReferenceDescriptorExtra(reader, 18));
                 }
             }
         }
