@@ -45,6 +45,7 @@ internal sealed class CachedUriStreamSource : ResourceLoader {
                 // The bytes are stored before returning, so later calls read from the cache
                 // instead of the network.
                 a.EmbeddedData.Add(key, ms.ToArray());
+                ms.Position = 0;
                 return ms;
             }
         }
