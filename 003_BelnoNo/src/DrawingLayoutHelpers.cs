@@ -126,12 +126,12 @@ internal static partial class DrawingLayoutHelpers
             {
                 pathData = normalizer.Normalize(pathData);
                 // An 'n' or 'N' in the path data separates subpaths, so outline and fill are
-                // parsed separately, each only when a pen or brush needs it. A null path also
-                // counts as single.
+                // parsed separately, each only when a pen, brush or image fill needs it. A null
+                // path also counts as single.
                 bool singlePath = pathData == null || pathData.IndexOf('n') == -1 && pathData.IndexOf('N') == -1;
                 GraphicsPath combined = singlePath ? ValueParser.ParsePath(pathData, true, true) : null;
                 GraphicsPath outline = !singlePath && pen != null ? ValueParser.ParsePath(pathData, true, false) : null;
-                GraphicsPath fill = !singlePath && brush != null ? ValueParser.ParsePath(pathData, false, true) : null;
+                GraphicsPath fill = !singlePath && (brush != null || fillImage != null) ? ValueParser.ParsePath(pathData, false, true) : null;
                 TransformPath(combined, drawing.Bounds, transform, flip, rotation);
                 TransformPath(outline, drawing.Bounds, transform, flip, rotation);
                 TransformPath(fill, drawing.Bounds, transform, flip, rotation);
@@ -448,7 +448,7 @@ internal static partial class DrawingLayoutHelpers
         {
             // Unless the offset attribute contains the marker substring, matrix entries are
             // rescaled by the frame's width and height before use.
-            if (!element.GetAttribute(StringTable.Get(1755511185)).ToLowerInvariant().Contains(StringTable.Get(1755511274)))
+            if (!(element.GetAttribute(StringTable.Get(1755511185)) ?? string.Empty).ToLowerInvariant().Contains(StringTable.Get(1755511274)))
             {
                 double width = drawing.Bounds.Width;
                 double height = drawing.Bounds.Height;
