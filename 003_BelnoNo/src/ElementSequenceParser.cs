@@ -11,9 +11,10 @@ internal sealed class ElementSequenceParser : DocumentNode {
         while (true) {
             ElementHelper element = ElementHelper.Parse(a);
             // Stops when no element parses or no separator follows; an element with no separator
-            // after it is left out of the result.
-            if (element == null || (!DocumentNode.Accept(a, StringTable.Get(1755511654)) && !DocumentNode.Accept(a, StringTable.Get(1755510798)))) break;
+            // after it is the last one in the result.
+            if (element == null) break;
             result.GetChildren().Add(element);
+            if (!DocumentNode.Accept(a, StringTable.Get(1755511654)) && !DocumentNode.Accept(a, StringTable.Get(1755510798))) break;
         }
 
         if (result.GetChildren().Count == 0) {
