@@ -45,12 +45,12 @@ internal static class EnumValueTable
         Set("center", ParagraphJustification.Center);
         Set("right", ParagraphJustification.Right);
         Set(StringTable.Get(1755488222), ParagraphJustification.Justify);
-        // Several spellings lead to one value. "start" and "both" both give Left here, so a change
-        // to one alignment may need the same change in its aliases.
+        // Several spellings lead to one value. "start" gives Left and "both" gives Justify here, so a
+        // change to one alignment may need the same change in its aliases.
         Set("start", ParagraphJustification.Left);
         Set("end", ParagraphJustification.Right);
         Set(StringTable.Get(1755488195), ParagraphJustification.Distribute);
-        Set("both", ParagraphJustification.Left);
+        Set("both", ParagraphJustification.Justify);
         Set("distributed", ParagraphJustification.Distribute);
 
         Set("", TextDirection.Left);
