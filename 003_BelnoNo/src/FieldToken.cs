@@ -49,8 +49,8 @@ internal sealed class FieldToken : DocumentNode
             else if (token.GetName() == StringTable.Get(1755499794) || token.GetName() == StringTable.Get(1755499979) || token.GetName() == StringTable.Get(1755500005)
                 || token.GetName() == StringTable.Get(1755499932))
             {
-                if (token.AddArgument(ElementHelper.ParseExpression(context)) && DocumentNode.ReadKeyword(context, StringTable.Get(1755511654))
-                    && token.AddArgument(ElementHelper.ParseExpression(context)) && inner.IsAtEnd())
+                if (token.AddArgument(ElementHelper.ParseExpression(inner)) && DocumentNode.ReadKeyword(inner, StringTable.Get(1755511654))
+                    && token.AddArgument(ElementHelper.ParseExpression(inner)) && inner.IsAtEnd())
                 {
                     return token;
                 }
@@ -58,7 +58,7 @@ internal sealed class FieldToken : DocumentNode
             else if (token.GetName() == StringTable.Get(1755499783) || token.GetName() == StringTable.Get(1755499784) || token.GetName() == StringTable.Get(1755499985)
                 || token.GetName() == StringTable.Get(1755499974) || token.GetName() == StringTable.Get(1755500011) || token.GetName() == StringTable.Get(1755499955))
             {
-                if (token.AddArgument(ElementSequenceParser.Parse(context)) && inner.IsAtEnd())
+                if (token.AddArgument(ElementSequenceParser.Parse(inner)) && inner.IsAtEnd())
                 {
                     return token;
                 }
