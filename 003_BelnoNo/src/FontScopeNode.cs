@@ -67,10 +67,9 @@ internal sealed class FontScopeNode : DocumentNode
             var wxOuterGroup = child as DeclarationNode;
             if (wxOuterGroup != null)
             {
-                // A declaration with no children gives a null here, and the next line dereferences
-                // it.
+                // A declaration with no children gives a null here.
                 DocumentNode declared = wxOuterGroup.baj().Count > 0 ? wxOuterGroup.baj()[0] : null;
-                TextRunNode bg1 = declared.baj().Count > 0 ? declared.baj()[0] as TextRunNode : null;
+                TextRunNode bg1 = declared != null && declared.baj().Count > 0 ? declared.baj()[0] as TextRunNode : null;
                 if (declared is FontFamilyNode)
                 {
                     string empty = bg1 != null ? bg1.bal() : string.Empty;
