@@ -405,14 +405,14 @@ internal static partial class FrameUtils
 
 	/// <summary>
 	/// Mirrors each frame top to bottom within the given height. A frame at Y 10 with height 20
-	/// inside a height of 100 is moved by 70, so its top lands at 70 + 10 = 80 from the origin it
+	/// inside a height of 100 is moved by 60, so its top lands at 60 + 10 = 70 from the origin it
 	/// started at.
 	/// </summary>
 	public static void FlipFramesVertically(System.Collections.Generic.IEnumerable<WebAlvetor.WordGlue4.Layout.Frame> frames,double height)
 	{
 		foreach(WebAlvetor.WordGlue4.Layout.Frame current in frames)
 		{
-			double num=height - current.Bounds.Y - current.Bounds.Height;
+			double num=height - current.Bounds.Y - current.Bounds.Height - current.Bounds.Y;
 			OffsetFrame(current,0.0,num);
 		}
 	}
