@@ -639,11 +639,11 @@ internal sealed partial class PdfRenderingContext : IRenderingContext
         string ext = System.IO.Path.GetExtension(u.ToString()).ToLowerInvariant();
         switch (ext)
         {
-            case "jpg":
+            case ".jpg":
                 return true;
-            case "jpe":
+            case ".jpe":
                 return true;
-            case "jpeg":
+            case ".jpeg":
                 return true;
             default:
                 return false;
