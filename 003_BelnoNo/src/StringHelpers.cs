@@ -30,8 +30,8 @@ internal static class StringHelpers
 
     /// <summary>
     /// Splits at each switch between lowercase and non-lowercase characters, so "abcDef" gives
-    /// "abc", "D", "ef". A leading non-lowercase character first yields an empty string, because
-    /// the start index equals the index.
+    /// "abc", "D", "ef". No empty string is yielded, because nothing is added when the start index
+    /// equals the index.
     /// </summary>
     public static System.Collections.Generic.List<string> SplitCamelCase(string text)
     {
@@ -43,7 +43,7 @@ internal static class StringHelpers
         {
             if (char.IsLower(text[index]) != flag)
             {
-                if (index >= startIndex)
+                if (index > startIndex)
                 {
                     arrayList.Add(text.Substring(startIndex, index - startIndex));
                 }
