@@ -613,9 +613,9 @@ internal static partial class StyleRules {
                 System.Nullable<double> value;
 
                 if (twips.HasValue) {
-                    // The mask clears the sign bit, so a negative short becomes a non-negative
-                    // value. For example, -1 becomes 32767 before scaling.
-                    value = (double)(twips.Value & 32767);
+                    // The short is used as is, so a negative length stays negative before
+                    // scaling.
+                    value = (double)twips.Value;
                 } else {
                     value = ValueParser2.ParseDouble(text);
                 }
