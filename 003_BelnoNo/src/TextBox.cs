@@ -667,7 +667,7 @@ internal sealed class TextBox
       // Approximate vertical extent of a turned line: width times sin of the angle's magnitude,
       // less 1/16 of the line height per character. Math.Sin takes radians while the angle is in
       // degrees.
-      return g.MeasureString(line, GetGdiFont()).Width * Math.Sin(_angle < 0 ? -_angle : _angle) - 0.0625f * line.Length * LineHeight();
+      return g.MeasureString(line, GetGdiFont()).Width * Math.Sin(Math.PI * (_angle < 0 ? -_angle : _angle) / 180) - 0.0625f * line.Length * LineHeight();
     };
 
     // The tallest line sets the reference that shorter lines are centred against.
@@ -805,7 +805,7 @@ internal sealed class TextBox
     // Line spacing, ascent and descent are summed, so this is larger than the advance used when
     // drawing lines.
     var totalLineHeight = GetGdiFont().FontFamily.GetLineSpacing(GetGdiFont().Style) + GetGdiFont().FontFamily.GetCellAscent(GetGdiFont().Style) + GetGdiFont().FontFamily.GetCellDescent(GetGdiFont().Style);
-    var lineHeight = (double)(totalLineHeight / GetGdiFont().FontFamily.GetEmHeight(GetGdiFont().Style)) * GetGdiFont().Size;
+    var lineHeight = ((double)totalLineHeight / GetGdiFont().FontFamily.GetEmHeight(GetGdiFont().Style)) * GetGdiFont().Size;
 
     return lineHeight;
   }
