@@ -262,10 +262,11 @@ namespace WebAlvetor.WordGlue4.Layout {
         public CascadingStyleStore BasedOn {
             get { return m_basedOn; }
             // Before setting the new base, this walks the proposed chain. It finds cycles in the
-            // new chain itself, but does not check whether that chain comes back to this store.
+            // new chain itself, and also checks whether that chain comes back to this store.
             set {
                 // make sure that the based-on chain doesn't cycle back on itself
                 HashSet<CascadingStyleStore> visited = new HashSet<CascadingStyleStore>();
+                visited.Add(this);
                 for (CascadingStyleStore scan = value; scan != null; scan = scan.BasedOn) {
                     if (visited.Contains(scan)) {
                         Logger.Warn("Circular");
@@ -282,11 +283,12 @@ namespace WebAlvetor.WordGlue4.Layout {
         
         #region Public methods
         /// <summary>
-        /// The copy shares the value array, so no slots are copied. Only the clone is marked
-        /// shared, while this store's flag stays as it was. The ID is new, because the clone goes
+        /// The copy shares the value array, so no slots are copied. When there is an array, both
+        /// this store and the clone are marked shared. The ID is new, because the clone goes
         /// through the public constructor.
         /// </summary>
         public CascadingStyleStore Clone() {
+            if (m_store != null) m_sharedStore = true;
             return new CascadingStyleStore() {
                 m_basedOn = m_basedOn,
                 m_sharedStore = true,
@@ -502,8 +504,8 @@ namespace WebAlvetor.WordGlue4.Layout {
                 string ts = value.ToLowerInvariant().Trim();
                 int i = 0;
                 StyleParser.EatWhitespace(ts, ref i);
-                // A size reads as two lengths. The "width" and "height" keywords decide which one
-                // is which. Without keywords, the order is width then height.
+                // A size reads as two lengths. The optional "width" and "height" keywords are
+                // skipped, and the order is width then height.
                 bool width = StyleParser.MatchToken(ts, "width", ref i);
                 StyleParser.EatWhile(ts, ref i, delegate(char c) { return (char.IsWhiteSpace(c) || char.IsPunctuation(c)) && (c != '-'); });
                 double? firstSize = StyleParser.MatchAbsoluteLength(ts, ref i);
@@ -511,8 +513,8 @@ namespace WebAlvetor.WordGlue4.Layout {
                 StyleParser.EatWhile(ts, ref i, delegate(char c) { return (char.IsWhiteSpace(c) || char.IsPunctuation(c)) && (c != '-'); });
                 double? secondSize = StyleParser.MatchAbsoluteLength(ts, ref i);
                 if (!firstSize.HasValue || !secondSize.HasValue) return false;
-                double pageWidth = height ? secondSize.Value : firstSize.Value;
-                double pageHeight = width ? firstSize.Value : secondSize.Value;
+                double pageWidth = firstSize.Value;
+                double pageHeight = secondSize.Value;
                 this.StoreValue(style, (object)new Size(pageWidth, pageHeight));
                 return true;
             } else if (type == typeof(Border)) {
@@ -1146,7 +1148,7 @@ namespace WebAlvetor.WordGlue4.Layout {
         /// or MergeFrom don't see the change. A missing array is created on first write.
         /// </summary>
         private void prepareStyleStore() {
-            if (m_sharedStore) {
+            if (m_sharedStore && m_store != null) {
                 // The clone becomes private to this store. The other stores that shared the old
                 // array keep their sharing flag, so each of them may still clone again on its own
                 // first write.
