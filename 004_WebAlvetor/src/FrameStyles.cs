@@ -386,6 +386,7 @@ internal sealed class ImageResolver : ContentSource
 		// same empty memoryStream2 only when it succeeds.
 		if (!TryRenderMetafile(bufferedStream, memoryStream2, reader.MetafileTimeout))
 		{
+			bufferedStream.Position = 0L;
 			if (!TryConvertTiff(bufferedStream, memoryStream2))
 			{
 				DrawPlaceholder(bufferedStream, memoryStream2);
@@ -395,6 +396,7 @@ internal sealed class ImageResolver : ContentSource
 		// so the cached bytes may carry trailing zeros past the PNG data.
 		options.Resources.Add(originalString, memoryStream2.GetBuffer());
 		options.Lines.aji(tagged);
+		memoryStream2.Position = 0L;
 		return memoryStream2;
 	}
 
@@ -455,9 +457,10 @@ internal sealed class ImageResolver : ContentSource
 				}
 			}
 			MemoryStream memoryStream = new MemoryStream();
-			// The image is read from a copy made after the signature check, so its first bytes
-			// depend on where emu leaves the input position.
+			// The image is read from a copy made after the signature check, which leaves the input
+			// at the found signature; the copy is rewound before it is decoded.
 			EqualityHelper.emq(input, memoryStream);
+			memoryStream.Position = 0L;
 			using System.Drawing.Image image = System.Drawing.Image.FromStream(memoryStream);
 			image.Save(output, System.Drawing.Imaging.ImageFormat.Png);
 		}
