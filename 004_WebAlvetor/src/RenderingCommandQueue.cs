@@ -122,7 +122,7 @@ internal sealed partial class RenderingCommandQueue : WebAlvetor.WordGlue4.Rende
     {
         Enqueue(delegate (WebAlvetor.WordGlue4.Rendering.IRenderingContext context)
         {
-            context.PushClip(a);
+            context.PushClip(a + offset);
         });
     }
 
