@@ -47,6 +47,7 @@ internal sealed class ScopedNode : Expression
         b.dyd = new Dictionary<string, string>(System.StringComparer.OrdinalIgnoreCase);
         b.dye = new List<string>();
         b.dyf = new List<string>();
+        b.dyg = new List<string>();
         if (a != null)
         {
             foreach (Expression item in a.akk())
@@ -105,6 +106,7 @@ internal sealed class ScopedNode : Expression
         a.dyd = b.dyd;
         a.dye = b.dye;
         a.dyf = b.dyf;
+        a.dyg = b.dyg;
     }
 }
 #pragma warning restore CS1591
