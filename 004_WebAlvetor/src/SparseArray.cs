@@ -46,7 +46,7 @@ internal sealed class SparseArray<T0> {
             object[] node = this.root;
             for (int level = this.depth; level > 0; --level) {
                 if (node == null) { return default(T0); }
-                if (level == 1) { return (T0) node[index]; }
+                if (level == 1) { return node[index] == null ? default(T0) : (T0) node[index]; }
                 // The top bits of the index choose the child slot and the rest carry down, so with
                 // 4 bits at level 2 index 37 picks slot 2 and leaves 5.
                 int shift = (level - 1) * this.bitsPerLevel;
