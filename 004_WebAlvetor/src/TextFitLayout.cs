@@ -287,7 +287,7 @@ class TextFitLayout : PositionedItem
 					}
 					else
 					{
-						height = this.GetBounds2().Width / 2.0;
+						height = this.GetBounds2().Height / 2.0;
 					}
 				}
 				if ( height < this.GetBounds2().Height / 2.0 ) //never reduce content below half the bracket space
@@ -344,7 +344,7 @@ class TextFitLayout : PositionedItem
 	/// </summary>
 	protected bool ShouldUseFallback( TextBlock main_frame, List<string> items, double width, System.Drawing.Graphics graphics )
 	{
-		if ( this.GetOptions()[ StringTable.dtg( -1933017578 ) ] != StringTable.dtg( -1933026252 ) )
+		if ( this.GetPlacement() != StringTable.dtg( -1933026252 ) )
 		{
 			return false;
 		}
@@ -437,7 +437,7 @@ class TextFitLayout : PositionedItem
 				y = x;
 				while ( y + 1 < s2.Length )
 				{
-					if ( !double.TryParse( s2[ y ].ToString(), out d ) )
+					if ( !double.TryParse( s2[ y + 1 ].ToString(), out d ) )
 					{
 						break;
 					}
