@@ -63,6 +63,7 @@ internal sealed class TextLineBreaker {
     /// cut rather than dropped.
     /// </summary>
     public LineResult BreakLine(double available, bool forceBreak) {
+        this.lineStart = this.position;
         LineResult line = new LineResult();
         RunSpan run = new RunSpan(this.position);
         double runWidth = 0;
