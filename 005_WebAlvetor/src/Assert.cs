@@ -43,7 +43,7 @@ internal static class Assert
 			return;
 		if (count == limit)
 			message += "";
-		if (!IsEnabled() && WebAlvetor.WordGlue4.Logs.Warning != null)
+		if (IsEnabled() && WebAlvetor.WordGlue4.Logs.Warning != null)
 			WebAlvetor.WordGlue4.Logs.Warning.AppendLine(message);
 	}
 
