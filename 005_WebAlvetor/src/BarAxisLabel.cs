@@ -251,7 +251,7 @@ internal sealed class BarAxisLabel : TextFitLayout
             }
             // The rotation option stores the angle as a string in negative 60000ths of a degree,
             // so dividing by -60000 recovers degrees; 30 degrees is stored as "-1800000".
-            double dCurrentAngle = GetOptions().ContainsKey(StringTable.cin(301778456)) ? double.Parse(GetOptions()[StringTable.cin(301778456)]) / -60000 : 0;
+            double dCurrentAngle = GetOptions().ContainsKey(StringTable.cin(301778456)) && GetOptions()[StringTable.cin(301778456)] != StringTable.cin(301793727) && GetOptions()[StringTable.cin(301778456)] != StringTable.cin(301778901) ? double.Parse(GetOptions()[StringTable.cin(301778456)]) / -60000 : 0;
 
             // If even the current angle leaves the font under 60 percent of the base size, labels
             // are thinned to those that fit the box.
@@ -399,6 +399,7 @@ internal sealed class BarAxisLabel : TextFitLayout
         // A keyword value in the rotation option means no numeric angle, so labels are drawn
         // unrotated.
         double angle = GetOptions().ContainsKey(StringTable.cin(301778456)) && GetOptions()[StringTable.cin(301778456)] != StringTable.cin(301778841)
+                       && GetOptions()[StringTable.cin(301778456)] != StringTable.cin(301793727) && GetOptions()[StringTable.cin(301778456)] != StringTable.cin(301778901)
                        ? double.Parse(GetOptions()[StringTable.cin(301778456)]) / -60000
                        : 0;
         foreach (TextBlock bar in GetBars())
@@ -521,10 +522,11 @@ internal sealed class BarAxisLabel : TextFitLayout
             }
 
             // The last group has no successor, so it stretches from the previous label's right
-            // edge to the right edge of the last bar; this needs at least two entries in the
-            // level.
+            // edge, or from its own first bar when it is alone in the level, to the right edge of
+            // the last bar.
+            double groupLeft = rowLabels.Count > 0 ? rowLabels[rowLabels.Count - 1].apc().Right : GetBars()[m[0].Value].apc().X;
             rowLabels.Add(new TextBlock(m[m.Count - 1].Key,
-                rowLabels[rowLabels.Count - 1].apc().Right, rowTop, (GetBars()[GetBars().Count - 1].apc().Right - rowLabels[rowLabels.Count - 1].apc().Right), rowHeight, GetFont()));
+                groupLeft, rowTop, (GetBars()[GetBars().Count - 1].apc().Right - groupLeft), rowHeight, GetFont()));
 
             GetGroupLabels().AddRange(rowLabels);
             rowTop += rowHeight;
