@@ -58,14 +58,14 @@ internal sealed class LinkFieldCode : FieldBase
 internal static class StreamUtil
 {
     public static void CopyStream(Stream source, Stream target) { byte[] buffer = new byte[8192]; int count; while ((count = source.Read(buffer, 0, buffer.Length)) > 0) { target.Write(buffer, 0, count); } }
-    public static void SaveToFile(Stream source, string fileName) { using (System.IO.Stream target = System.IO.File.OpenWrite(fileName)) { StreamUtil.CopyStream(source, target); } }
+    public static void SaveToFile(Stream source, string fileName) { using (System.IO.Stream target = System.IO.File.Create(fileName)) { StreamUtil.CopyStream(source, target); } }
     public static byte[] ReadAllBytes(Stream source) { using (MemoryStream target = new MemoryStream()) { StreamUtil.CopyStream(source, target); return target.ToArray(); } }
     public static string ReadAllText(Stream source) { using (StreamReader reader = new StreamReader(source)) { return reader.ReadToEnd(); } }
     /// <summary>
     /// This could get expensive if application calls it repeatedly looking for a string which 
     /// doesn't appear in the stream.
     /// </summary>
-    public static bool SeekSequence(Stream source, byte[] sequence) { int matched = 0; while (true) { int value = source.ReadByte(); if (value == -1) { break; } if (value == sequence[matched]) { if (++matched < sequence.Length) { continue; } source.Seek(-sequence.Length, System.IO.SeekOrigin.Current); return true; } if (matched > 0) { source.Seek(matched - 1, System.IO.SeekOrigin.Current); } matched = ((value == sequence[0]) ? 1 : 0); } return false; }
+    public static bool SeekSequence(Stream source, byte[] sequence) { int matched = 0; while (true) { int value = source.ReadByte(); if (value == -1) { break; } if (value == sequence[matched]) { if (++matched < sequence.Length) { continue; } source.Seek(-sequence.Length, System.IO.SeekOrigin.Current); return true; } if (matched > 0) { source.Seek(-matched, System.IO.SeekOrigin.Current); matched = 0; continue; } matched = ((value == sequence[0]) ? 1 : 0); } return false; }
     /// <summary>
     /// The position is restored even if Read throws. The buffer is always count bytes long, and any
     /// part not read stays zero.
