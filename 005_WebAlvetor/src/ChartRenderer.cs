@@ -175,8 +175,7 @@ internal sealed class ChartRenderer
 	/// <summary>
 	/// Builds one brush per series and records the colours it uses in usedColors, so that charts
 	/// sharing the set get distinct colours. Pure white becomes gray so that a series stays visible
-	/// on a white page. A colour already in usedColors gets no brush at all, so brush indices can
-	/// shift against series indices.
+	/// on a white page. Every given colour gets a brush, so brush i belongs to colour i.
 	/// </summary>
 	public void AssignSeriesBrushes(ref HashSet<Color> usedColors)
 	{
@@ -192,10 +191,7 @@ internal sealed class ChartRenderer
 			{
 				brush = new Brush(color);
 			}
-			if (!usedColors.Contains(color))
-			{
-				list.Add(brush);
-			}
+			list.Add(brush);
 		}
 		// Fallback palette. It is cycled, and each pass dims its colours by ten percent.
 		System.Drawing.Color[] array = new System.Drawing.Color[]
@@ -436,9 +432,9 @@ internal sealed class ChartRenderer
 					markerSize = lineWidths[s % lineWidths.Length] * 1.8;
 					outline = null;
 				}
-				// Markers are drawn only for points, which at this stage holds the last open
-				// segment. Points in earlier segments get no markers.
-				foreach (Point point in points)
+				// Markers are drawn for every segment, and for a lone last point that forms no
+				// segment.
+				foreach (Point point in segments.Contains(points) ? segments.SelectMany(seg => seg) : segments.SelectMany(seg => seg).Concat(points))
 				{
 					BrushFactory.DrawMarker(context, point, this.GetSeriesBrushes()[s], outline, markerShape, markerSize);
 				}
@@ -455,8 +451,8 @@ internal sealed class ChartRenderer
 				}
 			}
 		}
-		// Percent-stacked lines: each point is placed by its share of what is still left in the
-		// column total. The total is reduced as each series is placed.
+		// Percent-stacked lines: each point is placed by the running sum of the series so far as
+		// a share of the column total.
 		if (grouping == StringTable.Get(301778025))
 		{
 			double[] totals = new double[series[0].Count];
@@ -468,6 +464,7 @@ internal sealed class ChartRenderer
 				}
 			}
 			double[][] heights = new double[series.Count][];
+			double[] cumulative = new double[series[0].Count];
 			for (int s2 = 0; s2 < series.Count; s2++)
 			{
 				heights[s2] = new double[series[0].Count];
@@ -475,8 +472,8 @@ internal sealed class ChartRenderer
 				{
 					// A column total of zero divides by zero here and gives NaN or infinite
 					// heights.
-					heights[s2][c2] = origin.Y - series[s2][c2] / totals[c2] * this.GetPrimaryAxis().GetScale();
-					totals[c2] -= series[s2][c2];
+					cumulative[c2] += series[s2][c2];
+					heights[s2][c2] = origin.Y - cumulative[c2] / totals[c2] * this.GetPrimaryAxis().GetScale();
 				}
 			}
 			for (int s3 = 0; s3 < heights.Length; s3++)
@@ -767,9 +764,9 @@ internal sealed class ChartRenderer
 						break;
 					}
 					double x3 = anchors[c5].X - barWidth / 2.0;
-					// Each segment's height is measured from the axis minimum, so a non-zero
-					// minimum adds an offset to every stacked segment.
-					double height3 = (series[s5][c5] - minimum) * scale;
+					// Only the bottom segment is measured from the axis minimum, since the stack
+					// starts at the bottom of the plot.
+					double height3 = (series[s5][c5] - (s5 == 0 ? minimum : 0.0)) * scale;
 					double top3 = stackTops[c5] - height3;
 					Point topLeft3 = BrushFactory.Snap(x3, top3);
 					Point size3 = BrushFactory.Snap(barWidth, height3);
@@ -923,7 +920,7 @@ internal sealed class ChartRenderer
 					}
 					double y3 = anchors[c2].Y - barHeight / 2.0;
 					Point topLeft3 = BrushFactory.Snap(stackLefts[c2], y3);
-					Point size3 = new Point((series[s2][c2] - minimum2) * this.GetPrimaryAxis().GetScale(), barHeight);
+					Point size3 = new Point((series[s2][c2] - (s2 == 0 ? minimum2 : 0.0)) * this.GetPrimaryAxis().GetScale(), barHeight);
 					Rect rect3 = new Rect(topLeft3.X, topLeft3.Y, BrushFactory.Snap(size3.X), BrushFactory.Snap(size3.Y));
 					context.DrawRectangle(this.GetSeriesBrushes()[s2], null, rect3);
 					stackLefts[c2] += size3.X;
@@ -1327,7 +1324,7 @@ internal sealed class ChartRenderer
 				}
 				else
 				{
-					outer = new TextBlock(labels[i], new Rect(points[i].X, point.Y - outerSize.Width / 2.0, outerSize.Width, outerSize.Height), font);
+					outer = new TextBlock(labels[i], new Rect(points[i].X, point.Y - outerSize.Height / 2.0, outerSize.Width, outerSize.Height), font);
 					outer.FitText(graphics);
 					right.Add(outer);
 					rightPoints.Add(points[i]);
@@ -2094,7 +2091,7 @@ internal sealed class ChartRenderer
 		bitmap.SetResolution(96f, 96f);
 		System.Drawing.Graphics graphics = System.Drawing.Graphics.FromImage(bitmap);
 		double span = maximum - minimum;
-		int step = 1;
+		double step = 1.0;
 		// The step is the power of ten at or above the span divided by 1.1.
 		if (span > 1.0)
 		{
@@ -2105,16 +2102,16 @@ internal sealed class ChartRenderer
 		}
 		else
 		{
-			// An int step divided by 10 becomes 0, so a span of 1 or less never ends this loop.
-			while (span / step < 1.1)
+			// Divides the step by 10 while the next smaller power of ten still covers the span
+			// divided by 1.1.
+			while (span / (step / 10) < 1.1)
 			{
 				step /= 10;
 			}
 		}
 		Console.WriteLine();
-		// The tick step is a tenth of the step, so a step of 1 gives 0. The modulo below and the
-		// tick loop then never move.
-		int tickStep = step / 10;
+		// The tick step is a tenth of the step.
+		double tickStep = step / 10;
 		double labelWidth = 10.0;
 		double labelHeight = 10.0;
 		double left = center.X - labelWidth / 2.0;
