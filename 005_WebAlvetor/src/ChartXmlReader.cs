@@ -684,14 +684,16 @@ internal sealed class ChartXmlReader
 						if (firstLabels.Count > 0 && secondLabels.Count == 0)
 						{
 							list.RemoveAt(j);
-							// After removing by index, scanning continues without a reset, so
-							// neighbouring entries have shifted.
-							continue;
+							// After removing by index, the outer scan restarts from the front,
+							// because neighbouring entries have shifted.
+							i = -1;
+							break;
 						}
 						if (firstLabels.Count == 0 && secondLabels.Count > 0)
 						{
 							list.RemoveAt(i);
-							continue;
+							i = -1;
+							break;
 						}
 						if (list[j].ContainsKey(StringTable.cin(301794745)))
 						{
@@ -703,7 +705,8 @@ internal sealed class ChartXmlReader
 						}
 						// Restarts the outer scan from the front after a removal in the final
 						// branch.
-						i = 0;
+						i = -1;
+						break;
 					}
 				}
 			}
@@ -1040,7 +1043,10 @@ internal sealed class ChartXmlReader
 				// Adds one entry per chart node, in document order. An entry can be null when that
 				// chart has no categories.
 				List<string> categories = ReadCategories(xmlNode);
-				categories = FormatDateCategories(categories, format);
+				if (categories != null)
+				{
+					categories = FormatDateCategories(categories, format);
+				}
 				list.Add(categories);
 			}
 		}
@@ -1906,7 +1912,7 @@ internal sealed class ChartXmlReader
 					color = ParseColorNode(item);
 				}
 			}
-			dictionary.Add(keys[i], color.Value);
+			dictionary.Add(keys[i], color ?? Color.White);
 		}
 		return dictionary;
 	}
