@@ -184,7 +184,7 @@ internal static class ColorNames {
 		try
 		{
 			// Everything from the '*' on is treated as alpha, in the form "*#aa"; the digits are
-			// read from offsets 1 and 2.
+			// read from offsets 2 and 3.
 			int alphaMark = buffer.IndexOf ('*');
 			string alphaString = null;
 			if (alphaMark >= 0)
@@ -201,7 +201,7 @@ internal static class ColorNames {
 			int alpha;
 			if (alphaString != null)
 			{
-				alpha = Convert.ToByte(alphaString.Substring(1, 2), 16);
+				alpha = Convert.ToByte(alphaString.Substring(2, 2), 16);
 			}
 			else
 			{
