@@ -105,11 +105,11 @@ internal sealed class DefinitionMap<TKey, TValue> where TKey : class
             int hash = 17;
             if (pair[0] != null)
             {
-                hash = hash * 23 + pair[0].GetHashCode();
+                hash = hash * 23 + this.innerComparer.GetHashCode(pair[0]);
             }
             if (pair[1] != null)
             {
-                hash = hash * 23 + pair[1].GetHashCode();
+                hash = hash * 23 + this.innerComparer.GetHashCode(pair[1]);
             }
             return hash;
         }
