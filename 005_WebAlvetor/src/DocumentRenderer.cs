@@ -158,10 +158,10 @@ internal sealed class DocumentRenderer
 
 		this.GetElements().AddRange(GetGroups());
 
-		if (this.GetReader().HasPlotArea() == true)
+		if (this.GetReader().HasPlotArea() == true && this.GetCharts().Count > 0)
 		{
-			// Only the first chart supplies the table values, so this requires at least one chart
-			// when a plot area exists.
+			// Only the first chart supplies the table values, so the table grid is skipped when
+			// there is no chart.
 			TableGridElement tableGrid = this.CreateTableGrid(this.GetElements(), GetCharts()[0]);
 			if (tableGrid != null)
 			{
