@@ -48,10 +48,10 @@ internal sealed class EndianConverter
 
     internal string ToUnicodeString(byte[] value)
     {
-            // Reversing the whole array reverses the character order as well as the bytes within
-            // each character.
+            // Only the two bytes within each character are swapped, so the character order is kept.
             if (BitConverter.IsLittleEndian ^ _littleEndian)
-                Array.Reverse(value);
+                for (int i = 0; i + 1 < value.Length; i += 2)
+                    Array.Reverse(value, i, 2);
             string pResult = new System.Text.UnicodeEncoding().GetString(value);
             // The string is cut at the first NUL character, so padding after the terminator is
             // dropped.
