@@ -115,9 +115,10 @@ internal sealed class FontSubsetter
             candidate.TryGetGlyphTypeface(out candidateGlyphs);
             if (candidateGlyphs != null && (candidateGlyphs.EmbeddingRights == FontEmbeddingRight.Installable || candidateGlyphs.EmbeddingRights == FontEmbeddingRight.PreviewAndPrint || candidateGlyphs.EmbeddingRights == FontEmbeddingRight.Editable) && candidateGlyphs.CharacterToGlyphMap.ContainsKey((int) c))
             {
-                familyName = candidateGlyphs.FamilyNames[cultureInfo];
-                if (!string.IsNullOrWhiteSpace(familyName))
+                string candidateName = candidateGlyphs.FamilyNames[cultureInfo];
+                if (!string.IsNullOrWhiteSpace(candidateName))
                 {
+                    familyName = candidateName;
                     fallback.typeface = candidate;
                     fallback.glyphTypeface = candidateGlyphs;
                     if (candidate.Style == this.typeface.Style && candidate.Weight == this.typeface.Weight)
