@@ -441,7 +441,7 @@ internal static partial class FrameTreeHelpers
     {
         foreach (Frame frame in frames)
         {
-            double offset = height - frame.Bounds.Y - frame.Bounds.Height;
+            double offset = height - 2.0 * frame.Bounds.Y - frame.Bounds.Height;
             FrameTreeHelpers.MoveFrame(frame, 0.0, offset);
         }
     }
