@@ -237,6 +237,9 @@ internal static class ValueConverter {
         int red = 0;
         int green = 0;
         int blue = 0;
+        if (text.Length - index < 6) {
+            return defaultValue;
+        }
         // Exactly six hex digits are read as two each for red, green and blue, so "FF8000" gives
         // 255, 128, 0. Any non-hex digit returns the default.
         if (!(StringHelpers.TryAppendHexDigit(text[index++], ref red)
