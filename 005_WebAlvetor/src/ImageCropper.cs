@@ -455,9 +455,8 @@ internal sealed class VectorPathWriter
 	public void SetFont(int fontIndex, double size)
 	{
 		string name = this.builder.RegisterClass(StringTable.cin(301757951), fontIndex);
-		// Close parenthesis is not appended; the size and " colormod" follow directly after the
-		// name.
-		this.output.AppendFormat(" cap(" + name);
+		// The reference is closed; the size and " colormod" follow after it.
+		this.output.Append(" cap(").Append(name).Append(")");
 		this.WriteNumber(size);
 		this.output.Append(" colormod");
 	}
@@ -488,7 +487,7 @@ internal sealed class VectorPathWriter
 	private void WriteNumber(double a)
 	{
 		// The truncated value is not used; output comes from FormatNumber alone.
-		double _x = (double)decimal.Truncate((decimal)a);
+		double _x = Math.Truncate(a);
 		this.output.Append(FormatNumber(a));
 	}
 
