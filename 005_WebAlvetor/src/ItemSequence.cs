@@ -6,8 +6,8 @@ sealed class ItemSequence : TreeNode
 	}
 
 	/// <summary>
-	/// Reads nodes each followed by a w:br or w:cr match; a node without a break after it ends the
-	/// run and is not kept. When nothing matched the cursor is rewound and null is returned.
+	/// Reads nodes joined by a w:br or w:cr match; a node without a break after it ends the run
+	/// and is kept as the last one. When nothing matched the cursor is rewound and null is returned.
 	/// </summary>
 	public static ItemSequence Parse(SourceCursor cursor)
 	{
@@ -16,9 +16,11 @@ sealed class ItemSequence : TreeNode
 		while (true)
 		{
 			FormulaNode ip = FormulaNode.Parse(cursor);
-			if (ip == null || (!Match(cursor, "w:br") && !Match(cursor, "w:cr")))
+			if (ip == null)
 				break;
 			newp.GetChildren().Add(ip);
+			if (!Match(cursor, "w:br") && !Match(cursor, "w:cr"))
+				break;
 		}
 		if (newp.GetChildren().Count == 0)
 		{
