@@ -56,7 +56,7 @@ sealed class ManifestReader
 		}
 		while (target.EndsWith("/"))
 		{
-			target = target.Substring(0, target.Length - 3);
+			target = target.Substring(0, target.Length - 1);
 		}
 		return target;
 	}
