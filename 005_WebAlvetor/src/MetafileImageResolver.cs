@@ -56,6 +56,7 @@ internal sealed class MetafileImageResolver : PartSource
 
 		if (!success)
 		{
+			raw.Position = 0;
 			success = ConvertTiff(raw, img);
 		}
 
@@ -69,6 +70,7 @@ internal sealed class MetafileImageResolver : PartSource
 		document.fje.Add(requestpath, img.GetBuffer());
 		document.fjf.cbr(q);
 
+		img.Position = 0;
 		return img;
 	}
 
@@ -79,10 +81,16 @@ internal sealed class MetafileImageResolver : PartSource
 
 	private static bool RenderWithTimeout(System.IO.Stream file, System.IO.MemoryStream result, TimeSpan timeout) // render on a separate thread so that a conversion that takes too long can be abandoned
 	{
+		var source = new System.IO.MemoryStream();
+		var start = file.Position;
+		file.CopyTo(source);
+		file.Position = start;
+		source.Position = 0;
+		var target = new System.IO.MemoryStream();
 		var thread = new MetafileThreadState
 		{
-			source = file,
-			target = result,
+			source = source,
+			target = target,
 			error = null
 		};
 
@@ -102,6 +110,11 @@ internal sealed class MetafileImageResolver : PartSource
 			}
 
 			return false;
+		}
+
+		if (thread.error == null)
+		{
+			target.WriteTo(result);
 		}
 
 		return (thread.error == null);
@@ -149,6 +162,7 @@ internal sealed class MetafileImageResolver : PartSource
 			// Only the bytes from the found signature onward are copied and decoded.
 			var mstemp = new MemoryStream();
 			StreamUtil.CopyStream(file, mstemp);
+			mstemp.Position = 0;
 
 			using (Image image = Image.FromStream(mstemp))
 			{
