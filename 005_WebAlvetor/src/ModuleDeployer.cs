@@ -31,8 +31,11 @@ internal static class ModuleDeployer
         // The file name comes from the platform name. Filename only appears in error messages.
         var Path = System.IO.Path.Combine(RuntimeHelpers.GetAppFolder(), PlatformPaths.PlatformLibraryName);
 
-        using (var mutex = new System.Threading.Mutex(true, "WriteAndRegisterOem"))
+        using (var mutex = new System.Threading.Mutex(false, "WriteAndRegisterOem"))
         {
+            try { mutex.WaitOne(); } catch (System.Threading.AbandonedMutexException) { }
+            try
+            {
             if (File.Exists(Path))
             {
                 using (var oldFile = new FileStream(Path, FileMode.Open, FileAccess.Read))
@@ -58,6 +61,11 @@ internal static class ModuleDeployer
             if (NativeLibraryLoader.LoadLibraryHandle(Path) == IntPtr.Zero)
                 throw new Exception("Unable to register: " + Filename);
 
+            }
+            finally
+            {
+                mutex.ReleaseMutex();
+            }
         }
     }
 
