@@ -74,7 +74,11 @@ internal class ObservableDictionary<TKey, TValue> : IDictionary<TKey, TValue>
 	TValue IDictionary<TKey, TValue>.this[TKey key]
 	{
 		get { return this[key]; }
-		set { OnSetting(key, value); }
+		set
+		{
+			OnSetting(key, value);
+			inner[key] = value;
+		}
 	}
 
 	void ICollection<KeyValuePair<TKey, TValue>>.Add(KeyValuePair<TKey, TValue> item)
