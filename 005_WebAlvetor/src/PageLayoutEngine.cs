@@ -39,7 +39,7 @@ internal sealed class PageLayoutEngine {
         double bottom = LayoutBottom();
         // The side bands span only the height left between the top and bottom bands, so they never
         // overlap them.
-        double left = LayoutLeft(top, GetBounds().Height - top - bottom);
+        double left = LayoutLeft(GetBounds().Y + top, GetBounds().Height - top - bottom);
         double right = LayoutRight(GetBounds().Y + top, GetBounds().Height - top - bottom);
         LayoutPlotArea(top, bottom, left, right);
     }
@@ -272,8 +272,8 @@ internal sealed class PageLayoutEngine {
         if (!legendLayout.ContainsKey(StringTable.Get(301801858)) || !legendLayout.ContainsKey(StringTable.Get(301801850))) {
             return legendLayout;
         }
-        double topSpace = GetBounds().Y - plotArea.Top;
-        double leftSpace = GetBounds().X - plotArea.X;
+        double topSpace = plotArea.Top - GetBounds().Y;
+        double leftSpace = plotArea.X - GetBounds().X;
         double rightSpace = GetBounds().Width - plotArea.Right;
         double bottomSpace = GetBounds().Height - plotArea.Bottom;
         // The probe rectangle is a fixed 10 x 10 at the stored fraction position. Only its
@@ -284,8 +284,12 @@ internal sealed class PageLayoutEngine {
         // or when it overlaps or lies inside the plot. These are the cases where the stored layout
         // is treated as complete.
         if (position == StringTable.Get(301790082) && rightSpace < GetHorizontalMargin() || (position == StringTable.Get(301790070) && leftSpace < GetHorizontalMargin() || (position == StringTable.Get(301790059) && bottomSpace < GetVerticalMargin() || (position == StringTable.Get(301790046) && topSpace < GetVerticalMargin() || (position == StringTable.Get(301790032) || position == StringTable.Get(301790023)))))) {
-            legendLayout.Add(StringTable.Get(301793966), StringTable.Get(301790005));
-            legendLayout.Add(StringTable.Get(301801842), StringTable.Get(301790005));
+            if (!legendLayout.ContainsKey(StringTable.Get(301793966))) {
+                legendLayout.Add(StringTable.Get(301793966), StringTable.Get(301790005));
+            }
+            if (!legendLayout.ContainsKey(StringTable.Get(301801842))) {
+                legendLayout.Add(StringTable.Get(301801842), StringTable.Get(301790005));
+            }
             return legendLayout;
         }
         return legendLayout;
@@ -296,16 +300,16 @@ internal sealed class PageLayoutEngine {
         double width = 0;
         double height = 0;
         if (layout.ContainsKey(StringTable.Get(301801858))) {
-            x = double.Parse(layout[StringTable.Get(301801858)]) * GetBounds().Width;
+            x = double.Parse(layout[StringTable.Get(301801858)], System.Globalization.CultureInfo.InvariantCulture) * GetBounds().Width;
         }
         if (layout.ContainsKey(StringTable.Get(301801850))) {
-            y = double.Parse(layout[StringTable.Get(301801850)]) * GetBounds().Height;
+            y = double.Parse(layout[StringTable.Get(301801850)], System.Globalization.CultureInfo.InvariantCulture) * GetBounds().Height;
         }
         if (layout.ContainsKey(StringTable.Get(301793966))) {
-            width = double.Parse(layout[StringTable.Get(301793966)]) * GetBounds().Width;
+            width = double.Parse(layout[StringTable.Get(301793966)], System.Globalization.CultureInfo.InvariantCulture) * GetBounds().Width;
         }
         if (layout.ContainsKey(StringTable.Get(301801842))) {
-            height = double.Parse(layout[StringTable.Get(301801842)]) * GetBounds().Height;
+            height = double.Parse(layout[StringTable.Get(301801842)], System.Globalization.CultureInfo.InvariantCulture) * GetBounds().Height;
         }
         // An x closer than a margin to the edge is pushed to two margins. y is pushed to only one
         // margin. A value of zero is left as is, so HasManualLayout still rejects it.
@@ -351,7 +355,7 @@ internal sealed class PageLayoutEngine {
         AdjustMargins(plotArea, GetElements());
         GetRegionMap().Add(StringTable.Get(301777274), plotArea);
         WebAlvetor.WordGlue4.Rect topBand = new WebAlvetor.WordGlue4.Rect(GetBounds().X + GetHorizontalMargin(), GetBounds().Y, GetBounds().Width - 2 * GetHorizontalMargin(), plotArea.Y - GetBounds().Y);
-        WebAlvetor.WordGlue4.Rect leftBand = new WebAlvetor.WordGlue4.Rect(GetHorizontalMargin(), plotArea.Y, plotArea.X - GetHorizontalMargin() / 2 - GetBounds().X, plotArea.Height);
+        WebAlvetor.WordGlue4.Rect leftBand = new WebAlvetor.WordGlue4.Rect(GetBounds().X + GetHorizontalMargin(), plotArea.Y, plotArea.X - GetHorizontalMargin() / 2 - GetBounds().X, plotArea.Height);
         WebAlvetor.WordGlue4.Rect rightBand = new WebAlvetor.WordGlue4.Rect(plotArea.Right, plotArea.Y, GetBounds().Right - plotArea.Right - GetHorizontalMargin(), plotArea.Height);
         WebAlvetor.WordGlue4.Rect bottomBand = new WebAlvetor.WordGlue4.Rect(GetBounds().X + GetHorizontalMargin(), plotArea.Bottom, GetBounds().Width - 2 * GetHorizontalMargin(), GetBounds().Bottom - plotArea.Bottom);
         WebAlvetor.WordGlue4.Rect legend = new WebAlvetor.WordGlue4.Rect(0, 0, 0, 0);
@@ -503,9 +507,9 @@ internal sealed class PageLayoutEngine {
         if (target.Right <= plotArea.Left && target.Y >= plotArea.Y && target.Bottom <= plotArea.Bottom) {
             return StringTable.Get(301790070);
         }
-        // This test accepts any target starting left of the plot's right edge, so it relies on the
-        // left and inside cases having already returned.
-        if (target.Left <= plotArea.Right && target.Y >= plotArea.Y && target.Bottom <= plotArea.Bottom) {
+        // This test accepts any target starting at or right of the plot's right edge within its
+        // vertical range.
+        if (target.Left >= plotArea.Right && target.Y >= plotArea.Y && target.Bottom <= plotArea.Bottom) {
             return StringTable.Get(301790082);
         }
         return StringTable.Get(301790023);
