@@ -121,8 +121,8 @@ internal sealed class PathUtils
 		var c = 0;
 		foreach (var s in arr)
 		{
-			// ".." drops the most recently kept component.
-			if (("..").Equals(s))
+			// ".." drops the most recently kept component; with none to drop, it is kept.
+			if (("..").Equals(s) && c > 0 && !("..").Equals(path[c - 1]))
 			{							//* remove the previously added component
 				path.RemoveAt(c - 1);
 				c--;
