@@ -44,7 +44,7 @@ internal sealed class PresetShapeType : ShapeType
         this.Formulas.Add("cos #1 16200");
         this.Formulas.Add("sin #1 5400");
         this.Formulas.Add("sum @22 10800 @0");
-        this.Formulas.Add("sin # 0#1");
+        this.Formulas.Add("sin #0 #1");
         this.Formulas.Add("sum #0 #1 0");
         this.Formulas.Add("prod @25 2 1");
         this.Formulas.Add("sum @26 0 2700");
