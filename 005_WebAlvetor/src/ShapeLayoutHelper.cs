@@ -70,9 +70,9 @@ internal static partial class ShapeLayoutHelper {
 				var plainPath = pathData == null || (pathData.IndexOf('n') == -1 && pathData.IndexOf('N') == -1);
 				var combinedPath = plainPath ? CssValueParser.ParsePath(pathData, true, true) : null;
 				// The stroke path is parsed only when a pen exists and the fill path only when a
-				// brush exists. TransformPath ignores the null ones.
+				// brush or fill image exists. TransformPath ignores the null ones.
 				var strokePath = !plainPath && pen != null ? CssValueParser.ParsePath(pathData, true, false) : null;
-				var fillPath = !plainPath && brush != null ? CssValueParser.ParsePath(pathData, false, true) : null;
+				var fillPath = !plainPath && (brush != null || fillImage != null) ? CssValueParser.ParsePath(pathData, false, true) : null;
 				TransformPath(combinedPath, drawing.Bounds, transform, flip, rotation);
 				TransformPath(strokePath, drawing.Bounds, transform, flip, rotation);
 				TransformPath(fillPath, drawing.Bounds, transform, flip, rotation);
@@ -373,7 +373,7 @@ internal static partial class ShapeLayoutHelper {
 		if (matrix != null && matrix.Length == 6) {
 			// Unless the offset attribute contains the marker, the entries are rescaled by the
 			// drawing size. For example, width 100 with matrix[0] = 2 gives 50.
-			if (!shape.GetAttribute(jr.cin(301783170)).ToLowerInvariant().Contains(jr.cin(301783179))) {
+			if (!(shape.GetAttribute(jr.cin(301783170)) ?? string.Empty).ToLowerInvariant().Contains(jr.cin(301783179))) {
 				var width = drawing.Bounds.Width;
 				var height = drawing.Bounds.Height;
 				matrix[0] = width / matrix[0];
