@@ -25,7 +25,7 @@ static class StringHelpers
 
 	/// <summary>
 	/// Splits where the text switches between lowercase and non-lowercase characters, so "abcDEF"
-	/// gives "abc" and "DEF". When the first char is not lowercase an empty first entry is added.
+	/// gives "abc" and "DEF". No empty entries are added.
 	/// </summary>
 	public static List<string> SplitCamelCase(string s)
 	{
@@ -36,7 +36,7 @@ static class StringHelpers
 		{
 			if (char.IsLower(s[i1]) != alternate)
 			{
-				if (i1 >= currentPos)
+				if (i1 > currentPos)
 				{
 					words1.Add(s.Substring(currentPos, i1 - currentPos));
 				}
