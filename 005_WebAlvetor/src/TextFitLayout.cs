@@ -318,7 +318,7 @@ internal class TextFitLayout : LayoutElement
 	/// </summary>
 	protected bool ShouldBreakLines(TextBlock block, List<string> lines, double threshold, System.Drawing.Graphics graphics)
 	{
-		if (GetOptions()["align"] != "justify")
+		if (GetAlignment() != "justify")
 		{
 			return false;
 		}
@@ -395,7 +395,7 @@ internal class TextFitLayout : LayoutElement
 			if (double.TryParse(first[scan].ToString(), out _))
 			{
 				digitEnd = scan;
-				while (digitEnd + 1 < first.Length && double.TryParse(first[digitEnd].ToString(), out _))
+				while (digitEnd + 1 < first.Length && double.TryParse(first[digitEnd + 1].ToString(), out _))
 				{
 					digitEnd++;
 				}
