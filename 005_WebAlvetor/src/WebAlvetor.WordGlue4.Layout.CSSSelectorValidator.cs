@@ -41,11 +41,11 @@ internal sealed class FormulaToken : TreeNode
       else if (token.GetText() == StringTable.cin(301788931) || token.GetText() == StringTable.cin(301788328) || token.GetText() == StringTable.cin(301788310) || token.GetText() == StringTable.cin(301788281))
       {
         // Two-argument forms: a formula, a separator match, then a second formula, all read from
-        // the main cursor.
-        if (token.TryAddChild(FormulaNode.Parse(cursor)) && TreeNode.Match(cursor, StringTable.cin(301782295)) && token.TryAddChild(FormulaNode.Parse(cursor)) && arguments.IsAtEnd())
+        // the argument segment.
+        if (token.TryAddChild(FormulaNode.Parse(arguments)) && TreeNode.Match(arguments, StringTable.cin(301782295)) && token.TryAddChild(FormulaNode.Parse(arguments)) && arguments.IsAtEnd())
           return token;
       }
-      else if ((token.GetText() == StringTable.cin(301788404) || token.GetText() == StringTable.cin(301788389) || token.GetText() == StringTable.cin(301788354) || token.GetText() == StringTable.cin(301788343) || token.GetText() == StringTable.cin(301788296) || token.GetText() == StringTable.cin(301788256)) && (token.TryAddChild(ItemSequence.Parse(cursor)) && arguments.IsAtEnd()))
+      else if ((token.GetText() == StringTable.cin(301788404) || token.GetText() == StringTable.cin(301788389) || token.GetText() == StringTable.cin(301788354) || token.GetText() == StringTable.cin(301788343) || token.GetText() == StringTable.cin(301788296) || token.GetText() == StringTable.cin(301788256)) && (token.TryAddChild(ItemSequence.Parse(arguments)) && arguments.IsAtEnd()))
         return token;
     }
     // On any failure a context message naming the token is pushed and the cursor is rewound to
