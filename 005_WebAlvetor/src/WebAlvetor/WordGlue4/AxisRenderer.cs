@@ -24,7 +24,7 @@ namespace WebAlvetor.WordGlue4
 			this.SetFont(font);
 			this.SetTickPoints(new List<Point>());
 			this.SetTitle(null);
-			if (values == null)
+			if (values == null || values.Count == 0)
 			{
 				List<double> range;
 				if (options.ContainsKey("high"))
@@ -185,9 +185,13 @@ namespace WebAlvetor.WordGlue4
 				{
 					min = 0.0;
 				}
-				else
+				else if (max < 0.0)
 				{
 					max = 0.0;
+				}
+				else
+				{
+					max = 1.0;
 				}
 			}
 			// dataMin keeps the data's own minimum, before it is lowered to the requested low. The
@@ -503,7 +507,7 @@ namespace WebAlvetor.WordGlue4
 				}
 				return;
 			}
-			if (this.GetOptions()["labels"] == "%" || this.GetOptions()["labels"] == "percent")
+			if ((this.GetOptions()["labels"] == "%" || this.GetOptions()["labels"] == "percent") && this.GetLabels().All((string label) => double.TryParse(label, out _)))
 			{
 				// When every label is at most 10, the values are taken as fractions and shown
 				// ×100. Otherwise they are shown unchanged.
@@ -915,7 +919,7 @@ namespace WebAlvetor.WordGlue4
 			}
 			List<string> formatted = this.GetLabels();
 			// The percent scaling is skipped when every label already carries "%".
-			if (this.GetOptions()["labels"] == "%" && !this.GetLabels().All((string label) => label.IndexOf("%") != -1))
+			if (this.GetOptions()["labels"] == "%" && !this.GetLabels().All((string label) => label.IndexOf("%") != -1) && this.GetLabels().All((string label) => double.TryParse(label, out _)))
 			{
 				formatted = new List<string>();
 				int factor = (this.GetLabels().All((string label) => double.Parse(label) <= 10.0) ? 100 : 1);
