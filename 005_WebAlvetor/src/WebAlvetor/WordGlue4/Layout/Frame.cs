@@ -341,7 +341,7 @@ namespace WebAlvetor.WordGlue4.Layout
 			}
 			if (frame.Children.Count > 0)
 			{
-				SeverContinuationChainForwards(frame.Children.First.Value);
+				SeverContinuationChainForwards(frame.Children.Last.Value);
 			}
 		}
 
