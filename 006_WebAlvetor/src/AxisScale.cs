@@ -160,16 +160,20 @@ internal sealed class AxisScale : ChartAxisLabel
 			min = ((series[i].Min() < min) ? series[i].Min() : min);
 		}
 		// A flat series is widened to reach zero so the span is not zero. For example, all values
-		// 7 give the range 0..7.
+		// 7 give the range 0..7, and all values 0 give the range 0..1.
 		if (max == min)
 		{
 			if (min > 0.0)
 			{
 				min = 0.0;
 			}
-			else
+			else if (max < 0.0)
 			{
 				max = 0.0;
+			}
+			else
+			{
+				max = 1.0;
 			}
 		}
 		// The unextended data minimum is kept because the coarse branch below tests it without the
