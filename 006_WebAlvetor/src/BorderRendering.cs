@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using WebAlvetor.WordGlue4;
 using WebAlvetor.WordGlue4.Layout;
@@ -449,7 +450,7 @@ internal static partial class BorderRendering {
 				case string z when z == ResourceStrings.GetString(-1833423127):
 					double[] s = new double[6];
 					for (int t = 0; t < s.Length; t++) {
-						s[t] = double.Parse(n[t]);
+						s[t] = double.Parse(n[t], CultureInfo.InvariantCulture);
 					}
 
 					Transform u = new Transform(s[0], s[1], s[2], s[3], s[4], s[5]);
@@ -509,7 +510,7 @@ internal static partial class BorderRendering {
 	}
 
 	private static Point ParsePoint(List<string> a, int b, Stack<Transform> c) {
-		Point d = new Point(double.Parse(a[b]), double.Parse(a[b + 1]));
+		Point d = new Point(double.Parse(a[b], CultureInfo.InvariantCulture), double.Parse(a[b + 1], CultureInfo.InvariantCulture));
 
 		if (c != null && c.Count > 0) {
 			d = c.Peek().TransformPoint(d);
@@ -555,12 +556,12 @@ internal static partial class BorderRendering {
 				// Shifts the reverse arrow's tip according to the boost b, using the half-angle of
 				// its 4:1.5 outline.
 				double g = -(1.0 / b - 1.0 / Math.Cos(f)) / (2.0 * Math.Tan(f));
-				d = ResourceStrings.GetString(-1833423741) + g.ToString() + ResourceStrings.GetString(-1833423696);
+				d = ResourceStrings.GetString(-1833423741) + g.ToString(CultureInfo.InvariantCulture) + ResourceStrings.GetString(-1833423696);
 				break;
 			case LineCap.ReverseClosedArrow:
 				double h = Math.Atan2(1.5, 3);
 				double i = -(1.0 / b - 1.0 / Math.Cos(h)) / (2.0 * Math.Tan(h));
-				d = ResourceStrings.GetString(-1833423741) + i.ToString() + ResourceStrings.GetString(-1833423528);
+				d = ResourceStrings.GetString(-1833423741) + i.ToString(CultureInfo.InvariantCulture) + ResourceStrings.GetString(-1833423528);
 				break;
 			case LineCap.Slash:
 				d = ResourceStrings.GetString(-1833423515);
