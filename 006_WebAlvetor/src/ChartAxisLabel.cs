@@ -249,7 +249,7 @@ internal class ChartAxisLabel : DrawingNode {
         else {
             width = GetBounds3().Width / lines.Count;
             if (hasTitle) {
-                TextBlock title = new TextBlock(GetAttributes()[ResourceStrings.GetString(-1833350891)], 0, 0, GetBounds3().Height, 200, myFont);
+                TextBlock title = new TextBlock(GetAttributes()[ResourceStrings.GetString(-1833350891)], 0, 0, GetBounds3().Width, 200, myFont);
                 System.Drawing.SizeF titleSize = gr.MeasureString(GetAttributes()[ResourceStrings.GetString(-1833350891)], title.GetSystemFont());
                 if (titleSize.Width < GetBounds3().Width) {
                     height = GetBounds3().Height - titleSize.Height * 1.5;
@@ -259,11 +259,11 @@ internal class ChartAxisLabel : DrawingNode {
                     if ((title.GetLines() == null) || (title.GetLines().Count == 0)) {
                         height = GetBounds3().Height - titleSize.Height * 1.5;
                     }
-                    else if (titleSize.Height * title.GetLines().Count < GetBounds3().Width / 2) {
+                    else if (titleSize.Height * title.GetLines().Count < GetBounds3().Height / 2) {
                         height = GetBounds3().Height - titleSize.Height * title.GetLines().Count;
                     }
                     else {
-                        height = GetBounds3().Width / 2;
+                        height = GetBounds3().Height / 2;
                     }
                 }
                 height = height < GetBounds3().Height / 2 ? GetBounds3().Height / 2 : height;
@@ -342,7 +342,7 @@ internal class ChartAxisLabel : DrawingNode {
     /// <param name="gr"></param>
     protected bool ShouldSkipLabels(TextBlock rctngl, List<string> lines, double size, System.Drawing.Graphics gr) {
         // only labels in this direction get skipped.
-        if (GetAttributes()[ResourceStrings.GetString(-1833341680)] != ResourceStrings.GetString(-1833349326)) {
+        if (GetDirection() != ResourceStrings.GetString(-1833349326)) {
             return false;
         }
 
