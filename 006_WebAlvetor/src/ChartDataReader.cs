@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
 using System.IO;
+using System.Globalization;
 using WebAlvetor.WordGlue4;
 using WebAlvetor.WordGlue4.Rendering;
 
@@ -362,7 +363,8 @@ using WebAlvetor.WordGlue4.Rendering;
                         if (values[s][ResourceStrings.GetString(-1833398813)] != values[r][ResourceStrings.GetString(-1833398813)] && values[s][ResourceStrings.GetString(-1833341680)] == values[r][ResourceStrings.GetString(-1833341680)])
                         {
                             values.RemoveAt(r);
-                            r = 0;
+                            r = -1;
+                            break;
                         }
                     }
                 }
@@ -449,10 +451,11 @@ using WebAlvetor.WordGlue4.Rendering;
                                     values.RemoveAt(l);
                                 else
                                     values.RemoveAt(p);
-                                // The restart is needed because RemoveAt shifts later entries.
-                                // Without it the loop indices would skip or overrun entries.
-                                l = 0;
                             }
+                            // The restart is needed because RemoveAt shifts later entries.
+                            // Without it the loop indices would skip or overrun entries.
+                            l = -1;
+                            break;
                         }
                     }
                 }
@@ -601,7 +604,7 @@ using WebAlvetor.WordGlue4.Rendering;
                 double value;
                 foreach (XmlNode valueNode in valueNodes)
                 {
-                    if (double.TryParse(valueNode.InnerText, out value))
+                    if (double.TryParse(valueNode.InnerText, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value))
                         currentValues.Add(value);
                 }
                 XmlNode nameNode = n.ParentNode.SelectSingleNode(ResourceStrings.GetString(-1833388183), namespaces);
@@ -1342,7 +1345,7 @@ using WebAlvetor.WordGlue4.Rendering;
                         if (child.Name.IndexOf(ResourceStrings.GetString(-1833388947)) != -1)
                             color = ReadColor(child);
                     }
-                    colors.Add(keys[i], color.Value);
+                    colors.Add(keys[i], color ?? Color.White);
                 }
             }
             return colors;
