@@ -717,7 +717,7 @@ internal static class ChartRenderer
             controlPoint.SecondControl.X = firstKnot.X - currentX;
             controlPoint.SecondControl.Y = firstKnot.Y - currentY;
 
-            graphicsPath.AddQuadraticCurve(controlPoint.ToPoint(controlPoint.FirstControl), controlPoint.ToPoint(controlPoint.SecondControl));
+            graphicsPath.AddEntry(Rendering.GraphicsPath.EntryType.Curve, controlPoint.ToPoint(controlPoint.FirstControl), controlPoint.ToPoint(controlPoint.SecondControl), controlPoint.ToPoint(controlPoint.Endpoint));
             controlPoint.FirstControl.X = firstKnot.X + currentX;
             controlPoint.FirstControl.Y = firstKnot.Y + currentY;
         }
@@ -725,7 +725,7 @@ internal static class ChartRenderer
         controlPoint.SecondControl.Y = knot2.Y + (tension * (firstKnot.Y - knot2.Y)) / 3;
         controlPoint.Endpoint = knot2;
 
-        graphicsPath.AddQuadraticCurve(controlPoint.ToPoint(controlPoint.FirstControl), controlPoint.ToPoint(controlPoint.SecondControl));
+        graphicsPath.AddEntry(Rendering.GraphicsPath.EntryType.Curve, controlPoint.ToPoint(controlPoint.FirstControl), controlPoint.ToPoint(controlPoint.SecondControl), controlPoint.ToPoint(controlPoint.Endpoint));
         return true;
     }
 
