@@ -64,7 +64,7 @@ sealed class DataTypeToken : FieldNode
                     else if (e.GetValue() == ResourceStrings.GetString(-1833393223) || e.GetValue() == ResourceStrings.GetString(-1833394066) || e.GetValue() == ResourceStrings.GetString(-1833394172) || e.GetValue() == ResourceStrings.GetString(-1833394113))
                     {
                         // Two expressions separated by the matched separator keyword.
-                        if (e.AddChild(FormulaExpression.Parse(a)) && FieldNode.MatchKeyword(a, ResourceStrings.GetString(-1833395781)) && e.AddChild(FormulaExpression.Parse(a)) && i.IsAtEnd())
+                        if (e.AddChild(FormulaExpression.Parse(i)) && FieldNode.MatchKeyword(i, ResourceStrings.GetString(-1833395781)) && e.AddChild(FormulaExpression.Parse(i)) && i.IsAtEnd())
                         {
                             return e;
                         }
@@ -72,7 +72,7 @@ sealed class DataTypeToken : FieldNode
                     else if (e.GetValue() == ResourceStrings.GetString(-1833393246) || e.GetValue() == ResourceStrings.GetString(-1833394093) || e.GetValue() == ResourceStrings.GetString(-1833394056) || e.GetValue() == ResourceStrings.GetString(-1833394075) || e.GetValue() == ResourceStrings.GetString(-1833394162) || e.GetValue() == ResourceStrings.GetString(-1833393962))
                     {
                         // These keywords take an element list rather than expressions.
-                        if (e.AddChild(ElementSequence.ReadElements(a)) && i.IsAtEnd())
+                        if (e.AddChild(ElementSequence.ReadElements(i)) && i.IsAtEnd())
                         {
                             return e;
                         }
