@@ -126,8 +126,8 @@ internal sealed class DeferredRenderingContext : IRenderingContext, IDisposable
 	{
 		Record(delegate(IRenderingContext target)
 		{
-			// Clip rectangles are replayed without the offset, unlike the shapes.
-			target.PushClip(clipRect);
+			// Clip rectangles are replayed with the offset, like the shapes.
+			target.PushClip(clipRect + offset);
 		});
 	}
 
