@@ -330,7 +330,7 @@ internal abstract class FieldNode
 			{
 				ctx.SetPosition (ctx.GetPosition () + 1);
 				var next = ctx.GetSource () [ctx.GetPosition ()];
-				if (next == '\"' || next == '\\')
+				if (next == '\"' || next == '\\' || next == delim)
 				{
 					sb.Append (ctx.GetSource () [ctx.GetPosition ()]);
 					ctx.SetPosition (ctx.GetPosition () + 1);
