@@ -430,9 +430,13 @@ internal sealed class FieldResolver
 			var style = new ElementStyle();
 			if (!string.IsNullOrWhiteSpace(text))
 			{
-				// The Uri(string) constructor throws on text that is not an absolute URI.
-				style.SetLocation(new Uri(text));
-				flag = true;
+				// Relative targets, such as plain file names, are kept as relative URIs.
+				Uri location;
+				if (Uri.TryCreate(text, UriKind.RelativeOrAbsolute, out location))
+				{
+					style.SetLocation(location);
+					flag = true;
+				}
 			}
 			for (var i = 1; i < context.selector.tagNames.Count; i++)
 			{
@@ -646,7 +650,8 @@ internal sealed class FieldResolver
 						case 'S':
 							if (name == ResourceStrings.GetString(-1833377930))
 							{
-								return StyleValue.Create(context, arguments.Count);
+								// The sum is computed by the aggregate loop below.
+								break;
 							}
 							break;
 					}
