@@ -138,9 +138,12 @@ internal sealed class FontCache2 : IDisposable {
 
     private sealed class KeyComparer : IEqualityComparer<FontKey> {
         public bool Equals(FontKey x, FontKey y) {
-            // Only size, style and primary family are compared, so keys that differ in other
-            // families share an entry.
-            return (x.GetEffectiveSize() == y.GetEffectiveSize()) && (x.style == y.style) && (x.PrimaryFamily == y.PrimaryFamily);
+            // Size, style, all four families and their fallback lists (by reference) are compared,
+            // so keys that differ in any of them get separate entries.
+            return (x.GetEffectiveSize() == y.GetEffectiveSize()) && (x.style == y.style) && (x.PrimaryFamily == y.PrimaryFamily)
+                && (x.SecondaryFamily == y.SecondaryFamily) && (x.TertiaryFamily == y.TertiaryFamily) && (x.QuaternaryFamily == y.QuaternaryFamily)
+                && x.PrimaryFallbacks == y.PrimaryFallbacks && x.SecondaryFallbacks == y.SecondaryFallbacks
+                && x.TertiaryFallbacks == y.TertiaryFallbacks && x.QuaternaryFallbacks == y.QuaternaryFallbacks;
         }
         public int GetHashCode(FontKey value) {
             return (((17 * 23) + value.GetEffectiveSize().GetHashCode()) * 23 + value.PrimaryFamily.GetHashCode()) * 23 + value.style.GetHashCode();
