@@ -36,7 +36,7 @@ static class HexDigits
             // gives "HTMLP" and "arser".
             if (Char.IsLower(text[x]) != upper_case)
             {
-                if (x >= start_index)
+                if (x > start_index)
                 {
                     result.Add(text.Substring(start_index, x - start_index));
 
