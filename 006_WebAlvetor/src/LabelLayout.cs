@@ -83,13 +83,13 @@ internal sealed class LabelLayout : DrawingNode {
 		var systemFont = new System.Drawing.Font(this.Items[0].GetSystemFont().FontFamily, (float)b, this.Items[0].GetSystemFont().Style);
 		var scaledFont = new Font(systemFont.Name, b, (FontStyle)systemFont.Style);
 		var lineHeight = ChartRenderer.ToPixels((double)systemFont.Size);
-		for(var i = 0; i < this.Items.Count; i++) {
+		for(var i = 0; i < this.Items.Count && i < this.Brushes.Count && i < this.Markers.Count; i++) {
 			// Places the marker one marker size to the left of the label's left edge. The vertical
 			// offset centres it on the first text line.
 			var x = this.Items[i].GetBounds().Left - this.markerSize;
 			var y = this.Items[i].GetBounds().Top + lineHeight - ChartRenderer.ToPixels(this.markerSize / 2);
-			// Indexes Brushes and Markers by label position. Both lists must be at least as long
-			// as Items.
+			// Indexes Brushes and Markers by label position. Entries past the end of either list
+			// are not drawn.
 			ChartRenderer.DrawMarker(context, new Point(x, y), this.Brushes[i], null, this.Markers[i], this.markerSize);
 			this.Items[i].SetSystemFont(systemFont);
 			this.Items[i].SetFont(scaledFont);
@@ -112,7 +112,8 @@ internal sealed class LabelLayout : DrawingNode {
 			// Adds one column per pass while the fitted font keeps growing and is still smaller
 			// than the base font. The loop ends once the size stops increasing or reaches the base
 			// size.
-			for(; ChartRenderer.FitFontToLabels(r, this.Labels, this.TextGraphics).Size > e && ChartRenderer.FitFontToLabels(r, this.Labels, this.TextGraphics).Size < this.BaseFont.Size; e = ChartRenderer.FitFontToLabels(r, this.Labels, this.TextGraphics).Size) {
+			for(; ChartRenderer.FitFontToLabels(r, this.Labels, this.TextGraphics).Size > e && ChartRenderer.FitFontToLabels(r, this.Labels, this.TextGraphics).Size < this.BaseFont.Size;) {
+				e = ChartRenderer.FitFontToLabels(r, this.Labels, this.TextGraphics).Size;
 				a++;
 				if(this.Labels.Count % a == 0) {
 					b = this.Labels.Count / a;
@@ -121,7 +122,12 @@ internal sealed class LabelLayout : DrawingNode {
 					// columns gives (7 - 1 + 3) / 3 = 3 rows.
 					b = (this.Labels.Count - this.Labels.Count % a + a) / a;
 				}
-				r = new TextBlock(string.Empty, 0, 0, rect.Width / (a + 1), rect.Height / (this.Labels.Count / (a + 1)), this.BaseFont);
+				r = new TextBlock(string.Empty, 0, 0, rect.Width / a, rect.Height / b, this.BaseFont);
+			}
+			// The last pass added a column that did not enlarge the font; it is taken back.
+			if(a > 1 && ChartRenderer.FitFontToLabels(r, this.Labels, this.TextGraphics).Size <= e) {
+				a--;
+				b = this.Labels.Count % a == 0 ? this.Labels.Count / a : (this.Labels.Count - this.Labels.Count % a + a) / a;
 			}
 		}
 		// Grid size
@@ -380,7 +386,7 @@ internal sealed class LabelLayout : DrawingNode {
 			var d = ChartRenderer.ToPixels(c.Width);
 			if(this.GetTextItem().GetLines() != null && this.GetTextItem().GetLines().Count > 0) {
 				var e = this.GetTextItem().GetSystemFont();
-				d = this.GetTextItem().GetLines().Max(f => g.MeasureString(f, e).Width);
+				d = ChartRenderer.ToPixels(this.GetTextItem().GetLines().Max(f => g.MeasureString(f, e).Width));
 			} // Account for multiple lines
 			if(d > this.GetTextItem().GetBounds().Width) { d = this.GetTextItem().GetBounds().Width; }
 			this.GetTextItem().SetBounds(new Rect(this.GetTextItem().GetBounds().X, this.GetTextItem().GetBounds().Y, d, this.GetTextItem().GetBounds().Height));
