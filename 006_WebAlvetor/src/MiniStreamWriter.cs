@@ -53,7 +53,7 @@ sealed class MiniStreamWriter : Allocator
 			// count stops changing.
 			fatSectorCount = (uint)Math.Ceiling((double)(dio.Count * 4) / diq.GetFat().cnm()) + difatSectorCount;
 			// The header holds 109 FAT sector entries. DIFAT sectors are needed only beyond that.
-			difatSectorCount = fatSectorCount <= 109 ? 0 : (uint)Math.Ceiling((double)((fatSectorCount - 109) * 4) / (diq.GetFat().cnm() - 1));
+			difatSectorCount = fatSectorCount <= 109 ? 0 : (uint)Math.Ceiling((double)(fatSectorCount - 109) / (diq.GetFat().cnm() / 4 - 1));
 		} while (prev != difatSectorCount);
 
 		firstDifatSector = AllocateDifatSectors(difatSectorCount);
