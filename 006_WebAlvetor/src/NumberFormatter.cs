@@ -164,7 +164,7 @@ internal sealed class NumberFormatter
     {
         return string.Format(CultureInfo.InvariantCulture, ResourceStrings.GetString(-1833383491),
             FormatCardinalText((int)value),
-            ((int)(value * 10d)).ToString(CultureInfo.InvariantCulture),
+            ((int)(value * 10d) % 10).ToString(CultureInfo.InvariantCulture),
             ((int)(value * 100d) % 10).ToString(CultureInfo.InvariantCulture));
     }
 
