@@ -508,8 +508,8 @@ sealed class PageLayout
 		{
 			return box;
 		}
-		Double topSpace = GetBounds().Y - plotRect.Top;
-		Double leftSpace = GetBounds().X - plotRect.X;
+		Double topSpace = plotRect.Top - GetBounds().Y;
+		Double leftSpace = plotRect.X - GetBounds().X;
 		Double rightSpace = GetBounds().Width - plotRect.Right;
 		Double bottomSpace = GetBounds().Height - plotRect.Bottom;
 		// The anchor is a 10 by 10 box at the label's relative position, scaled by the bounds
@@ -820,9 +820,9 @@ sealed class PageLayout
 		{
 			return ResourceStrings.GetString(-1833386208);
 		}
-		// This test is reached only after the left test fails, so any remaining vertically
-		// enclosed target that is not left of the plot falls here.
-		if (target.Left <= reference.Right && target.Y >= reference.Y && target.Bottom <= reference.Bottom)
+		// This test is reached only after the left test fails; a vertically enclosed target that
+		// starts at or after the plot's right edge falls here.
+		if (target.Left >= reference.Right && target.Y >= reference.Y && target.Bottom <= reference.Bottom)
 		{
 			return ResourceStrings.GetString(-1833386188);
 		}
