@@ -102,11 +102,11 @@ internal sealed class PairKeyedMap<T0, T1>
             int code = 17;
             if (obj[0] != null)
             {
-                code = code * 23 + obj[0].GetHashCode();
+                code = code * 23 + this.elementComparer.GetHashCode(obj[0]);
             }
             if (obj[1] != null)
             {
-                code = code * 23 + obj[1].GetHashCode();
+                code = code * 23 + this.elementComparer.GetHashCode(obj[1]);
             }
             return code;
         }
