@@ -282,8 +282,8 @@ internal static class RenderingConverter{
 		double x=rect.X*(4d/3d),y=rect.Y*(4d/3d),width=rect.Width*(4d/3d),height=rect.Height*(4d/3d);
 		// System.Windows.Rect throws on a negative width or height, so both are made non-negative
 		// before it is constructed.
-		if(width<0){ x-=width; width=-width; }
-		if(height<0){ y-=height; height=-height; }
+		if(width<0){ x+=width; width=-width; }
+		if(height<0){ y+=height; height=-height; }
 		return new System.Windows.Rect(x,y,width,height);
 	}
 	public static System.Windows.Media.Color ToWpfColor(Color color){
@@ -358,9 +358,9 @@ internal static class RenderingConverter{
 		foreach(var entry in path.Entries){
 			switch(entry.Type){
 			case GraphicsPath.EntryType.Move:
-				// A Move while a figure is open closes that figure first. The next segments then
-				// begin a separate figure instead of joining to the previous end point.
-				if(current.HasValue){ result.CloseFigure(); }
+				// A Move while a figure is open ends that figure first, leaving it open. The next
+				// segments then begin a separate figure instead of joining to the previous end point.
+				if(current.HasValue){ result.StartFigure(); }
 				current=entry.Points[0];
 				break;
 			case GraphicsPath.EntryType.Line:
@@ -375,7 +375,7 @@ internal static class RenderingConverter{
 				break;
 			case GraphicsPath.EntryType.CloseSubpath:
 				result.CloseFigure();
-				// After a close, the next Move does not call CloseFigure a second time.
+				// After a close, the next Move does not call StartFigure as well.
 				current=null;
 				break;
 			}
