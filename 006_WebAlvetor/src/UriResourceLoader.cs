@@ -47,6 +47,7 @@ internal sealed class UriResourceLoader : ImageSource
             MemoryStream buffer = new MemoryStream();
             StreamUtil.CopyStream(response, buffer);
             document.ResourceCache.Add(key, buffer.ToArray());
+            buffer.Position = 0;
             return buffer;
         }
     }
