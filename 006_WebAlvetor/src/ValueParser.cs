@@ -40,6 +40,10 @@ internal static class ValueParser
 			// An entry must split into at least two non-empty pieces. Only the first two are used,
 			// and a later entry with the same key replaces an earlier one.
 			string[] parts = entry.Split(separator2, StringSplitOptions.RemoveEmptyEntries);
+			if (parts.Length < 2)
+			{
+				continue;
+			}
 			string key = parts[0].Trim();
 			string value = parts[1].Trim();
 			properties.Values[key] = (QuotedKeys.Contains(key) ? UnquoteValue(value) : value);
@@ -79,7 +83,12 @@ internal static class ValueParser
 		}
 		char[] separator = ResourceStrings.GetString(-1833394194).ToCharArray();
 		// Only the text before the first separator is used.
-		text = text.Split(separator, StringSplitOptions.RemoveEmptyEntries)[0];
+		string[] parts = text.Split(separator, StringSplitOptions.RemoveEmptyEntries);
+		if (parts.Length == 0)
+		{
+			return defaultValue;
+		}
+		text = parts[0];
 		return RenderingConverter.ParseColor(text, defaultValue);
 	}
 
@@ -574,6 +583,10 @@ internal static class ValueParser
 		while (position < path.Length)
 		{
 			PathTokenizer.bzu(path, ref position);
+			if (position >= path.Length)
+			{
+				break;
+			}
 			string command = path[position].ToString();
 			if (!singleLetterCommands.Contains(path[position++]))
 			{
