@@ -153,6 +153,7 @@ public class Doc : IDisposable
 		{
 			throw new FileNotFoundException(ResourceStrings.GetString(-1833391344), fileName);
 		}
+		ReleaseDocument();
 		// The loader takes Options as it stands now, so assign Options before calling this.
 		loader = new DocumentLoader(Options);
 		loader.SetPath(fileName);
@@ -163,6 +164,7 @@ public class Doc : IDisposable
 	{
 		status = new Status(this);
 		CheckLicense();
+		ReleaseDocument();
 		loader = new DocumentLoader(Options);
 		loader.LoadStream(stream, null);
 		loader.SetTimestamp(DateTime.Now + Options.LoadTimeout);
@@ -172,9 +174,24 @@ public class Doc : IDisposable
 	{
 		status = new Status(this);
 		CheckLicense();
+		ReleaseDocument();
 		loader = new DocumentLoader(Options);
 		loader.LoadStream(stream, fileName);
 		loader.SetTimestamp(DateTime.Now + Options.LoadTimeout);
+	}
+
+	private void ReleaseDocument()
+	{
+		if (documentFrame != null)
+		{
+			documentFrame.Dispose();
+			documentFrame = null;
+		}
+		if (loader != null)
+		{
+			loader.Dispose();
+			loader = null;
+		}
 	}
 
 	/// <summary>
