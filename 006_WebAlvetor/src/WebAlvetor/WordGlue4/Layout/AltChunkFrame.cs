@@ -16,6 +16,8 @@ namespace WebAlvetor.WordGlue4.Layout
 
 		private bool disposed;
 
+		private readonly bool configEnabled;
+
 		public AltChunkFrame()
 		{
 		}
@@ -33,6 +35,7 @@ namespace WebAlvetor.WordGlue4.Layout
 		{
 			partName = relationshipId;
 			source = package;
+			configEnabled = isConfigEnabled;
 			SetExtraSummary(package.Location().OriginalString);
 		}
 
@@ -95,7 +98,7 @@ namespace WebAlvetor.WordGlue4.Layout
 			{
 				return this;
 			}
-			AltChunkFrame frame = new AltChunkFrame(partName, source)
+			AltChunkFrame frame = new AltChunkFrame(partName, source, configEnabled)
 			{
 				isLoaded = isLoaded,
 				document = document
