@@ -307,6 +307,7 @@ public sealed class CascadingStyleStore
 		set
 		{
 			HashSet<CascadingStyleStore> visited = new HashSet<CascadingStyleStore>();
+			visited.Add(this);
 			for (CascadingStyleStore store = value; store != null; store = store.BasedOn)
 			{
 				if (visited.Contains(store))
@@ -880,9 +881,9 @@ public sealed class CascadingStyleStore
 
 	internal bool TransferValue(PropertyKey property, CascadingStyleStore source)
 	{
-		if (source.values != null && values != null)
+		if (source.values != null)
 		{
-			object value = values[(int)property];
+			object value = source.values[(int)property];
 			if (value != null)
 			{
 				source.ClearValue(property);
