@@ -200,6 +200,7 @@ namespace WebAlvetor.WordGlue4.Layout
             {
                 list[i].SetParent(list[i + 1]);
             }
+            list[list.Count - 1].parent = null;
             return list[0];
         }
     }
