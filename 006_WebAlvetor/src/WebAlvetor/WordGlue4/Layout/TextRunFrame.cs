@@ -173,7 +173,7 @@ public sealed partial class TextRunFrame : Frame {
       _Runs.Remove(last);
       return NewTabFrame();
     }
-    int position = last.GetText().LastIndexOf(' ');
+    int position = last.GetText() == null ? -1 : last.GetText().LastIndexOf(' ');
     if (position == -1) { return null; }
     string lastWord = last.GetText().Substring(position + 1);
     last.SetText(last.GetText().Substring(0, position + 1));
@@ -391,6 +391,7 @@ public sealed partial class TextRunFrame : Frame {
     // Only the first run is processed, even when the field code is in a later run.
     if (IsEmptyRun()) { return null; }
     if (!HasFieldCode()) { return null; }
+    if (_Runs[0].GetFieldCode() == null) { return null; }
     return ProcessFieldCode(rs, _Runs[0]);
   }
   /// <summary>
@@ -523,9 +524,9 @@ public sealed partial class TextRunFrame : Frame {
       }
       for (int i = 0; i < run.Text.Length; i++) {
         if (run.Text[i] == ' ') {
-          // Widths here are cumulative, so a character's own width is the difference from the
-          // previous entry, while x still advances by the cumulative value.
-          double width = run.Widths[i] - (i == 0 ? 0.0 : run.Widths[i - 1]);
+          // Widths here are per character (TextRun.SetText), so a character's own width is its
+          // entry, and x advances by that same width.
+          double width = run.Widths[i];
           Rect dashRect = new Rect(new Point(p.X + x, p.Y), new Size(width, Bounds.Height));
           if (run.Text[i] == ' ') { BorderRendering.DrawDot(rc, run.Brush, dashRect); }
         }
