@@ -361,6 +361,10 @@ namespace WebAlvetor.WordGlue4.Rendering
             }
             catch (Exception)
             { }
+            finally
+            {
+                doc.DashPattern = string.Empty;
+            }
         }
 
         /// <summary>
@@ -397,6 +401,10 @@ namespace WebAlvetor.WordGlue4.Rendering
             }
             catch (Exception)
             { }
+            finally
+            {
+                doc.DashPattern = string.Empty;
+            }
         }
 
         /// <summary>
