@@ -104,7 +104,12 @@ namespace WebAlvetor.WordGlue4.Rendering
             
             // Set drawing bitmap, with a drawing bitmap codec
             System.Drawing.Image i = System.Drawing.Image.FromStream(stream);
-            result.drawingBitmap = (System.Drawing.Bitmap)i;
+            result.drawingBitmap = i as System.Drawing.Bitmap;
+            if (result.drawingBitmap == null)
+            {
+                result.drawingBitmap = new System.Drawing.Bitmap(i);
+                i.Dispose();
+            }
 
             return result;
         }
