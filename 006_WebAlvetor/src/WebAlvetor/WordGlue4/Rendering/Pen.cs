@@ -208,8 +208,8 @@ namespace WebAlvetor.WordGlue4.Rendering
                 return p.Color.Equals(Color) &&
                     DashOffset == p.DashOffset &&
                     dashEqual &&
-                    LineStart == p.LineStart &&
-                    LineEnd == p.LineEnd &&
+                    Equals(LineStart, p.LineStart) &&
+                    Equals(LineEnd, p.LineEnd) &&
                     LineJoin == p.LineJoin &&
                     MiterLimit == p.MiterLimit &&
                     Width == p.Width;
@@ -219,7 +219,15 @@ namespace WebAlvetor.WordGlue4.Rendering
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                int hash = Color.GetHashCode();
+                hash = hash * 31 + Width.GetHashCode();
+                hash = hash * 31 + LineJoin.GetHashCode();
+                hash = hash * 31 + MiterLimit.GetHashCode();
+                hash = hash * 31 + DashOffset.GetHashCode();
+                return hash;
+            }
         }
     }
 }
