@@ -34,7 +34,7 @@ namespace WebAlvetor.WordGlue4.Rendering
 
 		public SvgRenderingContext(Size size, ImageHandling imageHandling, double scale)
 		{
-			_header.AppendLine(string.Format("<svg width=\"{0}\" height=\"{1}\" version=\"1.1\" xmlns=\"http://www.w3.org/2000/svg\">", size.Width * scale, size.Height * scale));
+			_header.AppendLine(string.Format("<svg width=\"{0}\" height=\"{1}\" version=\"1.1\" xmlns=\"http://www.w3.org/2000/svg\" xmlns:xlink=\"http://www.w3.org/1999/xlink\">", size.Width * scale, size.Height * scale));
 			_content.AppendLine(string.Format("<g transform=\"matrix({0},0,0,{0},0,0)\">", scale));
 			_footer.Append("</g>\r\n</svg>");
 			_imageHandling = imageHandling;
@@ -397,7 +397,7 @@ namespace WebAlvetor.WordGlue4.Rendering
 			// Letter spacing is divided by CharScale because the scale transform below also
 			// stretches the spacing; a spacing of 2 with scale 0.5 is written as 4 and drawn as 2.
 			var charSpacing = textRun.CharSpacing != 0 ? string.Format("letter-spacing:{0}px;", textRun.CharSpacing / textRun.CharScale) : string.Empty;
-			var charScale = textRun.CharScale != 1 ? string.Format(" transform=\"scale({0},1)\"", textRun.CharScale) : string.Empty;
+			var charScale = textRun.CharScale != 1 ? string.Format(" transform=\"translate({1},0) scale({0},1) translate({2},0)\"", textRun.CharScale, p1.X, -p1.X) : string.Empty;
 
 			if (!string.IsNullOrWhiteSpace(cut)) _content.Append($"<g {cut}>");
 
