@@ -39,7 +39,7 @@ namespace WebAlvetor.WordGlue4
             this.depth = 1;
             // Depth is the fewest levels whose nodeSize^depth covers length. For example, bits 4
             // and length 300 give nodeSize 16 and depth 3, because 16 < 300 and 256 < 300.
-            for (int i = this.nodeSize; i < length; i *= this.nodeSize)
+            for (long i = this.nodeSize; i < length; i *= this.nodeSize)
             {
                 this.depth += 1;
             }
@@ -73,7 +73,7 @@ namespace WebAlvetor.WordGlue4
                 }
                 if (level == 1)
                 {
-                    return (T) next[index];
+                    return next[index] == null ? default(T) : (T) next[index];
                 }
                 // Each level takes the next bits-wide group of the index from the top. For
                 // example, bits 4 and depth 2 turn index 37 into slot 2, then leaf index 5.
