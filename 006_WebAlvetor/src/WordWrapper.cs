@@ -67,6 +67,7 @@ internal sealed class WordWrapper {
 	public WordWrapper.WrapResult NextLine(double available, bool forceBreak) {
 		WordWrapper.WrapState state = new WordWrapper.WrapState();
 		state.owner = this;
+		lineStart = position;
 		state.result = new WordWrapper.WrapResult();
 		state.run = new WordWrapper.TextRun2(position);
 		state.runWidth = 0;
@@ -114,7 +115,7 @@ internal sealed class WordWrapper {
 		}
 		// A single first character wider than both maxWidth and the available space is clamped to
 		// fit, so a line always moves forward.
-		if (state.run.start == 0 && state.run.length == 1 && state.result.width > maxWidth && state.result.width > available) {
+		if (state.run.start == lineStart && state.run.length == 1 && state.result.width > maxWidth && state.result.width > available) {
 			state.result.width = available;
 		}
 		if (state.result.width > available) {
