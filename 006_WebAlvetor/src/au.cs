@@ -7,15 +7,15 @@ using System;
 internal static class TempFileRegistry {
 	//--- Fields ---
 	private static System.Collections.Generic.List<string> pendingFiles = new System.Collections.Generic.List<string>();
+	private static readonly object pendingFilesLock = new object();
 
 	//--- Methods ---
 	public static void Register(string path) {
 		// The lock covers both the retry pass and the list swap, so calls from several threads
 		// cannot lose entries.
-		lock (pendingFiles) {
+		lock (pendingFilesLock) {
 			// TryDeleteFile is taken to return non-null when deletion failed, so only those paths
-			// are kept. If every retry succeeds, remaining stays null and the old list is kept,
-			// still holding the deleted paths.
+			// are kept. If every retry succeeds, remaining stays null and the list is emptied.
 			if (pendingFiles.Count > 0) {
 				System.Collections.Generic.List<string> remaining = null;
 				for (int i = 0; i < pendingFiles.Count; i++) {
@@ -28,6 +28,8 @@ internal static class TempFileRegistry {
 				}
 				if (remaining != null) {
 					pendingFiles = remaining;
+				} else {
+					pendingFiles.Clear();
 				}
 			}
 			if (FileHelper.TryDeleteFile(path) != null) {
