@@ -112,6 +112,7 @@ sealed class TemplateResolver
 		{
 			int position = 1;
 			int? n = PathTokenizer.bzz(a, ref position);
+			if (n == null) { errors.Add($"Function '{a}' not recognized."); return 0; }
 			if (a[0] == '@') ret = EvaluateFunction(n.Value, b + 1);
 			else if (a[0] == '#')
 			{
@@ -190,7 +191,7 @@ sealed class TemplateResolver
 			case "mul":
 			// "mul" and "div" both compute s1 * v2 / v3 and round half to even: 10, 7, 4 gives
 			// 17.5, which becomes 18.
-			case "div": return (int)Math.Round((double)(EvaluateValue(s1, tot) * EvaluateValue(v2, tot)) / EvaluateValue(v3, tot));
+			case "div": return (int)Math.Round((double)EvaluateValue(s1, tot) * EvaluateValue(v2, tot) / EvaluateValue(v3, tot));
 			case "sum": return EvaluateValue(s1, tot) + EvaluateValue(v2, tot) - EvaluateValue(v3, tot);
 			case "sqrt": return (int)(Math.Sqrt(EvaluateValue(s1, tot)));
 			// Floored Euclidean length of three operands: 3, 4, 0 gives 5.
@@ -207,7 +208,7 @@ sealed class TemplateResolver
 			case "sinatan2": return (int)Math.Floor(EvaluateValue(s1, tot) * Math.Sin(Math.Atan2(EvaluateValue(v3, tot), EvaluateValue(v2, tot))));
 			// Only v2 and v3 are scaled: 10, 2, 1 gives 10 + 131072 - 65536 = 65546.
 			case "sumangle": return (int)Math.Round(EvaluateValue(s1, tot) + EvaluateValue(v2, tot) * 65536d - EvaluateValue(v3, tot) * 65536d);
-			case "ellipseangle": return (int)(Math.Floor(EvaluateValue(v3, tot) * Math.Sqrt(1 - Math.Pow(EvaluateValue(s1, tot) / EvaluateValue(v2, tot), 2))));
+			case "ellipseangle": return (int)(Math.Floor(EvaluateValue(v3, tot) * Math.Sqrt(1 - Math.Pow((double)EvaluateValue(s1, tot) / EvaluateValue(v2, tot), 2))));
 			case "ellipsehyangle": return (int)Math.Floor(EvaluateValue(s1, tot) * Math.Tan(EvaluateValue(v2, tot) * 1.52587890625e-05 * 0.017453292519943295));
 		}
 		errors.Add($"Function '{n1}' not recognized.");
