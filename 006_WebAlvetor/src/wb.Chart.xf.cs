@@ -459,16 +459,16 @@ internal sealed class ChartPainter
 
                 // When the marker symbol is the "none" value but the line has width, small round
                 // dots 1.8× the line width are drawn with no outline.
-                if (markerSymbol == ResourceStrings.GetString(-1833340857) && widths[series] > 0)
+                if (markerSymbol == ResourceStrings.GetString(-1833340857) && widths[series % widths.Length] > 0)
                 {
                     markerSymbol = ResourceStrings.GetString(-1833400270);
-                    markerSize = widths[series] * 1.8;
+                    markerSize = widths[series % widths.Length] * 1.8;
                     markerPen = null;
                 }
 
-                // Markers go only on the points of the last segment built. The full point list is
-                // rebuilt for the trendline below.
-                foreach (Point point in points)
+                // Markers go on the points of every segment built, and on a lone last point that
+                // forms no segment. The full point list is rebuilt for the trendline below.
+                foreach (Point point in segments.Contains(points) ? segments.SelectMany(segment => segment) : segments.SelectMany(segment => segment).Concat(points))
                 {
                     ChartRenderer.DrawMarker(context, point, GetSeriesBrushes()[series], markerPen, markerSymbol, markerSize);
                 }
@@ -487,7 +487,7 @@ internal sealed class ChartPainter
         }
 
         // Percent-stacked lines: each point's share of its category total is scaled by the axis.
-        // The total is reduced as each series is placed.
+        // Each series is placed at the running sum of the series up to and including it.
         if (subtype == ResourceStrings.GetString(-1833400123))
         {
             double[] totals = new double[values[0].Count];
@@ -500,6 +500,7 @@ internal sealed class ChartPainter
             }
 
             double[][] heights = new double[values.Count][];
+            double[] running = new double[values[0].Count];
             for (int series = 0; series < values.Count; series++)
             {
                 heights[series] = new double[values[0].Count];
@@ -507,8 +508,8 @@ internal sealed class ChartPainter
                 {
                     // Divides by the category total. A category that sums to zero gives a NaN or
                     // infinite height.
-                    heights[series][index] = origin.Y - values[series][index] / totals[index] * GetValueAxis().Scale();
-                    totals[index] -= values[series][index];
+                    running[index] += values[series][index];
+                    heights[series][index] = origin.Y - running[index] / totals[index] * GetValueAxis().Scale();
                 }
             }
 
@@ -1421,8 +1422,8 @@ internal sealed class ChartPainter
                 }
                 else
                 {
-                    // This offsets y by half the width rather than half the height.
-                    Rect outsideBounds = new Rect(anchors[index].X, point.Y - outside.GetBounds().Width / 2, outside.GetBounds().Width, outside.GetBounds().Height);
+                    // This offsets y by half the height.
+                    Rect outsideBounds = new Rect(anchors[index].X, point.Y - outside.GetBounds().Height / 2, outside.GetBounds().Width, outside.GetBounds().Height);
                     outside = new TextBlock(texts[index], outsideBounds, font);
                     outside.Layout(graphics);
                     rightLabels.Add(outside);
@@ -1532,7 +1533,7 @@ internal sealed class ChartPainter
             {
                 inRun = false;
                 TextBlock last = group.Last();
-                if (Math.Sqrt(Math.Pow(last.GetBounds().X - labels[index].GetBounds().X, 2) + Math.Pow(last.GetBounds().Y - labels[index].GetBounds().Y, 2)) < labels[index].GetBounds().Height * 1.5)
+                if (!group.Contains(labels[index]) && Math.Sqrt(Math.Pow(last.GetBounds().X - labels[index].GetBounds().X, 2) + Math.Pow(last.GetBounds().Y - labels[index].GetBounds().Y, 2)) < labels[index].GetBounds().Height * 1.5)
                 {
                     group.Add(labels[index]);
                     groupAnchors.Add(anchors[index]);
@@ -2196,7 +2197,7 @@ internal sealed class ChartPainter
         bitmap.SetResolution(96, 96);
         Graphics graphics = Graphics.FromImage(bitmap);
         double range = maxValue - minValue;
-        int magnitude = 1;
+        double magnitude = 1;
         // Finds the power of ten that just covers the range, so the ticks fall on round steps a
         // tenth of it apart.
         if (range > 1)
@@ -2208,16 +2209,15 @@ internal sealed class ChartPainter
         }
         else
         {
-            while ((range / magnitude) < 1.1)
+            while ((range / (magnitude / 10)) < 1.1)
             {
                 magnitude /= 10;
             }
         }
 
         Console.WriteLine();
-        // Integer division: a magnitude below 10 gives a step of 0, and the tick loop and modulo
-        // then fail.
-        int step = magnitude / 10;
+        // The step is a tenth of the magnitude.
+        double step = magnitude / 10;
         double labelWidth = 10;
         double labelHeight = 10;
         double labelX = center.X - (labelWidth / 2);
