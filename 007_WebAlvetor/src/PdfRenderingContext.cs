@@ -618,6 +618,13 @@ sealed class PdfRenderingContext : Rendering.IRenderingContext
                     CopyPixelBytes(scan0, rgb, i * bitmap.Width * 3, bitmap.Width * 3);
                     scan0 += bitmapData.Stride;
                 }
+                // 24bpp pixels are stored as B, G, R in memory, so each triple is reordered into RGB.
+                for (int j = 0; j < rgb.Length; j += 3)
+                {
+                    byte blue = rgb[j];
+                    rgb[j] = rgb[j + 2];
+                    rgb[j + 2] = blue;
+                }
             }
             finally
             {
