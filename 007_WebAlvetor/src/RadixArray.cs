@@ -36,7 +36,7 @@ sealed class RadixArray<T0>
         depth = 1;
         // The depth grows until nodeSize^depth covers size. For example, size 300 with 4 bits
         // needs depth 3, since 16² = 256 is too small and 16³ = 4096 is enough.
-        int reach = nodeSize;
+        long reach = nodeSize;
         while (reach < size)
         {
             reach *= nodeSize;
@@ -73,7 +73,7 @@ sealed class RadixArray<T0>
                 }
                 if (level == 1)
                 {
-                    return (T0)((array[index]));
+                    return array[index] == null ? default : (T0)((array[index]));
                 }
                 int shift = (level - 1) * bitsPerLevel;
                 int span = 1 << shift;
