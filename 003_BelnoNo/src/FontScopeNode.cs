@@ -46,6 +46,7 @@ internal sealed class FontScopeNode : DocumentNode
         System.StringComparer.OrdinalIgnoreCase);
         policy.dha = new System.Collections.Generic.List<string>();
         policy.dhb = new System.Collections.Generic.List<string>();
+        policy.dhc = new System.Collections.Generic.List<string>();
         if (group == null)
         {
             return parserState1;
@@ -81,8 +82,7 @@ internal sealed class FontScopeNode : DocumentNode
                 else if (declared is AltFontNode)
                 {
                     string empty = bg1 != null ? bg1.bal() : string.Empty;
-                    // dhc is not replaced or restored by this scope, so entries added here persist
-                    // after the scope ends.
+                    // dhc is replaced for the scope like the other collections.
                     if (!policy.dhc.Contains(empty))
                     {
                         policy.dhc.Add(empty);
@@ -103,12 +103,13 @@ internal sealed class FontScopeNode : DocumentNode
     }
 
     /// <summary>
-    /// Only dgz, dha and dhb are restored, matching the three collections PushScope replaces.
+    /// dgz, dha, dhb and dhc are restored, matching the four collections PushScope replaces.
     /// </summary>
     private void RestoreScope(ReflowPolicy target, ReflowPolicy saved)
     {
         target.dgz = saved.dgz;
         target.dha = saved.dha;
         target.dhb = saved.dhb;
+        target.dhc = saved.dhc;
     }
 }
