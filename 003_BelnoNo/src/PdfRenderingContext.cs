@@ -792,6 +792,13 @@ internal sealed partial class PdfRenderingContext : IRenderingContext
                     CopyScanLine(vp, rgb, y * bitmap.Width * 3, bitmap.Width * 3);
                     vp += data.Stride;
                 }
+                // 24bpp pixels lie in memory as B, G, R, so each triple is reordered into R, G, B.
+                for (int i = 0; i < rgb.Length; i += 3)
+                {
+                    byte blue = rgb[i];
+                    rgb[i] = rgb[i + 2];
+                    rgb[i + 2] = blue;
+                }
                 return;
             }
             finally
