@@ -269,7 +269,7 @@ internal sealed class ChartAxisLayout : ChartAxisLabel
                 }
             }
 
-            rotation = GetAttributes().ContainsKey(StringTable.dtg(-1932944974)) ? double.Parse(GetAttributes()[StringTable.dtg(-1932944974)]) / -60000 : 0;
+            rotation = GetAttributes().ContainsKey(StringTable.dtg(-1932944974)) && GetAttributes()[StringTable.dtg(-1932944974)] != (StringTable.dtg(-1933025771)) && GetAttributes()[StringTable.dtg(-1932944974)] != (StringTable.dtg(-1932945281)) ? double.Parse(GetAttributes()[StringTable.dtg(-1932944974)]) / -60000 : 0;
             // If even the chosen rotation leaves text below 0.6 of the base size, wrapping is used
             // instead.
             if ((ChartRenderer.FitFontToLabels(RotateLabel(cur, rotation, false), GetLabels(), g)).Size < GetBaseFont().Size * 0.6)
@@ -405,9 +405,9 @@ internal sealed class ChartAxisLayout : ChartAxisLabel
             rotatedFont = GetBaseFont();
         }
 
-        // One rotation option value means no rotation. Any other present value is parsed as
-        // degrees times -60000.
-        double rotation = GetAttributes().ContainsKey(StringTable.dtg(-1932944974)) && GetAttributes()[StringTable.dtg(-1932944974)] != (StringTable.dtg(-1932945357)) ? double.Parse(GetAttributes()[StringTable.dtg(-1932944974)]) / -60000 : 0;
+        // The keyword values of the rotation option mean no rotation. Any other present value is
+        // parsed as degrees times -60000.
+        double rotation = GetAttributes().ContainsKey(StringTable.dtg(-1932944974)) && GetAttributes()[StringTable.dtg(-1932944974)] != (StringTable.dtg(-1932945357)) && GetAttributes()[StringTable.dtg(-1932944974)] != (StringTable.dtg(-1933025771)) && GetAttributes()[StringTable.dtg(-1932944974)] != (StringTable.dtg(-1932945281)) ? double.Parse(GetAttributes()[StringTable.dtg(-1932944974)]) / -60000 : 0;
         foreach (var label in GetBlocks())
         {
             if (rotation == 0)
@@ -528,9 +528,10 @@ internal sealed class ChartAxisLayout : ChartAxisLabel
                 minSpan = span < minSpan ? span : minSpan;
             }
 
-            // The last entry extends to the right edge of the last label. This reads row's last
-            // cell, so each group needs at least two entries.
-            row.Add(new TextBlock(entries[entries.Count - 1].Key, row[row.Count - 1].GetBounds().Right, rowY, GetBlocks()[GetBlocks().Count - 1].GetBounds().Right - row[row.Count - 1].GetBounds().Right, rowHeight, GetBaseFont()));
+            // The last entry extends to the right edge of the last label. It starts at the right
+            // edge of the previous cell, or at its own first label when it is alone in the group.
+            double rowLeft = row.Count > 0 ? row[row.Count - 1].GetBounds().Right : GetBlocks()[entries[0].Value].GetBounds().X;
+            row.Add(new TextBlock(entries[entries.Count - 1].Key, rowLeft, rowY, GetBlocks()[GetBlocks().Count - 1].GetBounds().Right - rowLeft, rowHeight, GetBaseFont()));
             GetGroupBlocks().AddRange(row);
             rowY += rowHeight;
         }
@@ -835,7 +836,7 @@ internal sealed class ChartAxisLayout : ChartAxisLabel
         }
 
         var sizing = new TextBlock(string.Empty, 0, 0, width / lines.Count, height, GetBaseFont());
-        if (options.ContainsKey(StringTable.dtg(-1932944974)) && options[StringTable.dtg(-1932944974)] != (StringTable.dtg(-1933025771)))
+        if (options.ContainsKey(StringTable.dtg(-1932944974)) && options[StringTable.dtg(-1932944974)] != (StringTable.dtg(-1933025771)) && options[StringTable.dtg(-1932944974)] != (StringTable.dtg(-1932945281)))
         {
             // RotateLabel reads the current bounds, so they are swapped to the trial size for the
             // call and then restored.
