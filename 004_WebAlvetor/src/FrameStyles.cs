@@ -536,14 +536,13 @@ internal static class TextUtilities
 		bool isLower = default(bool);
 		int num = default(int);
 		// Cuts the name wherever the run changes between lower-case and not-lower-case;
-		// "HTMLParser" gives "HTML", "P", "arser".
+		// "HTMLParser" gives "HTMLP", "arser".
 		for (int i = 0; i < name.Length; i++)
 		{
 			if (char.IsLower(name[i]) != isLower)
 			{
-				// On a leading lower-case character the first cut is at 0 and adds an empty string
-				// as the first item.
-				if (i >= num)
+				// A cut at the start index adds nothing, so no empty string is added.
+				if (i > num)
 				{
 					list.Add(name.Substring(num, i - num));
 				}
