@@ -128,9 +128,9 @@ internal sealed class PageRenderer
 		}
 		this.Layouts = this.BuildBoxItems(this.ContentItems, seriesOptions, axisOptions);
 		this.Items.AddRange(this.Layouts);
-		// This passes ContentItems[0] without a count check, so this path expects at least one
-		// content item.
-		if (this.Owner.HasDataTable())
+		// Only the first content item supplies the table, so the table is skipped when there is
+		// none.
+		if (this.Owner.HasDataTable() && this.ContentItems.Count > 0)
 		{
 			NoteItem chart = this.CreateChart(this.Items, this.ContentItems[0]);
 			if (chart != null)
