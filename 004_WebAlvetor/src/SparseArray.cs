@@ -27,7 +27,7 @@ internal sealed class SparseArray<T0> {
         this.bitsPerLevel = bitsPerLevel;
         this.nodeSize = 1 << this.bitsPerLevel;
         this.depth = 1;
-        for (int capacity = this.nodeSize; capacity < length; capacity *= this.nodeSize) {
+        for (long capacity = this.nodeSize; capacity < length; capacity *= this.nodeSize) {
             ++this.depth;
         }
     }
