@@ -267,7 +267,7 @@ class TextFitLayout : PositionedItem
 			}
 			else
 			{
-				TextBlock furniture3 = new TextBlock( this.GetOptions()[ StringTable.dtg( -1933026797 ) ], 0f, 0f, this.GetBounds2().Height, 200f, font );
+				TextBlock furniture3 = new TextBlock( this.GetOptions()[ StringTable.dtg( -1933026797 ) ], 0f, 0f, this.GetBounds2().Width, 200f, font );
 				System.Drawing.SizeF sizeF2 = graphics.MeasureString( this.GetOptions()[ StringTable.dtg( -1933026797 ) ], furniture3.btd() );
 				if ( sizeF2.Width < this.GetBounds2().Width )
 				{
@@ -281,7 +281,7 @@ class TextFitLayout : PositionedItem
 					{
 						height = this.GetBounds2().Height - sizeF2.Height * 1.5;
 					}
-					else if ( sizeF2.Height * (double)furniture3.btj().Count < this.GetBounds2().Width / 2.0 )
+					else if ( sizeF2.Height * (double)furniture3.btj().Count < this.GetBounds2().Height / 2.0 )
 					{
 						height = this.GetBounds2().Height - sizeF2.Height * (double)furniture3.btj().Count;
 					}
