@@ -115,7 +115,7 @@ internal sealed class TextLineBreaker {
         }
         // A single first character wider than both maxWidth and the available width is clamped to
         // fit, so the line still makes progress.
-        if (run.Start == 0 && run.Length == 1 && line.Width > this.maxWidth && line.Width > available) { line.Width = available; }
+        if (run.Start == this.lineStart && run.Length == 1 && line.Width > this.maxWidth && line.Width > available) { line.Width = available; }
         if (line.Width > available) {
             SeqHelpers.Callback rollback = () => {
                 --this.position;
