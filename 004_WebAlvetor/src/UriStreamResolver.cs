@@ -48,6 +48,7 @@ internal sealed class UriStreamResolver : ContentSource
             MemoryStream buffer = new MemoryStream();
             EqualityHelper.emq(response, buffer);
             session.Resources.Add(key, buffer.ToArray());
+            buffer.Position = 0;
             return buffer;
         }
     }
