@@ -798,7 +798,7 @@ internal sealed class BarAxisLabel : TextFitLayout
             lines = GetLabelTexts();
         }
         d = new TextBlock("", 0, 0, b/lines.Count, c, GetFont());
-        if (options.ContainsKey(StringTable.cin(301778456)) && options[StringTable.cin(301778456)] != StringTable.cin(301793727))
+        if (options.ContainsKey(StringTable.cin(301778456)) && options[StringTable.cin(301778456)] != StringTable.cin(301793727) && options[StringTable.cin(301778456)] != StringTable.cin(301778901))
         {
             Rect st = GetTargetRect();
             // The target area is briefly swapped for the trial size during rotation, then put back
