@@ -481,15 +481,15 @@ internal sealed class ChartRenderer
 				Point first = BrushFactory.Snap(anchors[0].X, heights[s3][0]);
 				List<Point> line = new List<Point>();
 				line.Add(first);
-				string shape = markers[s3][StringTable.Get(301778788)];
-				double size = double.Parse(markers[s3][StringTable.Get(301797157)]);
+				string shape = markers[s3 % markers.Count][StringTable.Get(301778788)];
+				double size = double.Parse(markers[s3 % markers.Count][StringTable.Get(301797157)]);
 				for (int c3 = 1; c3 < heights[0].Length; c3++)
 				{
 					Point item3 = BrushFactory.Snap(anchors[c3].X, heights[s3][c3]);
 					line.Add(item3);
 				}
 				// The raw width is used here with no zero fallback, unlike the standard branch.
-				Pen pen2 = new Pen(this.GetSeriesBrushes()[s3].Color, lineWidths[s3]);
+				Pen pen2 = new Pen(this.GetSeriesBrushes()[s3].Color, lineWidths[s3 % lineWidths.Length]);
 				BrushFactory.DrawLines(context, pen2, line, lineStyles[s3]);
 				foreach (Point item4 in line)
 				{
@@ -1448,7 +1448,7 @@ internal sealed class ChartRenderer
 				inRun = false;
 				TextBlock last = group.Last();
 				double distance = Math.Sqrt(Math.Pow(last.GetBounds().X - labels[i].GetBounds().X, 2.0) + Math.Pow(last.GetBounds().Y - labels[i].GetBounds().Y, 2.0));
-				if (distance < labels[i].GetBounds().Height * 1.5)
+				if (!group.Contains(labels[i]) && distance < labels[i].GetBounds().Height * 1.5)
 				{
 					group.Add(labels[i]);
 					groupPoints.Add(points[i]);
