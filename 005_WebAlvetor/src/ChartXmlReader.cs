@@ -427,7 +427,7 @@ internal sealed class ChartXmlReader
 					// Each value is keyed by its point index, so sparse series keep their gaps. A
 					// repeated index keeps the last value, and points that fail to parse are
 					// skipped.
-					if (int.TryParse(pointNode.Attributes[StringTable.cin(301791148)].Value, out int index) && double.TryParse(pointNode.InnerText, out double value))
+					if (int.TryParse(pointNode.Attributes[StringTable.cin(301791148)].Value, out int index) && double.TryParse(pointNode.InnerText, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out double value))
 					{
 						dictionary[index] = value;
 					}
@@ -575,7 +575,8 @@ internal sealed class ChartXmlReader
 					if (list[k][StringTable.cin(301777231)] != list[j][StringTable.cin(301777231)] && list[k][StringTable.cin(301801916)] == list[j][StringTable.cin(301801916)])
 					{
 						list.RemoveAt(j);
-						j = 0;
+						j = -1;
+						break;
 					}
 				}
 			}
@@ -918,7 +919,7 @@ internal sealed class ChartXmlReader
 			{
 				// Values that fail to parse are skipped, so list positions can drift from point
 				// indexes.
-				if (double.TryParse(pointNode.InnerText, out double result))
+				if (double.TryParse(pointNode.InnerText, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out double result))
 				{
 					values.Add(result);
 				}
@@ -1392,11 +1393,11 @@ internal sealed class ChartXmlReader
 					{
 						// A side whose text fails to parse is skipped while the other side is
 						// still added, so x and y lists can end up with different lengths.
-						if (double.TryParse(xPoints[xIndex].InnerText, out var xValue))
+						if (double.TryParse(xPoints[xIndex].InnerText, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out var xValue))
 						{
 							xValues.Add(xValue);
 						}
-						if (double.TryParse(yPoints[yIndex].InnerText, out var yValue))
+						if (double.TryParse(yPoints[yIndex].InnerText, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out var yValue))
 						{
 							yValues.Add(yValue);
 						}
@@ -1457,7 +1458,7 @@ internal sealed class ChartXmlReader
 					List<double> yValues = new List<double>();
 					for (int k = 0; k < yPoints.Count; k++)
 					{
-						if (double.TryParse(yPoints[k].InnerText, out var yValue))
+						if (double.TryParse(yPoints[k].InnerText, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out var yValue))
 						{
 							yValues.Add(yValue);
 						}
@@ -1611,7 +1612,7 @@ internal sealed class ChartXmlReader
 				double result = 0.0;
 				// Unparseable cells become 0 rather than being skipped, so column positions stay
 				// aligned across rows.
-				double.TryParse(cellNode.InnerText, out result);
+				double.TryParse(cellNode.InnerText, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out result);
 				values.Add(result);
 			}
 			list.Add(values);
