@@ -322,12 +322,12 @@ if ( b.HasValue == false ) return Color.Transparent; return (Color)b;
 		// is built.
 		if ( w < 0 )
 		{
-			x -= w;
+			x += w;
 			w = -w;
 		}
 		if ( h < 0 )
 		{
-			y -= h;
+			y += h;
 			h = -h;
 		}
 		return new System.Windows.Rect(
@@ -468,10 +468,10 @@ if ( b.HasValue == false ) return Color.Transparent; return (Color)b;
 			switch (e.Type)
 			{
 				case Rendering.GraphicsPath.EntryType.Move:
-					// A Move while a figure is still open closes that figure first, so each Move
-					// begins a separate figure.
+					// A Move while a figure is still open ends that figure, leaving it open, so each
+					// Move begins a separate figure.
 					if (start.HasValue)
-						p.CloseFigure();
+						p.StartFigure();
 					start = e.Points[0];
 					break;
 				case Rendering.GraphicsPath.EntryType.Line:
