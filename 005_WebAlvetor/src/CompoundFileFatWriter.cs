@@ -96,7 +96,7 @@ internal sealed class CompoundFileFatWriter : SequentialIdAllocator
         {
             previous = this.difatSectorCount;
             this.fatSectorCount = (uint) Math.Ceiling((double) (this.chain.Count * 4) / (double) this.owner.GetFat().GetSectorSize()) + this.difatSectorCount;
-            this.difatSectorCount = this.fatSectorCount <= 109U ? 0U : (uint) Math.Ceiling((double) ((this.fatSectorCount - 109U) * 4U) / (double) (this.owner.GetFat().GetSectorSize() - 1));
+            this.difatSectorCount = this.fatSectorCount <= 109U ? 0U : (uint) Math.Ceiling((double) (this.fatSectorCount - 109U) / (double) (this.owner.GetFat().GetSectorSize() / 4 - 1));
         }
         while (previous != this.difatSectorCount);
         // DIFAT sectors are reserved before the FAT sectors, so the FAT starts at the next index
