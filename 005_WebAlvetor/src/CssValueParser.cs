@@ -21,11 +21,15 @@ internal static partial class CssValueParser
         {
             return properties;
         }
-        // Each token is a key/value pair. A repeated key keeps the last value; only listed font
-        // keys are unquoted.
+        // Each token is a key/value pair; a token without both is skipped. A repeated key keeps
+        // the last value; only listed font keys are unquoted.
         foreach (var token in input.Split(StringTable.cin(301783535).ToCharArray(), StringSplitOptions.RemoveEmptyEntries))
         {
             var pair = token.Split(StringTable.cin(301794689).ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
+            if (pair.Length < 2)
+            {
+                continue;
+            }
             var key = pair[0].Trim();
             var value = pair[1].Trim();
             properties.Values[key] = FontArguments.Contains(key) ? Unquote(value) : value;
@@ -63,7 +67,12 @@ internal static partial class CssValueParser
             text = text.TrimStart(StringTable.cin(301782193).ToCharArray());
         }
         // Only the text before the first separator is used as the colour.
-        text = text.Split(StringTable.cin(301781826).ToCharArray(), StringSplitOptions.RemoveEmptyEntries)[0];
+        var parts = text.Split(StringTable.cin(301781826).ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
+        if (parts.Length == 0)
+        {
+            return defaultValue;
+        }
+        text = parts[0];
         return ColorConversion.ParseColor(text, (Color?)defaultValue);
     }
 
@@ -437,6 +446,10 @@ internal static partial class CssValueParser
         while (i < text.Length)
         {
             TextHelpers.SkipWhitespace(text, ref i);
+            if (i >= text.Length)
+            {
+                break;
+            }
             string token = text[i].ToString();
             // A letter outside the single-character set is read together with the next character
             // as a two-letter command.
