@@ -125,12 +125,12 @@ sealed class FontCache : IDisposable
 			return cached;
 		}
 		Font font = this.GetFont(key.FamilyName, key.FamilyFallbacks, key.GetEffectiveSize(), key.Style);
-		// The bold, italic and bold-italic families are resolved with the key's base style and are
-		// not part of the cache key.
+		// The bold, italic and bold-italic families are resolved with the key's base style. They
+		// are part of the cache key, like the primary family.
 		IFontMetrics metrics = new FontMetrics2(font, this.GetFont(key.BoldFamily, key.BoldFallbacks, key.GetEffectiveSize(), key.Style), this.GetFont(key.ItalicFamily, key.ItalicFallbacks, key.GetEffectiveSize(), key.Style), this.GetFont(key.BoldItalicFamily, key.BoldItalicFallbacks, key.GetEffectiveSize(), key.Style));
 		cached = new FontCache.CachedFont(font, metrics);
-		// Fonts are cached per size, style and family name only, so keys that differ only in
-		// variant families or fallbacks share one entry.
+		// Fonts are cached per size, style, the four families and their fallback lists (by
+		// reference), so keys that differ in any of them get separate entries.
 		this.fonts.Add(key, cached);
 		return cached;
 	}
@@ -180,15 +180,21 @@ sealed class FontCache : IDisposable
 	{
 		public bool Equals(FontCache.FontKey a, FontCache.FontKey b)
 		{
-			return a.GetEffectiveSize() == b.GetEffectiveSize() && a.Style == b.Style && a.FamilyName == b.FamilyName;
+			// Size, style, all four families and their fallback lists (by reference) are compared,
+			// so keys that differ in any of them get separate entries.
+			return a.GetEffectiveSize() == b.GetEffectiveSize() && a.Style == b.Style && a.FamilyName == b.FamilyName
+				&& a.BoldFamily == b.BoldFamily && a.ItalicFamily == b.ItalicFamily && a.BoldItalicFamily == b.BoldItalicFamily
+				&& a.FamilyFallbacks == b.FamilyFallbacks && a.BoldFallbacks == b.BoldFallbacks
+				&& a.ItalicFallbacks == b.ItalicFallbacks && a.BoldItalicFallbacks == b.BoldItalicFallbacks;
 		}
 
 		public int GetHashCode(FontCache.FontKey a)
 		{
 			int num = unchecked(17 * 23);
 			float size = a.GetEffectiveSize();
-			// The hash combines size, family name and style in the standard 17/23 pattern,
-			// matching the fields that FontKeyComparer.Equals compares.
+			// The hash combines size, family name and style in the standard 17/23 pattern. These
+			// are a subset of the fields that FontKeyComparer.Equals compares, so equal keys hash
+			// alike.
 			int num2 = (num + size.GetHashCode()) * 23;
 			int num3 = (num2 + a.FamilyName.GetHashCode()) * 23;
 			FontStyle style = a.Style;
