@@ -540,7 +540,7 @@ internal static partial class FrameBindings
         }
 
         /// <summary>
-        /// Stores a scaled length, read as a short without its sign bit where possible
+        /// Stores a scaled length, read as a short where possible
         /// </summary>
         public AttributeBinder BindLength(string attribute, StyleProperty key, double scale)
         {
@@ -548,7 +548,7 @@ internal static partial class FrameBindings
             {
                 short? number = ValueConverter.ToNullableShort(text);
                 if (number.HasValue)
-                    return (double)(number.Value & 32767) * scale;
+                    return (double)number.Value * scale;
                 // Text that is not a short, such as a value out of short range or a decimal, is
                 // parsed as a double with its sign kept.
                 return ValueConverter.ToNullableDouble(text) * scale;
