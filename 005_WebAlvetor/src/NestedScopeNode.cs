@@ -42,6 +42,7 @@ sealed class NestedScopeNode : TreeNode
 		names.attributeMap = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 		names.classNames = new List<string>();
 		names.styleRules = new List<string>();
+		names.pseudoNames = new List<string>();
 		if (sequence != null)
 		{
 			foreach (TreeNode child in sequence.GetChildren())
@@ -73,8 +74,7 @@ sealed class NestedScopeNode : TreeNode
 					else if (probeChild is XmlProbe)
 					{
 						string xmlPath = pathNode != null ? pathNode.GetText() : string.Empty;
-						// pseudoNames is not replaced when the scope is entered or restored, so XML paths
-						// build up across scopes.
+						// pseudoNames is replaced for the scope like the other lists.
 						if (!names.pseudoNames.Contains(xmlPath))
 						{
 							names.pseudoNames.Add(xmlPath);
@@ -94,12 +94,13 @@ sealed class NestedScopeNode : TreeNode
 		return saved;
 	}
 	/// <summary>
-	/// Only attributeMap, classNames and styleRules are restored.
+	/// attributeMap, classNames, styleRules and pseudoNames are restored.
 	/// </summary>
 	private void RestoreScope(FieldState names, FieldState saved)
 	{
 		names.attributeMap = saved.attributeMap;
 		names.classNames = saved.classNames;
 		names.styleRules = saved.styleRules;
+		names.pseudoNames = saved.pseudoNames;
 	}
 }
