@@ -278,7 +278,7 @@ internal sealed class PageLayoutEngine {
         double bottomSpace = GetBounds().Height - plotArea.Bottom;
         // The probe rectangle is a fixed 10 x 10 at the stored fraction position. Only its
         // position matters for the classification.
-        WebAlvetor.WordGlue4.Rect legend = new WebAlvetor.WordGlue4.Rect(double.Parse(legendLayout[StringTable.Get(301801858)]) * GetBounds().Width, double.Parse(legendLayout[StringTable.Get(301801850)]) * GetBounds().Height, 10, 10);
+        WebAlvetor.WordGlue4.Rect legend = new WebAlvetor.WordGlue4.Rect(double.Parse(legendLayout[StringTable.Get(301801858)], System.Globalization.CultureInfo.InvariantCulture) * GetBounds().Width, double.Parse(legendLayout[StringTable.Get(301801850)], System.Globalization.CultureInfo.InvariantCulture) * GetBounds().Height, 10, 10);
         string position = GetRelativePosition(plotArea, legend);
         // The legend gets the size values only when the side it sits on is narrower than a margin,
         // or when it overlaps or lies inside the plot. These are the cases where the stored layout
@@ -360,10 +360,10 @@ internal sealed class PageLayoutEngine {
         WebAlvetor.WordGlue4.Rect bottomBand = new WebAlvetor.WordGlue4.Rect(GetBounds().X + GetHorizontalMargin(), plotArea.Bottom, GetBounds().Width - 2 * GetHorizontalMargin(), GetBounds().Bottom - plotArea.Bottom);
         WebAlvetor.WordGlue4.Rect legend = new WebAlvetor.WordGlue4.Rect(0, 0, 0, 0);
         if (legendLayout.Count == 4) {
-            double legendX = double.Parse(legendLayout[StringTable.Get(301801858)]);
-            double legendY = double.Parse(legendLayout[StringTable.Get(301801850)]);
-            double legendWidth = double.Parse(legendLayout[StringTable.Get(301793966)]);
-            double legendHeight = double.Parse(legendLayout[StringTable.Get(301801842)]);
+            double legendX = double.Parse(legendLayout[StringTable.Get(301801858)], System.Globalization.CultureInfo.InvariantCulture);
+            double legendY = double.Parse(legendLayout[StringTable.Get(301801850)], System.Globalization.CultureInfo.InvariantCulture);
+            double legendWidth = double.Parse(legendLayout[StringTable.Get(301793966)], System.Globalization.CultureInfo.InvariantCulture);
+            double legendHeight = double.Parse(legendLayout[StringTable.Get(301801842)], System.Globalization.CultureInfo.InvariantCulture);
             legend = new WebAlvetor.WordGlue4.Rect(GetBounds().X + legendX * GetBounds().Width, GetBounds().Y + legendY * GetBounds().Height, legendWidth * GetBounds().Width, legendHeight * GetBounds().Height);
             string position = GetRelativePosition(plotArea, legend);
             // A legend inside or overlapping the plot is placed as given and takes no space from
