@@ -241,7 +241,7 @@ internal class TextFitLayout : LayoutElement
 			width = GetTargetRect().Width / lines.Count;
 			if (withTitle)
 			{
-				TextBlock title = new TextBlock(GetOptions()[StringTable.cin(301794745)], 0d, 0d, GetTargetRect().Height, 200d, font);
+				TextBlock title = new TextBlock(GetOptions()[StringTable.cin(301794745)], 0d, 0d, GetTargetRect().Width, 200d, font);
 				System.Drawing.SizeF titleSize = graphics.MeasureString(GetOptions()[StringTable.cin(301794745)], title.ape());
 				if (titleSize.Width < GetTargetRect().Width)
 				{
@@ -254,13 +254,13 @@ internal class TextFitLayout : LayoutElement
 					{
 						height = GetTargetRect().Height - titleSize.Height * 1.5;
 					}
-					else if (titleSize.Height * title.apk().Count < GetTargetRect().Width / 2d)
+					else if (titleSize.Height * title.apk().Count < GetTargetRect().Height / 2d)
 					{
 						height = GetTargetRect().Height - titleSize.Height * title.apk().Count;
 					}
 					else
 					{
-						height = GetTargetRect().Width / 2d;
+						height = GetTargetRect().Height / 2d;
 					}
 				}
 				// The title never takes more than half the height.
