@@ -373,7 +373,7 @@ internal abstract class TreeNode
 				}
 				else
 				{
-					// Slashes are only allowed to escape "'s or double slashes
+					// Slashes are only allowed to escape quotes or double slashes
 
 					if (
 							((state.Source())[state.Position()] == '\\')
@@ -381,14 +381,17 @@ internal abstract class TreeNode
 							(state.Position() + 1 < state.Source().Length)
 						)
 					{
-						// Only an escaped double quote or backslash is kept; any other escaped
-						// character is dropped together with its backslash.
+						// An escaped double quote, backslash or opening character (the opening quote
+						// of a quoted token) is kept; for any other character only the backslash is
+						// dropped, and the character is read on the next pass.
 						state.SetPosition(state.Position() + 1);
 						char escape = (state.Source())[state.Position()];
 						if (
 							escape == '\x22'
 							||
-							escape == '\\')
+							escape == '\\'
+							||
+							escape == testFirst)
 						{
 							value.Append((state.Source())[state.Position()]);
 							state.SetPosition(state.Position() + 1);
