@@ -30,7 +30,7 @@ internal sealed class SparseArray<T0>
     this.depth = 1;
     // Depth is the fewest levels whose capacity covers length; e.g. length 300 with 4 bits: 16,
     // 256, 4096 gives depth 3.
-    for (int capacity = this.levelSize; capacity < length; capacity *= this.levelSize)
+    for (long capacity = this.levelSize; capacity < length; capacity *= this.levelSize)
       ++this.depth;
   }
 
@@ -57,7 +57,7 @@ internal sealed class SparseArray<T0>
         if (node == null)
           return default (T0);
         if (level == 1)
-          return (T0) node[index];
+          return node[index] == null ? default (T0) : (T0) node[index];
         int shift = (level - 1) * this.bitsPerLevel;
         // At level 3 with 4 bits the shift is 8; index 300 goes to slot 1 and continues with
         // remainder 44.
