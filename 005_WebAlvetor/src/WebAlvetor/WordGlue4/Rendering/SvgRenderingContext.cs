@@ -531,7 +531,7 @@ namespace WebAlvetor.WordGlue4.Rendering {
             // Letter spacing is divided by CharScale because the scale transform stretches it
             // again.
             string cs = textRun.CharSpacing != 0 ? $" letter-spacing=\"{textRun.CharSpacing / textRun.CharScale}\"" : string.Empty;
-            string xs = textRun.CharScale != 1 ? $" transform=\"scale({textRun.CharScale}, 1)\"" : string.Empty;
+            string xs = textRun.CharScale != 1 ? $" transform=\"translate({point.X}, 0) scale({textRun.CharScale}, 1) translate({-point.X}, 0)\"" : string.Empty;
 
             if (!string.IsNullOrWhiteSpace(Clip)) {
                 body.Append("<g" + Clip + ">");
