@@ -210,16 +210,17 @@ internal sealed class FormulaEvaluator
 		{
 			int posNumTransform = 1;
 			int? num2 = TextHelpers.ParseInt(expression, ref posNumTransform);
+			if (!num2.HasValue)
+			{
+				errors.Add("Invalid text \"" + expression + "\" ends the resolution of '$' operations");
+				return 0;
+			}
 			if (expression[0] == '@')
 			{
-				// A reference without digits has a null index here, and reading Value on it throws
-				// instead of recording an error.
 				num = EvaluateReference(num2.Value, depth + 1);
 			}
 			else if (expression[0] == '#')
 			{
-				// A null index compares false on both tests, so it falls through to the indexing
-				// and throws rather than recording "Index out of range".
 				if (this.Values != null && !(num2 < 0) && !(num2 >= this.Values.Length))
 				{
 					num = this.Values[num2.Value];
@@ -340,7 +341,7 @@ internal sealed class FormulaEvaluator
 		case "multiply":
 			// The product is divided by the third operand before rounding; a zero third operand
 			// gives an infinite or NaN double, which the int cast does not reject.
-			return (int)Math.Round((double)(Resolve(text3, depth2) * Resolve(text4, depth2)) / (double)Resolve(text5, depth2));
+			return (int)Math.Round((double)Resolve(text3, depth2) * Resolve(text4, depth2) / (double)Resolve(text5, depth2));
 		case "avg":
 			// The sum is halved and truncated toward zero, so avg of 3 and 4 gives 3 and avg of -3
 			// and -4 gives -3.
