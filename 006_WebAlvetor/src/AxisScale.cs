@@ -36,7 +36,7 @@ internal sealed class AxisScale : ChartAxisLabel
 		// With no data, a single two-point series stands in for it. It runs from the attribute
 		// bounds where present, otherwise from 0 to 1, so the range and step code always has
 		// values to work on.
-		if (data == null)
+		if (data == null || data.Count == 0)
 		{
 			List<double> range;
 			if (attributes.ContainsKey(ResourceStrings.GetString(-1833399886)))
@@ -467,7 +467,7 @@ internal sealed class AxisScale : ChartAxisLabel
 			}
 			return;
 		}
-		if (GetAttributes()[ResourceStrings.GetString(-1833339120)] == ResourceStrings.GetString(-1833400769) || GetAttributes()[ResourceStrings.GetString(-1833339120)] == ResourceStrings.GetString(-1833400781))
+		if ((GetAttributes()[ResourceStrings.GetString(-1833339120)] == ResourceStrings.GetString(-1833400769) || GetAttributes()[ResourceStrings.GetString(-1833339120)] == ResourceStrings.GetString(-1833400781)) && GetValues().All((string s) => double.TryParse(s, out _)))
 		{
 			// Values that are all at most 10 are treated as fractions and shown times 100.
 			int factor = ((GetValues().All((string s) => double.Parse(s) <= 10.0)) ? 100 : 1);
@@ -871,7 +871,7 @@ internal sealed class AxisScale : ChartAxisLabel
 			return GetValues();
 		}
 		List<string> result = GetValues();
-		if (GetAttributes()[ResourceStrings.GetString(-1833339120)] == ResourceStrings.GetString(-1833400769) && !GetValues().All((string s) => s.IndexOf(ResourceStrings.GetString(-1833396370)) != -1))
+		if (GetAttributes()[ResourceStrings.GetString(-1833339120)] == ResourceStrings.GetString(-1833400769) && !GetValues().All((string s) => s.IndexOf(ResourceStrings.GetString(-1833396370)) != -1) && GetValues().All((string s) => double.TryParse(s, out _)))
 		{
 			result = new List<string>();
 			// The same times-100 rule as BuildLabels, so displayed percentages match.
