@@ -179,7 +179,7 @@ internal static class Assertions
             return;
         if (count == maxCount)
             message += ResourceStrings.GetString(-1833415399);
-        if (!IsEnabled() && WebAlvetor.WordGlue4.Logs.Warning != null)
+        if (IsEnabled() && WebAlvetor.WordGlue4.Logs.Warning != null)
             WebAlvetor.WordGlue4.Logs.Warning.Write(message);
     }
 
@@ -789,8 +789,11 @@ internal static class FileInstaller
     public static void EnsureFile(string name, byte[] content)
     {
         string path = Path.Combine(PlatformInfo.GetNativeFolder(), PlatformKeys.CombinedName);
-        using (new Mutex(true, ResourceStrings.GetString(-1833391408)))
+        using (var mutex = new Mutex(false, ResourceStrings.GetString(-1833391408)))
         {
+            try { mutex.WaitOne(); } catch (AbandonedMutexException) { }
+            try
+            {
             if (File.Exists(path))
             {
                 using (new FileStream(path, FileMode.Open, FileAccess.Read))
@@ -809,6 +812,11 @@ internal static class FileInstaller
             }
             if (NativeLoader.Load(path) == IntPtr.Zero)
                 throw new Exception(ResourceStrings.GetString(-1833391412) + name);
+            }
+            finally
+            {
+                mutex.ReleaseMutex();
+            }
         }
     }
 }
@@ -948,10 +956,10 @@ namespace BelnoNo.b2xtranslator.DocFileFormat
 
 				BelnoNo.b2xtranslator.StructuredStorage.Reader.VirtualStreamReader reader = new BelnoNo.b2xtranslator.StructuredStorage.Reader.VirtualStreamReader(tableStream);
 
-				int count = (int)fib.lcbAtrdExtra / 16;
+				int count = (int)fib.lcbAtrdExtra / 18;
 				for (int i = 0; i < count; i++)
 				{
-					this.Add(new AnnotationReferenceDescriptorExtra(reader, 16));
+					this.Add(new AnnotationReferenceDescriptorExtra(reader, 18));
 				}
 			}
 		}
