@@ -425,7 +425,7 @@ internal class ChartAxisLabel : DrawingNode {
             if (Double.TryParse((text[index]).ToString(), out _)) {
                 startOfNumber = index;
 
-                while ((startOfNumber + 1 < text.Length) && (Double.TryParse((text[startOfNumber]).ToString(), out _))) {
+                while ((startOfNumber + 1 < text.Length) && (Double.TryParse((text[startOfNumber + 1]).ToString(), out _))) {
                     ++startOfNumber;
                 }
                 break;
