@@ -270,7 +270,7 @@ using WebAlvetor.WordGlue4.Rendering;
                     double value;
                     foreach (XmlNode refNode in validValues)
                     {
-                        if (int.TryParse(refNode.Attributes[ResourceStrings.GetString(-1833387162)].Value, out index) && double.TryParse(refNode.InnerText, out value))
+                        if (int.TryParse(refNode.Attributes[ResourceStrings.GetString(-1833387162)].Value, out index) && double.TryParse(refNode.InnerText, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value))
                         {
                             // A repeated point index overwrites the earlier value. A point whose
                             // index or text fails to parse is skipped, so a series can have gaps.
@@ -703,10 +703,10 @@ using WebAlvetor.WordGlue4.Rendering;
                     string dateFormat = ResourceStrings.GetString(-1833353215);
                     if (dateFormatNode != null)
                         dateFormat = dateFormatNode.InnerText;
-                    // ReadSeriesNames may return null, and that null is passed through
-                    // FormatCategories.
+                    // ReadSeriesNames may return null; a null list is added unformatted.
                     List<string> categories = ReadSeriesNames(node);
-                    categories = FormatCategories(categories, dateFormat);
+                    if (categories != null)
+                        categories = FormatCategories(categories, dateFormat);
                     formattedCategories.Add(categories);
                 }
             }
@@ -971,10 +971,10 @@ using WebAlvetor.WordGlue4.Rendering;
                             double dataCategory;
                             // A text that fails to parse is skipped in its own list only, so the
                             // two lists can end up with different lengths.
-                            if (double.TryParse(categories[catIndex].InnerText, out dataCategory))
+                            if (double.TryParse(categories[catIndex].InnerText, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dataCategory))
                                 currentCategories.Add(dataCategory);
                             double dataValue;
-                            if (double.TryParse(valPoints[valIndex].InnerText, out dataValue))
+                            if (double.TryParse(valPoints[valIndex].InnerText, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dataValue))
                                 currentValues.Add(dataValue);
                             catIndex++;
                             valIndex++;
@@ -1023,7 +1023,7 @@ using WebAlvetor.WordGlue4.Rendering;
                         for (int j = 0; j < valPoints.Count; j++)
                         {
                             double dataValue;
-                            if (double.TryParse(valPoints[j].InnerText, out dataValue))
+                            if (double.TryParse(valPoints[j].InnerText, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dataValue))
                             {
                                 currentValues.Add(dataValue);
                             }
@@ -1135,7 +1135,7 @@ using WebAlvetor.WordGlue4.Rendering;
                 {
                     double value = 0;
                     // Unparseable cells become 0, so rows keep their column count.
-                    double.TryParse(valueNode.InnerText, out value);
+                    double.TryParse(valueNode.InnerText, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value);
                     row.Add(value);
                 }
                 rows.Add(row);
