@@ -338,7 +338,7 @@ internal sealed class TextBlock
             // The width of a line is its measured width times the sine of the angle, minus a
             // per-character allowance of one sixteenth of the line height. This gives the length a
             // line occupies along the rotated axis.
-            Func<string, double> measure = (string line) => graphics.MeasureString(line, GetSystemFont()).Width * Math.Sin(Math.Abs(angle)) - 0.0625 * (double)line.Length * LineHeight();
+            Func<string, double> measure = (string line) => graphics.MeasureString(line, GetSystemFont()).Width * Math.Sin(Math.PI * Math.Abs(angle) / 180.0) - 0.0625 * (double)line.Length * LineHeight();
             double maxWidth = GetLines().Max(measure);
             // When centred, the block of lines starts half its total spacing before the origin.
             double x = ((!centered) ? origin.X : (origin.X - (double)GetLines().Count * lineSpacing / 2.0));
@@ -419,7 +419,7 @@ internal sealed class TextBlock
     {
         // The sum of line spacing, ascent and descent over the em height, scaled by the font size.
         // It is used as the per-character unit in the rotated width measure.
-        return (double)((GetSystemFont().FontFamily.GetLineSpacing(GetSystemFont().Style) + GetSystemFont().FontFamily.GetCellAscent(GetSystemFont().Style) + GetSystemFont().FontFamily.GetCellDescent(GetSystemFont().Style)) / GetSystemFont().FontFamily.GetEmHeight(GetSystemFont().Style)) * (double)GetSystemFont().Size;
+        return (double)(GetSystemFont().FontFamily.GetLineSpacing(GetSystemFont().Style) + GetSystemFont().FontFamily.GetCellAscent(GetSystemFont().Style) + GetSystemFont().FontFamily.GetCellDescent(GetSystemFont().Style)) / GetSystemFont().FontFamily.GetEmHeight(GetSystemFont().Style) * (double)GetSystemFont().Size;
     }
 
     public void FitBoundsToText(System.Drawing.Graphics graphics)
