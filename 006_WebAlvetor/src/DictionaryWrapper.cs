@@ -57,10 +57,10 @@ internal class DictionaryWrapper<T0, T1> : IDictionary<T0, T1> {
 		get {
 			return this[key];
 		}
-		// The setter only calls OnValueSetting and never stores into the inner dictionary. Storing
-		// is left to the override.
+		// The hook runs first; a hook that throws stops the store.
 		set {
 			OnValueSetting(key, value);
+			inner[key] = value;
 		}
 	}
 	void ICollection<KeyValuePair<T0, T1>>.Add(KeyValuePair<T0, T1> item) {
