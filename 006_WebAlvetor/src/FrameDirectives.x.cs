@@ -597,11 +597,10 @@ internal static partial class FrameDirectives
                 short? shortValue = XmlValueParser.ParseShort(text);
                 if (shortValue.HasValue)
                 {
-                    // The mask clears the sign bit, so -1 becomes 32767 before scaling. With a
-                    // factor of 0.05 that gives 1638.35.
-                    return (shortValue.Value & 32767) * Factor;
+                    // The short keeps its sign, so -1 with a factor of 0.05 gives -0.05.
+                    return shortValue.Value * Factor;
                 }
-                // Values that do not fit a short fall back to a double parse, which is not masked.
+                // Values that do not fit a short fall back to a double parse.
                 double? doubleValue = XmlValueParser.ParseDouble(text);
                 if (!doubleValue.HasValue)
                 {
