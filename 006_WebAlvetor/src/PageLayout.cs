@@ -175,7 +175,7 @@ sealed class PageLayout
 		Double bottom = LayoutBottom();
 		// Side parts get the height left between the top and bottom stacks, for example bounds
 		// height 400, top 60 and bottom 40 leave 300.
-		Double left = LayoutLeft(top, GetBounds().Height - top - bottom);
+		Double left = LayoutLeft(GetBounds().Y + top, GetBounds().Height - top - bottom);
 		Double right = LayoutRight(GetBounds().Y + top, GetBounds().Height - top - bottom);
 		// Edge stacks are laid out first so that the axes and plot only get the space that remains
 		// inside them.
@@ -514,13 +514,19 @@ sealed class PageLayout
 		Double bottomSpace = GetBounds().Height - plotRect.Bottom;
 		// The anchor is a 10 by 10 box at the label's relative position, scaled by the bounds
 		// size.
-		WebAlvetor.WordGlue4.Rect anchor = new WebAlvetor.WordGlue4.Rect(Double.Parse(box[ResourceStrings.GetString(-1833341650)]) * GetBounds().Width, Double.Parse(box[ResourceStrings.GetString(-1833341482)]) * GetBounds().Height, 10.0, 10.0);
+		WebAlvetor.WordGlue4.Rect anchor = new WebAlvetor.WordGlue4.Rect(Double.Parse(box[ResourceStrings.GetString(-1833341650)], System.Globalization.CultureInfo.InvariantCulture) * GetBounds().Width, Double.Parse(box[ResourceStrings.GetString(-1833341482)], System.Globalization.CultureInfo.InvariantCulture) * GetBounds().Height, 10.0, 10.0);
 		// The size values are filled in only when the label sits inside or unplaced relative to
 		// the plot, or on a side with less than one margin of free space.
 		if ((GetRelativePosition(plotRect, anchor) == ResourceStrings.GetString(-1833386188) && rightSpace < GetHorizontalMargin()) || (GetRelativePosition(plotRect, anchor) == ResourceStrings.GetString(-1833386208) && leftSpace < GetHorizontalMargin()) || (GetRelativePosition(plotRect, anchor) == ResourceStrings.GetString(-1833386195) && bottomSpace < GetVerticalMargin()) || (GetRelativePosition(plotRect, anchor) == ResourceStrings.GetString(-1833386024) && topSpace < GetVerticalMargin()) || GetRelativePosition(plotRect, anchor) == ResourceStrings.GetString(-1833386046) || GetRelativePosition(plotRect, anchor) == ResourceStrings.GetString(-1833385999))
 		{
-			box.Add(ResourceStrings.GetString(-1833349630), ResourceStrings.GetString(-1833385985));
-			box.Add(ResourceStrings.GetString(-1833341474), ResourceStrings.GetString(-1833385985));
+			if (!box.ContainsKey(ResourceStrings.GetString(-1833349630)))
+			{
+				box.Add(ResourceStrings.GetString(-1833349630), ResourceStrings.GetString(-1833385985));
+			}
+			if (!box.ContainsKey(ResourceStrings.GetString(-1833341474)))
+			{
+				box.Add(ResourceStrings.GetString(-1833341474), ResourceStrings.GetString(-1833385985));
+			}
 			return box;
 		}
 		return box;
@@ -536,20 +542,20 @@ sealed class PageLayout
 		if (range.ContainsKey(ResourceStrings.GetString(-1833341650)))
 		{
 			// Position and size values are fractions of the bounds, for example 0.1 of a width of
-			// 500 gives 50; they are parsed with the current culture.
-			x = Double.Parse(range[ResourceStrings.GetString(-1833341650)]) * GetBounds().Width;
+			// 500 gives 50; they are parsed with the invariant culture.
+			x = Double.Parse(range[ResourceStrings.GetString(-1833341650)], System.Globalization.CultureInfo.InvariantCulture) * GetBounds().Width;
 		}
 		if (range.ContainsKey(ResourceStrings.GetString(-1833341482)))
 		{
-			y = Double.Parse(range[ResourceStrings.GetString(-1833341482)]) * GetBounds().Height;
+			y = Double.Parse(range[ResourceStrings.GetString(-1833341482)], System.Globalization.CultureInfo.InvariantCulture) * GetBounds().Height;
 		}
 		if (range.ContainsKey(ResourceStrings.GetString(-1833349630)))
 		{
-			extent.width = Double.Parse(range[ResourceStrings.GetString(-1833349630)]) * GetBounds().Width;
+			extent.width = Double.Parse(range[ResourceStrings.GetString(-1833349630)], System.Globalization.CultureInfo.InvariantCulture) * GetBounds().Width;
 		}
 		if (range.ContainsKey(ResourceStrings.GetString(-1833341474)))
 		{
-			extent.height = Double.Parse(range[ResourceStrings.GetString(-1833341474)]) * GetBounds().Height;
+			extent.height = Double.Parse(range[ResourceStrings.GetString(-1833341474)], System.Globalization.CultureInfo.InvariantCulture) * GetBounds().Height;
 		}
 		// A non-zero left offset inside the margin is pushed out to two margins, while a small top
 		// offset is pushed only to one margin.
@@ -605,17 +611,17 @@ sealed class PageLayout
 		AdjustMargins(plotRect, GetNodes());
 		ExportRegions().Add(ResourceStrings.GetString(-1833398826), plotRect);
 		WebAlvetor.WordGlue4.Rect topArea = new WebAlvetor.WordGlue4.Rect(GetBounds().X + GetHorizontalMargin(), GetBounds().Y, GetBounds().Width - 2.0 * GetHorizontalMargin(), plotRect.Y - GetBounds().Y);
-		// This X is the margin alone, not offset by the bounds X, unlike the other areas.
-		WebAlvetor.WordGlue4.Rect leftArea = new WebAlvetor.WordGlue4.Rect(GetHorizontalMargin(), plotRect.Y, plotRect.X - GetHorizontalMargin() / 2d - GetBounds().X, plotRect.Height);
+		// The X is the bounds X plus the margin, like the other areas.
+		WebAlvetor.WordGlue4.Rect leftArea = new WebAlvetor.WordGlue4.Rect(GetBounds().X + GetHorizontalMargin(), plotRect.Y, plotRect.X - GetHorizontalMargin() / 2d - GetBounds().X, plotRect.Height);
 		WebAlvetor.WordGlue4.Rect rightArea = new WebAlvetor.WordGlue4.Rect(plotRect.Right, plotRect.Y, GetBounds().Right - plotRect.Right - GetHorizontalMargin(), plotRect.Height);
 		WebAlvetor.WordGlue4.Rect bottomArea = new WebAlvetor.WordGlue4.Rect(GetBounds().X + GetHorizontalMargin(), plotRect.Bottom, GetBounds().Width - 2.0 * GetHorizontalMargin(), GetBounds().Bottom - plotRect.Bottom);
 		WebAlvetor.WordGlue4.Rect labelRect = new WebAlvetor.WordGlue4.Rect(0.0, 0.0, 0.0, 0.0);
 		if (box.Count == 4)
 		{
-			Double relativeX = Double.Parse(box[ResourceStrings.GetString(-1833341650)]);
-			Double relativeY = Double.Parse(box[ResourceStrings.GetString(-1833341482)]);
-			Double relativeWidth = Double.Parse(box[ResourceStrings.GetString(-1833349630)]);
-			Double relativeHeight = Double.Parse(box[ResourceStrings.GetString(-1833341474)]);
+			Double relativeX = Double.Parse(box[ResourceStrings.GetString(-1833341650)], System.Globalization.CultureInfo.InvariantCulture);
+			Double relativeY = Double.Parse(box[ResourceStrings.GetString(-1833341482)], System.Globalization.CultureInfo.InvariantCulture);
+			Double relativeWidth = Double.Parse(box[ResourceStrings.GetString(-1833349630)], System.Globalization.CultureInfo.InvariantCulture);
+			Double relativeHeight = Double.Parse(box[ResourceStrings.GetString(-1833341474)], System.Globalization.CultureInfo.InvariantCulture);
 			labelRect = new WebAlvetor.WordGlue4.Rect(GetBounds().X + relativeX * GetBounds().Width, GetBounds().Y + relativeY * GetBounds().Height, relativeWidth * GetBounds().Width, relativeHeight * GetBounds().Height);
 			String position = GetRelativePosition(plotRect, labelRect);
 			// A label inside the plot or in no side position takes no space from the side areas.
