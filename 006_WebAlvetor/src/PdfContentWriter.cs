@@ -299,11 +299,11 @@ public void LineToRelative(double x,double y) {
     content.Append(ResourceStrings.GetString(-1833426036));
 }
 /// <summary>
-/// The decimal conversion throws OverflowException for NaN, infinity, or magnitudes beyond the
-/// decimal range, so values like these never reach the stream.
+/// The truncated value is not used, and Math.Truncate does not throw, so every value, NaN and
+/// infinity included, reaches FormatNumber.
 /// </summary>
 private void AppendNumber(double value) {
-    _=(double)Decimal.Truncate((decimal)value);
+    _=Math.Truncate(value);
     content.Append(FormatNumber(value));
 }
 public static string FormatNumber(double value) {
