@@ -75,12 +75,12 @@ internal static partial class ShapeConverter
 			{
 				pathData = formulas.Expand (pathData);
 				// A path with no 'n' or 'N' command is parsed once for both stroke and fill.
-				// Otherwise separate stroke and fill paths are parsed, each only when its pen or
-				// brush exists.
+				// Otherwise separate stroke and fill paths are parsed, each only when its pen, or
+				// its brush or image, exists.
 				bool combined = pathData == null || pathData.IndexOf ('n') == -1 && pathData.IndexOf ('N') == -1;
 				GraphicsPath path = combined ? CssValueParser.ParsePath (pathData, true, true) : null;
 				GraphicsPath strokePath = !combined && pen != null ? CssValueParser.ParsePath (pathData, true, false) : null;
-				GraphicsPath fillPath = !combined && brush != null ? CssValueParser.ParsePath (pathData, false, true) : null;
+				GraphicsPath fillPath = !combined && (brush != null || image != null) ? CssValueParser.ParsePath (pathData, false, true) : null;
 				// AdjustPath returns at once on null, so the paths that were not parsed pass
 				// through harmlessly.
 				AdjustPath (path, drawing.Bounds, transform, flip, rotation);
