@@ -47,6 +47,7 @@ internal sealed class SpecialPartContent : ImageSource
         bool success = content_from_wmf(istr, ostr, options.MetafileTimeout);
         if (!success)
         {
+            istr.Position = 0;
             success = content_from_tiff(istr, ostr);
         }
         if (!success)
@@ -57,6 +58,7 @@ internal sealed class SpecialPartContent : ImageSource
         ref_state.streams.Add(name, ostr.GetBuffer());
         ref_state.history.Insert(replacement_decoder);
 
+        ostr.Position = 0;
         return ostr;
     }
 
@@ -67,8 +69,12 @@ internal sealed class SpecialPartContent : ImageSource
 
     private static bool content_from_wmf(Stream istr, MemoryStream ostr, TimeSpan timeout)
     {
-        Stream local_istr = istr;
-        MemoryStream local_ostr = ostr;
+        MemoryStream local_istr = new MemoryStream();
+        long start = istr.Position;
+        istr.CopyTo(local_istr);
+        istr.Position = start;
+        local_istr.Position = 0;
+        MemoryStream local_ostr = new MemoryStream();
 
         Exception image_exception = null;
 
@@ -83,7 +89,13 @@ internal sealed class SpecialPartContent : ImageSource
             thd.Abort();
             return false;
         }
-        else return (image_exception == null);
+
+        if (image_exception == null)
+        {
+            local_ostr.WriteTo(ostr);
+        }
+
+        return (image_exception == null);
     }
 
     private static void content_from_wmf_worker(Stream istr, MemoryStream ostr, ref Exception image_exception)
@@ -120,6 +132,7 @@ internal sealed class SpecialPartContent : ImageSource
 
             MemoryStream mstr = new MemoryStream();
             StreamUtil.CopyStream(istr, mstr);
+            mstr.Position = 0;
             using (Image img = Image.FromStream(mstr))
             {
                 img.Save(ostr, ImageFormat.Png);
