@@ -46,13 +46,17 @@ namespace WebAlvetor.WordGlue4
         }
 
         /// <summary>
-        /// Decodes UTF-16 after any reversal and cuts the text at the first NUL, so padded
-        /// fixed-size fields come back without their padding.
+        /// Decodes UTF-16 after any swap of the two bytes within each character (the character
+        /// order is kept) and cuts the text at the first NUL, so padded fixed-size fields come
+        /// back without their padding.
         /// </summary>
         internal string ReadUnicodeString(byte[] bytes) {
             if (BitConverter.IsLittleEndian ^ this.littleEndian)
             {
-                Array.Reverse<byte>(bytes);
+                for (int i = 0; i + 1 < bytes.Length; i += 2)
+                {
+                    Array.Reverse(bytes, i, 2);
+                }
             }
             string str = new UnicodeEncoding().GetString(bytes);
             for (int i = 0; i < str.Length; i++)
