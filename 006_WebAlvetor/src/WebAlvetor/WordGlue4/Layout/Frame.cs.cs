@@ -246,8 +246,8 @@ namespace WebAlvetor.WordGlue4.Layout
         a.SetForwardContinuation(null);
       }
 
-      // As above, only the first-child line is followed downward.
-      if (a.Children.Count > 0) SeverContinuationChainForwards(a.Children.First.Value);
+      // The forward link of a split frame sits on its last child, so that line is followed downward.
+      if (a.Children.Count > 0) SeverContinuationChainForwards(a.Children.Last.Value);
     }
 
     /// <summary>
