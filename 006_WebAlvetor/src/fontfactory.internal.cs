@@ -138,15 +138,16 @@ internal sealed class FontSubsetter {
             }
 
             // Found a fallback
-            familyName = gt.FamilyNames[us];
+            string candidateName = gt.FamilyNames[us];
             // Faces with no usable family name in this culture are skipped, because the name is
             // needed to build the Font below.
-            if (string.IsNullOrWhiteSpace(familyName)) {
+            if (string.IsNullOrWhiteSpace(candidateName)) {
                 continue;
             }
 
             // Each match overwrites the previous one. Without an exact style and weight match, the
             // last acceptable typeface listed wins.
+            familyName = candidateName;
             ret.m_type = ft;
             ret.m_glyph = gt;
 
