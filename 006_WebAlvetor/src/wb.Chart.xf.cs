@@ -191,7 +191,7 @@ internal sealed class ChartPainter
 
     /// <summary>
     /// Builds one brush per series, or one per point when the chart type contains the looked-up
-    /// marker. Colours already in usedColors are skipped, and palette colours fill the gap. Pure
+    /// marker. Every given colour gets a brush; palette colours fill any shortfall. Pure
     /// white is drawn as gray so it does not vanish on a white page. Colours taken here are added
     /// to usedColors so that later charts sharing the set pick other colours.
     /// </summary>
@@ -210,10 +210,7 @@ internal sealed class ChartPainter
                 brush = new Brush(color);
             }
 
-            if (!usedColors.Contains(color))
-            {
-                brushes.Add(brush);
-            }
+            brushes.Add(brush);
         }
 
         System.Drawing.Color[] palette = new System.Drawing.Color[]{
@@ -519,8 +516,8 @@ internal sealed class ChartPainter
                 List<Point> line = new List<Point>();
                 line.Add(start);
 
-                string markerSymbol = markers[series][ResourceStrings.GetString(-1833399352)];
-                double markerSize = double.Parse(markers[series][ResourceStrings.GetString(-1833352311)]);
+                string markerSymbol = markers[series % markers.Count][ResourceStrings.GetString(-1833399352)];
+                double markerSize = double.Parse(markers[series % markers.Count][ResourceStrings.GetString(-1833352311)]);
 
                 for (int index = 1; index < heights[0].Length; index++)
                 {
@@ -528,7 +525,7 @@ internal sealed class ChartPainter
                     line.Add(point);
                 }
 
-                Pen linePen = new Pen(this.GetSeriesBrushes()[series].Color, widths[series]);
+                Pen linePen = new Pen(this.GetSeriesBrushes()[series].Color, widths[series % widths.Length]);
                 ChartRenderer.DrawDashedPolyline(context, linePen, line, labels[series]);
 
                 foreach (Point point in line)
@@ -818,9 +815,9 @@ internal sealed class ChartPainter
                     }
 
                     double x = categories[index].X - barWidth / 2;
-                    // Each segment's height is measured from the axis minimum. With a nonzero
-                    // minimum, every stacked series subtracts that minimum again.
-                    double height = (values[series][index] - minValue) * scale;
+                    // Only the bottom segment is measured from the axis minimum, since the stack
+                    // starts at the bottom of the plot.
+                    double height = (values[series][index] - (series == 0 ? minValue : 0)) * scale;
                     double top = baselines[index] - height;
                     Point corner = ChartRenderer.ToPixelPoint(x, top);
                     Point size = ChartRenderer.ToPixelPoint(barWidth, height);
@@ -989,7 +986,7 @@ internal sealed class ChartPainter
                     Point corner = ChartRenderer.ToPixelPoint(offsets[index], top);
                     // The size is built in points and converted to pixels separately, while the
                     // offset is kept in points for the next segment.
-                    Point size = new Point((values[series][index] - minValue) * GetValueAxis().Scale(), barHeight);
+                    Point size = new Point((values[series][index] - (series == 0 ? minValue : 0)) * GetValueAxis().Scale(), barHeight);
                     Rect bar = new Rect(corner.X, corner.Y, ChartRenderer.ToPixels(size.X), ChartRenderer.ToPixels(size.Y));
                     context.DrawRectangle(this.GetSeriesBrushes()[series], null, bar);
                     offsets[index] += size.X;
