@@ -126,14 +126,14 @@ internal sealed class PercentParser {
 public double Scale;
 
 /// <summary>
-/// When duo yields a value, only its low 15 bits are kept before scaling: 32773 &amp; 32767 = 5, so
-/// with scale 2 the result is 10. Otherwise duq is used, and a null from it stays null.
+/// When duo yields a value, it is scaled as is, sign included. Otherwise duq is used, and a null
+/// from it stays null.
 /// </summary>
 internal double? ParsePercent(string text) {
 var parsed = qz.duo(text);
 if (parsed.HasValue) {
 var value = parsed;
-return new double?((double)(value & 32767)) * this.Scale;
+return new double?((double)value) * this.Scale;
 }
 return qz.duq(text) * this.Scale;
 }
