@@ -198,13 +198,13 @@ internal sealed class NumberingFormatter
     }
 
     /// <summary>
-    /// Produces the whole part in words followed by two more numbers. For 1.5 these are 15 (amount
-    /// × 10, truncated) and 0 ((int)(amount × 100) mod 10). Each product is truncated toward zero,
+    /// Produces the whole part in words followed by two more numbers. For 1.5 these are 5 ((int)(amount
+    /// × 10) mod 10) and 0 ((int)(amount × 100) mod 10). Each product is truncated toward zero,
     /// not rounded.
     /// </summary>
     public string FormatLegalLevel(double amount)
     {
-        return string.Format(CultureInfo.InvariantCulture, StringDecoder.bjh(-1906001204), FormatCardinalText((int)amount), ((int)(amount * 10.0)).ToString(CultureInfo.InvariantCulture), ((int)(amount * 100.0) % 10).ToString(CultureInfo.InvariantCulture));
+        return string.Format(CultureInfo.InvariantCulture, StringDecoder.bjh(-1906001204), FormatCardinalText((int)amount), ((int)(amount * 10.0) % 10).ToString(CultureInfo.InvariantCulture), ((int)(amount * 100.0) % 10).ToString(CultureInfo.InvariantCulture));
     }
 
     /// <summary>
