@@ -3,8 +3,8 @@ using System.Threading;
 using Xunit;
 
 /// <summary>
-/// Field-code rules that run without the hidden strings: the numeric picture, and the cell
-/// reference of a formula.
+/// Field-code rules that run without the hidden strings: the numeric picture, the cell reference
+/// of a formula, and quoted text.
 /// </summary>
 public class FieldCodeTests
 {
@@ -47,5 +47,12 @@ public class FieldCodeTests
 		SourceCursor digits = new SourceCursor("12");
 		Xunit.Assert.Null(Prober.TryParse(digits));
 		Xunit.Assert.Equal(0, digits.Position());
+	}
+
+	// A quoted text keeps an escaped quote of its own kind and goes on to the next one.
+	[Fact]
+	public void QuotedTextKeepsAnEscapedQuote()
+	{
+		Xunit.Assert.Equal("it's", StringToken.TryReadFrom(new SourceCursor("'it\\'s' x")).GetText());
 	}
 }

@@ -2,8 +2,8 @@ using WebAlvetor.WordGlue4;
 using Xunit;
 
 /// <summary>
-/// The rectangle arithmetic layout, clipping and float placement rest on, and the rect subtraction
-/// that text wraps around exclusions with.
+/// The rectangle arithmetic layout, clipping and float placement rest on, the rect subtraction
+/// that text wraps around exclusions with, and the shape formulas a drawing's path is built with.
 /// </summary>
 public class GeometryTests
 {
@@ -42,5 +42,12 @@ public class GeometryTests
         var whole = RectGeometry.SubtractAll(new Rect(0, 0, 100, 10), new[] { new Rect(40, 10, 20, 10) });
         Xunit.Assert.Single(whole);
         Xunit.Assert.True(whole[0] == new Rect(0, 0, 100, 10));
+    }
+
+    // A shape formula's reference without digits is recorded as an error and stands as 0.
+    [Fact]
+    public void FormulaReferenceWithoutDigitsStandsAsZero()
+    {
+        Xunit.Assert.Equal("a'0'b", new FormulaEvaluator().Expand("a@b"));
     }
 }

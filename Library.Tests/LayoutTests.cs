@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using WebAlvetor.WordGlue4;
 using WebAlvetor.WordGlue4.Layout;
+using WebAlvetor.WordGlue4.Rendering;
 using WebAlvetor.WordGlue4.Utilities;
 using Xunit;
 
@@ -88,5 +89,46 @@ public class LayoutTests
         Xunit.Assert.Equal(CharacterClass.EastAsia, CharacterClasses.GetCharClass(0x4E2D));
         // A range that is not listed (Cyrillic) is drawn with the Ascii font.
         Xunit.Assert.Equal(CharacterClass.Ascii, CharacterClasses.GetCharClass(0x0416));
+    }
+
+    // Flipping mirrors a frame within the height: top 10 and height 20 in 100 puts its top at 70.
+    [Fact]
+    public void FlippingMirrorsAFrameWithinTheHeight()
+    {
+        ParagraphFrame frame = new ParagraphFrame();
+        frame.Bounds = new Rect(0, 10, 50, 20);
+        FrameTreeHelpers.FlipFramesVertically(new Frame[] { frame }, 100);
+        Xunit.Assert.Equal(70d, frame.Bounds.Y);
+    }
+
+    private sealed class TenWide : IFontMetrics
+    {
+        public double MeasureChar(char c) { return 10; }
+        public double Ascent() { return 8; }
+        public double Descent() { return 2; }
+        public double Leading() { return 0; }
+        public double Height() { return 10; }
+    }
+
+    // Each line goes on from where the last one ended; a word too wide for the next line leaves
+    // the wrapper where it was.
+    [Fact]
+    public void WrapperGoesOnFromWhereTheLastLineEnded()
+    {
+        WordWrapper wrapper = new WordWrapper("ab cdefgh", FontStyle.Regular, new TenWide(), null);
+        wrapper.NextLine(35, false);
+        Xunit.Assert.Equal("cdefgh", wrapper.GetRemaining());
+        Xunit.Assert.Empty(wrapper.NextLine(30, false).runs);
+        Xunit.Assert.Equal("cdefgh", wrapper.GetRemaining());
+    }
+
+    // A cloned chain of states ends at the clone of the root, not at the original root.
+    [Fact]
+    public void ClonedStateChainEndsAtTheClonedRoot()
+    {
+        ReflowState root = NewState(new Rect(0, 0, 100, 100));
+        ReflowState clone = ReflowState.CloneChain(new ReflowState(root, "child"));
+        Xunit.Assert.NotSame(root, clone.Parent);
+        Xunit.Assert.Null(clone.Parent.Parent);
     }
 }

@@ -141,4 +141,21 @@ public class PackageTests
 		Xunit.Assert.Equal(1, source.Opened);
 		Xunit.Assert.Null(lookup.LoadCached<string>(new Uri("/word/none.xml", UriKind.Relative), ReadAll));
 	}
+
+	// An external file target loses its trailing slashes and nothing more.
+	[Fact]
+	public void ExternalFileTargetLosesOnlyItsTrailingSlashes()
+	{
+		byte[] rels = Encoding.UTF8.GetBytes(Relationships(Relationship("rId9", Image, "file:///C:/docs/dir//")));
+		List<Lookup.LookupResult> entries = new ManifestReader(new Uri("/word/", UriKind.Relative), new MemoryStream(rels)).Entries;
+		Xunit.Assert.Equal("file:///C:/docs/dir", entries[0].TargetUri.OriginalString);
+	}
+
+	// A part name is normalized without losing a parent step that has nothing before it to drop.
+	[Fact]
+	public void NormalizedPathKeepsParentStepsItCannotDrop()
+	{
+		Xunit.Assert.Equal("../a/b.txt", PathUtils.NormalizePath("../a/b.txt"));
+		Xunit.Assert.Equal("../b", PathUtils.NormalizePath("a/../../b"));
+	}
 }

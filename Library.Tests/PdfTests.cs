@@ -64,8 +64,8 @@ public class PdfTests
 		}
 	}
 
-	// Raw extraction takes width × 3 bytes of each row and leaves out the padding that rounds a
-	// 24-bit row up to four bytes.
+	// Raw extraction takes width × 3 bytes of each row, as R, G, B, and leaves out the padding that
+	// rounds a 24-bit row up to four bytes.
 	[Fact]
 	public void RawImageBytesLeaveOutRowPadding()
 	{
@@ -77,6 +77,9 @@ public class PdfTests
 			GlueRenderingContext.ExtractBytes(bitmap, out rgb, out mask, true, new Size(1, 2));
 			Xunit.Assert.Equal(new byte[] { 7, 7, 7, 9, 9, 9 }, rgb);
 			Xunit.Assert.Null(mask);
+			bitmap.SetPixel(0, 0, Color.FromArgb(10, 20, 30));
+			GlueRenderingContext.ExtractBytes(bitmap, out rgb, out mask, true, new Size(1, 2));
+			Xunit.Assert.Equal(new byte[] { 10, 20, 30, 9, 9, 9 }, rgb);
 		}
 	}
 }

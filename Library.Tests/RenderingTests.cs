@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Text;
 using WebAlvetor.WordGlue4;
 using WebAlvetor.WordGlue4.Rendering;
@@ -35,6 +36,58 @@ public class RenderingTests
 		Xunit.Assert.Contains("<line x1=\"50\" y1=\"25\" x2=\"25\" y2=\"25\"", output);
 		Xunit.Assert.Contains("<line x1=\"0\" y1=\"75\" x2=\"100\" y2=\"75\"", output);
 		Xunit.Assert.EndsWith("</g></svg>", output);
+	}
+
+	// Recorded drawing replayed at an offset keeps its clip around it: the clip moves with the
+	// shapes.
+	[Fact]
+	public void ReplayedClipMovesWithTheContent()
+	{
+		DeferredRenderingContext recorded = new DeferredRenderingContext();
+		recorded.PushClip(new Rect(0, 0, 50, 50));
+		recorded.DrawRectangle(null, new Pen(Color.Red, 1), new Rect(30, 10, 10, 10));
+		recorded.PopClip();
+		SvgRenderingContext svg = new SvgRenderingContext(new Size(200, 100), SvgRenderingContext.ImageHandling.None, 1.0);
+		recorded.Replay(svg, new Point(100, 0), null);
+		StringBuilder text = new StringBuilder();
+		svg.Save(text, null);
+		Xunit.Assert.Contains("<rect x=\"130\" y=\"10\" width=\"10\" height=\"10\"", text.ToString());
+	}
+
+	// A smoothed chart line is a cubic curve through each data point, its control points a sixth
+	// of the way to the neighbours at tension 0.5.
+	[Fact]
+	public void SmoothedLinePassesThroughItsPoints()
+	{
+		GraphicsPath path = new GraphicsPath();
+		path.AddEntry(GraphicsPath.EntryType.Move, new Point(0, 0));
+		IRenderingContext context = null;
+		List<ChartRenderer.PlainPoint> knots = new List<ChartRenderer.PlainPoint> { new ChartRenderer.PlainPoint(3, 3), new ChartRenderer.PlainPoint(6, 0) };
+		ChartRenderer.DrawSmoothCurve(ref context, path, new ChartRenderer.PlainPoint(0, 0), knots, 0, 2, 0.5);
+		Xunit.Assert.Equal(new Point(0.5, 0.5), path.Entries[1].Points[0]);
+		Xunit.Assert.Equal(new Point(3, 3), path.Entries[1].Points[2]);
+		Xunit.Assert.Equal(new Point(6, 0), path.Entries[2].Points[2]);
+	}
+
+	// For the WPF and GDI+ drawing a rectangle of negative size covers the same area as its
+	// normalized form, and a Move starts a new figure without closing the open one.
+	[Fact]
+	public void NegativeRectsAndMovesKeepTheirShapeForWpfAndGdi()
+	{
+		System.Windows.Rect rect = ColorConversion.ToWpfRect(new Rect(30, 30, -6, -3));
+		Xunit.Assert.Equal(32d, rect.X, 6);
+		Xunit.Assert.Equal(36d, rect.Y, 6);
+		Xunit.Assert.Equal(8d, rect.Width, 6);
+		GraphicsPath path = new GraphicsPath();
+		path.AddEntry(GraphicsPath.EntryType.Move, new Point(0, 0));
+		path.AddEntry(GraphicsPath.EntryType.Line, new Point(10, 0));
+		path.AddEntry(GraphicsPath.EntryType.Move, new Point(0, 10));
+		path.AddEntry(GraphicsPath.EntryType.Line, new Point(10, 10));
+		using (System.Drawing.Drawing2D.GraphicsPath gdi = ColorConversion.ToGdiPath(path))
+		{
+			// The first figure's last point carries no close flag (0x80).
+			Xunit.Assert.Equal(0, gdi.PathTypes[1] & 0x80);
+		}
 	}
 
 	private static bool IsDark(System.Drawing.Color c)
