@@ -12,7 +12,7 @@ public class StorageTests
 	public void WrittenHeaderReadsBack()
 	{
 		CompoundFileWriter writer = new CompoundFileWriter();
-		CompoundFileHeaderWriter header = writer.GetFat();
+		CompoundFileHeaderWriter header = writer.GetHeader();
 		header.SetFatSectorCount(1);
 		header.SetFirstDirectorySector(2);
 		header.SetFirstMiniFatSector(0xFFFFFFFE);
@@ -45,7 +45,7 @@ public class StorageTests
 	public void FatWriterChainsSectorsAndMarksItsOwnSector()
 	{
 		CompoundFileWriter writer = new CompoundFileWriter();
-		CompoundFileFatWriter fat = writer.GetMiniFat();
+		CompoundFileFatWriter fat = writer.GetFat();
 		Xunit.Assert.Equal(0u, fat.AllocateRange(3));
 		fat.Flush();
 
@@ -55,9 +55,9 @@ public class StorageTests
 		Xunit.Assert.Equal(1u, fat.GetFatSectorCount());
 		Xunit.Assert.Equal(0u, fat.GetDifatSectorCount());
 
-		writer.GetFat().WriteHeader();
+		writer.GetHeader().WriteHeader();
 		MemoryStream header = new MemoryStream();
-		writer.GetFat().WriteContent(header);
+		writer.GetHeader().WriteContent(header);
 		byte[] bytes = header.ToArray();
 		Xunit.Assert.Equal(3u, U32(bytes, 76));
 		Xunit.Assert.Equal(0xFFFFFFFFu, U32(bytes, 80));
@@ -68,7 +68,7 @@ public class StorageTests
 	[Fact]
 	public void FatWriterReservesADifatSectorPer127FatSectors()
 	{
-		CompoundFileFatWriter fat = new CompoundFileWriter().GetMiniFat();
+		CompoundFileFatWriter fat = new CompoundFileWriter().GetFat();
 		fat.AllocateRange(46256);
 		fat.Flush();
 		Xunit.Assert.Equal(365u, fat.GetFatSectorCount());

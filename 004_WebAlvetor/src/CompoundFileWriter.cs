@@ -39,7 +39,7 @@ internal sealed class CompoundFileHeaderWriter : CompoundFileHeader
         }
 
         // Each sector number is added in the directory encoder's byte form.
-        difatBytes.AddRange(directory.GetHeader().GetBytes(sector));
+        difatBytes.AddRange(directory.GetConverter().GetBytes(sector));
         difatCount++;
     }
 

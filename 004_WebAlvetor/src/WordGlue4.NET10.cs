@@ -201,7 +201,7 @@ internal sealed class StreamDirectoryEntry : BaseDirectoryEntry
         StreamBlockWriter sectorWriter = null;
         // Streams of at least the mini-stream cutoff go into sectors through the FAT, shorter ones
         // into the root's mini stream through the mini FAT.
-        sectorWriter = ((stream.Length >= (long)fsg().GetFat().GetMiniStreamCutoff()) ? new StreamBlockWriter(stream, fsg().GetMiniFat(), fsg().GetFat().GetSectorSize(), fsg().GetScratchStreamOne()) : new StreamBlockWriter(stream, fsg().GetDirectory(), fsg().GetFat().GetMiniSectorSize(), fsg().GetRootEntry().fsk()));
+        sectorWriter = ((stream.Length >= (long)fsg().GetHeader().GetMiniStreamCutoff()) ? new StreamBlockWriter(stream, fsg().GetFat(), fsg().GetHeader().GetSectorSize(), fsg().GetScratchStreamOne()) : new StreamBlockWriter(stream, fsg().GetMiniFat(), fsg().GetHeader().GetMiniSectorSize(), fsg().GetRootEntry().fsk()));
         // Must run before GetCurrentId and GetLength are read, since they report the start sector and size of
         // what was written.
         sectorWriter.WriteBlocks();

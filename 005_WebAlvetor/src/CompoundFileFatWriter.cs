@@ -51,9 +51,9 @@ internal sealed class CompoundFileFatWriter : SequentialIdAllocator
         for (int index = 0; index < 109; ++index)
         {
             if (index < this.fatSectors.Count)
-                this.owner.GetFat().AddSector(this.fatSectors[index]);
+                this.owner.GetHeader().AddSector(this.fatSectors[index]);
             else
-                this.owner.GetFat().AddSector(uint.MaxValue);
+                this.owner.GetHeader().AddSector(uint.MaxValue);
         }
         if (this.fatSectors.Count <= 109)
             return;
@@ -64,7 +64,7 @@ internal sealed class CompoundFileFatWriter : SequentialIdAllocator
         uint nextDifatSector = this.lastDifatSector + 1U;
         // Each DIFAT sector holds sectorSize/4 slots, and the last slot points to the next DIFAT
         // sector. With 512-byte sectors that is 128 slots: 127 FAT ids plus one pointer.
-        int entriesPerSector = (int) this.owner.GetFat().GetSectorSize() / 4;
+        int entriesPerSector = (int) this.owner.GetHeader().GetSectorSize() / 4;
         int insertAt;
         // A pointer is inserted only when another sector will follow. With exactly 127 overflow
         // ids none is inserted; with 128, one is inserted at slot 127.
@@ -74,15 +74,15 @@ internal sealed class CompoundFileFatWriter : SequentialIdAllocator
             ++nextDifatSector;
         }
         // Pads the final DIFAT sector with FREESECT, then replaces its last slot with ENDOFCHAIN.
-        while (collection.Count % ((int) this.owner.GetFat().GetSectorSize() / 4) != 0)
+        while (collection.Count % ((int) this.owner.GetHeader().GetSectorSize() / 4) != 0)
             collection.Add(uint.MaxValue);
         collection.RemoveAt(collection.Count - 1);
         collection.Add(uint.MaxValue - 1U);
-        List<byte> byteList = this.owner.GetHeader().GetBytes(collection);
+        List<byte> byteList = this.owner.GetConverter().GetBytes(collection);
         // The serialized DIFAT must fill whole sectors.
-        if ((uint) byteList.Count % this.owner.GetFat().GetSectorSize() != 0U)
+        if ((uint) byteList.Count % this.owner.GetHeader().GetSectorSize() != 0U)
             throw new DiFatInconsistentException();
-        this.owner.GetScratchStreamOne().PadToSector(byteList.ToArray(), this.owner.GetFat().GetSectorSize(), uint.MaxValue);
+        this.owner.GetScratchStreamOne().PadToSector(byteList.ToArray(), this.owner.GetHeader().GetSectorSize(), uint.MaxValue);
     }
 
     internal override void Flush()
@@ -95,8 +95,8 @@ internal sealed class CompoundFileFatWriter : SequentialIdAllocator
         do
         {
             previous = this.difatSectorCount;
-            this.fatSectorCount = (uint) Math.Ceiling((double) (this.chain.Count * 4) / (double) this.owner.GetFat().GetSectorSize()) + this.difatSectorCount;
-            this.difatSectorCount = this.fatSectorCount <= 109U ? 0U : (uint) Math.Ceiling((double) (this.fatSectorCount - 109U) / (double) (this.owner.GetFat().GetSectorSize() / 4 - 1));
+            this.fatSectorCount = (uint) Math.Ceiling((double) (this.chain.Count * 4) / (double) this.owner.GetHeader().GetSectorSize()) + this.difatSectorCount;
+            this.difatSectorCount = this.fatSectorCount <= 109U ? 0U : (uint) Math.Ceiling((double) (this.fatSectorCount - 109U) / (double) (this.owner.GetHeader().GetSectorSize() / 4 - 1));
         }
         while (previous != this.difatSectorCount);
         // DIFAT sectors are reserved before the FAT sectors, so the FAT starts at the next index
@@ -107,6 +107,6 @@ internal sealed class CompoundFileFatWriter : SequentialIdAllocator
         // their ids.
         for (int index = 0; (long) index < (long) this.fatSectorCount; ++index)
             this.chain.Add(uint.MaxValue - 2U);
-        this.owner.GetScratchStreamOne().PadToSector(this.owner.GetHeader().GetBytes(this.chain).ToArray(), this.owner.GetFat().GetSectorSize(), uint.MaxValue);
+        this.owner.GetScratchStreamOne().PadToSector(this.owner.GetConverter().GetBytes(this.chain).ToArray(), this.owner.GetHeader().GetSectorSize(), uint.MaxValue);
     }
 }

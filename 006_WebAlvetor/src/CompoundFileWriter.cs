@@ -8,42 +8,42 @@ using BelnoNo.b2xtranslator.StructuredStorage.Writer;
 internal sealed class CompoundFileWriter
 {
     private uint m_NextId;
-    private CompoundFileHeaderWriter m_Fat;
-    private CompoundFileFatWriter m_MiniFat;
-    private DirectoryWriter m_Directory;
+    private CompoundFileHeaderWriter m_Header;
+    private CompoundFileFatWriter m_Fat;
+    private MiniFatWriter m_MiniFat;
     private BinaryStreamWriter m_ScratchStreamOne;
     private BinaryStreamWriter m_ScratchStreamTwo;
-    private EndianConverter m_Header;
+    private EndianConverter m_Converter;
     private RootDirectoryEntry m_Root;
 
     /// <summary>
-    /// The scratch streams and header are made before the table, mini stream, directory and root
-    /// that receive this writer, so those parts can reach them through the getters.
+    /// The scratch streams and the converter are made before the FAT, mini FAT and root that
+    /// receive this writer, so those parts can reach them through the getters.
     /// </summary>
     internal CompoundFileWriter()
     {
         this.m_ScratchStreamOne = new BinaryStreamWriter(new MemoryStream());
         this.m_ScratchStreamTwo = new BinaryStreamWriter(new MemoryStream());
-        this.m_Fat = new CompoundFileHeaderWriter(this);
-        this.m_Header = new EndianConverter(true);
-        this.m_MiniFat = new CompoundFileFatWriter(this);
-        this.m_Directory = new DirectoryWriter(this);
+        this.m_Header = new CompoundFileHeaderWriter(this);
+        this.m_Converter = new EndianConverter(true);
+        this.m_Fat = new CompoundFileFatWriter(this);
+        this.m_MiniFat = new MiniFatWriter(this);
         this.m_Root = new RootDirectoryEntry(this);
     }
 
-    internal CompoundFileHeaderWriter GetFat()
+    internal CompoundFileHeaderWriter GetHeader()
+    {
+        return m_Header;
+    }
+
+    internal CompoundFileFatWriter GetFat()
     {
         return m_Fat;
     }
 
-    internal CompoundFileFatWriter GetMiniFat()
+    internal MiniFatWriter GetMiniFat()
     {
         return m_MiniFat;
-    }
-
-    internal DirectoryWriter GetDirectory()
-    {
-        return m_Directory;
     }
 
     internal BinaryStreamWriter GetScratchStreamOne()
@@ -56,9 +56,9 @@ internal sealed class CompoundFileWriter
         return m_ScratchStreamTwo;
     }
 
-    internal EndianConverter GetHeader()
+    internal EndianConverter GetConverter()
     {
-        return m_Header;
+        return m_Converter;
     }
 
     public RootDirectoryEntry GetRootEntry()

@@ -51,9 +51,9 @@ sealed class MiniStreamWriter : Allocator
 			prev = DifatSectorCount();
 			// The DIFAT count feeds back into the FAT count, so the loop repeats until the DIFAT
 			// count stops changing.
-			fatSectorCount = (uint)Math.Ceiling((double)(dio.Count * 4) / diq.GetFat().cnm()) + difatSectorCount;
+			fatSectorCount = (uint)Math.Ceiling((double)(dio.Count * 4) / diq.GetHeader().cnm()) + difatSectorCount;
 			// The header holds 109 FAT sector entries. DIFAT sectors are needed only beyond that.
-			difatSectorCount = fatSectorCount <= 109 ? 0 : (uint)Math.Ceiling((double)(fatSectorCount - 109) / (diq.GetFat().cnm() / 4 - 1));
+			difatSectorCount = fatSectorCount <= 109 ? 0 : (uint)Math.Ceiling((double)(fatSectorCount - 109) / (diq.GetHeader().cnm() / 4 - 1));
 		} while (prev != difatSectorCount);
 
 		firstDifatSector = AllocateDifatSectors(difatSectorCount);
@@ -67,7 +67,7 @@ sealed class MiniStreamWriter : Allocator
 			dio.Add(0xFFFFFFFD);
 		}
 
-		diq.GetScratchStreamOne().adm(diq.GetHeader().bre(dio).ToArray(), diq.GetFat().cnm(), 0xFFFFFFFF);
+		diq.GetScratchStreamOne().adm(diq.GetConverter().bre(dio).ToArray(), diq.GetHeader().cnm(), 0xFFFFFFFF);
 	}
 	private void WriteDifat(uint jj)
 	{
@@ -78,8 +78,8 @@ sealed class MiniStreamWriter : Allocator
 		// The 109 header slots are filled in order, and unused ones are set to free (0xFFFFFFFF).
 		for (int k = 0; k < 109; k++)
 		{
-			if (k < fatSectors.Count) diq.GetFat().dse(fatSectors[k]);
-			else diq.GetFat().dse(0xFFFFFFFF);
+			if (k < fatSectors.Count) diq.GetHeader().dse(fatSectors[k]);
+			else diq.GetHeader().dse(0xFFFFFFFF);
 		}
 
 		if (fatSectors.Count <= 109) return;
@@ -90,7 +90,7 @@ sealed class MiniStreamWriter : Allocator
 			list.Add(fatSectors[m + 109]);
 		}
 		uint k2 = firstDifatSector + 1;
-		int num2 = diq.GetFat().cnm() / 4;
+		int num2 = diq.GetHeader().cnm() / 4;
 		int num3 = num2;
 		while (list.Count >= num3)
 		{
@@ -100,19 +100,19 @@ sealed class MiniStreamWriter : Allocator
 			k2 += 1;
 			num3 += num2;
 		}
-		for (int n = list.Count; n % (diq.GetFat().cnm() / 4) != 0; n++)
+		for (int n = list.Count; n % (diq.GetHeader().cnm() / 4) != 0; n++)
 		{
 			list.Add(0xFFFFFFFF);
 		}
 		// The final slot ends the chain (0xFFFFFFFE) instead of holding a free marker.
 		list.RemoveAt(list.Count - 1);
 		list.Add(0xFFFFFFFE);
-		var arr = diq.GetHeader().bre(list);
-		if (arr.Count % diq.GetFat().cnm() != 0)
+		var arr = diq.GetConverter().bre(list);
+		if (arr.Count % diq.GetHeader().cnm() != 0)
 		{
 			throw new BelnoNo.b2xtranslator.StructuredStorage.Common.DiFatInconsistentException();
 		}
-		diq.GetScratchStreamOne().adm(arr.ToArray(), diq.GetFat().cnm(), 0xFFFFFFFF);
+		diq.GetScratchStreamOne().adm(arr.ToArray(), diq.GetHeader().cnm(), 0xFFFFFFFF);
 	}
 
 }

@@ -18,13 +18,13 @@ sealed class StreamDirectoryEntry : BaseDirectoryEntry
 		StreamBlockWriter blockWriter = null;
 		// The stream length decides the table, sector size and target stream used. Reading Length
 		// requires a seekable stream.
-		if (stream.Length < frw().GetFat().cnw())
+		if (stream.Length < frw().GetHeader().cnw())
 		{
-			blockWriter = new StreamBlockWriter(stream, frw().GetDirectory(), frw().GetFat().cnp(), frw().GetRootEntry().fsa());
+			blockWriter = new StreamBlockWriter(stream, frw().GetMiniFat(), frw().GetHeader().cnp(), frw().GetRootEntry().fsa());
 		}
 		else
 		{
-			blockWriter = new StreamBlockWriter(stream, frw().GetMiniFat(), frw().GetFat().cnm(), frw().GetScratchStreamOne());
+			blockWriter = new StreamBlockWriter(stream, frw().GetFat(), frw().GetHeader().cnm(), frw().GetScratchStreamOne());
 		}
 		blockWriter.WriteBlocks();
 		// StartSector and SizeOfStream are valid only after WriteBlocks has finished.

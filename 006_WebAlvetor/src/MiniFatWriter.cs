@@ -1,9 +1,9 @@
 using System;
 using System.Runtime.CompilerServices;
 
-internal sealed class DirectoryWriter : SequentialIdAllocator
+internal sealed class MiniFatWriter : SequentialIdAllocator
 {
-    internal DirectoryWriter(CompoundFileWriter writer)
+    internal MiniFatWriter(CompoundFileWriter writer)
         : base(writer)
     {
     }
@@ -22,9 +22,9 @@ internal sealed class DirectoryWriter : SequentialIdAllocator
     {
         // Four bytes per entry, rounded up to whole sectors. For example, 300 entries with
         // 512-byte sectors is 1200 bytes, giving 3 blocks.
-        this.blockCount = (uint)Math.Ceiling((double)(this.chain.Count * 4) / (double)owner.GetFat().GetSectorSize());
-        this.mapOffset = owner.GetMiniFat().AllocateRange(this.blockCount);
-        owner.GetScratchStreamOne().PadToSector(owner.GetHeader().GetBytes(this.chain).ToArray(), owner.GetFat().GetSectorSize(), uint.MaxValue);
+        this.blockCount = (uint)Math.Ceiling((double)(this.chain.Count * 4) / (double)owner.GetHeader().GetSectorSize());
+        this.mapOffset = owner.GetFat().AllocateRange(this.blockCount);
+        owner.GetScratchStreamOne().PadToSector(owner.GetConverter().GetBytes(this.chain).ToArray(), owner.GetHeader().GetSectorSize(), uint.MaxValue);
     }
 
     private uint blockCount;
