@@ -67,11 +67,11 @@ internal static partial class BorderRendering {
 		// With WidthHeight the top and bottom strokes are clipped to a box inset by the left and
 		// right borders' extra width, and with Height the side strokes by the top and bottom.
 		// Otherwise nothing is clipped.
-		if (b.Flags == BorderSpec.jd.WidthHeight) {
+		if (b.Flags == BorderSpec.StrokeClipping.WidthHeight) {
 			double n = b.TertiaryLink != null ? b.TertiaryLink.TotalWidth() - b.TertiaryLink.Spacing : 0;
 			double o = b.FallbackLink != null ? b.FallbackLink.TotalWidth() - b.FallbackLink.Spacing : 0;
 			l = b.Bounds + new Inset(n, o, 0, 0);
-		} else if (b.Flags == BorderSpec.jd.Height) {
+		} else if (b.Flags == BorderSpec.StrokeClipping.Height) {
 			double p = b.PrimaryLink != null ? b.PrimaryLink.TotalWidth() - b.PrimaryLink.Spacing : 0;
 			double q = b.SecondaryLink != null ? b.SecondaryLink.TotalWidth() - b.SecondaryLink.Spacing : 0;
 			m = b.Bounds + new Inset(0, 0, p, q);

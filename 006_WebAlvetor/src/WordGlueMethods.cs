@@ -14,7 +14,7 @@ internal partial struct BorderSpec
   public BorderLine SecondaryLink;
   public BorderLine TertiaryLink;
   public BorderLine FallbackLink;
-  public jd Flags;
+  public StrokeClipping Flags;
 
   /// <summary>
   /// The link arguments run primary, tertiary, secondary, fallback, which is not the field order;
@@ -23,7 +23,7 @@ internal partial struct BorderSpec
   /// </summary>
   public BorderSpec(Rect bounds, BorderLine primary, BorderLine tertiary, BorderLine secondary, BorderLine fallback)
   {
-    Flags = default(jd);
+    Flags = default(StrokeClipping);
     this.Bounds = bounds;
     this.PrimaryLink = primary;
     this.TertiaryLink = tertiary;

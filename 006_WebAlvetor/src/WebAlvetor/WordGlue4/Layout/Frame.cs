@@ -57,7 +57,7 @@ namespace WebAlvetor.WordGlue4.Layout
 
     private LinkedList<Frame> children = new LinkedList<Frame>();
 
-    ko layoutState = new ko();
+    FrameLayoutState layoutState = new FrameLayoutState();
 
     int lineNumber = -1;
 
@@ -95,9 +95,9 @@ namespace WebAlvetor.WordGlue4.Layout
 
     public LinkedList<Frame> Children => this.children;
 
-    private protected ko GetLayoutState() => this.layoutState;
+    private protected FrameLayoutState GetLayoutState() => this.layoutState;
     
-    private protected void SetLayoutState(ko state) => this.layoutState = state;
+    private protected void SetLayoutState(FrameLayoutState state) => this.layoutState = state;
 
     public System.IO.Stream GetOriginalXml(DocumentFrame doc)
     {
@@ -758,7 +758,7 @@ namespace WebAlvetor.WordGlue4.Layout
       if (!childlessStart && childlessEnd)
         // Special logic to cause continuation of a LineFrame which medializes all it's children so they're all Floats on continuation
         // We don't want to media where the entire Line is erased because the first frame came out empty.
-        if (!GetLayoutState().cco && this.Parent != null && this.GetSiblingNode() != null)
+        if (!GetLayoutState().KeepWhenEmpty && this.Parent != null && this.GetSiblingNode() != null)
         {
           LinkedListNode<Frame> next = this.GetSiblingNode().Next;
           UnlinkAndRemove(this);

@@ -256,7 +256,7 @@ public sealed partial class TableCellFrame : WebAlvetor.WordGlue4.Layout.Frame
     private int keepTogetherDepth = 2147483647;
     public TableCellFrame()
       {
-        this.GetLayoutState().cco = true;
+        this.GetLayoutState().KeepWhenEmpty = true;
       }
     public override string Summary
       {
