@@ -196,12 +196,12 @@ internal sealed class StreamDirectoryEntry : BaseDirectoryEntry
         stream = content;
         base.Type = DirectoryEntryType.STGTY_STREAM;
     }
-    internal override void __nedf6c75b8ebc8353f50408ca()
+    internal override void WriteContents()
     {
         StreamBlockWriter sectorWriter = null;
         // Streams of at least the mini-stream cutoff go into sectors through the FAT, shorter ones
         // into the root's mini stream through the mini FAT.
-        sectorWriter = ((stream.Length >= (long)fsg().GetHeader().GetMiniStreamCutoff()) ? new StreamBlockWriter(stream, fsg().GetFat(), fsg().GetHeader().GetSectorSize(), fsg().GetScratchStreamOne()) : new StreamBlockWriter(stream, fsg().GetMiniFat(), fsg().GetHeader().GetMiniSectorSize(), fsg().GetRootEntry().fsk()));
+        sectorWriter = ((stream.Length >= (long)GetContext().GetHeader().GetMiniStreamCutoff()) ? new StreamBlockWriter(stream, GetContext().GetFat(), GetContext().GetHeader().GetSectorSize(), GetContext().GetScratchStreamOne()) : new StreamBlockWriter(stream, GetContext().GetMiniFat(), GetContext().GetHeader().GetMiniSectorSize(), GetContext().GetRootEntry().fsk()));
         // Must run before GetCurrentId and GetLength are read, since they report the start sector and size of
         // what was written.
         sectorWriter.WriteBlocks();

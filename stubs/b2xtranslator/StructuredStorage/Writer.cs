@@ -5,7 +5,7 @@ using BelnoNo.b2xtranslator.StructuredStorage.Common;
 namespace BelnoNo.b2xtranslator.StructuredStorage.Writer
 {
 	/// <summary>
-	/// A directory entry being written, with the writer whose parts it reaches through fsg().
+	/// A directory entry being written, with the writer whose parts it reaches through GetContext().
 	/// </summary>
 	internal abstract class BaseDirectoryEntry
 	{
@@ -28,7 +28,7 @@ namespace BelnoNo.b2xtranslator.StructuredStorage.Writer
 			color = value;
 		}
 
-		internal CompoundFileWriter fsg()
+		internal CompoundFileWriter GetContext()
 		{
 			return context;
 		}
@@ -36,7 +36,7 @@ namespace BelnoNo.b2xtranslator.StructuredStorage.Writer
 		/// <summary>
 		/// Writes the stream the entry refers to; an entry without one writes nothing.
 		/// </summary>
-		internal virtual void __nedf6c75b8ebc8353f50408ca()
+		internal virtual void WriteContents()
 		{
 		}
 	}
