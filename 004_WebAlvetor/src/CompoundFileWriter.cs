@@ -7,15 +7,15 @@ using System.Collections.Generic;
 internal sealed class CompoundFileHeaderWriter : CompoundFileHeader
 {
     private int difatCount;
-    private CompoundFileWriter directory;
+    private CompoundFileWriter writer;
     private List<byte> difatBytes = new List<byte>();
 
-    internal CompoundFileHeaderWriter(CompoundFileWriter directory)
+    internal CompoundFileHeaderWriter(CompoundFileWriter writer)
     {
         owner = new BinaryStreamWriter(new System.IO.MemoryStream());
         owner.SetContext(this);
         owner.SetBuffering(true);
-        this.directory = directory;
+        this.writer = writer;
         InitializeHeader();
     }
 
@@ -38,8 +38,8 @@ internal sealed class CompoundFileHeaderWriter : CompoundFileHeader
             throw new BelnoNo.b2xtranslator.StructuredStorage.Common.DiFatInconsistentException();
         }
 
-        // Each sector number is added in the directory encoder's byte form.
-        difatBytes.AddRange(directory.GetConverter().GetBytes(sector));
+        // Each sector number is added in the byte order of the writer's converter.
+        difatBytes.AddRange(writer.GetConverter().GetBytes(sector));
         difatCount++;
     }
 
