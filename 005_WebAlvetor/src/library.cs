@@ -107,8 +107,7 @@ internal sealed class FormulaEvaluator
 		int num = 0;
 		while (true)
 		{
-			int result = num;
-			int input0 = result;
+			int input0 = num;
 			if (!TextHelpers.FindNext(textInput0, new char[]
 			{
 				'@',
