@@ -814,14 +814,14 @@ internal static partial class StyleImporter
 		}
 	}
 
-	private static yl ReadResolution(MetaFrame frame)
+	private static LengthPair ReadResolution(MetaFrame frame)
 	{
-		yl result = default(yl);
+		LengthPair result = default(LengthPair);
 		// Both resolutions are scaled by 0.05; a missing attribute keeps the default field value.
 		double? horizontal = XmlHelpers.ParseDouble(frame.GetAttribute("resSizeX")) * 0.05;
-		result.fhv = horizontal ?? result.fhv;
+		result.Horizontal = horizontal ?? result.Horizontal;
 		double? vertical = XmlHelpers.ParseDouble(frame.GetAttribute("resSizeY")) * 0.05;
-		result.fhw = vertical ?? result.fhw;
+		result.Vertical = vertical ?? result.Vertical;
 		return result;
 	}
 
@@ -897,7 +897,7 @@ internal static partial class StyleImporter
 
 		public static SeqHelpers.Projection<TextWrapping, string> FlowNames;
 
-		public static SeqHelpers.Projection<yl, MetaFrame> SpacingAttributes;
+		public static SeqHelpers.Projection<LengthPair, MetaFrame> SpacingAttributes;
 	}
 }
 

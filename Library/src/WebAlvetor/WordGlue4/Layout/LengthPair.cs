@@ -3,9 +3,9 @@ namespace WebAlvetor.WordGlue4.Layout
     /// <summary>
     /// A pair of lengths read from a frame's attributes (each scaled by 0.05); both start at zero.
     /// </summary>
-    internal struct yl
+    internal struct LengthPair
     {
-        public double fhv;
-        public double fhw;
+        public double Horizontal;
+        public double Vertical;
     }
 }
