@@ -76,18 +76,18 @@ internal sealed partial class GlueRenderingContext
                     GlueRenderingContext.CopyBytesFrom(row, data, y * source.Width * 3, source.Width * 3);
                     row += bitmapData.Stride;
                 }
-                // 24bpp pixels lie in memory as B, G, R, so each triple is reordered into R, G, B.
-                for (int i = 0; i < data.Length; i += 3)
-                {
-                    byte blue = data[i];
-                    data[i] = data[i + 2];
-                    data[i + 2] = blue;
-                }
             }
             finally
             {
                 source.UnlockBits(bitmapData);
             }
+        }
+        // 24bpp pixels lie in memory as B, G, R, so each triple is reordered into R, G, B.
+        for (int i = 0; i < data.Length; i += 3)
+        {
+            byte blue = data[i];
+            data[i] = data[i + 2];
+            data[i + 2] = blue;
         }
     }
 }
