@@ -943,7 +943,7 @@ internal sealed class ZipPackageReader : IPackageAccess, IDisposable
 		{
 			throw new FileFormatException(StreamUtil.DetectFormat(StreamUtil.ReadHeader(stream)), ex);
 		}
-		using (Stream stream2 = this.OpenStream(new Uri("word\\_rels\\document.xml.rels", UriKind.Relative)))
+		using (Stream stream2 = this.OpenStream(new Uri("\\[Content_Types].xml", UriKind.Relative)))
 		{
 			if (stream2 == null)
 			{
@@ -1030,7 +1030,7 @@ internal sealed class ZipPackageReader : IPackageAccess, IDisposable
 			return list;
 		}
 		Uri baseUri = DigitConverter.GetFolder(uri);
-		Uri relativeUri = DigitConverter.ResolveUri(baseUri, new Uri("\\word\\_rels\\" + DigitConverter.GetFileName(uri) + ".rels", UriKind.Relative));
+		Uri relativeUri = DigitConverter.ResolveUri(baseUri, new Uri("_rels\\" + DigitConverter.GetFileName(uri) + ".rels", UriKind.Relative));
 		using (Stream stream = this.OpenStream(relativeUri))
 		{
 			if (stream == null)
