@@ -56,13 +56,8 @@ static class GraphicsUtil
 		{
 			return true;
 		}
-		// Leading whitespace and punctuation are skipped, and everything before the first comma is
-		// passed over.
+		// Leading whitespace and punctuation are skipped.
 		TextHelpers.SkipWhile(text, ref pos, s => { return char.IsWhiteSpace(s) || char.IsPunctuation(s); });
-		if (!TextHelpers.FindNextAfter(text, ",", ref pos))
-		{
-			return false;
-		}
 		TextHelpers.SkipWhile(text, ref pos, PredicateCache.RedSeparatorPredicate ?? (PredicateCache.RedSeparatorPredicate = new System.Predicate<char>(PredicateCache.Instance.IsSeparatorBeforeRed)));
 		int? red = TextHelpers.ParseInt(text, ref pos);
 		if (!red.HasValue)
@@ -99,9 +94,8 @@ static class GraphicsUtil
 		{
 			return false;
 		}
-		// FromArgb takes alpha first, so red becomes alpha, green red, blue green and alpha blue.
-		// Values outside 0 to 255 make it throw.
-		color = System.Drawing.Color.FromArgb(red.Value, green.Value, blue.Value, alpha.Value);
+		// FromArgb takes alpha first. Values outside 0 to 255 make it throw.
+		color = System.Drawing.Color.FromArgb(alpha.Value, red.Value, green.Value, blue.Value);
 		return true;
 	}
 	public static System.Drawing.Bitmap ToBitmap(System.Windows.Media.Imaging.BitmapSource source)
