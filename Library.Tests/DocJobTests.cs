@@ -180,13 +180,14 @@ public class DocJobTests
 		Xunit.Assert.True(resource.Disposed);
 	}
 
-	// Saving one page never leaves a partly written file: the failure is swallowed and the file
-	// deleted. (Here the format lookup itself fails: the extensions are hidden strings.)
+	// Saving one page never leaves a partly written file: the file is deleted and the failure
+	// reaches the caller. (Here the format lookup itself fails: the extensions are hidden strings.)
 	[Fact]
 	public void SaveAsOnePageLeavesNoFileWhenItFails()
 	{
 		string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".pdf");
-		NewDoc().SaveAs(path, 1);
+		Doc doc = NewDoc();
+		Xunit.Assert.ThrowsAny<Exception>(() => doc.SaveAs(path, 1));
 		Xunit.Assert.False(File.Exists(path));
 	}
 }

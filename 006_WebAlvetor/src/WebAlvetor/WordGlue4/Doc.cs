@@ -679,8 +679,7 @@ public class Doc : IDisposable
 	}
 
 	/// <summary>
-	/// Any failure is caught and the partly written file is deleted; the exception does not reach
-	/// the caller.
+	/// On any failure the partly written file is deleted and the exception is thrown on.
 	/// </summary>
 	public void SaveAs(string path, string format, int page)
 	{
@@ -692,6 +691,7 @@ public class Doc : IDisposable
 		catch
 		{
 			FileHelper.TryDeleteFile(path);
+			throw;
 		}
 	}
 
