@@ -556,13 +556,13 @@ internal static class GeometryUtil {
         double ar = a.Width / a.Height;
         double br = b.Width / b.Height;
         double scale;
-        // A wider aspect ratio than the target means height is the limiting side. Fitting 200x100
-        // into 100x100 gives a scale of 1 and a size of 100x100. A zero height or width gives
+        // A wider aspect ratio than the target means width is the limiting side. Fitting 200x100
+        // into 100x100 gives a scale of 0.5 and a size of 100x50. A zero height or width gives
         // infinite or NaN ratios.
         if (ar > br) {
-            scale = b.Height / a.Height;
-        } else {
             scale = b.Width / a.Width;
+        } else {
+            scale = b.Height / a.Height;
         }
         return new WebAlvetor.WordGlue4.Size(scale * a.Width, scale * a.Height);
     }
