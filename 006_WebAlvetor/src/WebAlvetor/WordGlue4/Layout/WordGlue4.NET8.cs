@@ -750,9 +750,8 @@ public sealed partial class TableRowFrame : WebAlvetor.WordGlue4.Layout.Frame
       }
     private bool AreAllCellsPlain()
       {
-        // Columns are counted from 1 through count, inclusive. Merge flags of 0 or 1 count as
-        // plain.
-        for (int column = 1, count = this.GetCellCount(); column <= count; column++)
+        // Merge flags of 0 or 1 count as plain.
+        for (int column = 0, count = this.GetCellCount(); column < count; column++)
           {
             TableRowFrame.abg flags = this.GetMergeFlags(column);
             if ((int) flags != 0 && flags != (TableRowFrame.abg) 1)
