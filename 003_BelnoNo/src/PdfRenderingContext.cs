@@ -225,8 +225,8 @@ internal sealed partial class PdfRenderingContext : IRenderingContext
             // output all of the text
             cb.Builder().Append(" <");
 
-            // Characters build up in one open hex string. Each glyph code is written with "x2", so
-            // 0x41 becomes "41" and larger codes take more digits.
+            // Characters build up in one open hex string. Each glyph code is written as four hex
+            // digits, so 0x41 becomes "0041".
             for (int i = 0; i < text.Text.Length; i++)
             {
                 char c = text.Text[i];
@@ -241,7 +241,7 @@ internal sealed partial class PdfRenderingContext : IRenderingContext
 
                 if (hexWidth != 0)
                 {
-                    cb.Builder().Append(hexWidth.ToString("x2"));
+                    cb.Builder().Append(hexWidth.ToString("x4"));
                 }
                 else
                 {
@@ -284,7 +284,7 @@ internal sealed partial class PdfRenderingContext : IRenderingContext
                     // draw the character. Change fonts, write the char then change back.
                     cb.Builder().Append("> Tj");
                     cb.SetFontAndSize(fm.Name(), text.Font.Size);
-                    cb.Builder().Append(" <" + hexWidth.ToString("x2") + "> Tj");
+                    cb.Builder().Append(" <" + hexWidth.ToString("x4") + "> Tj");
                     cb.SetFontAndSize(metrics.Name(), text.Font.Size);
                     cb.Builder().Append(" <");
                 }
