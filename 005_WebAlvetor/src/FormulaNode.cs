@@ -256,17 +256,31 @@ internal sealed class FormulaNode : TreeNode
                 {
                     if (text1.Length == 1)
                     {
+                        // A product, sum or difference outside the int range is taken in double,
+                        // as below.
                         switch (text1[0])
                         {
                             case '^':
                                 return StyleValue.Create(a, Math.Pow(nullable3.Value, nullable4.Value));
                             case '*':
+                                if ((long)nullable3.Value * nullable4.Value != nullable3.Value * nullable4.Value)
+                                {
+                                    return StyleValue.Create(a, (nullable1.Value * nullable2.Value));
+                                }
                                 return StyleValue.Create(a, (nullable3.Value * nullable4.Value));
                             case '/':
                                 return StyleValue.Create(a, (nullable3.Value / nullable4.Value));
                             case '+':
+                                if ((long)nullable3.Value + nullable4.Value != nullable3.Value + nullable4.Value)
+                                {
+                                    return StyleValue.Create(a, (nullable1.Value + nullable2.Value));
+                                }
                                 return StyleValue.Create(a, (nullable3.Value + nullable4.Value));
                             case '-':
+                                if ((long)nullable3.Value - nullable4.Value != nullable3.Value - nullable4.Value)
+                                {
+                                    return StyleValue.Create(a, (nullable1.Value - nullable2.Value));
+                                }
                                 return StyleValue.Create(a, (nullable3.Value - nullable4.Value));
                             case '=':
                                 return StyleValue.Create(a, (nullable3.Value == nullable4.Value));
