@@ -32,7 +32,7 @@ internal sealed class BorderLine : IEquatable<BorderLine>
         BorderLine p = new BorderLine();
 
         string[] parts = str.Split(' ');
-        p.Type = (BorderStyle)Convert.ToInt32(parts[0]);
+        p.Type = (BorderStyle)Enum.Parse(typeof(BorderStyle), parts[0]);
         p.WidthFactor = Convert.ToDouble(parts[1].Substring(0, parts[1].Length - 2), System.Globalization.CultureInfo.InvariantCulture);
         p.Spacing = Convert.ToDouble(parts[2].Substring(0, parts[2].Length - 2), System.Globalization.CultureInfo.InvariantCulture);
         p.Color = ColorNames.ParseColor(parts[3]);
