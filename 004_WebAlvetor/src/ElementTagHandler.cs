@@ -58,8 +58,8 @@ internal sealed class ElementTagHandler : ChainedHandler
         ReflowTarget l = BeginScope(a.Target);
         try
         {
-            // The name is upper-cased before matching, so the mixed-case labels below can never
-            // match and those names fall through to ResolveDefault.
+            // The name is upper-cased before matching, so every spelling of a name reaches its
+            // upper-case label.
             switch (GetName().ToUpperInvariant())
             {
                 case "ID":
@@ -68,13 +68,13 @@ internal sealed class ElementTagHandler : ChainedHandler
                 case "Id":
                     return EvalResult.Empty();
 
-                case "id_{e3a6b540-76f6-11e7-95a8-00501e243a26}":
+                case "ID_{E3A6B540-76F6-11E7-95A8-00501E243A26}":
                     return a.Source.ResolveTag(a);
 
                 case "TARGET":
                     return a.Source.ResolveMarker(a);
 
-                case "MediaType":
+                case "MEDIATYPE":
                     // Yields the first label of the target, or an empty string when there are no
                     // labels.
                     return EvalResult.FromText(a, a.Target.Labels.Count > 0 ? a.Target.Labels[0] : string.Empty);
