@@ -102,14 +102,13 @@ internal sealed class TimingProfiler<T>
 
 		public void Begin()
 		{
-			// Begin and End both increment the count, so one timed interval adds two hits.
+			// Only Begin counts, so one timed interval adds one hit.
 			SetHitCount(GetHitCount() + 1);
 			GetStopwatch().Start();
 		}
 
 		public void End()
 		{
-			SetHitCount(GetHitCount() + 1);
 			GetStopwatch().Stop();
 		}
 	}

@@ -142,7 +142,7 @@ internal sealed class TimingCollector<T0> {
 			this.hitCount = value;
 		}
 		/// <summary>
-		/// Both Start2 and Stop2 add one to the hit count, so a single start-stop pair counts as 2.
+		/// Only Start2 adds one to the hit count, so a single start-stop pair counts as 1.
 		/// </summary>
 		public void Start2() {
 			int count = GetHitCount();
@@ -150,8 +150,6 @@ internal sealed class TimingCollector<T0> {
 			GetStopwatch().Start();
 		}
 		public void Stop2() {
-			int count = GetHitCount();
-			SetHitCount(count + 1);
 			GetStopwatch().Stop();
 		}
 	}
