@@ -122,6 +122,35 @@ public class LayoutTests
         Xunit.Assert.Equal("cdefgh", wrapper.GetRemaining());
     }
 
+    private static ParagraphFrame Kept(ColumnFrame column, bool pageBreakBefore, bool keepWithNext)
+    {
+        ParagraphFrame paragraph = new ParagraphFrame();
+        paragraph.StyleStore.SetFlag(PropertyKey.ParagraphPagination, ParagraphKeepFlags.PageBreakBefore, pageBreakBefore);
+        paragraph.StyleStore.SetFlag(PropertyKey.ParagraphPagination, ParagraphKeepFlags.KeepWithNext, keepWithNext);
+        column.AppendChild(paragraph);
+        return paragraph;
+    }
+
+    // A page starts at the first frame of the chain kept with the next one; a page break before a
+    // frame outside the chain does not pull that frame in, one on a frame of the chain ends it.
+    [Fact]
+    public void PageStartsAtTheFirstFrameKeptWithTheNext()
+    {
+        ColumnFrame column = new ColumnFrame();
+        Kept(column, false, false);
+        Kept(column, true, false);
+        ParagraphFrame kept = Kept(column, false, true);
+        Kept(column, false, false);
+        Xunit.Assert.Same(kept, FrameLocator.FindPageStart(column.Children.Last));
+
+        column = new ColumnFrame();
+        Kept(column, false, true);
+        ParagraphFrame breaking = Kept(column, true, true);
+        Kept(column, false, true);
+        Kept(column, false, false);
+        Xunit.Assert.Same(breaking, FrameLocator.FindPageStart(column.Children.Last));
+    }
+
     // A cloned chain of states ends at the clone of the root, not at the original root.
     [Fact]
     public void ClonedStateChainEndsAtTheClonedRoot()

@@ -950,11 +950,10 @@ internal static partial class KeepChainFrames
         Frame start = node.Value;
         foreach (Frame frame in EnumeratePrevious(node.Previous))
         {
-            // A preceding frame that forces a page break before itself is the hard start of the
-            // chain, so it is returned even though it may not carry keep-with-next.
-            if (HasKeepFlag(frame, ParagraphKeepFlags.PageBreakBefore))
+            // A kept frame that forces a page break before itself is the hard start of the chain.
+            if (HasKeepFlag(start, ParagraphKeepFlags.PageBreakBefore))
             {
-                return GetKeepTarget(frame);
+                return GetKeepTarget(start);
             }
             // The first preceding frame without keep-with-next ends the walk, and the last frame
             // that did keep with the next one becomes the start. For example, with frames A,

@@ -699,7 +699,7 @@ internal static partial class FrameWalker {
 	}
 	/// <summary>
 	/// Walks backwards over frames chained by keep-with-next. Frames other than paragraphs and
-	/// tables are returned as they are. A previous frame marked page-break-before is itself
+	/// tables are returned as they are. A kept frame marked page-break-before ends the walk and is
 	/// returned as the start. The first previous frame without keep-with-next ends the walk, and
 	/// the last kept frame is returned. For example, with A (no keep), B (keep), C (keep) and then
 	/// para, the result is B.
@@ -710,8 +710,8 @@ internal static partial class FrameWalker {
 		}
 		WebAlvetor.WordGlue4.Layout.Frame result = para.Value;
 		foreach (WebAlvetor.WordGlue4.Layout.Frame f in EnumeratePrevious(para.Previous)) {
-			if (HasFlag(f, ParagraphFlags.PageBreakBefore)) {
-				return ToContainer(f);
+			if (HasFlag(result, ParagraphFlags.PageBreakBefore)) {
+				return ToContainer(result);
 			}
 			if (!HasFlag(f, ParagraphFlags.KeepWithNext)) {
 				return ToContainer(result);

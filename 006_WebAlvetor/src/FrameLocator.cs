@@ -25,9 +25,9 @@ internal static partial class FrameLocator
     private static Frame Unwrap(Frame f) => f is TableRowFrame ? f.Parent : f;
 
     /// <summary>
-    /// Only a paragraph or table is pulled back with the frames kept with it. A PageBreakBefore
-    /// frame ends the search and starts the page. Example: A, then B and C with KeepWithNext, then
-    /// this frame D gives B.
+    /// Only a paragraph or table is pulled back with the frames kept with it. A kept frame with
+    /// PageBreakBefore ends the search and starts the page. Example: A, then B and C with
+    /// KeepWithNext, then this frame D gives B.
     /// </summary>
     public static Frame FindPageStart(LinkedListNode<Frame> prevFrameNode)
     {
@@ -38,8 +38,8 @@ internal static partial class FrameLocator
 
         foreach (Frame f in EnumeratePrevious(prevFrameNode.Previous))
         {
-            if (HasPaginationFlag(f, ParagraphKeepFlags.PageBreakBefore))
-                return Unwrap(f);
+            if (HasPaginationFlag(cormf, ParagraphKeepFlags.PageBreakBefore))
+                return Unwrap(cormf);
 
             if (!HasPaginationFlag(f, ParagraphKeepFlags.KeepWithNext))
                 return Unwrap(cormf);
