@@ -160,4 +160,16 @@ public class LayoutTests
         Xunit.Assert.NotSame(root, clone.Parent);
         Xunit.Assert.Null(clone.Parent.Parent);
     }
+
+    // A timed interval, begun and ended, counts one hit.
+    [Fact]
+    public void TimedIntervalCountsOneHit()
+    {
+        TimingProfiler<PropertyKey>.TimingEntry<PropertyKey> timer = new TimingProfiler<PropertyKey>().GetTimer(PropertyKey.SpaceBefore);
+        timer.Begin();
+        timer.End();
+        timer.Begin();
+        timer.End();
+        Xunit.Assert.Equal(2, timer.GetHitCount());
+    }
 }

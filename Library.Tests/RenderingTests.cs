@@ -133,4 +133,29 @@ public class RenderingTests
 			Xunit.Assert.True(IsDark(bitmap.GetPixel(124, 88)));
 		}
 	}
+
+	// A colour name gives its own colour in any casing, and rgba text gives red, green, blue and
+	// alpha in that order.
+	[Fact]
+	public void ColourTextGivesItsOwnColour()
+	{
+		Xunit.Assert.Equal(System.Drawing.Color.FromArgb(255, 0, 0).ToArgb(), ColorConversion.ParseColor("red").ToArgb());
+		Xunit.Assert.Equal(System.Drawing.Color.FromArgb(30, 144, 255).ToArgb(), ColorConversion.ParseColor("DodgerBlue").ToArgb());
+		Xunit.Assert.Equal(System.Drawing.Color.FromArgb(240, 248, 255).ToArgb(), ColorConversion.ParseColor("AliceBlue").ToArgb());
+		System.Drawing.Color color;
+		Xunit.Assert.True(GraphicsUtil.TryParseColor("rgba(255, 0, 0, 128)", out color));
+		Xunit.Assert.Equal(System.Drawing.Color.FromArgb(128, 255, 0, 0).ToArgb(), color.ToArgb());
+	}
+
+	// An image is fitted into its box by the side that limits it, keeping its aspect ratio.
+	[Fact]
+	public void ImageFitsItsBoxByTheLimitingSide()
+	{
+		Size wide = GeometryUtil.FitSize(new Size(200, 100), new Size(100, 100));
+		Xunit.Assert.Equal(100d, wide.Width);
+		Xunit.Assert.Equal(50d, wide.Height);
+		Size tall = GeometryUtil.FitSize(new Size(100, 200), new Size(100, 100));
+		Xunit.Assert.Equal(50d, tall.Width);
+		Xunit.Assert.Equal(100d, tall.Height);
+	}
 }
