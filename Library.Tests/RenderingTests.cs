@@ -67,6 +67,13 @@ public class RenderingTests
 		Xunit.Assert.Equal(new Point(0.5, 0.5), path.Entries[1].Points[0]);
 		Xunit.Assert.Equal(new Point(3, 3), path.Entries[1].Points[2]);
 		Xunit.Assert.Equal(new Point(6, 0), path.Entries[2].Points[2]);
+
+		// A series of three points is drawn as a curve too.
+		SvgRenderingContext svg = new SvgRenderingContext(new Size(100, 100), SvgRenderingContext.ImageHandling.None, 1.0);
+		ChartRenderer.DrawSpline(svg, new List<Point> { new Point(0, 0), new Point(10, 10), new Point(20, 0) }, new Pen(Color.Red, 1));
+		StringBuilder text = new StringBuilder();
+		svg.Save(text, null);
+		Xunit.Assert.Contains("<path d=", text.ToString());
 	}
 
 	// For the WPF and GDI+ drawing a rectangle of negative size covers the same area as its
@@ -135,7 +142,7 @@ public class RenderingTests
 	}
 
 	// A colour name gives its own colour in any casing, and rgba text gives red, green, blue and
-	// alpha in that order.
+	// alpha in that order, or a name inside its parentheses; a component past 255 fails the parse.
 	[Fact]
 	public void ColourTextGivesItsOwnColour()
 	{
@@ -145,6 +152,9 @@ public class RenderingTests
 		System.Drawing.Color color;
 		Xunit.Assert.True(GraphicsUtil.TryParseColor("rgba(255, 0, 0, 128)", out color));
 		Xunit.Assert.Equal(System.Drawing.Color.FromArgb(128, 255, 0, 0).ToArgb(), color.ToArgb());
+		Xunit.Assert.True(GraphicsUtil.TryParseColor("rgba(red)", out color));
+		Xunit.Assert.Equal(System.Drawing.Color.Red.ToArgb(), color.ToArgb());
+		Xunit.Assert.False(GraphicsUtil.TryParseColor("rgba(300, 0, 0, 128)", out color));
 	}
 
 	// An image is fitted into its box by the side that limits it, keeping its aspect ratio.

@@ -1081,9 +1081,9 @@ internal sealed class ChartRenderer
 					// The factor equals 1/12700, which turns EMU into points (12700 EMU per
 					// point). For example, 25400 becomes 2.
 					lineWidth = 7.874015748031496e-05 * lineWidth;
-					// A smooth curve needs at least four points. Exactly two points are drawn as a
-					// straight line, and three points draw no line.
-					if (BrushFactory.HasVisibleSpan(points) && points.Count >= 4)
+					// A smooth curve needs at least three points. Exactly two points are drawn as a
+					// straight line.
+					if (BrushFactory.HasVisibleSpan(points) && points.Count >= 3)
 					{
 						BrushFactory.DrawSmoothCurve(context, points, new Pen(this.GetSeriesBrushes()[i].Color, lineWidth));
 					}

@@ -29,8 +29,7 @@ static class GraphicsUtil
 		{
 			return false;
 		}
-		// The body runs up to a ']' character; if none is found ReadUntil gives null and parsing
-		// fails.
+		// The body runs up to the closing parenthesis, or to the end of the text when there is none.
 		text = TextHelpers.ReadToken(text, ref pos, PredicateCache.ClosingBracketPredicate ?? (PredicateCache.ClosingBracketPredicate = new System.Predicate<char>(PredicateCache.Instance.IsClosingBracket)));
 		pos = 0;
 		if (text == null)
@@ -94,7 +93,11 @@ static class GraphicsUtil
 		{
 			return false;
 		}
-		// FromArgb takes alpha first. Values outside 0 to 255 make it throw.
+		// FromArgb takes alpha first. A value outside 0 to 255 fails the parse.
+		if (((alpha.Value | red.Value | green.Value | blue.Value) & ~0xFF) != 0)
+		{
+			return false;
+		}
 		color = System.Drawing.Color.FromArgb(alpha.Value, red.Value, green.Value, blue.Value);
 		return true;
 	}
@@ -142,7 +145,7 @@ static class GraphicsUtil
 		public static readonly PredicateCache Instance = new PredicateCache();
 		internal bool IsClosingBracket(char c)
 		{
-			return c == ']';
+			return c == ')';
 		}
 		internal bool IsSeparatorBeforeRed(char c)
 		{

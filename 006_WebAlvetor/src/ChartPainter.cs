@@ -1157,10 +1157,10 @@ internal sealed class ChartPainter
                     // Converts the line width option to drawing units with the same factor used
                     // for border widths.
                     lineWidth = 7.874015748031496E-05 * lineWidth;
-                    // Smooth curves are drawn only for four or more points with few direction
+                    // Smooth curves are drawn only for three or more points with few direction
                     // changes. Exactly two points get a straight line. Other series get markers
                     // only.
-                    if (ChartRenderer.HasFewDirectionChanges(points) && points.Count >= 4)
+                    if (ChartRenderer.HasFewDirectionChanges(points) && points.Count >= 3)
                     {
                         ChartRenderer.DrawSpline(context, points, new Pen(GetSeriesBrushes()[series].Color, lineWidth));
                     }

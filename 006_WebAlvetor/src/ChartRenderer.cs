@@ -242,8 +242,8 @@ internal static class ChartRenderer
 
     public static void DrawSpline(Rendering.IRenderingContext iContext, List<Point> iPoints, Rendering.Pen iPen)
     {
-        // Fewer than four points draw nothing at all.
-        if (iPoints.Count < 4)
+        // Fewer than three points draw nothing at all.
+        if (iPoints.Count < 3)
         {
             return;
         }
