@@ -84,6 +84,16 @@ public class FilterTests
     }
 
     [Fact]
+    public void SaturationAloneChangesTheImage()
+    {
+        RenderTarget target = TargetOf(Halves(2, 2, Red, Red));
+        ShapeOffset offset = new ShapeOffset(1d, 1d);
+        offset.Saturation = 0d;
+        offset.Apply(target);
+        Xunit.Assert.NotEqual(Red.ToArgb(), target.PeekLayer().GetImage().GetPixel(0, 0).ToArgb());
+    }
+
+    [Fact]
     public void BlurSpreadsABrightPixelToItsNeighbours()
     {
         Bitmap image = Halves(15, 7, Color.Black, Color.Black);

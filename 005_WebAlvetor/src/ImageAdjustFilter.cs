@@ -14,8 +14,7 @@ sealed class ImageAdjustFilter : ImageFilter
 	}
 
 	/// <summary>
-	/// Nothing is drawn when all three values are close to 1; Saturation alone being changed is not
-	/// enough to trigger the matrix.
+	/// Nothing is drawn when all four values are close to 1.
 	/// </summary>
 	public void Apply(RenderTarget target)
 	{
@@ -26,7 +25,8 @@ sealed class ImageAdjustFilter : ImageFilter
 
 		if (AngleMath.AreNearlyEqual(Brightness, 1)
 			&& AngleMath.AreNearlyEqual(Contrast, 1)
-			&& AngleMath.AreNearlyEqual(Gamma, 1))
+			&& AngleMath.AreNearlyEqual(Gamma, 1)
+			&& AngleMath.AreNearlyEqual(Saturation, 1))
 			return;
 
 		ApplyColorMatrix(bitmapObject);
