@@ -447,17 +447,18 @@ internal static partial class DrawingLayoutHelpers
         if (matrix != null && matrix.Length == 6)
         {
             // Unless the offset attribute contains the marker substring, matrix entries are
-            // rescaled by the frame's width and height before use.
+            // rescaled by the frame's width and height before use; a zero skew or perspective
+            // entry stays zero.
             if (!(element.GetAttribute(StringTable.Get(1755511185)) ?? string.Empty).ToLowerInvariant().Contains(StringTable.Get(1755511274)))
             {
                 double width = drawing.Bounds.Width;
                 double height = drawing.Bounds.Height;
                 matrix[0] = width / matrix[0];
-                matrix[1] = width * height / (matrix[1] * matrix[1]);
-                matrix[2] = height * width / (matrix[2] * matrix[2]);
+                matrix[1] = matrix[1] == 0d ? 0d : width * height / (matrix[1] * matrix[1]);
+                matrix[2] = matrix[2] == 0d ? 0d : height * width / (matrix[2] * matrix[2]);
                 matrix[3] = height / matrix[3];
-                matrix[4] = width / matrix[4];
-                matrix[5] = height / matrix[5];
+                matrix[4] = matrix[4] == 0d ? 0d : width / matrix[4];
+                matrix[5] = matrix[5] == 0d ? 0d : height / matrix[5];
             }
             outline.Transform(new Transform(matrix[0], matrix[1], matrix[2], matrix[3], matrix[4], matrix[5]));
         }

@@ -674,7 +674,7 @@ internal sealed class ChartAxisLayout : ChartAxisLabel
 
                 if (GetAttributes()[StringTable.dtg(-1933017578)] == (StringTable.dtg(-1933025633)))
                 {
-                    rc.DrawLine(pen, new WebAlvetor.WordGlue4.Point(GetBounds3().Left, position = position + step), new WebAlvetor.WordGlue4.Point(GetBounds3().Left - 5, position));
+                    rc.DrawLine(pen, new WebAlvetor.WordGlue4.Point(GetBounds3().Left, position = position - step), new WebAlvetor.WordGlue4.Point(GetBounds3().Left - 5, position));
                 }
             }
         }

@@ -638,7 +638,7 @@ internal sealed class BarAxisLabel : TextFitLayout
                 }
                 if (GetOptions()[StringTable.cin(301801916)] == StringTable.cin(301793589))
                 {
-                    rc.DrawLine(p, new Point(GetTargetRect().Left, position += step), new Point(GetTargetRect().Left - 5, position));
+                    rc.DrawLine(p, new Point(GetTargetRect().Left, position -= step), new Point(GetTargetRect().Left - 5, position));
                 }
             }
         }

@@ -46,9 +46,10 @@ internal sealed class FontSubsetter
         // Logs when WPF would have to simulate bold or oblique, meaning the family has no real
         // face for the requested style.
         Assert.LogWithLocation(!this.typeface.IsBoldSimulated && !this.typeface.IsObliqueSimulated, (string) null, 48, StringTable.cin( 301732058));
-        // On failure glyphTypeface stays null, and GetGlyphIndex, ComputeSubset and GetWidthRanges
-        // then throw.
-        this.typeface.TryGetGlyphTypeface(out this.glyphTypeface);
+        // A family with no glyph typeface (one that is not installed) takes a system face that has
+        // a space glyph, in this style where there is one.
+        if (!this.typeface.TryGetGlyphTypeface(out this.glyphTypeface))
+            this.CopyFrom(this.FindSystemFallback(' '));
         this.usedGlyphs = new HashSet<ushort>();
         this.usedChars = new HashSet<char>();
     }

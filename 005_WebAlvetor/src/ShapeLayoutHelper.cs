@@ -372,16 +372,17 @@ internal static partial class ShapeLayoutHelper {
 		// The matrix is applied only when it has exactly six numbers.
 		if (matrix != null && matrix.Length == 6) {
 			// Unless the offset attribute contains the marker, the entries are rescaled by the
-			// drawing size. For example, width 100 with matrix[0] = 2 gives 50.
+			// drawing size. For example, width 100 with matrix[0] = 2 gives 50. A zero skew or
+			// perspective entry stays zero.
 			if (!(shape.GetAttribute(jr.cin(301783170)) ?? string.Empty).ToLowerInvariant().Contains(jr.cin(301783179))) {
 				var width = drawing.Bounds.Width;
 				var height = drawing.Bounds.Height;
 				matrix[0] = width / matrix[0];
-				matrix[1] = width * height / (matrix[1] * matrix[1]);
-				matrix[2] = height * width / (matrix[2] * matrix[2]);
+				matrix[1] = matrix[1] == 0d ? 0d : width * height / (matrix[1] * matrix[1]);
+				matrix[2] = matrix[2] == 0d ? 0d : height * width / (matrix[2] * matrix[2]);
 				matrix[3] = height / matrix[3];
-				matrix[4] = width / matrix[4];
-				matrix[5] = height / matrix[5];
+				matrix[4] = matrix[4] == 0d ? 0d : width / matrix[4];
+				matrix[5] = matrix[5] == 0d ? 0d : height / matrix[5];
 			}
 
 			path.Transform(new Transform(matrix[0], matrix[1], matrix[2], matrix[3], matrix[4], matrix[5]));

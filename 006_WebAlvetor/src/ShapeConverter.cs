@@ -338,13 +338,13 @@ internal static partial class ShapeConverter
 				double height = drawing.Bounds.Height;
 				// Unless the offset text contains the marker string, the matrix entries are turned
 				// from ratios into scales of the drawing size. For example, width 200 with
-				// matrix[0] 2 gives 100.
+				// matrix[0] 2 gives 100. A zero skew or perspective entry stays zero.
 				matrix[0] = width / matrix[0];
-				matrix[1] = width * height / (matrix[1] * matrix[1]);
-				matrix[2] = height * width / (matrix[2] * matrix[2]);
+				matrix[1] = matrix[1] == 0d ? 0d : width * height / (matrix[1] * matrix[1]);
+				matrix[2] = matrix[2] == 0d ? 0d : height * width / (matrix[2] * matrix[2]);
 				matrix[3] = height / matrix[3];
-				matrix[4] = width / matrix[4];
-				matrix[5] = height / matrix[5];
+				matrix[4] = matrix[4] == 0d ? 0d : width / matrix[4];
+				matrix[5] = matrix[5] == 0d ? 0d : height / matrix[5];
 			}
 			outline.Transform (new Transform (matrix[0], matrix[1], matrix[2], matrix[3], matrix[4], matrix[5]));
 		}

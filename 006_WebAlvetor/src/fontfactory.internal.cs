@@ -58,8 +58,10 @@ internal sealed class FontSubsetter {
         Assertions.fie(!m_type.IsBoldSimulated && !m_type.IsObliqueSimulated, null, 48, ResourceStrings.GetString(-1833410784));
 
         // Get underlying glyph typeface (with outline).
-        // If this is a system font by name, it should succeed:
-        m_type.TryGetGlyphTypeface(out m_glyph);
+        // If this is a system font by name, it should succeed; otherwise a system face that has a
+        // space glyph stands in:
+        if (!m_type.TryGetGlyphTypeface(out m_glyph))
+            CopyTypefaceFrom(FindSystemFallback(' '));
 
         m_usedGlyphs = new System.Collections.Generic.HashSet<ushort>();
         m_usedChars = new System.Collections.Generic.HashSet<char>();

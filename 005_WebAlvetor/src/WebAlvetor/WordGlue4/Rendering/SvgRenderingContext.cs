@@ -68,12 +68,12 @@ namespace WebAlvetor.WordGlue4.Rendering {
         public bool AddFrameIDs { get => addFrameIDs; set => addFrameIDs = value; }
 
         /// <summary>
-        /// Image definitions are written with a null path, so with RelativeFiles this throws
+        /// With RelativeFiles the image files go beside the given path, and a null path throws
         /// ArgumentException once any image has been collected.
         /// </summary>
         public void Save(StringBuilder svg, string path) {
             svg.Append(header);
-            WriteImageDefinitions(null, svg);
+            WriteImageDefinitions(path, svg);
             svg.Append(body);
             svg.Append(footer);
         }

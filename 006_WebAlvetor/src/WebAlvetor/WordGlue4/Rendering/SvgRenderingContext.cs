@@ -49,7 +49,7 @@ namespace WebAlvetor.WordGlue4.Rendering
 		public void Save(StringBuilder svg, string path)
 		{
 			svg.Append(_header);
-			SavePatch(null, svg);
+			SavePatch(path, svg);
 			svg.Append(_content);
 			svg.Append(_footer);
 		}
