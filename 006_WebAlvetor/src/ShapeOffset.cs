@@ -35,8 +35,9 @@ internal sealed class ShapeOffset : NodeVisitorBase
         bool brightnessIsOne = AngleMath.AreNearlyEqual(Brightness, 1d);
         bool contrastIsOne = AngleMath.AreNearlyEqual(Contrast, 1d);
         bool gammaIsOne = AngleMath.AreNearlyEqual(Gamma, 1d);
+        bool saturationIsOne = AngleMath.AreNearlyEqual(Saturation, 1d);
         // When all four are neutral the bitmap is left untouched and no redraw happens.
-        if (brightnessIsOne && contrastIsOne && gammaIsOne && AngleMath.AreNearlyEqual(Saturation, 1d))
+        if (brightnessIsOne && contrastIsOne && gammaIsOne && saturationIsOne)
         {
             return;
         }
